@@ -1,0 +1,63 @@
+/*
+ * Converts between a number and its text with a trailing percent sign, for an Infragistics value
+ * editor in a cell.
+ */
+using System;
+using System.Globalization;
+using System.Windows.Controls;
+using System.Windows.Data;
+
+using Infragistics.Windows.Editors;
+
+
+namespace ConditionalGrid.Converters
+{
+    public class NumberStringToPercentageStringConverter : IValueConverter
+    {
+        #region IValueConverterInterface members.
+
+        /// <summary>
+        /// The editor passed as the converter parameter supplies the format and format provider
+        /// used to render the number before "%" is appended.
+        /// </summary>
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            ValueEditor xamMaskedEditor = parameter as ValueEditor;
+
+            if (value is string && targetType == typeof(string))
+            {
+                string sValue = value.ToString();
+            }
+
+            object returnValue = Infragistics.CoreUtilities.ConvertDataValue(value, targetType, xamMaskedEditor.FormatProvider, xamMaskedEditor.Format);
+
+            string sPercentageValue = returnValue + "%";
+            
+           return sPercentageValue;
+        }
+
+        /// <summary>
+        /// Strips every "%" and parses the rest as a float, so "12.5%" becomes 12.5; text that does
+        /// not parse throws, and the result is a double only when the target type asks for one.
+        /// </summary>
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            float conversionResult = 0;
+            string sValue = ((value != null) ? value.ToString() : string.Empty);
+            
+            sValue = sValue.Replace("%", "");
+
+            if (!Single.TryParse(sValue, out conversionResult))
+            {
+                conversionResult = 0;
+                throw (new Exception("Value '" + sValue + "' is not a valid number.  Please enter a valid number!"));
+            }
+            
+            if (targetType == typeof(double))
+                return (double)conversionResult;
+            else
+                return conversionResult;
+        } 
+        #endregion
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Lets an element ask its owning view model to delete it.
+ */
+using System.Windows;
+
+namespace ConditionalGrid.Model
+{
+    public interface IConditionalGridViewModel
+    {
+        void DeleteConditionalElement(ConditionalElement conditionalElement);
+    }
+}

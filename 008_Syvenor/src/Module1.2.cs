@@ -1,0 +1,1254 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.InteropServices;
+using System.Windows;
+using System.Windows.Forms;
+using System.Windows.Interop;
+using ATL;
+using CYLATRO.ResultsViewer;
+using Microsoft.VisualC.MFC;
+using msclr;
+using msclr.delegate_map.@internal;
+
+internal partial class Module1
+{
+    #region Picture Cards Gateway (from Strategy Presenter)
+
+    /// <summary>Activates or deactivates the Picture Cards</summary>
+    /// <param name="o">The CModelViewManager instance.</param>
+    /// <param name="bActivate">[in] If TRUE, activates the Picture Cards view. Otherwise it deactivates it.</param>
+    internal static unsafe void ded(CModelViewManager* o, int bActivate)
+    {
+        // The view pointer is read from offset 44 of the manager. A zero value means the view does
+        // not exist yet, so the request is dropped silently.
+        uint pView = (uint)(*(int*)((nint)o + 44 /*0x2C*/));
+        if (pView != 0)
+            Module1.dgw(pView, bActivate);
+    }
+
+    #endregion
+
+
+    #region Ordered Work Areas Gateway (from Hierarchy ListView)
+
+    /// <summary>Updates the list of ordered work areas, starting with the root at pRoot.</summary>
+    /// <param name="o">The CModelViewManager instance.</param>
+    /// <param name="pRoot">[in] The root hierarchical object whose descendants are to be displayed.</param>
+    /// <param name="tagSelectCE">[in] The name of the descendant to be highlighted, if not found the top-level descendant will be highlighted instead.</param>
+    internal static unsafe void dee(CModelViewManager* o, CHierObject* pRoot, uint tagSelectCE)
+    {
+        // The update is skipped silently when either the view or the root is null. Nothing is
+        // cleared, so the list keeps its previous contents.
+        uint pView = (uint)(*(int*)((nint)o + 56 /*0x38*/));
+        if (pView != 0 && (void*)pRoot != null)
+            Module1.cut(pView, pRoot, tagSelectCE);
+    }
+
+    /// <summary>Activates or deactivates the Ordered Work Areas</summary>
+    /// <param name="o">The CModelViewManager instance.</param>
+    /// <param name="bActivate">[in] If TRUE, activates the list view. Otherwise it deactivates it.</param>
+    internal static unsafe void def(CModelViewManager* o, int bActivate)
+    {
+        uint pView = (uint)(*(int*)((nint)o + 56));
+        if (pView != 0)
+            Module1.cuo(pView, bActivate);
+    }
+
+    #endregion
+
+
+    #region Active Cards Gateway (from Hierarchy ListView)
+
+    /// <summary>Updates the Active Cards list, starting with the root at pRoot.</summary>
+    /// <param name="o">The CModelViewManager instance.</param>
+    /// <param name="pRoot">[in] The root hierarchical object whose descendants are to be displayed.</param>
+    /// <param name="tagSelectCE">[in] The name of the descendant to be highlighted, if not found the top-level descendant will be highlighted instead.</param>
+    internal static unsafe void deg(CModelViewManager* o, CHierObject* pRoot, uint tagSelectCE)
+    {
+        // Same null rule as dee, using the view at offset 60.
+        uint pView = (uint)(*(int*)((nint)o + 60 /*0x3C*/));
+        if (pView != 0 && (void*)pRoot != null)
+            Module1.cqu(pView, pRoot, tagSelectCE);
+    }
+
+    /// <summary>Activates or deactivates the Active Cards</summary>
+    /// <param name="o">The CModelViewManager instance.</param>
+    /// <param name="bActivate">[in] If TRUE, activates the Active Cards. Otherwise it deactivates it.</param>
+    internal static unsafe void deh(CModelViewManager* o, int bActivate)
+    {
+        uint pView = (uint)(*(int*)((nint)o + 60));
+        if (pView != 0)
+            Module1.cql(pView, bActivate);
+    }
+
+    #endregion
+
+
+    #region Resource Work Areas Gateway
+
+    /// <summary>Updates the Resource Work Areas list, starting with the root at pRoot.</summary>
+    /// <param name="o">The CModelViewManager instance.</param>
+    /// <param name="pRoot">[in] The root hierarchical object whose descendants are to be displayed.</param>
+    /// <param name="tagSelectResource">[in] The name of the descendant to be highlighted, if not found the top-level descendant will be highlighted instead.</param>
+    internal static unsafe void dei(CModelViewManager* o, CHierObject* pRoot, uint tagSelectResource)
+    {
+        // Same null rule as dee, using the view at offset 64.
+        uint pView = (uint)(*(int*)((nint)o + 64 /*0x40*/));
+        if (pView != 0 && (void*)pRoot != null)
+            Module1.cte(pView, pRoot, tagSelectResource);
+    }
+
+    /// <summary>Activates or deactivates the Resource Work Areas.</summary>
+    /// <param name="o">The CModelViewManager instance.</param>
+    /// <param name="bActivate">[in] If TRUE, activates the Resource Work Areas view. Otherwise it deactivates it.</param>
+    internal static unsafe void dej(CModelViewManager* o, int bActivate)
+    {
+        uint pView = (uint)(*(int*)((nint)o + 64));
+        if (pView != 0)
+            Module1.csz(pView, bActivate);
+    }
+
+    #endregion
+
+    #region Results Viewer Gateway (from CResultsViewerView.cpp)
+
+    internal static unsafe void dek(CModelViewManager* o)
+    {
+        // The view at offset 48 is separate from the currently displayed Results Viewer view at
+        // offset 52, which the methods below use.
+        uint pView = (uint)(*(int*)((nint)o + 48 /*0x30*/));
+        if (pView != 0)
+            Module1.dcj(pView);
+    }
+
+    /// <summary>Activates or deactivates the Results Viewer</summary>
+    /// <param name="bActivate">[in] If TRUE, activates the Results Viewer. Otherwise it deactivates it.</param>
+    internal static unsafe void del(CModelViewManager* o, int bActivate)
+    {
+        uint pView = (uint)(*(int*)((nint)o + 48));
+        if (pView != 0)
+            Module1.dbx(pView, bActivate);
+    }
+
+    /// <summary>Sets the viewType of the currently displayed Results Viewer view.</summary>
+    /// <param name="o">The CModelViewManager instance.</param>
+    /// <param name="viewType">The requested view type.</param>
+    internal static unsafe void den(CModelViewManager* o, CDocFrame.ViewType viewType)
+    {
+        // Offset 52 holds the currently displayed view. der zeroes it, after which these calls do
+        // nothing.
+        uint pView = (uint)(*(int*)((nint)o + 52 /*0x34*/));
+        if (pView != 0)
+            Module1.dfi((CResultsViewerView*)pView, viewType);
+    }
+
+    /// <summary>Publishes the format of the currently displayed Results Viewer view to an external request.</summary>
+    /// <param name="o">The CModelViewManager instance.</param>
+    internal static unsafe void dep(CModelViewManager* o)
+    {
+        uint pView = (uint)(*(int*)((nint)o + 52));
+        if (pView != 0)
+            Module1.dfl((CResultsViewerView*)pView);
+    }
+
+    /// <summary>Publishes the currently displayed Results Viewer view as an Excel spreadsheet.</summary>
+    /// <param name="o">The CModelViewManager instance.</param>
+    internal static unsafe void deq(CModelViewManager* o)
+    {
+        // Same offset-52 rule as den. The raw pointer is passed on without a cast.
+        uint ptr = (uint)(*(int*)((nint)o + 52));
+        if (ptr != 0)
+            Module1.dfn(ptr);
+    }
+
+    /// <summary>Deletes the report Results Viewer view from the CMainFrame view notification collection.</summary>
+    /// <param name="o">The CModelViewManager instance.</param>
+    internal static unsafe void der(CModelViewManager* o)
+    {
+        *(int*)((nint)o + 52) = 0;
+    }
+
+    /// <summary>Determines whether the Results Viewer view should be displayed in calendar format.</summary>
+    /// <param name="o">The CModelViewManager instance.</param>
+    /// <param name="bDisplayCalendarFormat">Whether or not the Results Viewer should be displayed in calendar format.</param>
+    internal static unsafe void det(CModelViewManager* o, int bDisplayCalendarFormat)
+    {
+        uint ptr = (uint)(*(int*)((nint)o + 52));
+        if (ptr != 0)
+            Module1.dfk((CResultsViewerView*)ptr, bDisplayCalendarFormat);
+    }
+
+    #endregion
+
+    #region CWnd
+
+    /// <summary>Places (posts) a message in the message queue associated with the thread that created this window, 
+    /// and returns without waiting for the thread to process the message.</summary>
+    /// <param name="message">(in) Specifies the message to be posted.</param>
+    /// <param name="wParam">(in) Specifies additional message-specific information.</param>
+    /// <param name="lParam">(in) Specifies additional message-specific information.</param>
+    /// <returns>TRUE if the function succeeds, or FALSE if it fails. (from Windows documentation).</returns>
+    internal static unsafe int deu(CWnd* o, uint message, uint wParam, int lParam)
+    {
+        // The window handle is read from offset 32 of the CWnd. The message is only queued, so the
+        // caller must not depend on it being handled before this returns.
+        return Module1.PostMessageW(*(int*)((nint)o + 32), message, wParam, lParam);
+    }
+
+    #endregion
+
+    #region Dynamic creation
+
+    /// <returns>An object of a compatible type.</returns>
+    internal static unsafe CObject* dev()
+    {
+        // The 276-byte block is from the native allocator. If the constructor throws, flag stays
+        // false and the unwind helper destroys and frees it, so nothing leaks. A null allocation
+        // returns null without running the constructor.
+        CResultsViewerView* obj = (CResultsViewerView*)Module1.@new(276U);
+        CResultsViewerView* results;
+        bool flag = false;
+        try
+        {
+            results = obj != null ? Module1.dez(obj) : (CResultsViewerView*)null;
+            flag = true;
+        }
+        finally
+        {
+            if (!flag)
+                Module1.___CxxCallUnwindDelDtor((delegate*<void*, void>)&Module1.bzm, (void*)obj);
+        }
+        return (CObject*)results;
+    }
+
+    #endregion
+
+    #region IDD
+
+    /// <returns>CRuntimeClass</returns>
+    internal static unsafe CRuntimeClass* dew()
+    {
+        return Module1.ebc();
+    }
+
+    #endregion
+
+    #region DDX
+
+    internal static unsafe void dfc(CResultsViewerView* o, CDataExchange* pDX)
+    {
+    }
+    #endregion
+
+    #region CView
+
+    internal static unsafe AFX_MSGMAP* dfd(CResultsViewerView* o)
+    {
+        return Module1.dfe();
+    }
+
+    internal static unsafe void dff(CResultsViewerView* o)
+    {
+        Module1.ebd((CWinFormsView*)o);
+        CWinFormsControlSite* site = (CWinFormsControlSite*)(*(int*)((nint)o + 236));
+        Control control = null;
+        if (site != null)
+            control = Module1.cwa(site);
+        // The control is stored through a GCHandle slot at offset 260, so the native object keeps
+        // it alive. If the site is null, the slot's target becomes null and the controller setup
+        // below is skipped.
+        CResultsViewerView* o1 = (CResultsViewerView*)((nint)o + 260);
+        Module1.dfu((lk*)o1, (CYLATRO.ResultsViewer.ViewCollection)(object)control);
+        if (Module1.dfv((lk*)o1) != null)
+        {
+            CResultsViewerView* obj1 = (CResultsViewerView*)((nint)o + 264);
+            // The controller is built only when a view collection is present. It is then held in
+            // the handle slot at offset 264, and every later call through ckd at that offset
+            // relies on it. dfi, dfk and dfl are called without a null check, so they need this
+            // step to have run first.
+            Module1.cma((hu*)obj1, new Controller(Module1.dfv((lk*)o1), (MainForm)null));
+            Controller controller = Module1.ckd((io*)obj1);
+            IntPtr intPtr = (IntPtr)(*(int*)((nint)o + 32));
+            // The controller needs the view's native window handle (offset 32) before any
+            // displayed-view call is made.
+            controller.Win32Hwnd = intPtr;
+            Controller mcppHandle = Module1.ckd((io*)obj1);
+            *(int*)((nint)o + 252) = mcppHandle.IsDisplayingCalendarFormat() ? 1 : 0;
+            // The initial view is set with false as the second argument, while dfi passes true for
+            // later changes.
+            Module1.ckd((io*)obj1).SetDisplayedView((Controller.ViewType)0, false);
+            Controller controller1 = Module1.ckd((io*)obj1);
+            // The same delegate proxy object, created lazily by dfx, is used for both events. Both
+            // handlers therefore call back into this same native view.
+            CResultsViewerView* delegateProxyType1 = (CResultsViewerView*)((nint)o + 268);
+            
+            // Wire PaneHeaderTextUpdatedEvent
+            controller1.PaneHeaderTextUpdatedEvent += new Controller.PaneHeaderTextUpdatedEventHandler(Module1.dfx((im*)delegateProxyType1, o).OnPaneHeaderTextUpdated);
+            
+            // Wire ResultsViewerRequestEvent
+            Module1.ckd((io*)obj1).ResultsViewerRequestEvent += new Controller.ResultsViewerRequestEventHandler(Module1.dfx((im*)delegateProxyType1, o).OnResultsViewerRequest);
+            
+            *(int*)((nint)o + 256) = 1;
+            // The flag at offset 256 is set only after both events are wired. A message is then
+            // posted to the window handle at offset 116, so it is handled later on that window's
+            // thread and not inside this call.
+            Module1.drv(*(int*)((nint)o + 116), 0U, 1071U, 0);
+        }
+    }
+
+    /// <summary>Processes windows messages before they are dispatched.</summary>
+    /// <returns>Nonzero if the message was translated and should not be dispatched; 0 if the message was not translated and should be dispatched.</returns>
+    internal static unsafe int dfg(CResultsViewerView* o, tagMSG* pMsg)
+    {
+        return Module1.ebe((CWinFormsView*)o, pMsg);
+    }
+
+    internal static unsafe void dfh(CResultsViewerView* o, CView* pSender, int lHint, CObject* pHint)
+    {
+    }
+    #endregion
+
+    #region CResultsViewerView
+
+    /// <summary>Sets the displayed view.</summary>
+    internal static unsafe void dfi(CResultsViewerView* o, CDocFrame.ViewType viewType)
+    {
+        // View types other than 7, 8 and 9 fall back to controller view 0, the same as type 7.
+        Controller.ViewType mcppHandle = (Controller.ViewType)0;
+        switch (viewType)
+        {
+            case (CDocFrame.ViewType)7:
+                mcppHandle = (Controller.ViewType)0;
+                break;
+            case (CDocFrame.ViewType)8:
+                mcppHandle = (Controller.ViewType)1;
+                break;
+            case (CDocFrame.ViewType)9:
+                mcppHandle = (Controller.ViewType)2;
+                break;
+        }
+        // This needs the controller created in dff. It is not checked for null here.
+        Module1.ckd((io*)((nint)o + 264)).SetDisplayedView(mcppHandle, true);
+    }
+
+    /// <summary>Sets whether CResultsViewerView view should be displayed in calendar format.</summary>
+    /// <param name="bDisplayCalendarFormat">Whether or not CResultsViewerView view should be displayed in calendar format.</param>
+    internal static unsafe void dfk(CResultsViewerView* o, int bDisplayCalendarFormat)
+    {
+        *(int*)((nint)o + 252) = bDisplayCalendarFormat;
+        int num;
+        if (bDisplayCalendarFormat != 0)
+        {
+            num = 1;
+        }
+        else
+        {
+            num = 0;
+        }
+        bool flag = num != 0;
+        Module1.ckd((io*)((nint)o + 264)).SetDisplayCalendarFormat(flag);
+    }
+
+    /// <summary>Publishes the format of the currently displayed view to an external request.</summary>
+    internal static unsafe void dfl(CResultsViewerView* o)
+    {
+        Module1.ckd((io*)((nint)o + 264)).OnFilePublish();
+    }
+    #endregion
+
+    #region managed_element
+    [System.Security.SecuritySafeCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe lk* dfs(lk* o)
+    {
+        // A handle to null is allocated so that the slot always holds a valid GCHandle. dfu and
+        // dfv can then set or read the target without allocating. dft must be called exactly once
+        // to free it.
+        IntPtr gcroot = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
+        *(int*)o = (int)gcroot;
+        return o;
+    }
+
+    [System.Security.SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe void dft(lk* o)
+    {
+        // After Free the slot is zeroed. Any later read through dfv or dfu would then cast a zero
+        // IntPtr to GCHandle, which throws.
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        handle.Free();
+        *(int*)o = 0;
+    }
+
+    [System.Security.SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe lk* dfu(lk* o, CYLATRO.ResultsViewer.ViewCollection val)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        // Replacing the target keeps the same handle. The previous object is no longer rooted by
+        // this slot.
+        handle.Target = val;
+        return o;
+    }
+
+    [System.Security.SecuritySafeCritical]
+
+    internal static unsafe CYLATRO.ResultsViewer.ViewCollection dfv(lk* o)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        return (CYLATRO.ResultsViewer.ViewCollection)handle.Target;
+    }
+    #endregion
+
+    #region delegate_map
+    internal static unsafe CResultsViewerView.delegate_proxy_type dfx(im* o, CResultsViewerView* pNativeTarget)
+    {
+        // The handle slot sits 4 bytes into the delegate map. The proxy is created on first use
+        // and then reused, so repeated calls give the same proxy for the first native target. A
+        // different pNativeTarget passed later is ignored.
+        im* pThis = (im*)((nint)o + 4);
+        if (dgc((je*)pThis) == null)
+            dgb((je*)pThis, new CResultsViewerView.delegate_proxy_type(pNativeTarget));
+        return dgc((je*)pThis);
+    }
+
+    [System.Security.SecuritySafeCritical]
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe je* dfz(je* o)
+    {
+        // Same allocate-null-handle rule as dfs: this must run before dgb or dgc, and dga frees
+        // the handle exactly once.
+        IntPtr gcroot = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
+        *(int*)o = (int)gcroot;
+        return o;
+    }
+
+    [System.Security.SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe void dga(je* o)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        handle.Free();
+        *(int*)o = 0;
+    }
+
+    [System.Security.SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe je* dgb(je* o, CResultsViewerView.delegate_proxy_type val)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        handle.Target = val;
+        return o;
+    }
+
+    [System.Security.SecuritySafeCritical]
+
+    internal static unsafe CResultsViewerView.delegate_proxy_type dgc(je* o)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        return (CResultsViewerView.delegate_proxy_type)handle.Target;
+    }
+
+    [System.Security.SecuritySafeCritical]
+
+    internal static unsafe CResultsViewerView.delegate_proxy_type dgd(je* o)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        return (CResultsViewerView.delegate_proxy_type)handle.Target;
+    }
+    #endregion
+
+    #region Dynamic creation
+
+    /// <returns>An object of a compatible type.</returns>
+    internal static unsafe CObject* dgm()
+    {
+        // Same creation pattern as dev, with a 420-byte block.
+        CScheduledGridView* obj = (CScheduledGridView*)Module1.@new(420U);
+        CScheduledGridView* piNewScheduledGridView;
+        bool flag = false;
+        try
+        {
+            piNewScheduledGridView = obj != null ? Module1.dgq(obj) : (CScheduledGridView*)null;
+            flag = true;
+        }
+        finally
+        {
+            if (!flag)
+                Module1.___CxxCallUnwindDelDtor((delegate*<void*, void>)&Module1.bzm, (void*)obj);
+        }
+        return (CObject*)piNewScheduledGridView;
+    }
+    #endregion
+    #region IDD
+
+    /// <returns>CRuntimeClass</returns>
+    internal static unsafe CRuntimeClass* dgn()
+    {
+        return Module1.dmu();
+    }
+    #endregion
+
+    #region CDXAppForm
+
+    internal static unsafe AFX_MSGMAP* dgt(CScheduledGridView* o)
+    {
+        return Module1.dgu();
+    }
+    #endregion
+
+    #region CAppForm
+
+    internal static unsafe uint dhs(CScheduledGridView* o)
+    {
+        // A value of 0 at offset 396 gives 10 and 1 gives 11. Any other value also gives 10.
+        uint num = 10;
+        int mcppHandle = *(int*)((nint)o + 396);
+        if (mcppHandle != 0)
+        {
+            if (mcppHandle == 1)
+                num = 11U;
+        }
+        else
+            num = 10U;
+        return num;
+    }
+
+    #endregion
+
+    #region delegate_map
+    internal static unsafe CScheduledGridView.delegate_proxy_type dhv(li* o, CScheduledGridView* pNativeTarget)
+    {
+        // Same lazy, single-proxy rule as dfx, with the slot 4 bytes into the map.
+        li* pThis = (li*)((nint)o + 4);
+        if (dia((lj*)pThis) == null)
+            dhz((lj*)pThis, new CScheduledGridView.delegate_proxy_type(pNativeTarget));
+        return dia((lj*)pThis);
+    }
+
+    [System.Security.SecuritySafeCritical]
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe lj* dhx(lj* o)
+    {
+        IntPtr gcroot = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
+        *(int*)o = (int)gcroot;
+        return o;
+    }
+
+    [System.Security.SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe void dhy(lj* o)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        handle.Free();
+        *(int*)o = 0;
+    }
+
+    [System.Security.SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe lj* dhz(lj* o, CScheduledGridView.delegate_proxy_type val)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        handle.Target = val;
+        return o;
+    }
+
+    [System.Security.SecuritySafeCritical]
+
+    internal static unsafe CScheduledGridView.delegate_proxy_type dia(lj* o)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        return (CScheduledGridView.delegate_proxy_type)handle.Target;
+    }
+    #endregion
+
+    #region delegate_map
+
+    [System.Security.SecuritySafeCritical]
+
+    internal static unsafe CScheduledGridView.delegate_proxy_type dib(lj* o)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        return (CScheduledGridView.delegate_proxy_type)handle.Target;
+    }
+    #endregion
+
+    #region CBasePane
+
+    internal static unsafe uint dig(CBasePane* o)
+    {
+        return (uint)(*(int*)((nint)o + 140));
+    }
+
+    internal static unsafe CDockSite* dih(CBasePane* o)
+    {
+        return (CDockSite*)(*(int*)((nint)o + 172));
+    }
+
+    internal static unsafe int dii(CBasePane* o)
+    {
+        return *(int*)((nint)o + 120);
+    }
+
+    internal static unsafe int dij(CBasePane* o)
+    {
+        return *(int*)((nint)o + 124);
+    }
+
+    internal static unsafe void dik(CBasePane* o, int bState)
+    {
+        *(int*)((nint)o + 124) = bState;
+    }
+
+    internal static unsafe HICON__* dil(CBasePane* o, int bBigIcon)
+    {
+        // Unlike PostMessage, this is sent and waits for the window to process it. The icon handle
+        // comes back from the window procedure, and the window must exist.
+        return (HICON__*)Module1.SendMessageW(*(int*)((nint)o + 32), 127U, (uint)bBigIcon, 0);
+    }
+
+    internal static unsafe uint dim(CBasePane* o)
+    {
+        return (uint)(*(int*)((nint)o + 144));
+    }
+
+    internal static unsafe uint din(CBasePane* o)
+    {
+        return (uint)(*(int*)((nint)o + 148));
+    }
+
+    internal static unsafe int dio(CBasePane* o)
+    {
+        // Only bit 8 of the value at offset 148 is returned, so a true result is 8, not 1.
+        return *(int*)((nint)o + 148) & 8;
+    }
+
+    internal static unsafe int dip(CBasePane* o)
+    {
+        // Only bit 4 of the value at offset 148 is returned, so a true result is 4, not 1.
+        return *(int*)((nint)o + 148) & 4;
+    }
+
+    internal static unsafe int diq(CBasePane* o)
+    {
+        return 1;
+    }
+
+    internal static unsafe void dir(CBasePane* o, uint dwAlignment)
+    {
+        *(int*)((nint)o + 144) = *(int*)((nint)o + 144) & -61441 | (int)dwAlignment;
+    }
+
+    internal static unsafe void dis(CBasePane* o, uint dwNewStyle)
+    {
+        *(int*)((nint)o + 144) = (int)dwNewStyle;
+    }
+
+    internal static unsafe void dit(CBasePane* o, uint dwNewStyle)
+    {
+        *(int*)((nint)o + 148) = (int)dwNewStyle;
+    }
+
+    internal static unsafe void diu(CBasePane* o, uint dwAlignment)
+    {
+        *(int*)((nint)o + 140) = (int)dwAlignment;
+    }
+
+    internal static unsafe void div(CBasePane* o)
+    {
+    }
+
+    internal static unsafe void diw(CBasePane* o, CPaneDivider* __unnamed000)
+    {
+    }
+
+    internal static unsafe CSize* dix(CBasePane* o, CSize* p, int nLength, int bVert)
+    {
+        *(int*)p = 0;
+        *(int*)((nint)p + 4) = 0;
+        return p;
+    }
+
+    internal static unsafe void diy(CBasePane* o)
+    {
+    }
+
+    internal static unsafe void diz(CBasePane* o, CPaneFrameWnd* pMiniFrame)
+    {
+    }
+
+    internal static unsafe int dja(CBasePane* o)
+    {
+        return 1;
+    }
+
+    internal static unsafe void djb(CBasePane* o, int __unnamed000)
+    {
+    }
+    #endregion
+
+    #region CPane
+
+    internal static unsafe int djd(CPane* o)
+    {
+        return *(int*)((nint)o + 356);
+    }
+
+    internal static unsafe int djf(CPane* o)
+    {
+        return -1;
+    }
+
+    internal static unsafe int djg(CPane* o)
+    {
+        // Returns 1 when the exclusive flag at offset 360 is zero, which is the opposite of djj.
+        return *(int*)((nint)o + 360) == 0 ? 1 : 0;
+    }
+
+    internal static unsafe int djh(CPane* o)
+    {
+        return 1;
+    }
+
+    internal static unsafe void dji(CPane* o, int bExclusive)
+    {
+        *(int*)((nint)o + 360) = bExclusive;
+    }
+
+    internal static unsafe int djj(CPane* o)
+    {
+        return *(int*)((nint)o + 360);
+    }
+
+    internal static unsafe CSize* djk(CPane* o, CSize* p, int bVertDock)
+    {
+        *(int*)p = 0;
+        *(int*)((nint)p + 4) = 0;
+        return p;
+    }
+
+    internal static unsafe int djl(CPane* o, CMenu* __unnamed000)
+    {
+        return 1;
+    }
+
+    internal static unsafe int djm(CPane* o, int nMenuResult)
+    {
+        return 1;
+    }
+
+    internal static unsafe void djn(CPane* o, int* pFlags)
+    {
+    }
+
+    internal static unsafe void djo(CPane* o, int __unnamed000)
+    {
+    }
+    #endregion
+
+    #region CDockablePane
+
+    internal static unsafe void djq(CDockablePane* o, CRect* rectTabAreaTop, CRect* rectTabAreaBottom)
+    {
+        // Both tab areas are always reported empty.
+        Module1.SetRectEmpty((tagRECT*)rectTabAreaTop);
+        Module1.SetRectEmpty((tagRECT*)rectTabAreaBottom);
+    }
+
+    internal static unsafe int djr(CDockablePane* o)
+    {
+        return 1;
+    }
+
+    internal static unsafe int djs(CDockablePane* o)
+    {
+        return 1;
+    }
+
+    internal static unsafe int dju(CDockablePane* o)
+    {
+        return 1;
+    }
+
+    internal static unsafe int djv(CDockablePane* o)
+    {
+        return *(int*)((nint)o + 740);
+    }
+
+    internal static unsafe int djw(CDockablePane* o)
+    {
+        return 1;
+    }
+
+    internal static unsafe int djx(CDockablePane* o)
+    {
+        return *(int*)((nint)o + 716);
+    }
+
+    internal static unsafe int djy(CDockablePane* o)
+    {
+        return 0;
+    }
+
+    internal static unsafe int dkb(CDockablePane* o)
+    {
+        return *(int*)((nint)o + 792);
+    }
+
+    internal static unsafe uint dkc(CDockablePane* o)
+    {
+        return (uint)(*(int*)((nint)o + 788));
+    }
+
+    internal static unsafe void dkd(CDockablePane* o)
+    {
+    }
+
+    internal static unsafe void dke(CDockablePane* o, uint __unnamed000)
+    {
+    }
+    #endregion
+
+    #region managed_element
+
+    internal static unsafe void dkf(CControlCreationInfoEx* o)
+    {
+        // The handle slot here is at offset 4 of the creation info, not offset 0. It is zeroed
+        // after Free, so a second call would throw on the zero handle.
+        GCHandle handle = (GCHandle)(IntPtr)(*(int*)((nint)o + 4));
+        handle.Free();
+        *(int*)((nint)o + 4) = 0;
+    }
+    #endregion
+
+    #region CView
+
+    internal static unsafe void dkg(lm* o)
+    {
+        Module1.drt((CWnd*)o);
+    }
+    #endregion
+
+    #region Dynamic creation
+
+    /// <returns>An object of a compatible type.</returns>
+    internal static unsafe CObject* dkj()
+    {
+        // Same creation pattern as dev, with an 872-byte block.
+        CToolBoxDialogBar* obj = (CToolBoxDialogBar*)Module1.@new(872U);
+        CToolBoxDialogBar* dlgbarNewCustomControlGroup;
+        bool flag = false;
+        try
+        {
+            dlgbarNewCustomControlGroup = obj != null ? Module1.dkm(obj) : (CToolBoxDialogBar*)null;
+            flag = true;
+        }
+        finally
+        {
+            if (!flag)
+                Module1.___CxxCallUnwindDelDtor((delegate*<void*, void>)&Module1.bzm, (void*)obj);
+        }
+        return (CObject*)dlgbarNewCustomControlGroup;
+    }
+    #endregion
+
+    #region IDD
+
+    /// <returns>CRuntimeClass</returns>
+    internal static unsafe CRuntimeClass* dkk()
+    {
+        return Module1.efa();
+    }
+    #endregion
+
+    #region DDX
+
+    internal static unsafe void dkp(CToolBoxDialogBar* o, CDataExchange* pDX)
+    {
+    }
+    #endregion
+
+    #region CDialogBar
+
+    internal static unsafe AFX_MSGMAP* dkq(CToolBoxDialogBar* o)
+    {
+        return Module1.dkr();
+    }
+
+    internal static unsafe int dkv(CToolBoxDialogBar* o, tagMSG* pMsg)
+    {
+        // This one key-down message is reported as translated, so it is never dispatched to the
+        // bar. Every other message goes through the dockable pane's pre-translation.
+        return pMsg->message == 256U && pMsg->wParam == 46U ? 1 : Module1.eey((CDockablePane*)o, pMsg);
+    }
+    #endregion
+
+    #region delegate_map
+    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type dky(ln* o, CManagedComponentToolboxProxy* pNativeTarget)
+    {
+        // Same lazy, single-proxy rule as dfx.
+        ln* pThis = (ln*)((nint)o + 4);
+        if (dld((lo*)pThis) == null)
+            dlc((lo*)pThis, new CManagedComponentToolboxProxy.delegate_proxy_type(pNativeTarget));
+        return dld((lo*)pThis);
+    }
+
+    [System.Security.SecuritySafeCritical]
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe lo* dla(lo* o)
+    {
+        IntPtr gcroot = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
+        *(int*)o = (int)gcroot;
+        return o;
+    }
+
+    [System.Security.SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe void dlb(lo* o)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        handle.Free();
+        *(int*)o = 0;
+    }
+
+    [System.Security.SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe lo* dlc(lo* o, CManagedComponentToolboxProxy.delegate_proxy_type val)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        handle.Target = val;
+        return o;
+    }
+
+    [System.Security.SecuritySafeCritical]
+
+    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type dld(lo* o)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        return (CManagedComponentToolboxProxy.delegate_proxy_type)handle.Target;
+    }
+
+    [System.Security.SecuritySafeCritical]
+
+    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type dle(lo* o)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        return (CManagedComponentToolboxProxy.delegate_proxy_type)handle.Target;
+    }
+    #endregion
+
+    #region CStringArray
+
+    internal static unsafe aw* dlj(CStringArray* o, int nIndex)
+    {
+        // The index is checked against the count at offset 8. Elements are 4 bytes each from the
+        // data pointer at offset 4, so for example index 3 is at data + 12. An out-of-range index
+        // throws an MFC invalid-argument exception, and the return after it is never reached
+        // normally.
+        if (nIndex >= 0 && nIndex < *(int*)((nint)o + 8))
+            return (aw*)(nIndex * 4 + *(int*)((nint)o + 4));
+        Module1.AfxThrowInvalidArgException();
+        return (aw*)0;
+    }
+    #endregion
+
+    #region CWnd
+
+    internal static unsafe void dlk(CWnd* o, uint nType, int cx, int cy)
+    {
+        // The size arguments are ignored, and only the default handling is forwarded.
+        Module1.drs((CWnd*)o);
+    }
+
+    internal static unsafe int dll(CWnd* o, uint dwTime, uint dwFlags)
+    {
+        // The return value is nonzero on success, as AnimateWindow gives it.
+        return Module1.AnimateWindow(*(int*)((nint)o + 32), dwTime, dwFlags);
+    }
+    #endregion
+
+    #region CView
+
+    internal static unsafe void dlm(ls* o)
+    {
+        Module1.drt((CWnd*)o);
+    }
+    #endregion
+
+    #region IDD
+
+    /// <returns>CRuntimeClass</returns>
+    internal static unsafe CRuntimeClass* dlr()
+    {
+        return Module1.dtd();
+    }
+    #endregion
+
+    #region DDX
+
+    internal static unsafe void dlw(CToolBoxIconSelectionPanel* o, CDataExchange* pDX)
+    {
+    }
+    #endregion
+
+    #region CFormView
+
+    internal static unsafe AFX_MSGMAP* dlx(CToolBoxIconSelectionPanel* o)
+    {
+        return Module1.dly();
+    }
+
+    internal static unsafe void dma(CToolBoxIconSelectionPanel* o)
+    {
+    }
+    #endregion
+
+    #region delegate_map
+    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type dmh(lt* o, CIconSelectionPanelProxy* pNativeTarget)
+    {
+        // Same lazy, single-proxy rule as dfx.
+        lt* pThis = (lt*)((nint)o + 4);
+        if (dmm((lu*)pThis) == null)
+            dml((lu*)pThis, new CIconSelectionPanelProxy.delegate_proxy_type(pNativeTarget));
+        return dmm((lu*)pThis);
+    }
+
+    [System.Security.SecuritySafeCritical]
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe lu* dmj(lu* o)
+    {
+        IntPtr gcroot = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
+        *(int*)o = (int)gcroot;
+        return o;
+    }
+
+    [System.Security.SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe void dmk(lu* o)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        handle.Free();
+        *(int*)o = 0;
+    }
+
+    [System.Security.SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe lu* dml(lu* o, CIconSelectionPanelProxy.delegate_proxy_type val)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        handle.Target = val;
+        return o;
+    }
+
+    [System.Security.SecuritySafeCritical]
+
+    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type dmm(lu* o)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        return (CIconSelectionPanelProxy.delegate_proxy_type)handle.Target;
+    }
+
+    [System.Security.SecuritySafeCritical]
+
+    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type dmn(lu* o)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        return (CIconSelectionPanelProxy.delegate_proxy_type)handle.Target;
+    }
+    #endregion
+
+    #region Dynamic creation
+
+    /// <returns>An object of a compatible type.</returns>
+    internal static unsafe CObject* dms()
+    {
+        // Same creation pattern as dev, with a 396-byte block and a null creation context.
+        CWPFView* obj = (CWPFView*)Module1.@new(396U);
+        CWPFView* cwpfviewNewCustomControlGroup;
+        bool flag = false;
+        try
+        {
+            cwpfviewNewCustomControlGroup = obj != null ? Module1.dmw(obj, (CCreateContext*)null) : (CWPFView*)null;
+            flag = true;
+        }
+        finally
+        {
+            if (!flag)
+                Module1.___CxxCallUnwindDelDtor((delegate*<void*, void>)&Module1.bzm, (void*)obj);
+        }
+        return (CObject*)cwpfviewNewCustomControlGroup;
+    }
+    #endregion
+
+    #region IDD
+
+    /// <returns>CRuntimeClass</returns>
+    internal static unsafe CRuntimeClass* dmt()
+    {
+        return Module1.efr();
+    }
+    #endregion
+
+    #region CWPFView
+
+    internal static unsafe AFX_MSGMAP* dmz(CWPFView* o)
+    {
+        return Module1.dna();
+    }
+
+    internal static unsafe int dnb(CWPFView* o, char* lpszClassName, char* lpszWindowName, uint dwStyle, tagRECT* rect, CWnd* pParentWnd, uint nID, CCreateContext* pContext)
+    {
+        int num1 = Module1.efo((CWnd*)o, lpszClassName, lpszWindowName, dwStyle, rect, pParentWnd, nID, pContext);
+        // The WPF element is built from the Type held in the handle slot at offset 380, using its
+        // public parameterless constructor. That Type must be set through dni before creation, or
+        // Activator.CreateInstance throws on a null type.
+        Module1.dnn((jo*)((nint)o + 376), (FrameworkElement)Activator.CreateInstance(Module1.dnj((il*)((nint)o + 380))));
+        ICommandTarget commandTarget = (object)Module1.crg((jo*)((nint)o + 376)) as ICommandTarget;
+        if (commandTarget != null)
+        {
+            CWPFCommandSource source = new CWPFCommandSource();
+            // The command source is held through the handle at offset 384, so it stays alive as
+            // long as the view does. It is stored before Initialize so it is already rooted when
+            // the target starts using it.
+            Module1.dnk((ht*)((nint)o + 384), (object)source);
+            commandTarget.Initialize((ICommandSource)source);
+        }
+        int num2;
+        // Creation counts as successful only when the native window creation succeeded and the
+        // managed element was stored. Either failure returns 0.
+        if (num1 != 0 && Module1.crg((jo*)((nint)o + 376)) != null)
+            num2 = 1;
+        else
+            num2 = 0;
+        return num2;
+    }
+
+    internal static unsafe int dnd(CWPFView* o, tagMSG* pMsg)
+    {
+        // Only this one key-down message is copied to the window handle at offset 392, with its
+        // lParam passed through. After that it still goes through normal pre-translation below, so
+        // it is handled in both places.
+        if (pMsg->message == 256U && pMsg->wParam == 13U)
+            Module1.SendMessageW(*(int*)((nint)o + 392), 256U, 13U, pMsg->lParam);
+        return Module1.efp((CWnd*)o, pMsg);
+    }
+
+    internal static unsafe int dng(CWPFView* o, CDC* pDC)
+    {
+        return 1;
+    }
+    #endregion
+
+    #region managed_element
+
+    [System.Security.SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe il* dni(il* o, Type val)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        handle.Target = val;
+        return o;
+    }
+
+    [System.Security.SecuritySafeCritical]
+
+    internal static unsafe Type dnj(il* o)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        return (Type)handle.Target;
+    }
+    #endregion
+
+    #region managed_element
+
+    [System.Security.SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe ht* dnk(ht* o, object val)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        handle.Target = val;
+        return o;
+    }
+
+    [System.Security.SecuritySafeCritical]
+
+    internal static unsafe object dnl(ht* o)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        return handle.Target;
+    }
+    #endregion
+
+    #region managed_element
+
+    [System.Security.SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe void dnm(jo* o)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        handle.Free();
+        *(int*)o = 0;
+    }
+
+    [System.Security.SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe jo* dnn(jo* o, FrameworkElement val)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        handle.Target = val;
+        return o;
+    }
+    #endregion
+
+    #region managed_element
+
+    [System.Security.SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe void dno(lw* o)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        handle.Free();
+        *(int*)o = 0;
+    }
+
+    [System.Security.SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe lw* dnp(lw* o, HwndSource val)
+    {
+        IntPtr gcroot = new IntPtr(*(int*)o);
+        GCHandle handle = (GCHandle)gcroot;
+        handle.Target = val;
+        return o;
+    }
+    #endregion
+}

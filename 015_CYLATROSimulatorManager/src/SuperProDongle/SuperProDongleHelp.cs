@@ -1,0 +1,18 @@
+namespace SuperProDongle
+{
+	public enum PROTOCOL_FLAG
+	{
+		NSPRO_TCP_PROTOCOL		 =	0x00000001,      // TCP/IP 
+		NSPRO_IPX_PROTOCOL       =  0x00000002,      // IPX
+		NSPRO_NETBEUI_PROTOCOL	 =	0x00000004,      // NetBEUI
+		NSPRO_SAP_PROTOCOL		 =	0x00000008,      // SAP
+	};
+
+	public enum ENUM_SERVER_FLAG
+	{
+		NSPRO_RET_ON_FIRST		 =  0x0000001,
+		NSPRO_GET_ALL_SERVERS    =  0x0000002,
+		NSPRO_RET_ON_FIRST_AVAILABLE  = 0x0000004, 
+	};
+
+}

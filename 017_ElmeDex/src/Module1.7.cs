@@ -1,0 +1,1268 @@
+/*
+ * Supplies raw-memory helpers that the native main window and its managed panels call. The helpers
+ * work on the host's own structures through fixed byte offsets: growable arrays of 12-byte date
+ * values, 16-byte status records, strings and icon pointers; the style and state words of docking
+ * panes; and message handling for the toolbox bar and the WPF view. Managed objects are kept in
+ * GCHandle-backed slots, each a single int field. A slot is allocated (the allocators store the
+ * handle, sometimes with a null target), then retargeted or read, and finally freed, after which
+ * the field is 0. The WPF view creator uses three such slots: a Type, the FrameworkElement built
+ * from it, and a command source. Small flag readers report the value recorded in
+ * __native_dllmain_reason.
+ */
+using System;
+using System.Diagnostics;
+using System.Security;
+using System.Runtime.InteropServices;
+using Microsoft.VisualC.MFC;
+using System.Windows.Controls;
+
+partial class Module1
+{
+    /// <summary>
+    /// Returns a pointer to element index of an array with 16-byte elements. The data pointer is at
+    /// offset 4 and the element count at offset 8, so index 2 with data at 0x1000 gives 0x1020. A
+    /// negative index or one equal to or above the count goes to AfxThrowInvalidArgException
+    /// instead, and the trailing null is reached only if that call returns.
+    /// </summary>
+    internal static unsafe CStaggerAndAlignPolicy.CStatus* idd(CStatusArray* ptr, int index)
+    {
+        if (index >= 0 && index < *(int*)((nint)ptr + 8))
+            return (CStaggerAndAlignPolicy.CStatus*)(index * 16 + *(int*)((nint)ptr + 4));
+        AfxThrowInvalidArgException();
+        return null;
+    }
+
+    /// <summary>
+    /// Resizes a date array laid out as data pointer at 4, size at 8, capacity at 12 and grow step
+    /// at 16, each slot 12 bytes. There are three paths: no buffer yet, the new size fits the
+    /// current capacity, or a larger buffer is needed. Every slot that becomes newly visible has
+    /// its 8-byte value set to 0.0 and the int after it set to 0.
+    /// </summary>
+    internal static unsafe void ide(COleDateTimeArray* ptr, int newsize, int growby)
+    {
+        // A negative size is rejected before any field changes. A negative growby keeps the stored
+        // grow step, so callers pass -1 to resize without changing it.
+        if (newsize < 0)
+            AfxThrowInvalidArgException();
+        if (growby >= 0)
+            *(int*)((nint)ptr + 16) = growby;
+        // Size 0 hands any existing buffer to iwc and clears the pointer, size and capacity, so
+        // the next non-zero resize goes through the first-buffer path.
+        if (newsize == 0)
+        {
+            if (*(int*)((nint)ptr + 4) != 0)
+            {
+                iwc((void*)*(int*)((nint)ptr + 4));
+                *(int*)((nint)ptr + 4) = 0;
+            }
+            *(int*)((nint)ptr + 12) = 0;
+            *(int*)((nint)ptr + 8) = 0;
+        }
+        else
+        {
+            var newData = (ATL.COleDateTime*)(*(int*)((nint)ptr + 4));
+            // First buffer: the capacity is the larger of the grow step and the requested size.
+            // With step 10 and size 3 it holds 10 slots; with step 10 and size 25 it holds 25.
+            if (*(int*)((nint)ptr + 4) == 0)
+            {
+                int growBy = *(int*)((nint)ptr + 16);
+                int nAllocSize;
+                if (newsize <= growBy)
+                    nAllocSize = growBy;
+                else
+                    nAllocSize = newsize;
+                uint allocBytes = (uint)(nAllocSize * 12);
+                newData = (ATL.COleDateTime*)ixy(allocBytes);
+                *(int*)((nint)ptr + 4) = (int)newData;
+                // The whole block is zeroed first, so the slots past the new size but inside the
+                // capacity are zero as well.
+                memset(newData, 0, allocBytes);
+                if (newsize > 0)
+                {
+                    int offset = 0;
+                    int count = newsize;
+                    do
+                    {
+                        var element = (ATL.COleDateTime*)(offset + *(int*)((nint)ptr + 4));
+                        if (element != null)
+                        {
+                            *(double*)element = 0d;
+                            *(int*)((nint)element + 8) = 0;
+                        }
+                        offset += 12;
+                        count--;
+                    }
+                    while (count > 0);
+                }
+                *(int*)((nint)ptr + 8) = newsize;
+                *(int*)((nint)ptr + 12) = nAllocSize;
+            }
+            else if (newsize <= *(int*)((nint)ptr + 12))
+            {
+                int nOldSize = *(int*)((nint)ptr + 8);
+                if (newsize > nOldSize)
+                {
+                    memset((void*)((nint)newData + 12 * nOldSize), 0, (uint)(12 * (newsize - nOldSize)));
+                    // This bound reads the size field, which is still the old size, so the loop
+                    // runs exactly newsize - oldsize times. The field is updated only after the
+                    // loop.
+                    for (int i = 0; i < newsize - *(int*)((nint)ptr + 8); ++i)
+                    {
+                        var element = (ATL.COleDateTime*)(12 * (*(int*)((nint)ptr + 8) + i) + *(int*)((nint)ptr + 4));
+                        if (element != null)
+                        {
+                            *(double*)element = 0d;
+                            *(int*)((nint)element + 8) = 0;
+                        }
+                    }
+                }
+                *(int*)((nint)ptr + 8) = newsize;
+            }
+            else
+            {
+                int nMaxSize = *(int*)((nint)ptr + 12);
+                int nGrowBy = *(int*)((nint)ptr + 16);
+                // With no grow step set, it is derived from the current size: size/8, clamped to
+                // 4..1024. Size 40 gives 5, size 10 gives 1 and so 4, size 10000 gives 1250 and so
+                // 1024.
+                if (nGrowBy == 0)
+                {
+                    int nGrowGuess = *(int*)((nint)ptr + 8) / 8;
+                    if (nGrowGuess >= 4)
+                    {
+                        if (nGrowGuess <= 1024)
+                            nGrowBy = nGrowGuess;
+                        else
+                            nGrowBy = 1024;
+                    }
+                    else
+                    {
+                        nGrowBy = 4;
+                    }
+                }
+                // The new capacity is the larger of old capacity plus step and the requested size.
+                // For capacity 40, step 5 and request 41 the result is 45; for request 100 it is
+                // 100.
+                int nGrow = nGrowBy + nMaxSize;
+                int nNewMax;
+                if (newsize >= nGrow)
+                    nNewMax = newsize;
+                else
+                    nNewMax = nGrow;
+                // Guards that the computed capacity is not below the current one before anything
+                // is allocated.
+                if (nNewMax < nMaxSize)
+                    AfxThrowInvalidArgException();
+                uint newBytes = (uint)(nNewMax * 12);
+                var newData2 = (ATL.COleDateTime*)ixy(newBytes);
+                uint oldBytes = (uint)(*(int*)((nint)ptr + 8) * 12);
+                // Only the live elements, old size times 12 bytes, are copied. A non-zero result
+                // from memcpy_s is passed to AfxCrtErrorCheck.
+                AfxCrtErrorCheck(memcpy_s(newData2, newBytes, (void*)*(int*)((nint)ptr + 4), oldBytes));
+                int nOldSize = *(int*)((nint)ptr + 8);
+                // The tail between the old and new size in the new block is zeroed and then
+                // initialised. Slots past the new size up to the new capacity are left as the
+                // block came from ixy.
+                memset((void*)((nint)newData2 + nOldSize * 12), 0, (uint)((newsize - nOldSize) * 12));
+
+                for (int i = 0; i < newsize - *(int*)((nint)ptr + 8); ++i)
+                {
+                    var element = (ATL.COleDateTime*)((*(int*)((nint)ptr + 8) + i) * 12 + (nint)newData2);
+                    if (element != null)
+                    {
+                        *(double*)element = 0d;
+                        *(int*)((nint)element + 8) = 0;
+                    }
+                }
+
+                // The old buffer goes to iwc only after its contents have been copied. The
+                // pointer, size and capacity are then switched to the new block together.
+                iwc((void*)*(int*)((nint)ptr + 4));
+                *(int*)((nint)ptr + 4) = (int)newData2;
+                *(int*)((nint)ptr + 8) = newsize;
+                *(int*)((nint)ptr + 12) = nNewMax;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Bounds-checked element pointer for the 12-byte date array. With data at 0x2000, index 3
+    /// gives 0x2024. An index outside 0..size-1 goes to AfxThrowInvalidArgException.
+    /// </summary>
+    internal static unsafe ATL.COleDateTime* idf(COleDateTimeArray* ptr, int index)
+    {
+        if (index >= 0 && index < *(int*)((nint)ptr + 8))
+            return (ATL.COleDateTime*)(index * 12 + *(int*)((nint)ptr + 4));
+        AfxThrowInvalidArgException();
+        return null;
+    }
+
+    /// <summary>
+    /// Moves nCount 12-byte date values between the array and the archive. The direction is chosen
+    /// by bit 0 of the archive int at offset 24. A non-zero count with a null element pointer is
+    /// rejected, while a zero count with null passes and does nothing.
+    /// </summary>
+    internal static unsafe void idg(CArchive* ar, ATL.COleDateTime* pElements, int nCount)
+    {
+        uint nChunk;
+
+        if (nCount != 0 && pElements == null)
+            AfxThrowInvalidArgException();
+        // Bit clear: the elements are passed to ita chunk by chunk, and the pointer advances by
+        // chunk*12 bytes after each call.
+        if ((*(int*)((nint)ar + 24) & 1) == 0)
+        {
+            for (uint nRemaining = (uint)nCount; nRemaining > 0; nRemaining -= nChunk, pElements = (ATL.COleDateTime*)((int)(nChunk * 12) + (nint)pElements))
+            {
+                // A chunk holds at most 178956970 elements, and 178956970 * 12 = 2147483640, which
+                // keeps every byte count and pointer step below 2^31. A count of 5 is moved in one
+                // call of 60 bytes.
+                if (nRemaining >= 178956970)
+                    nChunk = 178956970;
+                else
+                    nChunk = nRemaining;
+                ita(ar, (void*)pElements, nChunk * 12);
+            }
+        }
+        else
+        {
+            // Bit set: each chunk is requested from isz. A short return, fewer bytes than
+            // nChunk*12, raises an archive exception with code 3 and stops the loop.
+            for (uint nRemaining = (uint)nCount; nRemaining > 0; nRemaining -= nChunk, pElements = (ATL.COleDateTime*)((int)(nChunk * 12) + (nint)pElements))
+            {
+                if (nRemaining >= 178956970)
+                    nChunk = 178956970;
+                else
+                    nChunk = nRemaining;
+                uint nBytes = nChunk * 12;
+                if (isz(ar, (void*)pElements, nBytes) != nBytes)
+                {
+                    AfxThrowArchiveException(3, 0);
+                    return;
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Sets both halves of the size to zero and returns the same pointer, so the call can be
+    /// chained.
+    /// </summary>
+    internal static unsafe CSize* ieo(CSize* ptr)
+    {
+        *(int*)((nint)ptr + 0) = 0;
+        *(int*)((nint)ptr + 4) = 0;
+        return ptr;
+    }
+
+    /// <summary>
+    /// Stores cx at offset 0 and cy at offset 4, then returns the same pointer.
+    /// </summary>
+    internal static unsafe CSize* ieo(CSize* ptr, int initCX, int initCY)
+    {
+        *(int*)((nint)ptr + 0) = initCX;
+        *(int*)((nint)ptr + 4) = initCY;
+        return ptr;
+    }
+
+    /// <summary>
+    /// Zeroes both coordinates of the point in place.
+    /// </summary>
+    internal static unsafe CPoint* eoa(CPoint* ptr)
+    {
+        *(int*)((nint)ptr + 0) = 0;
+        *(int*)((nint)ptr + 4) = 0;
+        return ptr;
+    }
+
+    /// <summary>
+    /// Copies the four edges of srcRect into this rectangle through CopyRect and returns it.
+    /// </summary>
+    internal static unsafe CRect* eob(CRect* ptr, tagRECT* srcRect)
+    {
+        CopyRect((tagRECT*)ptr, srcRect);
+        return ptr;
+    }
+
+    /// <summary>
+    /// Width is right minus left and height is bottom minus top, written into the caller's size.
+    /// Rect (10,20,110,70) gives 100 x 50, and reversed edges give negative values.
+    /// </summary>
+    internal static unsafe CSize* iep(CRect* ptr, CSize* size)
+    {
+        *(int*)((nint)size + 0) = *(int*)((nint)ptr + 8) - *(int*)((nint)ptr + 0);
+        *(int*)((nint)size + 4) = *(int*)((nint)ptr + 12) - *(int*)((nint)ptr + 4);
+        return size;
+    }
+
+    /// <summary>
+    /// Reinterprets the rectangle as a point. Left and top are its first two ints, so the point is
+    /// the top-left corner and writing through it changes the rectangle.
+    /// </summary>
+    internal static unsafe CPoint* ieq(CRect* ptr)
+    {
+        return (CPoint*)ptr;
+    }
+
+    internal static unsafe void ier(CRect* ptr)
+    {
+        SetRectEmpty((tagRECT*)ptr);
+    }
+
+    /// <summary>
+    /// Registers iex to run at exit through _atexit_m.
+    /// </summary>
+    internal static unsafe void iew()
+    {
+        _atexit_m((delegate*<void>)&iex);
+    }
+
+    /// <summary>
+    /// Calls eqd and then sets cgf to true. The flag is set only after eqd returns normally.
+    /// </summary>
+    internal static unsafe void iey()
+    {
+        eqd();
+        cgf = true;
+    }
+
+    /// <summary>
+    /// Sends message 0x7F with bBigIcon as wParam to the window handle stored at offset 32 and
+    /// returns the result as an icon handle.
+    /// </summary>
+    internal static unsafe HICON__* iez(CWnd* wnd, int bBigIcon)
+    {
+        return (HICON__*)SendMessageW(*(int*)((nint)wnd + 32), 0x7Fu, (uint)bBigIcon, 0);
+    }
+
+    /// <summary>
+    /// Reads the pane word at offset 140; ifq writes the same field.
+    /// </summary>
+    internal static unsafe uint ifc(CBasePane* pane)
+    {
+        return (uint)*(int*)((nint)pane + 140);
+    }
+
+    internal static unsafe CDockSite* ifd(CBasePane* pane)
+    {
+        return (CDockSite*)*(int*)((nint)pane + 172);
+    }
+
+    /// <summary>
+    /// Reads the int at offset 120. It has no setter among these helpers.
+    /// </summary>
+    internal static unsafe int ife(CBasePane* pane)
+    {
+        return *(int*)((nint)pane + 120);
+    }
+
+    /// <summary>
+    /// Reads the int at offset 124, which ifg writes.
+    /// </summary>
+    internal static unsafe int iff(CBasePane* pane)
+    {
+        return *(int*)((nint)pane + 124);
+    }
+
+    internal static unsafe void ifg(CBasePane* ptr, int bState)
+    {
+        *(int*)((nint)ptr + 124) = bState;
+    }
+
+    internal static unsafe HICON__* ifh(CBasePane* ptr, int bBigIcon)
+    {
+        return (HICON__*)SendMessageW(*(int*)((nint)ptr + 32), 127u, (uint)bBigIcon, 0);
+    }
+
+    /// <summary>
+    /// Returns the style word at offset 144. ifo replaces it whole, and ifn changes only its top
+    /// nibble.
+    /// </summary>
+    internal static unsafe uint ifi(CBasePane* pane)
+    {
+        return (uint)*(int*)((nint)pane + 144);
+    }
+
+    /// <summary>
+    /// Returns the word at offset 148, which ifp writes and ifk/ifl test.
+    /// </summary>
+    internal static unsafe uint ifj(CBasePane* pane)
+    {
+        return (uint)*(int*)((nint)pane + 148);
+    }
+
+    /// <summary>
+    /// Returns the masked bit itself, 8 or 0, not 1 or 0, so callers must test for non-zero.
+    /// </summary>
+    internal static unsafe int ifk(CBasePane* pane)
+    {
+        return *(int*)((nint)pane + 148) & 8;
+    }
+
+    /// <summary>
+    /// Returns 4 or 0 from bit 2 of the same word at offset 148.
+    /// </summary>
+    internal static unsafe int ifl(CBasePane* pane)
+    {
+        return *(int*)((nint)pane + 148) & 4;
+    }
+
+    internal static unsafe int ifm(CBasePane* pane)
+    {
+        return 1;
+    }
+
+    /// <summary>
+    /// Clears bits 0xF000 of the style word and ORs in dwAlignment. Style 0x5123 with alignment
+    /// 0x2000 becomes 0x2123. Bits of dwAlignment outside 0xF000 are ORed in as they are.
+    /// </summary>
+    internal static unsafe void ifn(CBasePane* ptr, uint dwAlignment)
+    {
+        *(int*)((nint)ptr + 144) = *(int*)((nint)ptr + 144) & ~0xF000 | (int)dwAlignment;
+    }
+
+    internal static unsafe void ifo(CBasePane* ptr, uint dwNewStyle)
+    {
+        *(int*)((nint)ptr + 144) = (int)dwNewStyle;
+    }
+
+    internal static unsafe void ifp(CBasePane* ptr, uint dwNewStyle)
+    {
+        *(int*)((nint)ptr + 148) = (int)dwNewStyle;
+    }
+
+    internal static unsafe void ifq(CBasePane* ptr, uint dwAlignment)
+    {
+        *(int*)((nint)ptr + 140) = (int)dwAlignment;
+    }
+
+    internal static unsafe void ifr(CBasePane* pane)
+    {
+
+    }
+
+    internal static unsafe void ifs(CBasePane* pane, CPaneDivider* divider)
+    {
+
+    }
+
+    /// <summary>
+    /// Always reports a 0 x 0 size, whatever length and orientation are passed.
+    /// </summary>
+    internal static unsafe CSize* ift(CBasePane* pane, CSize* size, int nLength, int bVert)
+    {
+        *(int*)((nint)size + 0) = 0;
+        *(int*)((nint)size + 4) = 0;
+        return size;
+    }
+
+    internal static unsafe void ifu(CBasePane* pane)
+    {
+
+    }
+
+    internal static unsafe void ifv(CBasePane* pane, CPaneFrameWnd* pMiniFrame)
+    {
+
+    }
+
+    internal static unsafe int ifw(CBasePane* pane)
+    {
+        return 1;
+    }
+
+    internal static unsafe void ifx(CBasePane* pane, int value)
+    {
+
+    }
+
+    /// <summary>
+    /// Reads the CPane int at offset 356.
+    /// </summary>
+    internal static unsafe int ifz(CPane* ptr)
+    {
+        return *(int*)((nint)ptr + 356);
+    }
+
+    internal static unsafe int igc(CPane* pane)
+    {
+        return -1;
+    }
+
+    /// <summary>
+    /// Returns the inverse of the flag at offset 360, the field igf writes and igg reads: 0 when
+    /// the flag is non-zero, 1 when it is zero.
+    /// </summary>
+    internal static unsafe int igd(CPane* pane)
+    {
+        return *(int*)((nint)pane + 360) != 0 ? 0 : 1;
+    }
+
+    internal static unsafe int ige(CPane* pane)
+    {
+        return 1;
+    }
+
+    internal static unsafe void igf(CPane* ptr, int bExclusive)
+    {
+        *(int*)((nint)ptr + 360) = bExclusive;
+    }
+
+    internal static unsafe int igg(CPane* ptr)
+    {
+        return *(int*)((nint)ptr + 360);
+    }
+
+    /// <summary>
+    /// Always reports a 0 x 0 size regardless of bVertDock.
+    /// </summary>
+    internal static unsafe CSize* igh(CPane* pane, CSize* size, int bVertDock)
+    {
+        *(int*)((nint)size + 0) = 0;
+        *(int*)((nint)size + 4) = 0;
+        return size;
+    }
+
+    internal static unsafe int igi(CPane* pane, CMenu* menu)
+    {
+        return 1;
+    }
+
+    internal static unsafe int igj(CPane* pane, int nMenuResult)
+    {
+        return 1;
+    }
+
+    internal static unsafe void igk(CPane* pane, int* value)
+    {
+
+    }
+
+    internal static unsafe void igl(CPane* pane, int value)
+    {
+
+    }
+
+    /// <summary>
+    /// Calls etw and etx in that order and then sets bub to true.
+    /// </summary>
+    internal static unsafe void ign()
+    {
+        etw();
+        etx();
+        bub = true;
+    }
+
+    /// <summary>
+    /// Empties both tab-area rectangles through SetRectEmpty, leaving no tab area at the top or
+    /// bottom.
+    /// </summary>
+    internal static unsafe void igo(CDockablePane* pane, CRect* rectTabAreaTop, CRect* rectTabAreaBottom)
+    {
+        SetRectEmpty((tagRECT*)rectTabAreaTop);
+        SetRectEmpty((tagRECT*)rectTabAreaBottom);
+    }
+
+    internal static unsafe int igp(CDockablePane* pane)
+    {
+        return 1;
+    }
+
+    internal static unsafe int igq(CDockablePane* pane)
+    {
+        return 1;
+    }
+
+    internal static unsafe int igs(CDockablePane* pane)
+    {
+        return 1;
+    }
+
+    /// <summary>
+    /// Reads the dockable pane int at offset 740.
+    /// </summary>
+    internal static unsafe int igt(CDockablePane* pane)
+    {
+        return *(int*)((nint)pane + 740);
+    }
+
+    internal static unsafe int igu(CDockablePane* pane)
+    {
+        return 1;
+    }
+
+    /// <summary>
+    /// Reads the dockable pane int at offset 716.
+    /// </summary>
+    internal static unsafe int igv(CDockablePane* pane)
+    {
+        return *(int*)((nint)pane + 716);
+    }
+
+    internal static unsafe int igw(CDockablePane* pane)
+    {
+        return 0;
+    }
+
+    /// <summary>
+    /// Ignores the pane and returns the int that elk points to, so every pane gets the same value.
+    /// </summary>
+    internal static unsafe int igz(CDockablePane* pane)
+    {
+        return *elk;
+    }
+
+    /// <summary>
+    /// Reads the dockable pane word at offset 788.
+    /// </summary>
+    internal static unsafe uint iha(CDockablePane* ptr)
+    {
+        return (uint)*(int*)((nint)ptr + 788);
+    }
+
+    internal static unsafe void ihb(CDockablePane* pane)
+    {
+
+    }
+
+    internal static unsafe void ihc(CDockablePane* pane, uint value)
+    {
+
+    }
+
+    /// <summary>
+    /// Points the GCHandle stored at offset 4 at p and records hk at offset 0. The slot must have
+    /// been set up by ihe first, because converting a 0 field back to a GCHandle throws
+    /// InvalidOperationException.
+    /// </summary>
+    internal static unsafe void ihd(CControlCreationInfoEx* info, object p, CControlCreationInfo.HandleKind hk)
+    {
+        var gch = (GCHandle)(IntPtr)(*(int*)((nint)info + 4));
+        gch.Target = p;
+        *(int*)((nint)info + 0) = (int)hk;
+    }
+
+    /// <summary>
+    /// Runs jhc on the base part, then stores a fresh GCHandle with a null target at offset 4. ihd
+    /// later retargets it and ihf releases it.
+    /// </summary>
+    internal static unsafe CControlCreationInfoEx* ihe(CControlCreationInfoEx* info)
+    {
+        jhc((CControlCreationInfo*)info);
+        *(int*)((nint)info + 4) = (int)(IntPtr)GCHandle.Alloc(null);
+        return info;
+    }
+
+    /// <summary>
+    /// Frees the handle at offset 4 and zeroes the field. The object must not be passed to ihd or
+    /// ihf again afterwards.
+    /// </summary>
+    internal static unsafe void ihf(CControlCreationInfoEx* info)
+    {
+        var gch = (GCHandle)(IntPtr)(*(int*)((nint)info + 4));
+        gch.Free();
+        *(int*)((nint)info + 4) = 0;
+    }
+
+    internal static unsafe void ihh(ToolBoxControlHost* host)
+    {
+        itv((CWnd*)host);
+    }
+
+    /// <summary>
+    /// Forwards the event to jha with the window pointer held at offset 8 of the proxy. sender and
+    /// e are not used.
+    /// </summary>
+    internal static unsafe void ihi(CManagedComponentToolboxProxy* proxy, object sender, EventArgs e)
+    {
+        jha((CWnd*)*(int*)((nint)proxy + 8));
+    }
+
+    internal static unsafe CObject* ihl()
+    {
+        var bar = (CToolBoxDialogBar*)@new(872u);
+        CToolBoxDialogBar* result;
+        bool constructed = false;
+        try
+        {
+            if (bar != null)
+                result = ihp(bar);
+            else
+                result = null;
+            constructed = true;
+        }
+        finally
+        {
+            if (!constructed)
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)&eov, bar);
+        }
+        return (CObject*)result;
+    }
+
+    internal static unsafe CRuntimeClass* ihm()
+    {
+        return jhh();
+    }
+
+    internal static unsafe void ihu(CToolBoxDialogBar* bar, CDataExchange* pDX)
+    {
+
+    }
+
+    internal static unsafe AFX_MSGMAP* ihv(CToolBoxDialogBar* bar)
+    {
+        return ihw();
+    }
+
+    /// <summary>
+    /// Checks the message field (offset 4) for 256 and wParam (offset 8) for 46. That combination
+    /// returns 1 without reaching jhf; every other message is decided by jhf.
+    /// </summary>
+    internal static unsafe int iia(CToolBoxDialogBar* bar, tagMSG* pMsg)
+    {
+        int result;
+
+        if (256 == *(int*)((nint)pMsg + 4) && 46 == *(int*)((nint)pMsg + 8))
+            result = 1;
+        else
+            result = jhf((CDockablePane*)bar, pMsg);
+        return result;
+    }
+
+    internal static unsafe void iic(CToolBoxDialogBar* bar)
+    {
+        jha((CWnd*)bar);
+    }
+
+    /// <summary>
+    /// Lazily creates the proxy delegate in the handle slot at map+4. The first call builds it
+    /// around pNativeTarget, and later calls return the stored delegate and ignore the new target.
+    /// The slot must already hold a handle from iih.
+    /// </summary>
+    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type iif(msclr.delegate_map.@internal.ToolboxProxyDelegateMap* map, CManagedComponentToolboxProxy* pNativeTarget)
+    {
+        var handle = (ToolboxProxyDelegateHandle*)((nint)map + 4);
+        if (iik(handle) == null)
+            iij(handle, new CManagedComponentToolboxProxy.delegate_proxy_type(pNativeTarget));
+        return iik(handle);
+    }
+
+    [DebuggerStepThrough]
+    [SecuritySafeCritical]
+    internal static unsafe ToolboxProxyDelegateHandle* iih(ToolboxProxyDelegateHandle* handle)
+    {
+        IntPtr gch = (IntPtr)GCHandle.Alloc(null);
+        *(int*)((nint)handle + 0) = (int)gch.ToPointer();
+        return handle;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe void iii(ToolboxProxyDelegateHandle* handle)
+    {
+        var value = new IntPtr(*(int*)handle);
+        var gch = (GCHandle)value;
+        gch.Free();
+        *(int*)((nint)handle + 0) = 0;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe ToolboxProxyDelegateHandle* iij(ToolboxProxyDelegateHandle* handle, CManagedComponentToolboxProxy.delegate_proxy_type t)
+    {
+        var value = new IntPtr(*(int*)handle);
+        var gch = (GCHandle)value;
+        gch.Target = t;
+        return handle;
+    }
+
+    /// <summary>
+    /// Reads the delegate held by the slot, which is null until iij has set one; iil reads it the
+    /// same way.
+    /// </summary>
+    [SecuritySafeCritical]
+    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type iik(ToolboxProxyDelegateHandle* handle)
+    {
+        var value = new IntPtr(*(int*)handle);
+        var gch = (GCHandle)value;
+        return (CManagedComponentToolboxProxy.delegate_proxy_type)gch.Target;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type iil(ToolboxProxyDelegateHandle* handle)
+    {
+        var value = new IntPtr(*(int*)handle);
+        var gch = (GCHandle)value;
+        return (CManagedComponentToolboxProxy.delegate_proxy_type)gch.Target;
+    }
+
+    /// <summary>
+    /// Reads the WinForms site at offset 108. With no site the result is null. Otherwise the
+    /// control from hdc is cast to ToolBox, and the cast throws InvalidCastException if it is
+    /// another control type. iir behaves identically.
+    /// </summary>
+    internal static unsafe ToolBoxCtrl.ToolBox iiq(ToolBoxControlHost* host)
+    {
+        var site = (CWinFormsControlSite*)*(int*)((nint)host + 108);
+        System.Windows.Forms.Control control = null;
+        if (site != null)
+            control = hdc(site);
+        return (ToolBoxCtrl.ToolBox)control;
+    }
+
+    internal static unsafe ToolBoxCtrl.ToolBox iir(ToolBoxControlHost* host)
+    {
+        var site = (CWinFormsControlSite*)*(int*)((nint)host + 108);
+        System.Windows.Forms.Control control = null;
+        if (site != null)
+            control = hdc(site);
+        return (ToolBoxCtrl.ToolBox)control;
+    }
+
+    /// <summary>
+    /// Returns a pointer to string index in an array of 4-byte entries, with the same 0..size-1
+    /// check and exception as the other array accessors.
+    /// </summary>
+    internal static unsafe ATL.CString* ikf(CStringArray* ptr, int iIndex)
+    {
+        if (iIndex >= 0 && iIndex < *(int*)((nint)ptr + 8))
+            return (ATL.CString*)(iIndex * 4 + *(int*)((nint)ptr + 4));
+        AfxThrowInvalidArgException();
+        return null;
+    }
+
+    internal static unsafe void ikk()
+    {
+        _atexit_m((delegate*<void>)&ikl);
+    }
+
+    internal static unsafe void ikm()
+    {
+        eqd();
+        cgf = true;
+    }
+
+    /// <summary>
+    /// Resizes by calling itu on the window. The new type and size are not used.
+    /// </summary>
+    internal static unsafe void ikn(CWnd* wnd, uint nType, int cx, int cy)
+    {
+        itu(wnd);
+    }
+
+    /// <summary>
+    /// Passes the window handle at offset 32 with dwTime and dwFlags to AnimateWindow and returns
+    /// its result.
+    /// </summary>
+    internal static unsafe int iko(CWnd* wnd, uint dwTime, uint dwFlags)
+    {
+        return AnimateWindow(*(int*)((nint)wnd + 32), dwTime, dwFlags);
+    }
+
+    internal static unsafe void ikp()
+    {
+        etw();
+        etx();
+        bub = true;
+    }
+
+    internal static unsafe void ikr(IconSelectionControlHost* host)
+    {
+        itv((CWnd*)host);
+    }
+
+    /// <summary>
+    /// Forwards the event as the int at offset 12 of the proxy to ilm. sender and eventArgs are not
+    /// used.
+    /// </summary>
+    internal static unsafe void ikt(CIconSelectionPanelProxy* proxy, object sender, EventArgs eventArgs)
+    {
+        ilm(*(int*)((nint)proxy + 12));
+    }
+
+    internal static unsafe CRuntimeClass* ikx()
+    {
+        return ivf();
+    }
+
+    internal static unsafe void ilf(CToolBoxIconSelectionPanel* panel, CDataExchange* pDX)
+    {
+
+    }
+
+    internal static unsafe AFX_MSGMAP* ilg(CToolBoxIconSelectionPanel* panel)
+    {
+        return ilh();
+    }
+
+    internal static unsafe void ilj(CToolBoxIconSelectionPanel* panel)
+    {
+
+    }
+
+    /// <summary>
+    /// Same lazy pattern as iif for the icon panel. The slot at map+4, allocated by ilt, is filled
+    /// once with a delegate for pNativeTarget, and that same delegate is returned from then on.
+    /// </summary>
+    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type ilr(msclr.delegate_map.@internal.IconPanelProxyDelegateMap* map, CIconSelectionPanelProxy* pNativeTarget)
+    {
+        var handle = (IconPanelProxyDelegateHandle*)((nint)map + 4);
+        if (ilw(handle) == null)
+            ilv(handle, new CIconSelectionPanelProxy.delegate_proxy_type(pNativeTarget));
+        return ilw(handle);
+    }
+
+    [SecuritySafeCritical]
+    [DebuggerStepThrough]
+    internal static unsafe IconPanelProxyDelegateHandle* ilt(IconPanelProxyDelegateHandle* handle)
+    {
+        IntPtr gch = (IntPtr)GCHandle.Alloc(null);
+        *(int*)((nint)handle + 0) = (int)gch.ToPointer();
+        return handle;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe void ilu(IconPanelProxyDelegateHandle* handle)
+    {
+        var value = new IntPtr(*(int*)handle);
+        var gch = (GCHandle)value;
+        gch.Free();
+        *(int*)((nint)handle + 0) = 0;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe IconPanelProxyDelegateHandle* ilv(IconPanelProxyDelegateHandle* handle, CIconSelectionPanelProxy.delegate_proxy_type t)
+    {
+        var value = new IntPtr(*(int*)handle);
+        var gch = (GCHandle)value;
+        gch.Target = t;
+        return handle;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type ilw(IconPanelProxyDelegateHandle* handle)
+    {
+        var value = new IntPtr(*(int*)handle);
+        var gch = (GCHandle)value;
+        return (CIconSelectionPanelProxy.delegate_proxy_type)gch.Target;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type ilx(IconPanelProxyDelegateHandle* handle)
+    {
+        var value = new IntPtr(*(int*)handle);
+        var gch = (GCHandle)value;
+        return (CIconSelectionPanelProxy.delegate_proxy_type)gch.Target;
+    }
+
+    /// <summary>
+    /// Returns the element count stored at offset 8 of the icon array; imc checks indexes against
+    /// the same field.
+    /// </summary>
+    internal static unsafe int imb(CPresentationIconArray_Idl* ptr)
+    {
+        return *(int*)((nint)ptr + 8);
+    }
+
+    /// <summary>
+    /// Returns the address of the icon pointer at iIndex, with 4-byte entries after the data
+    /// pointer at offset 4. Out-of-range indexes throw.
+    /// </summary>
+    internal static unsafe CPresentationIcon** imc(CPresentationIconArray_Idl* ptr, int iIndex)
+    {
+        if (iIndex >= 0 && iIndex < *(int*)((nint)ptr + 8))
+            return (CPresentationIcon**)(iIndex * 4 + *(int*)((nint)ptr + 4));
+        AfxThrowInvalidArgException();
+        return null;
+    }
+
+    /// <summary>
+    /// Same site lookup at offset 108 as iiq, cast to IconSelectionControl. It yields null without
+    /// a site and throws InvalidCastException for another control type.
+    /// </summary>
+    internal static unsafe ToolBoxCtrl.IconSelectionControl ime(IconSelectionControlHost* host)
+    {
+        var site = (CWinFormsControlSite*)*(int*)((nint)host + 108);
+        System.Windows.Forms.Control control = null;
+        if (site != null)
+            control = hdc(site);
+        return (ToolBoxCtrl.IconSelectionControl)control;
+    }
+
+    internal static unsafe ToolBoxCtrl.IconSelectionControl imf(IconSelectionControlHost* host)
+    {
+        var site = (CWinFormsControlSite*)*(int*)((nint)host + 108);
+        System.Windows.Forms.Control control = null;
+        if (site != null)
+            control = hdc(site);
+        return (ToolBoxCtrl.IconSelectionControl)control;
+    }
+
+    internal static unsafe void iny()
+    {
+        _atexit_m((delegate*<void>)&inz);
+    }
+
+    internal static unsafe void ioa()
+    {
+        eqd();
+        cgf = true;
+    }
+
+    /// <summary>
+    /// Sets the int at offset 28 of the command UI object to 1.
+    /// </summary>
+    internal static unsafe void iob(CCmdUI* cmdUI)
+    {
+        *(int*)((nint)cmdUI + 28) = 1;
+    }
+
+    internal static unsafe void ioc()
+    {
+        etw();
+        etx();
+        bub = true;
+    }
+
+    internal static unsafe uint iod(CCoreView* ptr)
+    {
+        return 0;
+    }
+
+    /// <summary>
+    /// Reserves 396 bytes and constructs the view through ioi with a null argument. On an exception
+    /// during construction the block is handed to ___CxxCallUnwindDelDtor with eov. A null block
+    /// yields null.
+    /// </summary>
+    internal static unsafe CObject* ioe()
+    {
+        var view = (CWPFView*)@new(396u);
+        CWPFView* result;
+        bool constructed = false;
+        try
+        {
+            if (view != null)
+                result = ioi(view, null);
+            else
+                result = null;
+            constructed = true;
+        }
+        finally
+        {
+            if (!constructed)
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)&eov, view);
+        }
+        return (CObject*)result;
+    }
+
+    internal static unsafe CRuntimeClass* iof()
+    {
+        return jhy();
+    }
+
+    internal static unsafe AFX_MSGMAP* iol(CWPFView* view)
+    {
+        return iom();
+    }
+
+    /// <summary>
+    /// Creates the window through jhv, then builds the WPF element from the Type held at offset 380
+    /// and stores it in the handle at offset 376. The element is built even when jhv reports
+    /// failure. The cast throws InvalidCastException if the type is not a FrameworkElement, and
+    /// Activator.CreateInstance throws if no Type was set.
+    /// </summary>
+    internal static unsafe int ion(CWPFView* view, char* lpszClassName, char* lpszWindowName, uint dwStyle, tagRECT* rect, CWnd* pParentWnd, uint nID, CCreateContext* pContext)
+    {
+        var created = jhv((CWnd*)view, lpszClassName, lpszWindowName, dwStyle, rect, pParentWnd, nID, pContext);
+        ipa((CSafeGcHandle*)((nint)view + 376), (System.Windows.FrameworkElement)Activator.CreateInstance(iov((TypeHandle*)((nint)view + 380))));
+        int result;
+        // Only an element that implements ICommandTarget receives a new CWPFCommandSource. The
+        // source is stored at offset 384 before Initialize is called, and that slot must already
+        // be allocated.
+        var target = (object)grf((CSafeGcHandle*)((nint)view + 376)) as ICommandTarget;
+        if (target != null)
+        {
+            var commandSource = new CWPFCommandSource();
+            iow((CGcHandle*)((nint)view + 384), commandSource);
+            target.Initialize((ICommandSource)commandSource);
+        }
+        // Succeeds only when jhv returned non-zero and the element slot holds an object. Failure
+        // from either side gives 0.
+        if (created != 0 && (object)grf((CSafeGcHandle*)((nint)view + 376)) != null)
+            result = 1;
+        else
+            result = 0;
+        return result;
+    }
+
+    internal static unsafe int iop(CWPFView* view, tagMSG* pMsg)
+    {
+        // When the message is 256 with wParam 13, the same message number and key, with the
+        // original lParam, is also sent to the window handle at offset 392. The message is still
+        // passed on to jhw afterwards, so this does not consume it.
+        if (*(int*)((nint)pMsg + 4) == 256 && *(int*)((nint)pMsg + 8) == 13)
+        {
+            SendMessageW(*(int*)((nint)view + 392), 0x100u, 13u, *(int*)((nint)pMsg + 12));
+        }
+        return jhw((CWnd*)view, pMsg);
+    }
+
+    /// <summary>
+    /// Always reports 1 and paints nothing.
+    /// </summary>
+    internal static unsafe int ios(CWPFView* view, CDC* pDC)
+    {
+        return 1;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe TypeHandle* iou(TypeHandle* handle, Type t)
+    {
+        var value = new IntPtr(*(int*)handle);
+        var gch = (GCHandle)value;
+        gch.Target = t;
+        return handle;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe Type iov(TypeHandle* handle)
+    {
+        var value = new IntPtr(*(int*)handle);
+        var gch = (GCHandle)value;
+        return (Type)gch.Target;
+    }
+
+    /// <summary>
+    /// Allocates a handle whose initial target is t and stores it in the slot. iow can later
+    /// replace the target, and iox reads it back.
+    /// </summary>
+    internal static unsafe CGcHandle* hee(CGcHandle* handle, object t)
+    {
+        IntPtr gch = (IntPtr)GCHandle.Alloc(t);
+        *(int*)((nint)handle + 0) = (int)gch.ToPointer();
+        return handle;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe CGcHandle* iow(CGcHandle* handle, object t)
+    {
+        var value = new IntPtr(*(int*)handle);
+        var gch = (GCHandle)value;
+        gch.Target = t;
+        return handle;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe object iox(CGcHandle* handle)
+    {
+        var value = new IntPtr(*(int*)handle);
+        var gch = (GCHandle)value;
+        return gch.Target;
+    }
+
+    /// <summary>
+    /// Allocates the element slot with t as its first target. ion relies on this having happened
+    /// before it calls ipa on offset 376.
+    /// </summary>
+    internal static unsafe CSafeGcHandle* ioy(CSafeGcHandle* handle, System.Windows.FrameworkElement t)
+    {
+        IntPtr gch = (IntPtr)GCHandle.Alloc(t);
+        *(int*)((nint)handle + 0) = (int)gch.ToPointer();
+        return handle;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe void ioz(CSafeGcHandle* handle)
+    {
+        var value = new IntPtr(*(int*)handle);
+        var gch = (GCHandle)value;
+        gch.Free();
+        *(int*)((nint)handle + 0) = 0;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static unsafe CSafeGcHandle* ipa(CSafeGcHandle* handle, System.Windows.FrameworkElement t)
+    {
+        var value = new IntPtr(*(int*)handle);
+        var gch = (GCHandle)value;
+        gch.Target = t;
+        return handle;
+    }
+
+    /// <summary>
+    /// Allocates the HwndSource slot with t as its target. ipd retargets it, ipe and ipf read it,
+    /// and ipc frees it and writes 0.
+    /// </summary>
+    internal static unsafe HwndSourceHandle* ipb(HwndSourceHandle* handle, System.Windows.Interop.HwndSource t)
+    {
+        IntPtr gch = (IntPtr)GCHandle.Alloc(t);
+        *(int*)((nint)handle + 0) = (int)gch.ToPointer();
+        return handle;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe void ipc(HwndSourceHandle* handle)
+    {
+        var value = new IntPtr(*(int*)handle);
+        var gch = (GCHandle)value;
+        gch.Free();
+        *(int*)((nint)handle + 0) = 0;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal static unsafe HwndSourceHandle* ipd(HwndSourceHandle* handle, System.Windows.Interop.HwndSource t)
+    {
+        var value = new IntPtr(*(int*)handle);
+        var gch = (GCHandle)value;
+        gch.Target = t;
+        return handle;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe System.Windows.Interop.HwndSource ipe(HwndSourceHandle* handle)
+    {
+        var value = new IntPtr(*(int*)handle);
+        var gch = (GCHandle)value;
+        return (System.Windows.Interop.HwndSource)gch.Target;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe System.Windows.Interop.HwndSource ipf(HwndSourceHandle* handle)
+    {
+        var value = new IntPtr(*(int*)handle);
+        var gch = (GCHandle)value;
+        return (System.Windows.Interop.HwndSource)gch.Target;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool ipn()
+    {
+        return __native_dllmain_reason != 0xFFFFFFFF;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool ipo()
+    {
+        return __native_dllmain_reason == 1;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool ipp()
+    {
+        return __native_dllmain_reason == 0;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool ipq()
+    {
+        return __native_dllmain_reason == 0xFFFFFFFF || (__native_dllmain_reason != 1 && __native_dllmain_reason != 0);
+    }
+}
