@@ -164,9 +164,10 @@ namespace Syvenor.DocumentModel
             base.SaveToXML(ref xmlElement);
 
             xmlElement.Add(new XAttribute(kstrDescription, Description));
-            // Rows are not written here, so a save and reload gives a table with an empty row
-            // collection.
             xmlElement.Add(new XAttribute(kstrDoNotInterpolate, DoNotInterpolateBetweenPoints));
+            // One Row per point, in the form LoadFromXML reads; a table with no row collection
+            // writes none.
+            xmlElement.Add(Rows?.Select(r => new XElement(kstrDistributionTableRow, new XAttribute(kstrProb, r.Probability), new XAttribute(kstrDur, r.Time))));
             return xmlElement;
         }
 

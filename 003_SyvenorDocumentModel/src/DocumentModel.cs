@@ -14,6 +14,7 @@ using System.Xml.Linq;
 using Caliburn.Micro;
 using System.IO;
 using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
 using Extensions;
 using Syvenor.DocumentModel.Interfaces;
 using DocumentModel.Interfaces.Enums;
@@ -26,7 +27,10 @@ namespace Syvenor.DocumentModel
 	/// Setters raise change notifications through PropertyChangedBase. LoadFromXML writes scalar
 	/// settings to backing fields directly, so those values change silently. Collections and the
 	/// hierarchy root are assigned through their properties during a load, so they do notify.
+	/// Exported to MEF as IDocumentModel, a new instance per import.
 	/// </summary>
+	[Export(typeof(IDocumentModel))]
+	[PartCreationPolicy(CreationPolicy.NonShared)]
 	public class DocumentModel:  PropertyChangedBase, IDocumentModel
 	{
 		/// <summary>
@@ -581,7 +585,8 @@ namespace Syvenor.DocumentModel
 		/// dictionary stay null until LoadFromXML runs; GetObjectByTag and GetDistributionTableName
 		/// check for that null.
 		/// </summary>
-		public DocumentModel(IDocumentModelTypeFactory factory = null)
+		[ImportingConstructor]
+		public DocumentModel([Import(AllowDefault = true)] IDocumentModelTypeFactory factory = null)
 		{
 		    Factory = factory ?? new DocumentModelTypeFactory();
 		}
@@ -729,9 +734,10 @@ namespace Syvenor.DocumentModel
 
 
 		/// <summary>
-		/// Writes SystemLife, NumCycles and ContractRecoveryPeriod as attributes of a Document
-		/// element. Each collection becomes a child element built by its type's static saver. Any
-		/// failure is rewrapped with a fixed message.
+		/// Writes the settings LoadFromXML reads as attributes of a Document element. Each
+		/// collection becomes a child element built by its type's saver, and the tree is written
+		/// last as a Hierarchy element, so the text loads back into the same model. Any failure is
+		/// rewrapped with a fixed message.
 		/// </summary>
 		public string SaveToXML()
 		{
@@ -758,13 +764,28 @@ namespace Syvenor.DocumentModel
 				// content.
 				XElement capitalCollection = CapitalExpenditureData?.SaveToXML();
 				XElement projectDetailsCollection = ProjectDetailsData?.SaveToXML();
+				XElement locationCollection = new XElement(Location.DESCDATA_ELEMENTLOCATIONS, Locations.Select(l => l.SaveToXML()));
+				XElement maintenanceProfileCollection = new XElement(MaintenanceProfile.DESCDATA_MAINTENANCEPROFILES, MaintenanceProfiles.Select(p => p.SaveToXML()));
+				XElement distributionTableCollection = new XElement(DistributionTable.kstrDistributionTables, DistributionTables.Select(t => t.SaveToXML()));
 
 				// Children follow the order given in this argument list, not the order of the
 				// variables above.
 				XElement xmlDocument = new XElement(kstrElementDocument,
+					new XAttribute(kstrAttributeDocSchemaVersion, kDocumentXMLVersion),
+					new XAttribute(kstrAttributeSystemStartYear, SystemStartYear),
+					new XAttribute(kstrAttributeSystemStartMonth, SystemStartDate.Month),
+					new XAttribute(kstrAttributeSystemStartDay, SystemStartDate.Day),
 					new XAttribute(kstrAttributeSystemLife, SystemLife),
 					new XAttribute(kstrAttributeNumCycles, NumCycles),
 					new XAttribute(kstrAttributeContractRecoveryPeriod, ContractRecoveryPeriod),
+					new XAttribute(kstrAttributeFailureDataUnits, FailureDataUnits),
+					new XAttribute(kstrAttributeRepairDataUnits, RepairDataUnits),
+					new XAttribute(kstrAttributeCurrency, Currency),
+					new XAttribute(kstrAttributeCurrencyMultiplier, CurrencyMultiplier),
+					new XAttribute(kstrAttributeCalcDisplayFailExponential, CalcDisplayFailExponential),
+					new XAttribute(kstrAttributeCalcDisplayFailHoursInFaldatUnit, CalcDisplayFailHoursInFalDatUnit),
+					new XAttribute(kstrAttributeCalcDisplayRepLogNormal, CalcDisplayRepLogNormal),
+					SaveCategoryStrings(Categories.ToList()),
 					nodeCollection,
 					branchCollection,
 					failureCollection,
@@ -779,8 +800,12 @@ namespace Syvenor.DocumentModel
 					vesselCollection,
 					accessoryCollection,
 					safetyCollection,
+					locationCollection,
+					maintenanceProfileCollection,
+					distributionTableCollection,
 					capitalCollection,
-				    projectDetailsCollection);
+				    projectDetailsCollection,
+					SaveHierarchy());
 
 				// XElement.Save through a StringWriter writes an XML declaration with encoding
 				// utf-16, since that is the writer's encoding, and indents the output.
@@ -890,6 +915,35 @@ namespace Syvenor.DocumentModel
 			catch (Exception e)
 			{
 				throw new Exception("Failed to load Sensitivity Manager project xml", e);
+			}
+		}
+
+		/// <summary>
+		/// Writes one Item per linked object, each parent before its children, in the form
+		/// LoadHierarchy reads: the top objects are those with no parent, such as the placeholder
+		/// for the root's parent tag.
+		/// </summary>
+		private XElement SaveHierarchy()
+		{
+			XElement xmlHierarchy = new XElement(kstrElementHierarchy);
+
+			foreach (HierObject top in TagToItemDictionary.Values.OfType<HierObject>().Where(h => h.Parent == null))
+			{
+				SaveHierarchyItems(top, xmlHierarchy);
+			}
+			return xmlHierarchy;
+		}
+
+		private static void SaveHierarchyItems(IHierObject parent, XElement xmlHierarchy)
+		{
+			foreach (IHierObject child in parent.ChildCollection)
+			{
+				xmlHierarchy.Add(new XElement(kstrElementHierarchyItem,
+					new XAttribute(kstrAttributeTag, child.Tag),
+					new XAttribute(kstrAttributeParentTag, parent.Tag),
+					new XAttribute(kstrAttributeTypeID, (int)child.TypeID),
+					new XAttribute(kstrAttributeDescription, child.Description)));
+				SaveHierarchyItems(child, xmlHierarchy);
 			}
 		}
 

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml.Linq;
-using Caliburn.Micro;
 using Syvenor.DocumentModel.Interfaces;
 using Syvenor.DocumentModel.Extensions;
 
@@ -46,6 +45,16 @@ namespace Syvenor.DocumentModel
         public override void LoadFromXML(XElement xmlElement)
         {
             base.LoadFromXML(xmlElement);
+        }
+
+        /// <summary>
+        /// Holds no data of its own, so only the shared attributes are written.
+        /// </summary>
+        public override XElement SaveToXML()
+        {
+            XElement xmlElement = new XElement(DESCDATA_ELEMENTLOCATION);
+            base.SaveToXML(ref xmlElement);
+            return xmlElement;
         }
     }
 }

@@ -109,5 +109,15 @@ namespace Syvenor.DocumentModel
             // Description on this side throws.
             return this.Description.CompareTo(oUnit.Description);
         }
+
+        /// <summary>
+        /// Holds no data of its own, so only the shared attributes are written.
+        /// </summary>
+        public override XElement SaveToXML()
+        {
+            XElement xmlElement = new XElement(DESCDATA_MAINTENANCEPROFILE);
+            base.SaveToXML(ref xmlElement);
+            return xmlElement;
+        }
     }
 }

@@ -5,7 +5,6 @@ using System.Xml.Linq;
 using CreateXMLPrimitives;
 using Extensions;
 using Syvenor.DocumentModel.Interfaces;
-using Caliburn.Micro;
 using Syvenor.DocumentModel.Extensions;
 using DocumentModelPCL.Services;
 

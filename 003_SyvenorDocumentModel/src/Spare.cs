@@ -6,7 +6,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel.DataAnnotations;
 using CreateXMLPrimitives;
 using System.Collections.Generic;
-using Caliburn.Micro;
 using Syvenor.DocumentModel.Interfaces;
 using Syvenor.DocumentModel.Extensions;
 using DocumentModelPCL.Services;

@@ -13,7 +13,7 @@ namespace Extensions
         private const string kstrDateFormat = "dd/MM/yyyy HH:mm:ss";
 
         #region GetAttributeIntValue
-        public static int GetAttributeIntValue(this XElement element, string strAttribute, int nDefaultVal)
+        public static int GetAttributeIntValue(this XElement element, string strAttribute, int nDefaultVal = 0)
         {
             // Returns the default when the attribute is absent or its text does not parse as an
             // int.
@@ -45,7 +45,7 @@ namespace Extensions
         #endregion
         
         #region GetAttributeBoolValue
-        public static bool GetAttributeBoolValue(this XElement element, string strAttribute, bool bDefaultVal)
+        public static bool GetAttributeBoolValue(this XElement element, string strAttribute, bool bDefaultVal = false)
         {
             bool bRetVal = bDefaultVal;
             if (element.Attribute(strAttribute) != null)
@@ -190,7 +190,7 @@ namespace Extensions
         #endregion
 
         #region GetAttributeFloatValue
-        public static float GetAttributeFloatValue(this XElement element, string strAttribute, float fDefaultVal)
+        public static float GetAttributeFloatValue(this XElement element, string strAttribute, float fDefaultVal = 0f)
         {
             float fRetVal = fDefaultVal;
             if (element.Attribute(strAttribute) != null)
@@ -220,7 +220,7 @@ namespace Extensions
         #endregion
 
         #region GetAttributeDoubleValue
-        public static double GetAttributeDoubleValue(this XElement element, string strAttribute, double fDefaultVal)
+        public static double GetAttributeDoubleValue(this XElement element, string strAttribute, double fDefaultVal = 0D)
         {
             double fRetVal = fDefaultVal;
             if (element.Attribute(strAttribute) != null)
@@ -250,7 +250,7 @@ namespace Extensions
         /// A parsed value equal to fpNotSetVal is treated as "not set" and returns null. Example:
         /// with -1, the text "-1" gives null and "2.5" gives 2.5.
         /// </summary>
-        public static double? GetAttributeDoubleNullableWithNoSetValue(this XElement element, string strAttribute, double fpNotSetVal)
+        public static double? GetAttributeDoubleNullableWithNoSetValue(this XElement element, string strAttribute, double fpNotSetVal = -1D)
         {
             double? fRetVal = null;
             if (element.Attribute(strAttribute) != null)
