@@ -37,12 +37,11 @@ namespace SimResultsMerge
 
 		/// <summary>
 		/// Running total of simulation runs across the files merged so far; a rolled-back file's
-		/// run count is subtracted from it in DoMergeAndOrder.
+		/// runs are taken out again in DoMergeAndOrder.
 		/// </summary>
 		public static int Global_nCurrentMergedSimulations = 0;
 		/// <summary>
-		/// Starts at 1; on a rollback it falls back to the smallest key in
-		/// Global_sDictStoredSimulations.
+		/// Starts at 1; on a rollback it goes back to its value before the rejected file.
 		/// </summary>
 		public static int Global_nCurrentMergedINITSC = 1;
 		public static float Global_nSystemLife = 1.00f;
@@ -619,6 +618,7 @@ namespace SimResultsMerge
 				Global_sDictMainStreamStore[114] = new ResultsJobSummaryPerElementType();
 				Global_sDictMainStreamStore[115] = new ResultsScheduledEventSummary();
 				Global_sDictMainStreamStore[116] = new ResultsMaintPerAsset();
+				Global_sDictMainStreamStore[117] = new ResultsPassiveRedundancy();
 				Global_sDictMainStreamStore[119] = new ResultsElementCriticality();
 				Global_sDictMainStreamStore[121] = new ResultsPlannedMaint();
 				Global_sDictMainStreamStore[123] = new ResultsFlaringOperations();
@@ -657,6 +657,7 @@ namespace SimResultsMerge
 				Global_sDictMainStreamStore[350] = new ResultsDistributionMaterialBalanceTable();
 				Global_sDictMainStreamStore[351] = new ResultsSubnetworkOutageSummary();
 				Global_sDictMainStreamStore[352] = new ResultsPlantPerformanceProfile();
+				Global_sDictMainStreamStore[353] = new ResultsSubnetworkTransientThroughputSummary();
 				Global_sDictMainStreamStore[354] = new ResultsSubnetworksConnectivitySummary();
 				Global_sDictMainStreamStore[357] = new ResultsVariableRateSubnetDemand();
 				Global_sDictMainStreamStore[359] = new ResultsSubnetRateManagementOpsDiary();
@@ -723,6 +724,9 @@ namespace SimResultsMerge
 			// False only while the first file is read: its lines go to handlers in Load mode, and
 			// every later file's lines go in Merge mode.
 			bool bFirstTime = false;
+			// Set when the file being read is rejected (overlapping simulations or another
+			// Document ID) and rolled back.
+			bool bRolledBack = false;
 			string strLine = "";
 			int streamNum = 0;
 			int nFortranFileNum = 0;
@@ -744,6 +748,10 @@ namespace SimResultsMerge
 						//set initial value of Global_Stream150.  Used for each jrf file.  
 						//If the file does not have 150 in it then the results are discarded and the user must request to proceed
 						Global_Stream150 = false;
+						bRolledBack = false;
+						int nMergedINITSCBefore = Global_nCurrentMergedINITSC;
+						int nMergedSimulationsBefore = Global_nCurrentMergedSimulations;
+						SortedDictionary<int, string> sDictStoredSimulationsBefore = new SortedDictionary<int, string>(Global_sDictStoredSimulations);
 
 						WriteBatchManagerLogMessage("Processing file - " + fn);
 
@@ -752,21 +760,14 @@ namespace SimResultsMerge
 							//If we're meant to copy the original file because of a broken merge, then just do opy of original file nothing else is required.
 							if (Global_bErroneousMerge)
 							{
-								// Rollback for the file being read: if the current merged INITSC
-								// is the one this file set, it falls back to the smallest stored
-								// simulation key; this file's run count is subtracted from the
-								// total (e.g. 40 − 10 = 30), the flag is cleared and the rest of
-								// the file is skipped.
-								if (Global_nCurrentMergedINITSC == ResultsSpreadSheet.Global_nThisINITSCNumber)
-								{
-									foreach (int nKey in Global_sDictStoredSimulations.Keys)
-									{
-										Global_nCurrentMergedINITSC = nKey;
-										break;
-									}
-								}
-								Global_nCurrentMergedSimulations = Global_nCurrentMergedSimulations - ResultsSpreadSheet.Global_nThisNumberOfSimulationRuns;
+								// Rollback for the file being read: the merged INITSC, run total
+								// and stored simulations go back to what they were before it,
+								// the flag is cleared and the rest of the file is skipped.
+								Global_nCurrentMergedINITSC = nMergedINITSCBefore;
+								Global_nCurrentMergedSimulations = nMergedSimulationsBefore;
+								Global_sDictStoredSimulations = sDictStoredSimulationsBefore;
 								Global_bErroneousMerge = false;
+								bRolledBack = true;
 								break;
 							}
 							else if (strLine != "")
@@ -798,6 +799,12 @@ namespace SimResultsMerge
 					// Switches to Merge mode for every file after the first, whether or not this
 					// one was rolled back.
 					bFirstTime = true;
+
+					// A rejected file is left out and the merge goes on with the next one.
+					if (bRolledBack)
+					{
+						continue;
+					}
 
 					// Stops at the first file that ends with the flag still false; later files are
 					// never read and the output becomes a copy of this file.

@@ -296,7 +296,7 @@ namespace SimResultsMerge
                     }
 
                     // Convert the line to bytes
-                    byte[] byBuffer = Utils.StrToByteArray("  359:      " + strLine + "\r\n");
+                    byte[] byBuffer = Utils.StrToByteArray(" 359:      " + strLine + "\r\n");
 
                     // Write to the appropriate stream
                     if (m_dictCycleStreams[m_nIndexSimNumberPlusINITSC.Value] != null)

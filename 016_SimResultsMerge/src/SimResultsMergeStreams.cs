@@ -22,6 +22,20 @@ namespace SimResultsMerge
         {
             Load,
             Merge,
+            // The handlers' own names for the first file's mode: each stands for Load.
+            Initial = Load,
+            Create = Load,
+            eFromFile1 = Load,
+            MERGE_NO_ACCUMULATOR = Load,
+            eFillDataStructure = Load,
+            Process = Load,
+            Extraction = Load,
+            eLoadingIntialFile = Load,
+            FIRST = Load,
+            eFirstReading = Load,
+            PROCESSFIRSTFILE = Load,
+            eCopyHeaders = Load,
+            Interpret = Load,
         }
 
         abstract public bool ProcessLine(string strLine, Mode mode);
@@ -741,9 +755,9 @@ namespace SimResultsMerge
                         }
                     }
 
-                    // The "  509:" prefix is added back here, because the original one was removed
+                    // The " 509:" prefix is added back here, because the original one was removed
                     // above.
-                    byte[] bytesExportLine = Utils.StrToByteArray("  509:" + strLine + "\r\n");
+                    byte[] bytesExportLine = Utils.StrToByteArray(" 509:" + strLine + "\r\n");
                     if (null != m_dictCycleStreams[(int)m_nIndexSimNumberPlusINITSC])
                     {
                         m_dictCycleStreams[(int)m_nIndexSimNumberPlusINITSC].Write(bytesExportLine, 0, bytesExportLine.GetLength(0));

@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace SimResultsMerge.Tests
+{
+    /// <summary>
+    /// Runs SimResultsMerge.exe the way 010 starts it (one process per run, since the merge keeps
+    /// its state in statics) on the shipped samples: run1.jrf (10 runs from 1) and run2.jrf
+    /// (15 runs from 11, sections out of order).
+    /// </summary>
+    public class SimResultsMergeTests : IDisposable
+    {
+        readonly string m_strDir = Path.Combine(Path.GetTempPath(), "SimResultsMergeTests_" + Guid.NewGuid().ToString("N"));
+        // The test run shadow-copies assemblies, so files are found from the output folder.
+        static readonly string s_strSamples = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "samples");
+        static readonly string s_strRun1 = Path.Combine(s_strSamples, "run1.jrf");
+        static readonly string s_strRun2 = Path.Combine(s_strSamples, "run2.jrf");
+
+        public SimResultsMergeTests() { Directory.CreateDirectory(m_strDir); }
+
+        public void Dispose() { Directory.Delete(m_strDir, true); }
+
+        static int RunExe(params string[] args)
+        {
+            string strExe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SimResultsMerge.exe");
+            string strArgs = string.Join(" ", args.Select(a => "\"" + a + "\""));
+            bool bMono = null != Type.GetType("Mono.Runtime");
+            ProcessStartInfo psi = new ProcessStartInfo(bMono ? "mono" : strExe, bMono ? "\"" + strExe + "\" " + strArgs : strArgs) { UseShellExecute = false };
+            using (Process process = Process.Start(psi))
+            {
+                if (!process.WaitForExit(60000))
+                {
+                    process.Kill();
+                    throw new TimeoutException("SimResultsMerge.exe did not exit");
+                }
+                return process.ExitCode;
+            }
+        }
+
+        string Merge(string strName, params string[] inputs)
+        {
+            string strManifest = Path.Combine(m_strDir, strName + ".manifest");
+            string strDest = Path.Combine(m_strDir, strName + ".jrf");
+            File.WriteAllLines(strManifest, inputs);
+            Assert.Equal(0, RunExe(strManifest, strDest, Path.Combine(m_strDir, strName + ".log")));
+            return strDest;
+        }
+
+        string BatchLog(string strName)
+        {
+            return File.ReadAllText(Path.Combine(m_strDir, strName + ".log"), new UnicodeEncoding(false, false));
+        }
+
+        [Fact]
+        public void Merge_FromManifest_GivesRunWeightedFigures()
+        {
+            string strMerged = File.ReadAllText(Merge("merged", s_strRun1, s_strRun2));
+
+            Assert.Contains("| NUMBER of SIMULATIONS  : 25 ", strMerged);
+            Assert.Contains("INITSC=1 ", strMerged);
+            Assert.Contains(" 145:          Plant   |   96.70   |     97.20", strMerged);           // (95.5*10 + 97.5*15) / 25
+            Assert.Contains(" 308: Platform A                              |      13. |     364. ", strMerged);
+            Assert.Contains("average efficiency              :  96.700  %  +/-  2.064 %", strMerged);
+            Assert.Contains("average nr. outages/annum     :  3.2000E+00", strMerged);
+            Assert.Contains("average  duration of outages:   5.5000E+00 hours", strMerged);  // weighted by outages
+            Assert.Contains("Total nr. of events  :       3000", strMerged);                // summed
+            Assert.Contains(" 117:  10  | Vac Relief & Vac Brkr Sys|    0.00 |  1660.42 ", strMerged);
+            Assert.Contains(" 353:  1.5000   | 01-Jul-2021 |     3169.5   |     2426.5 ", strMerged);
+            Assert.Contains("MergeUtility - Completed - Outputing merged jrf to ", BatchLog("merged"));
+        }
+
+        [Fact]
+        public void Merge_SkipsRejectedFiles_AndMergesTheOthers()
+        {
+            string strOtherDocument = Path.Combine(m_strDir, "otherdoc.jrf");
+            string strOverlapping = Path.Combine(m_strDir, "overlap.jrf");
+            File.WriteAllText(strOtherDocument, File.ReadAllText(s_strRun1).Replace("7F3A-2020-0001", "9C01-2019-0042").Replace("95.500 %", "50.000 %"));
+            File.WriteAllText(strOverlapping, File.ReadAllText(s_strRun1).Replace("95.500 %", "10.000 %"));
+
+            string strWithBad = Merge("withbad", s_strRun1, strOtherDocument, strOverlapping, s_strRun2);
+            string strGood = Merge("good", s_strRun1, s_strRun2);
+
+            Assert.Contains("| NUMBER of SIMULATIONS  : 25 ", File.ReadAllText(strWithBad));
+            Assert.Equal(File.ReadAllText(strGood), File.ReadAllText(strWithBad));
+        }
+
+        [Fact]
+        public void Reorder_PutsSection96FirstThenAscendingAnd150Last()
+        {
+            string strFile = Path.Combine(m_strDir, "run2.jrf");
+            File.Copy(s_strRun2, strFile);
+
+            Assert.Equal(0, RunExe("-reorder", strFile));
+
+            List<int> sections = File.ReadAllLines(strFile).Select(l => int.Parse(l.Substring(0, 4))).Distinct().ToList();
+            Assert.Equal(new List<int> { 96, 117, 145, 308, 353, 150 }, sections);
+            Assert.Equal(File.ReadAllLines(s_strRun2).OrderBy(l => l), File.ReadAllLines(strFile).OrderBy(l => l));
+            Assert.False(File.Exists(Path.Combine(m_strDir, "run2 Ordered.jrf")));
+        }
+
+        /// <summary>
+        /// Rows of 359 and 509 must keep a prefix that reads back as their section, so a merged
+        /// file can be merged again.
+        /// </summary>
+        [Fact]
+        public void Sections359And509_SurviveASecondMerge()
+        {
+            string strInput = Path.Combine(m_strDir, "diary.jrf");
+            File.WriteAllLines(strInput, File.ReadAllLines(s_strRun1).Where(l => l.StartsWith("  96:") || l.StartsWith(" 150:")).Concat(new[]
+            {
+                " 359: SubNetwork Rate Management Operations Diary",
+                " 359: --------|-----------|--------|------",
+                " 359:       1 |   0.2500  |   12   | 350.0",
+                " 509: Unplanned Downtime per Stream",
+                " 509: Cycle\tStream\tHours",
+                " 509:     1\t 41\t12.50",
+            }));
+
+            string strOnce = Merge("once", strInput);
+            string strTwice = File.ReadAllText(Merge("twice", strOnce));
+
+            Assert.Contains(" 359:      1 |   0.2500  |   12   | 350.0", strTwice);
+            Assert.Contains(" 509:1\t 41\t12.50", strTwice);
+        }
+
+        /// <summary>
+        /// The form route: a third batch added by mistake is removed, then "Merge and Order" writes the
+        /// merge to a new temporary .JRF file and closes the form.
+        /// </summary>
+        [Fact]
+        public void Form_RemoveThenMergeAndOrder_WritesMergedTempFile()
+        {
+            string strRun3 = Path.Combine(m_strDir, "run3.jrf");
+            File.WriteAllText(strRun3, File.ReadAllText(s_strRun2).Replace("SIMULATIONS  : 15", "SIMULATIONS  : 5").Replace("INITSC=11", "INITSC=26"));
+            string[] before = Directory.GetFiles(Path.GetTempPath(), "*.JRF");
+            Exception error = null;
+            Thread thread = new Thread(() =>
+            {
+                try
+                {
+                    MainForm form = new MainForm(new string[0]);
+                    form.Shown += (s, e) =>
+                    {
+                        ListBox list = Field<ListBox>(form, "m_lbPathNames");
+                        list.Items.AddRange(new object[] { s_strRun1, strRun3, s_strRun2 });
+                        list.SelectedIndex = 1;
+                        Field<Button>(form, "m_btnRemove").PerformClick();
+                        Field<Button>(form, "m_btnOrder").PerformClick();
+                        if (!form.IsDisposed && form.Visible)
+                        {
+                            form.Close();
+                        }
+                    };
+                    Application.Run(form);
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            Assert.True(thread.Join(60000));
+            Assert.Null(error);
+
+            string strMerged = Directory.GetFiles(Path.GetTempPath(), "*.JRF").Except(before).Single();
+            string strText = File.ReadAllText(strMerged);
+            File.Delete(strMerged);
+            Assert.Contains("| NUMBER of SIMULATIONS  : 25 ", strText);
+            Assert.Contains(" 145:          Plant   |   96.70   |     97.20", strText);
+        }
+
+        static T Field<T>(object o, string strName)
+        {
+            return (T)o.GetType().GetField(strName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+    }
+}
