@@ -71,6 +71,7 @@ namespace GarbeBex
 		public const string kstrRegLastActualCheckRunHour = "LastActualCheckHour";
 		public const string kstrRegLastActualCheckRunMinute = "LastActualCheckMinute";
 		public const string kstrRegLastEnabledState = "EnabledState";
+		public const string kstrRegUpdateServerURL = "UpdateServerURL";
 		protected int m_nRestartedNumFilesUpdated;
 		protected bool m_bDoingUpdateCheck;
 		protected bool m_bLoadComplete;
@@ -1376,7 +1377,9 @@ namespace GarbeBex
 						// *** When The Progress Changes... ***
 						m_objWebClient.DownloadProgressChanged += DownloadProgressChanged;
 
-						string strSourceURL = string.Format(@"http://www.softwareupdates.example/SoftwareUpdates/{0}/{1}", s_strFTPDirectory, ServerFileName);
+						// *** The registry value UpdateServerURL may point the server elsewhere, e.g. file:///srv/SoftwareUpdates ***
+						string strServerURL = (string)LocalUserRegistry.GetValue(kstrRegUpdateServerURL, @"http://www.softwareupdates.example/SoftwareUpdates");
+						string strSourceURL = string.Format(@"{0}/{1}/{2}", strServerURL, s_strFTPDirectory, ServerFileName);
 						Uri objSourceURI = new Uri(strSourceURL);
 
 						// *** Download File Async... ***

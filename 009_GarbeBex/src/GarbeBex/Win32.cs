@@ -9,13 +9,15 @@ namespace GarbeBex
 		/// SC_CLOSE is the wParam of WM_SYSCOMMAND for the window's close command.
 		/// </summary>
 		public const int SC_CLOSE = 0xF060;
+		public const int CLOSE = SC_CLOSE;
+		public const int WM_SYSCOMMAND = (int)SystemMessages.WM_SYSCOMMAND;
 		/// <summary>
 		/// Sent to a button to show or hide the elevation shield icon.
 		/// </summary>
 		public const uint BCM_SETSHIELD = 0x0000160C;
 
 		[DllImport("user32")]
-		public static extern int PostMessage( IntPtr hWnd, int wMsg, int wParam, int lParam );
+		public static extern int PostMessage( IntPtr hWnd, uint wMsg, int wParam, int lParam );
 
 		[DllImport("user32")]
 		public static extern uint SendMessage( IntPtr hWnd, uint msg, uint wParam, uint lParam );
@@ -70,6 +72,16 @@ namespace GarbeBex
 			/// </summary>
 			WM_USER = 0x0400,
 			WM_NCLBUTTONDBLCLK = 0x00A3
+		}
+
+		/// <summary>
+		/// This program's own window messages, from WM_APP (0x8000), the range kept for an
+		/// application's private messages (Mono's WinForms uses WM_USER + 1 to + 5 itself).
+		/// </summary>
+		public enum CustomWindowsMessages
+		{
+			WM_UPDATE_CHECK = 0x8000 + 1,
+			WM_TRAY_TOGGLE = 0x8000 + 2
 		}
 	}
 }

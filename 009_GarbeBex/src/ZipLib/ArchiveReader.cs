@@ -122,8 +122,9 @@ namespace ZipLib
 							{
 								long lBufferSize = 4096;
 								// The buffer is at most 4096 bytes, smaller for small entries; for
-								// a size of 0 it would be empty and Read would return 0.
-								long lLocalBufferSize = Math.Min(lBufferSize, entry.Size);
+								// a size of 0 it would be empty and Read would return 0. A streamed
+								// entry's size is unknown (-1) until it is read, so it gets 4096.
+								long lLocalBufferSize = (entry.Size < 0) ? lBufferSize : Math.Min(lBufferSize, entry.Size);
 								int nSizeSoFar = 0;
 								int nSize = 0;
 
@@ -219,7 +220,7 @@ namespace ZipLib
 					if( bIsAMatch )
 					{
 						long lBufferSize = 4096;
-						long lLocalBufferSize = Math.Min(lBufferSize, entry.Size);
+						long lLocalBufferSize = (entry.Size < 0) ? lBufferSize : Math.Min(lBufferSize, entry.Size);
 						int nSizeSoFar = 0;
 						int nSize = 0;
 
@@ -315,7 +316,7 @@ namespace ZipLib
 						using( FileStream streamWriter = File.Create(strExtractPathName) )
 						{
 							long lBufferSize = 4096;
-							long lLocalBufferSize = Math.Min(lBufferSize, entry.Size);
+							long lLocalBufferSize = (entry.Size < 0) ? lBufferSize : Math.Min(lBufferSize, entry.Size);
 							int nSizeSoFar = 0;
 							int nSize = 0;
 
@@ -363,7 +364,7 @@ namespace ZipLib
 			return nRetVal;
 		}
 
-		private static bool IsInsideFolder( string strBasePath, string strPath )
+		internal static bool IsInsideFolder( string strBasePath, string strPath )
 		{
 			// An empty base means the current directory; GetFullPath resolves ".." so the prefix
 			// test compares real locations.
