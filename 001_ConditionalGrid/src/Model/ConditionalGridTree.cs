@@ -6,7 +6,9 @@ using System.ComponentModel;
 using Infragistics.Windows.DataPresenter;
 using System.Diagnostics;
 
-using GUI32 = Global.Constants.Constants_GUI;
+using OBBEBEX.Shared;
+using OBBEBEX.Shared.EquipmentGrid;
+using GUI32 = OBBEBEX.Shared.GUI32;
 
 namespace ConditionalGrid.Model
 {

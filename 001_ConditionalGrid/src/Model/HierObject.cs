@@ -4,7 +4,8 @@ namespace ConditionalGrid.Model {
     using System.Diagnostics;
     using System.Windows.Forms;
     using System.Xml;
-    using GUI32;
+    using OBBEBEX.Shared;
+    using static OBBEBEX.Shared.GUI32;
 
     /// <summary>
     /// Tagged item with description, type, last display rectangle, product links, suspension flag

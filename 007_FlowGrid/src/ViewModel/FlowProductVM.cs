@@ -17,7 +17,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Xml;
 using OBBEBEX.Shared;
-using OBBEBEX.Shared.GUI32;
+using static OBBEBEX.Shared.GUI32;
 using static OBBEBEX.Shared.Win32;
 using FlowGrid.MVVMHelper;
 using FlowGrid.View;

@@ -6,7 +6,7 @@ using MFCMIFC80;
 using System.Xml;
 using System.Diagnostics;
 using System.Windows;
-using GUI32;
+using static OBBEBEX.Shared.GUI32;
 using HIERCTRLLib;
 using System.ComponentModel;
 using System.Windows.Media;

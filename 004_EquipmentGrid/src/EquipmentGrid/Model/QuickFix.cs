@@ -1,6 +1,6 @@
 using OBBEBEX.Shared;
 using OBBEBEX.Shared.EquipmentGrid;
-using OBBEBEX.Shared.GUI32;
+using static OBBEBEX.Shared.GUI32;
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;

@@ -1,7 +1,8 @@
 namespace EquipmentGrid.Model
 {
     using OBBEBEX.Shared;
-    using EquipmentGrid.MVVMHelper;
+    using OBBEBEX.Shared.EquipmentGrid;
+    using OBBEBEX.Shared.MVVMHelper;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;

@@ -1,5 +1,5 @@
 using OBBEBEX.Shared.EquipmentGrid;
-using OBBEBEX.Shared.GUI32;
+using static OBBEBEX.Shared.GUI32;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.Editors;
 using System.Windows;

@@ -12,7 +12,7 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Xml;
-using GUI32;
+using static OBBEBEX.Shared.GUI32;
 
 namespace ParallelBlockGrid.Model.FlowTable
 {

@@ -1,5 +1,5 @@
 using System;
-namespace ConditionalGrid
+namespace OBBEBEX.Shared
 {
     using System;
     using System.Diagnostics;
@@ -9,8 +9,6 @@ namespace ConditionalGrid
     using System.Windows.Controls;
 
     using Infragistics.Windows.DataPresenter;
-
-    using ConditionalGrid;
 
     public class GUI32
     {
@@ -126,6 +124,32 @@ namespace ConditionalGrid
         }
 
         // ----------------------------------------------------------------------
+        /// <summary>
+        /// Application family codes the hosts pass to the controls (InitializeExternalSiting) and on
+        /// command lines; the numbers cross into native code and must not be renumbered.
+        /// </summary>
+        public enum AppFamilyIDCodes
+        {
+            eUnknown = 0,
+            eTaro = 1,
+            eSyvenor = 2,
+            eCLIB32 = 3,
+            eTrail = 4,
+            eOffOp = 5,
+            eOldACE = 6,
+            eRefinery = 7,
+            eDefence = 8,
+            eOldACEPlus = 9,
+            e16BitFile = 999
+        }
+
+        /// <summary>
+        /// Caption of the message box GetDataFromClipboard shows: the product name of its caller, the
+        /// conditional grid's trigger tree.
+        /// </summary>
+        private const string kstrClipboardCaller = "Conditional Activity Grid";
+
+        // ----------------------------------------------------------------------
         public static bool GetDataFromClipboard(IDataObject dataObject, ref string strXML)
         {
             bool functionReturnValue = false;
@@ -186,7 +210,7 @@ namespace ConditionalGrid
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.Message + ex.StackTrace);
-                MessageBox.Show(ex.Message, ConditionalGridCtrl.ProductName);
+                MessageBox.Show(ex.Message, kstrClipboardCaller);
             }
             return functionReturnValue;
         }

@@ -1,6 +1,6 @@
-namespace EquipmentGrid.Model
+namespace OBBEBEX.Shared.EquipmentGrid
 {
-    using EquipmentGrid.MVVMHelper;
+    using OBBEBEX.Shared.MVVMHelper;
     using System.ComponentModel;
 
     /// <summary>
