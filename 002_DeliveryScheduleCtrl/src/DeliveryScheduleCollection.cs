@@ -232,7 +232,7 @@ namespace DeliveryScheduleCtrl
                 strResult = XMLUtils.GetXMLFromDocument(docXML, false, false);
 
                 //should we dump the xml to disk?
-                if (1 == (int)LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", 0))
+                if (1 == (int)DeliveryScheduleCtrl.LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", 0))
                 {
                     string strFileName = "c:\\Updated.xml";
                     if (File.Exists(strFileName))

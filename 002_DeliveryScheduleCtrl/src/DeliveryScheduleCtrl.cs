@@ -17,6 +17,7 @@ using Microsoft.VisualC.MFC;
 using System.Diagnostics;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 using System.Threading;
 
 namespace DeliveryScheduleCtrl

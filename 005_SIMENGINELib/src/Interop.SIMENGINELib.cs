@@ -306,5 +306,15 @@ namespace SIMENGINELib
       [In][MarshalAs(UnmanagedType.BStr)] string strParam1, 
       [In][MarshalAs(UnmanagedType.BStr)] string strParam2, 
       [In][MarshalAs(UnmanagedType.BStr)] string strParam3);
+
+    virtual public extern event _IApplicationEvents_SimulatorFinishedEventHandler SimulatorFinished;
+    virtual public extern event _IApplicationEvents_SimulatorWarningEventHandler SimulatorWarning;
+    virtual public extern event _IApplicationEvents_SimulatorCountEventHandler SimulatorCount;
+    virtual public extern event _IApplicationEvents_SimulatorEfficiencyEventHandler SimulatorEfficiency;
+    virtual public extern event _IApplicationEvents_EventAndPLCallbackEventHandler EventAndPLCallback;
+    virtual public extern event _IApplicationEvents_PhaseCallbackEventHandler PhaseCallback;
+    virtual public extern event _IApplicationEvents_InputScanCallbackEventHandler InputScanCallback;
+    virtual public extern event _IApplicationEvents_RecordAndPCCallbackEventHandler RecordAndPCCallback;
+    virtual public extern event _IApplicationEvents_ExtensibleInfoCallbackEventHandler ExtensibleInfoCallback;
   }
 }

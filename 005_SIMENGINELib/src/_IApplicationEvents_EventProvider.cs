@@ -696,9 +696,9 @@ namespace SIMENGINELib
         //------------------------------------
         public void Dispose()
         {
-            // Calls Finalize directly, then GC.SuppressFinalize so that the runtime does not call
-            // the finalizer again for this object.
-            Finalize();
+            // Runs the finaliser's clean-up directly, then GC.SuppressFinalize so that the runtime
+            // does not call the finalizer again for this object.
+            ReleaseSinks();
             GC.SuppressFinalize(this);
         }
         #endregion

@@ -5,7 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Data.OleDb;
 using CYLATRO.Animation;
-using CYLATRO.SimulatorManager.Syvenor;
+using Syvenor;
 
 namespace CYLATRO.SimulatorManager
 {
@@ -290,7 +290,7 @@ namespace CYLATRO.SimulatorManager
                 // The query matches parameters by position: cycle first, then the start bound,
                 // then the end bound.
                 dbCommand = new OleDbCommand("SELECT * FROM" +
-                    " ResultsAnimationEventLog WHERE Cycle = ? AND Start >= ? AND End <= ?", 
+                    " ResultsAnimationEventLog WHERE Cycle = ? AND FirstTime <= ? AND LastTime >= ?", 
                     m_Manager.DBConnection,
                     m_Manager.DBTransaction);
 

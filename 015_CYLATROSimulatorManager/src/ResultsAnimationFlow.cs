@@ -71,8 +71,8 @@ namespace CYLATRO.SimulatorManager
         // ----------------------------------------------------------
         public ResultsAnimationFlow(AnimationCycleContainer animationData)
         {
-            // Ties this reader to the animation event log stream.
-            m_nStreamNum = SimStreams.Nums.eSyvenorAnimationEventLog;
+            // Ties this reader to the animation flow log stream.
+            m_nStreamNum = SimStreams.Nums.eSyvenorAnimationFlowLog;
             this.animationData = animationData;
         }
 
@@ -183,7 +183,7 @@ namespace CYLATRO.SimulatorManager
                 
                 // Create the command to retrieve the data
                 oleDbCommand = new OleDbCommand(
-                    "SELECT Cycle, Start, End, First, Last FROM ResultsAnimationFlowLog",
+                    "SELECT Cycle, FirstTime, LastTime, FirstID, LastID FROM ResultsAnimationFlowLog",
                     m_Manager.DBConnection,
                     m_Manager.DBTransaction
                 );                
@@ -257,15 +257,15 @@ namespace CYLATRO.SimulatorManager
                 // Create the command to retrieve the data
                 oleDbCommand = new OleDbCommand(
                     "SELECT * FROM ResultsAnimationFlowLog " + 
-                    "WHERE Cycle = ? AND Start >= ? AND End <= ?",
+                    "WHERE Cycle = ? AND FirstTime <= ? AND LastTime >= ?",
                     m_Manager.DBConnection,
                     m_Manager.DBTransaction
                 );
 
                 // Add the parameters
                 oleDbCommand.Parameters.Add("@Cycle", OleDbType.Integer).Value = simulationCycle;
-                // The same time is bound to both bounds, so a row matches only when Start >= time
-                // and End <= time.
+                // The same time is bound to both bounds, so a row matches when its section covers
+                // the time.
                 oleDbCommand.Parameters.Add("@Start", OleDbType.Single).Value = time;
                 oleDbCommand.Parameters.Add("@End", OleDbType.Single).Value = time;
                 
@@ -635,7 +635,7 @@ namespace CYLATRO.SimulatorManager
         private int GetTagFromBranch(int branchNumber)
         {           
             int tag = -1;
-            if (RetrieveTagFromReference(branchNumber, Syvenor.HierTypeConstants.kHIERTYPE_BRANCH, out tag, false))
+            if (RetrieveTagFromReference(branchNumber, Syvenor.HierTypeConstants.kHIERTYPE_BRANCH, ref tag, false))
             {
                 return tag;      
             }

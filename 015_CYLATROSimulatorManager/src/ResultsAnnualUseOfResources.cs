@@ -255,13 +255,13 @@ namespace CYLATRO.SimulatorManager {
                                     nIndexOf = strLabel.IndexOf(":");
                                     if ( -1 != nIndexOf ) {
                                         strReferenceNumber = strLabel.Substring(0, nIndexOf).Trim();
-                                        if ( this.RetrieveTagFromReference(strReferenceNumber, m_seekTypes, out nItemTag, false) ) {
+                                        if ( this.RetrieveTagFromReference(strReferenceNumber, m_seekTypes, ref nItemTag, false) ) {
                                             bSeekSucceeded = true;
-                                            GetItemDescription(nItemTag, out strLabel);
+                                            GetItemDescription(nItemTag, ref strLabel);
                                         }
                                     }
                                     if ( !bSeekSucceeded ) {
-                                        RetrieveTagFromDescription(m_seekTypes, strLabel, out nItemTag);
+                                        RetrieveTagFromDescription(m_seekTypes, strLabel, ref nItemTag);
                                     }
                                     
                                     m_resource.Tag = nItemTag;

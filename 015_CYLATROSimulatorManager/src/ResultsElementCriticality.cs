@@ -208,7 +208,7 @@ namespace CYLATRO.SimulatorManager
 							resElement.m_strDescription = docHierType.Description;
 
 							// Get the key type...
-							resElement.m_strType = Syvenor.GetHierTypeLabel(docHierType.TypeID);
+							resElement.m_strType = OBBEBEX.Shared.GUI32.GetHierTypeLabel((OBBEBEX.Shared.GUI32.HierTypeConstants)docHierType.TypeID);
 	
 							// Get the additional element information...
 							docHierTypeInformation = m_Manager.HierTypeInformation.FindHierTypeInformation(nTag);

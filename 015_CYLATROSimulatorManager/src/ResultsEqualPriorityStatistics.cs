@@ -27,7 +27,7 @@ namespace CYLATRO.SimulatorManager
         public ResultsEqualPriorityStatistics()
         {
             // Identifies the stream routed to this reader.
-            m_nStreamNum = SimStreams.Nums.eBatchOperations;
+            m_nStreamNum = SimStreams.Nums.eEqualPriorityStatistics;
         }
 
         //Destructor

@@ -226,7 +226,7 @@ namespace CYLATRO.SimulatorManager
                         break;
                     }
 
-                    foreach (var strIdentifier in arrayIdentifiers)
+                    foreach (string strIdentifier in arrayIdentifiers)
                     {
                         // The identifiers are tried in list order, so every "<EV" reference is
                         // replaced before any "<BB" reference, whatever their position in the

@@ -642,7 +642,7 @@ namespace CYLATRO.SimulatorManager
                     // The table's primary key needs a tag, so an unresolved item gets a dummy one.
                     if (0 == record.Tag)
                     {
-                        record.Tag = Syvenor.GetNextDummyTagNumber();
+                        record.Tag = m_Manager.GetNextDummyTagNumber();
                     }
 
                     //update the values in the command

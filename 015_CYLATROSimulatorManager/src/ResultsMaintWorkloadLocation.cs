@@ -1,6 +1,7 @@
 using System;
 using System.Data.OleDb;
 using System.Diagnostics;
+using Syvenor;
 
 namespace CYLATRO.SimulatorManager
 {

@@ -124,8 +124,8 @@ namespace CYLATRO.SimulatorManager
                                 // Columns whose heading has no subnet reference or no tag are left
                                 // unmapped. The ContainsKey test checks the tag against column
                                 // keys, not tags already mapped.
-                                if (Utils.ExtractData(aFields[i], "SubNet", " ", out nSubnetRef) &&
-                                    RetrieveSubnetTagFromReference(nSubnetRef, out nSubnetTag) && 
+                                if (Utils.ExtractData(aFields[i], "SubNet", " ", ref nSubnetRef) &&
+                                    RetrieveSubnetTagFromReference(nSubnetRef, ref nSubnetTag) && 
                                     !m_dictHeader.ContainsKey(nSubnetTag))
                                 {
                                     m_dictHeader.Add(i, nSubnetTag);

@@ -112,8 +112,8 @@ namespace CYLATRO.SimulatorManager
                             {
                                 int nSubnetTag = 0, nSubnetRef = 0;
                                 ResultsRateManagementOperationsLogNode dataToUpload = new ResultsRateManagementOperationsLogNode();
-                                if (Utils.ExtractData(aFields[i], "SubNet", " ", out nSubnetRef) &&
-                                    RetrieveSubnetTagFromReference(nSubnetRef, out nSubnetTag))
+                                if (Utils.ExtractData(aFields[i], "SubNet", " ", ref nSubnetRef) &&
+                                    RetrieveSubnetTagFromReference(nSubnetRef, ref nSubnetTag))
                                 {
                                     dataToUpload.NodeTag = nSubnetTag;
                                     m_dictHeaderActs.Add(i, dataToUpload);
@@ -130,7 +130,7 @@ namespace CYLATRO.SimulatorManager
                                 ResultsRateManagementOperationsLogNode dataToUpload = new ResultsRateManagementOperationsLogNode();
                                 // The Action row has no Time column in front, so its field i
                                 // belongs to data column i + 1.
-                                if (Utils.ExtractData(aFields[i], "Action", " ", out nAct) &&
+                                if (Utils.ExtractData(aFields[i], "Action", " ", ref nAct) &&
                                     m_dictHeaderActs.ContainsKey(i+1))
                                 {
                                     dataToUpload = m_dictHeaderActs[i + 1];

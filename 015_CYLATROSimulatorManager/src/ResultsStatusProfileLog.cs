@@ -91,11 +91,11 @@ namespace CYLATRO.SimulatorManager
                         // The element number is read from the text between the prefix and the next
                         // space; the tag is looked up among the three hierarchy types added below,
                         // and nothing is recorded in the summary table if the lookup fails.
-                        Utils.ExtractData(strLine, "Tracing Status Profile for Element Nr.", " ", out nRefNode);
+                        Utils.ExtractData(strLine, "Tracing Status Profile for Element Nr.", " ", ref nRefNode);
                         achNodeTypes.Add(Syvenor.HierTypeConstants.kHIERTYPE_UFMOD);
                         achNodeTypes.Add(Syvenor.HierTypeConstants.kHIERTYPE_SFMOD);
                         achNodeTypes.Add(Syvenor.HierTypeConstants.kHIERTYPE_CELMT);
-                        if (RetrieveTagFromReference(nRefNode, achNodeTypes, out nTagNode))
+                        if (RetrieveTagFromReference(nRefNode, achNodeTypes, ref nTagNode))
                         {
                             m_Manager.SummaryDataTable.InsertRecord(ResultsSummaryData.Key.eStatusProfileLogTagNode, nTagNode);
                         }

@@ -166,18 +166,18 @@ namespace  CYLATRO.SimulatorManager
                                     // there are empty strings in the aFields array where the data wasnt stored
                                     if (aFields[i] != "")
                                     {
-                                        Utils.ExtractData(aFields[i], "SubNet", "", out nSubnetRef);
+                                        Utils.ExtractData(aFields[i], "SubNet", "", ref nSubnetRef);
                                         // A negative reference marks an outflow subnet; the sign
                                         // is dropped, so "SubNet-12" stores reference 12 with
                                         // OutFlow 1.
                                         if (nSubnetRef < 0)
                                         {
                                             bOutflow = 1;
-                                            Utils.ExtractData(nSubnetRef.ToString(), "-", "", out nSubnetRef);
+                                            Utils.ExtractData(nSubnetRef.ToString(), "-", "", ref nSubnetRef);
                                         }
 
                                         int nSubnetTag = 0;
-                                        RetrieveSubnetTagFromReference(nSubnetRef, out nSubnetTag);
+                                        RetrieveSubnetTagFromReference(nSubnetRef, ref nSubnetTag);
 
                                         // The header table gets one row per non-empty subnet
                                         // field, with ids numbered from 1 in column order.

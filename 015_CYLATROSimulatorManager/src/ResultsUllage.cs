@@ -17,8 +17,7 @@ namespace CYLATRO.SimulatorManager
 
         public ResultsUllage()
         {
-            // The stream number set here is the same one the start-up tank report uses.
-            m_nStreamNum = SimStreams.Nums.eStartUpTankActivityReport;
+            m_nStreamNum = SimStreams.Nums.eUllage;
             
         } // Constructor
 

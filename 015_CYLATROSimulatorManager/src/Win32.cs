@@ -144,7 +144,7 @@ namespace CYLATRO.SimulatorManager
             UnicodeEncoding uniEncoding = new UnicodeEncoding();
             Guid guid = new Guid();
 
-            Marshal.ThrowExceptionForHR(CLSIDFromString(uniEncoding.GetBytes (strProgID), out guid));
+            Marshal.ThrowExceptionForHR(CLSIDFromString(uniEncoding.GetBytes (strProgID + "\0"), out guid));
             Marshal.ThrowExceptionForHR(RegisterActiveObject(objRegister, ref guid, 0, out nRegisterHandle));
         }
 

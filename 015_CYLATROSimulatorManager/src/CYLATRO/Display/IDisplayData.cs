@@ -65,10 +65,10 @@ namespace CYLATRO.Display
 		bool GetSystemLife(ref DateTime systemStart, ref DateTime systemEnd, ref double systemLife);
 		bool GetHierarchyItem(int itemTag, ref CYLATRO.SimulatorManager.DocHierTypeCollectionItem item);
 		bool HasDescendent(int tagRoot, int tagDescendent);
-		int GetFirstAncestor(int tag, CYLATRO.SimulatorManager.Syvenor.HierTypeConstants type);
+		int GetFirstAncestor(int tag, Syvenor.HierTypeConstants type);
 		bool GetRootHierarchyItem(ref CYLATRO.SimulatorManager.DocHierTypeCollectionItem item);
 		Image GetBranchImage(int imageID, int width, int height);
-		Image GetTypeIconImage(CYLATRO.SimulatorManager.Syvenor.HierTypeConstants typeConstant);
+		Image GetTypeIconImage(Syvenor.HierTypeConstants typeConstant);
 		void GetTypeIconFolders(ref Image openFolder, ref Image closedFolder);
 		ImageList GetTypeIconImageList(ref int openFolderIndex, ref int closedFolderIndex);
 		Hashtable GetTypeIconLookup();
