@@ -39,10 +39,6 @@ namespace ConditionalGrid
         public const uint ID_EDIT_UNDO = 57643u;
         public const uint ID_EDIT_REDO = 57644u;
         public const uint ID_EDIT_SELECT_ALL = 57642u;
-        /// <summary>
-        /// Nothing in Initialize registers this ID, so OnEditSearch is never wired to the command
-        /// source.
-        /// </summary>
         public const uint ID_EDIT_SEARCH = 32937u;
 
         /// <summary>
@@ -337,6 +333,8 @@ namespace ConditionalGrid
             cmdSource.AddCommandUIHandler(ID_EDIT_PASTE, new CommandUIHandler(OnUpdateEditPaste));
 
             cmdSource.AddCommandHandler(ID_EDIT_SELECT_ALL, new CommandHandler(OnEditSelectAll));
+
+            cmdSource.AddCommandHandler(ID_EDIT_SEARCH, new CommandHandler(OnEditSearch));
         }
 
         public void PostCommandToCommandSource(uint cmdID)
@@ -354,6 +352,17 @@ namespace ConditionalGrid
         /// </summary>
         protected void OnEditClear(uint cmdID)
         {
+            // Clear deletes the selected conditionals, or the active cell's text, and so acts only
+            // in the conditional grid.
+            IInputElement elementFocus = Keyboard.FocusedElement;
+            if (elementFocus != null && elementFocus is FrameworkElement)
+            {
+                ConditionalGridView gridDerived = UtilsWPF.FindVisualParent<ConditionalGridView>(elementFocus as FrameworkElement);
+                if (gridDerived != null)
+                {
+                    m_viewConditionalGrid.OnEditClear();
+                }
+            }
         }
 
         /// <summary>
@@ -361,6 +370,17 @@ namespace ConditionalGrid
         /// </summary>
         protected void OnUpdateEditClear(uint cmdID, ICommandUI cmdUI)
         {
+            cmdUI.Enabled = false;
+
+            IInputElement elementFocus = Keyboard.FocusedElement;
+            if (elementFocus != null && elementFocus is FrameworkElement)
+            {
+                ConditionalGridView gridDerived = UtilsWPF.FindVisualParent<ConditionalGridView>(elementFocus as FrameworkElement);
+                if (gridDerived != null)
+                {
+                    cmdUI.Enabled = m_viewConditionalGrid.OnUpdateEditClear();
+                }
+            }
         }
 
         /// <summary>
@@ -406,19 +426,37 @@ namespace ConditionalGrid
 
         /// <summary>
         /// Process the 'Cut' command from the edit menu or toolbar.
-        /// Not used at the moment as not yet defined.
         /// </summary>
         protected void OnEditCut(uint cmdID)
         {
+            IInputElement elementFocus = Keyboard.FocusedElement;
+            if (elementFocus != null && elementFocus is FrameworkElement)
+            {
+                ConditionalGridView gridDerived = UtilsWPF.FindVisualParent<ConditionalGridView>(elementFocus as FrameworkElement);
+                if (gridDerived != null)
+                {
+                    m_viewConditionalGrid.OnEditCut();
+                }
+            }
         }
 
         /// <summary>
         /// Update the enabled status of the Edit/Cut commands.
-        /// Not used at the moment as not yet defined.
         /// </summary>
         protected void OnUpdateEditCut(uint cmdID, ICommandUI cmdUI)
         {
+            // Like copy, cut is offered only while the focus is inside the conditional grid.
             cmdUI.Enabled = false;
+
+            IInputElement elementFocus = Keyboard.FocusedElement;
+            if (elementFocus != null && elementFocus is FrameworkElement)
+            {
+                ConditionalGridView gridDerived = UtilsWPF.FindVisualParent<ConditionalGridView>(elementFocus as FrameworkElement);
+                if (gridDerived != null)
+                {
+                    cmdUI.Enabled = m_viewConditionalGrid.OnUpdateEditCut();
+                }
+            }
         }
 
         /// <summary>
@@ -648,6 +686,9 @@ namespace ConditionalGrid
         /// </summary>
         protected void OnEditSearch(uint cmdID)
         {
+            // Only the conditional grid can be searched, so the find window opens for it wherever
+            // the focus is.
+            m_viewConditionalGrid.OnEditSearch();
         }
 
 

@@ -6,6 +6,7 @@ using System.Xml;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using OBBEBEX.Shared;
 
 namespace ConditionalGrid.Model
 {
@@ -668,7 +669,7 @@ public class ConditionalElement : HierObject, IEditableObject
 				XMLUtils.GetAttributeValue(node, "ID", ref m_tag, 0);
 
 				strValues = Utils.BreakUpCommaSeparatedString(node.InnerText);
-				if (strValues.Count() >= 5) {
+				if (strValues.Count() >= 15) {
 					int.TryParse(strValues[0], out m_tagSubSystem);
 					m_strSubSystem = m_ownerCollection.LookupDescription(strValues[1]);
 					m_strDescription = m_ownerCollection.LookupDescription(strValues[2]);

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.Xml;
+using OBBEBEX.Shared;
 
 namespace ConditionalGrid.Model
 {

@@ -4,6 +4,7 @@ namespace ConditionalGrid.Model {
     using System.Diagnostics;
     using System.Windows.Forms;
     using System.Xml;
+    using OBBEBEX.Shared;
 
     public class MaintenanceProfile : TaggedObject, IComparable {
         public const string DESCDATA_MAINTENANCEPROFILES = "Profiles";

@@ -4,6 +4,8 @@ namespace ConditionalGrid.Model {
     using System.Diagnostics;
     using System.Windows.Forms;
     using System.Xml;
+    using OBBEBEX.Shared;
+    using OBBEBEX.Shared.EquipmentGrid;
 
     /// <summary>
     /// Base for items stored as XML attributes: a document tag, a creation class name, a stock

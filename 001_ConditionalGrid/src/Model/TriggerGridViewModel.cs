@@ -12,6 +12,8 @@ using System.Windows.Interop;
 using GongSolutions.Wpf.DragDrop;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
+using OBBEBEX.Shared;
+using OBBEBEX.Shared.EquipmentGrid;
 
 namespace ConditionalGrid.Model
 {

@@ -13,6 +13,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows;
 using System.Xml;
+using OBBEBEX.Shared;
 
 
 namespace ConditionalGrid.Model
@@ -446,16 +447,20 @@ namespace ConditionalGrid.Model
         /// <summary>
         /// Every assignment goes through the public setters, so each one raises change notices and
         /// updates any existing child at index 0 or 1; logic, number and flag changes also notify
-        /// the owner view model. The bUpdating argument is not read here.
+        /// the owner view model, except with bUpdating, when the host's reply to an update is
+        /// loaded and must not be sent back to it.
         /// </summary>
         public  void LoadFromXML(XmlNode node, bool bUpdating = false)
         {
             TriggerInfo triggerInfo = null;
             int val = 0;
-            
+            bool bSuppressedBefore = (_ownerVM != null) && _ownerVM.SuppressGUIUpdates;
 
             try
             {
+                if (bUpdating && _ownerVM != null)
+                    _ownerVM.SuppressGUIUpdates = true;
+
                 // The same val is reused for each attribute, with 0 passed as the default value.
                 XMLUtils.GetAttributeValue(node, DESCDATA_TRIGGERSET_PRIMARYLOGIC, ref val, 0);
                 LogicState1 = (TriggerInfo.LogicType)val;
@@ -512,6 +517,11 @@ namespace ConditionalGrid.Model
                 // is traced and shown to the user, not rethrown.
                 Trace.WriteLine(exc.Message + exc.StackTrace);
                 MessageBox.Show(exc.Message, ConditionalGridCtrl.ProductName);
+            }
+            finally
+            {
+                if (_ownerVM != null)
+                    _ownerVM.SuppressGUIUpdates = bSuppressedBefore;
             }
         }
 

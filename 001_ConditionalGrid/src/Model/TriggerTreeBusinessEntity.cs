@@ -2,7 +2,6 @@
  * Gives trigger-tree nodes shared defaults: a subclass must supply only the caption, while text
  * properties read as empty strings and the three indicators read as Collapsed until overridden.
  */
-using NetworksView.Model;
 using System.Windows;
 using System.Diagnostics;
 

@@ -3,6 +3,7 @@ using ConditionalGrid.ViewModels;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
 using Infragistics.Windows.Editors;
+using OBBEBEX.Shared;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -23,7 +24,7 @@ namespace ConditionalGrid.View {
     /// <summary>
     /// ConditionalGridView
     /// </summary>
-    public class ConditionalGridView : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector {
+    public partial class ConditionalGridView : System.Windows.Controls.UserControl {
         
         public const string kstrXamDataGridClipboardFormat = "Infragistics.Windows.DataPresenter.Clip";
 
@@ -35,56 +36,6 @@ namespace ConditionalGrid.View {
         private ConditionalElement m_ceHitTestClicked;
         private XamDataGrid _dataPresenter;
         
-        internal Infragistics.Windows.DataPresenter.XamDataGrid m_grid;
-        
-        internal System.Windows.Controls.MenuItem m_miAddActivity;
-        
-        internal System.Windows.Controls.MenuItem m_miAddElement;
-        
-        internal System.Windows.Controls.Separator m_miAddSectionSeparator;
-        
-        internal System.Windows.Controls.MenuItem m_miFind;
-        
-        internal System.Windows.Controls.MenuItem m_miSelectElementOnTree;
-        
-        internal System.Windows.Controls.MenuItem m_miReplaceAllWithFirstEntry;
-        
-        internal System.Windows.Controls.MenuItem m_miCopySelectedElements;
-        
-        internal System.Windows.Controls.MenuItem m_miCopySelectedCells;
-        
-        internal System.Windows.Controls.MenuItem m_miPaste;
-        
-        internal System.Windows.Controls.MenuItem m_miDeleteSelectedConditionals;
-        
-        internal System.Windows.Controls.MenuItem m_miSelectAllConditionals;
-        
-        internal System.Windows.Controls.MenuItem m_miSelectAllCells;
-        
-        internal System.Windows.Controls.MenuItem m_miUndo;
-        
-        internal System.Windows.Controls.MenuItem m_miRedo;
-        
-        internal System.Windows.Controls.Separator m_miPropertiesSeparator;
-        
-        internal System.Windows.Controls.MenuItem m_miEditInSyvenorProperties;
-        
-        internal System.Windows.Controls.Separator m_miSelectEditSeparator;
-        
-        internal System.Windows.Controls.MenuItem m_miClearUserConfigurationSettings;
-        
-        internal Infragistics.Windows.DataPresenter.Field m_fldSubSystem;
-        
-        internal Infragistics.Windows.DataPresenter.Field m_fldEffectivelyDisabled;
-        
-        internal Infragistics.Windows.DataPresenter.Field m_fldCapLossFailure;
-        
-        internal Infragistics.Windows.DataPresenter.Field m_fldCapLossRepair;
-        
-        internal Infragistics.Windows.DataPresenter.Field _fldProbabilityOfOccurrence;
-        
-        private bool _contentLoaded;
-
         public ConditionalGridViewModel ViewModel {
             get {
                 return DataContext as ConditionalGridViewModel;
@@ -992,159 +943,5 @@ namespace ConditionalGrid.View {
             }
         }
         
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/ConditionalGridCtrl;component/view/conditionalgridview.xaml", System.UriKind.Relative);
-            
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-        }
-        
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            switch (connectionId)
-            {
-            case 1:
-            this.m_grid = ((Infragistics.Windows.DataPresenter.XamDataGrid)(target));
-            
-            this.m_grid.CellChanged += new System.EventHandler<Infragistics.Windows.DataPresenter.Events.CellChangedEventArgs>(this.m_grid_CellChanged);
-            
-            this.m_grid.FieldChooserOpening += new System.EventHandler<Infragistics.Windows.DataPresenter.Events.FieldChooserOpeningEventArgs>(this.m_grid_FieldChooserOpening);
-            
-            this.m_grid.CellActivated += new System.EventHandler<Infragistics.Windows.DataPresenter.Events.CellActivatedEventArgs>(this.m_grid_CellActivated);
-            
-            this.m_grid.ContextMenuOpening += new System.Windows.Controls.ContextMenuEventHandler(this.m_grid_ContextMenuOpening);
-            return;
-            case 5:
-            this.m_miAddActivity = ((System.Windows.Controls.MenuItem)(target));
-            
-            this.m_miAddActivity.Click += new System.Windows.RoutedEventHandler(this.m_miAddActivity_Click);
-            return;
-            case 6:
-            this.m_miAddElement = ((System.Windows.Controls.MenuItem)(target));
-            
-            this.m_miAddElement.Click += new System.Windows.RoutedEventHandler(this.m_miAddElement_Click);
-            return;
-            case 7:
-            this.m_miAddSectionSeparator = ((System.Windows.Controls.Separator)(target));
-            return;
-            case 8:
-            this.m_miFind = ((System.Windows.Controls.MenuItem)(target));
-            
-            this.m_miFind.Click += new System.Windows.RoutedEventHandler(this.m_miFind_Click);
-            return;
-            case 9:
-            this.m_miSelectElementOnTree = ((System.Windows.Controls.MenuItem)(target));
-            
-            this.m_miSelectElementOnTree.Click += new System.Windows.RoutedEventHandler(this.m_miSelectElementOnTree_Click);
-            return;
-            case 10:
-            this.m_miReplaceAllWithFirstEntry = ((System.Windows.Controls.MenuItem)(target));
-            
-            this.m_miReplaceAllWithFirstEntry.Click += new System.Windows.RoutedEventHandler(this.m_miReplaceAllWithFirstEntry_Click);
-            return;
-            case 11:
-            this.m_miCopySelectedElements = ((System.Windows.Controls.MenuItem)(target));
-            
-            this.m_miCopySelectedElements.Click += new System.Windows.RoutedEventHandler(this.m_miCopySelectedElements_Click);
-            return;
-            case 12:
-            this.m_miCopySelectedCells = ((System.Windows.Controls.MenuItem)(target));
-            
-            this.m_miCopySelectedCells.Click += new System.Windows.RoutedEventHandler(this.m_miCopySelectedCells_Click);
-            return;
-            case 13:
-            this.m_miPaste = ((System.Windows.Controls.MenuItem)(target));
-            
-            this.m_miPaste.Click += new System.Windows.RoutedEventHandler(this.m_miPaste_Click);
-            return;
-            case 14:
-            this.m_miDeleteSelectedConditionals = ((System.Windows.Controls.MenuItem)(target));
-            
-            this.m_miDeleteSelectedConditionals.Click += new System.Windows.RoutedEventHandler(this.m_miDeleteSelectedConditionals_Click);
-            return;
-            case 15:
-            this.m_miSelectAllConditionals = ((System.Windows.Controls.MenuItem)(target));
-            
-            this.m_miSelectAllConditionals.Click += new System.Windows.RoutedEventHandler(this.m_miSelectAllConditionals_Click);
-            return;
-            case 16:
-            this.m_miSelectAllCells = ((System.Windows.Controls.MenuItem)(target));
-            
-            this.m_miSelectAllCells.Click += new System.Windows.RoutedEventHandler(this.m_miSelectAllCells_Click);
-            return;
-            case 17:
-            this.m_miUndo = ((System.Windows.Controls.MenuItem)(target));
-            return;
-            case 18:
-            this.m_miRedo = ((System.Windows.Controls.MenuItem)(target));
-            return;
-            case 19:
-            this.m_miPropertiesSeparator = ((System.Windows.Controls.Separator)(target));
-            return;
-            case 20:
-            this.m_miEditInSyvenorProperties = ((System.Windows.Controls.MenuItem)(target));
-            
-            this.m_miEditInSyvenorProperties.Click += new System.Windows.RoutedEventHandler(this.m_miEditInSyvenorProperties_Click);
-            return;
-            case 21:
-            this.m_miSelectEditSeparator = ((System.Windows.Controls.Separator)(target));
-            return;
-            case 22:
-            this.m_miClearUserConfigurationSettings = ((System.Windows.Controls.MenuItem)(target));
-            
-            this.m_miClearUserConfigurationSettings.Click += new System.Windows.RoutedEventHandler(this.m_miClearUserConfigurationSettings_Click);
-            return;
-            case 23:
-            this.m_fldSubSystem = ((Infragistics.Windows.DataPresenter.Field)(target));
-            return;
-            case 24:
-            this.m_fldEffectivelyDisabled = ((Infragistics.Windows.DataPresenter.Field)(target));
-            return;
-            case 25:
-            this.m_fldCapLossFailure = ((Infragistics.Windows.DataPresenter.Field)(target));
-            return;
-            case 26:
-            this.m_fldCapLossRepair = ((Infragistics.Windows.DataPresenter.Field)(target));
-            return;
-            case 27:
-            this._fldProbabilityOfOccurrence = ((Infragistics.Windows.DataPresenter.Field)(target));
-            return;
-            }
-            this._contentLoaded = true;
-        }
-    
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IStyleConnector.Connect(int connectionId, object target) {
-            switch (connectionId)
-            {
-            case 2:
-            ((System.Windows.Style)(target)).Setters.Add(new System.Windows.EventSetter(System.Windows.Controls.Control.MouseDoubleClickEvent, new System.Windows.Input.MouseButtonEventHandler(this.RecordSelector_MouseDoubleClick)));
-            break;
-            case 3:
-            ((System.Windows.Style)(target)).Setters.Add(new System.Windows.EventSetter(System.Windows.UIElement.MouseLeftButtonDownEvent, new System.Windows.Input.MouseButtonEventHandler(this.CVP_MouseLeftButtonDown)));
-            
-            ((System.Windows.Style)(target)).Setters.Add(new System.Windows.EventSetter(System.Windows.UIElement.PreviewKeyDownEvent, new System.Windows.Input.KeyEventHandler(this.CVP_PreviewKeyDown)));
-            
-            ((System.Windows.Style)(target)).Setters.Add(new System.Windows.EventSetter(System.Windows.UIElement.PreviewMouseLeftButtonDownEvent, new System.Windows.Input.MouseButtonEventHandler(this.CVP_PreviewMouseLeftButtonDown)));
-            
-            ((System.Windows.Style)(target)).Setters.Add(new System.Windows.EventSetter(System.Windows.UIElement.PreviewMouseLeftButtonUpEvent, new System.Windows.Input.MouseButtonEventHandler(this.CVP_PreviewMouseLeftButtonUp)));
-            break;
-            case 4:
-            ((System.Windows.Style)(target)).Setters.Add(new System.Windows.EventSetter(System.Windows.UIElement.MouseRightButtonDownEvent, new System.Windows.Input.MouseButtonEventHandler(this.FieldLabel_MouseRightButtonDown)));
-            break;
-            }
-        }
     }
 }

@@ -4,6 +4,7 @@
  */
 using System.Windows;
 using System.Windows.Controls;
+using OBBEBEX.Shared;
 
 namespace ConditionalGrid.View {
     public partial class FindWindow: Window {

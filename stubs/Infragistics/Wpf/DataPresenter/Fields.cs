@@ -28,6 +28,12 @@ namespace Infragistics.Windows.DataPresenter
 
         public Style EditorStyle { get; set; }
 
+        /// <summary>
+        /// Picks the editor style per cell (item = the data item, container = the cell presenter)
+        /// when EditorStyle is not set.
+        /// </summary>
+        public System.Windows.Controls.StyleSelector EditorStyleSelector { get; set; }
+
         public Style CellValuePresenterStyle { get; set; }
     }
 

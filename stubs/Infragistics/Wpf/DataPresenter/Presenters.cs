@@ -152,7 +152,7 @@ namespace Infragistics.Windows.DataPresenter
             }
             ValueEditor editor = (ValueEditor)Activator.CreateInstance(typeEditor);
             editor.ValueType = typeValue;
-            Style style = fld.Settings.EditorStyle;
+            Style style = fld.Settings.EditorStyle ?? fld.Settings.EditorStyleSelector?.SelectStyle(m_cell.Record.DataItem, this);
             if (style != null && style.TargetType.IsAssignableFrom(typeEditor))
             {
                 editor.Style = style;

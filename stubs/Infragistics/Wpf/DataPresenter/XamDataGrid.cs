@@ -28,6 +28,10 @@ namespace Infragistics.Windows.DataPresenter
         public static readonly DependencyProperty DataSourceProperty = DependencyProperty.Register(
             "DataSource", typeof(IEnumerable), typeof(XamDataGrid), new PropertyMetadata(null, OnDataSourceChanged));
 
+        public static readonly DependencyProperty ActiveDataItemProperty = DependencyProperty.Register(
+            "ActiveDataItem", typeof(object), typeof(XamDataGrid),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((XamDataGrid)d).ActivateRecordOfActiveDataItem()));
+
         private readonly ObservableCollection<Record> m_records = new ObservableCollection<Record>();
         private readonly FieldLayoutCollection m_fieldLayouts = new FieldLayoutCollection();
         private readonly Stack<CellValueChange> m_stackUndo = new Stack<CellValueChange>();
@@ -118,6 +122,7 @@ namespace Infragistics.Windows.DataPresenter
                 if (value != null)
                 {
                     m_activeRecord = value.Record;
+                    UpdateActiveDataItem();
                     CellActivated?.Invoke(this, new CellActivatedEventArgs(value));
                 }
             }
@@ -132,10 +137,40 @@ namespace Infragistics.Windows.DataPresenter
             set
             {
                 m_activeRecord = value;
+                UpdateActiveDataItem();
                 if (m_activeCell != null && m_activeCell.Record != value)
                 {
                     ActiveCell = null;
                 }
+            }
+        }
+
+        /// <summary>
+        /// The data item of the active record. Setting it activates that item's record; an item
+        /// not (yet) shown leaves the active record as it is until the records include it.
+        /// </summary>
+        public object ActiveDataItem
+        {
+            get { return GetValue(ActiveDataItemProperty); }
+            set { SetValue(ActiveDataItemProperty, value); }
+        }
+
+        private void ActivateRecordOfActiveDataItem()
+        {
+            object item = ActiveDataItem;
+            Record record = m_records.OfType<DataRecord>().FirstOrDefault(r => r.DataItem == item);
+            if (record != m_activeRecord && (record != null || item == null))
+            {
+                ActiveRecord = record;
+            }
+        }
+
+        private void UpdateActiveDataItem()
+        {
+            object item = (m_activeRecord as DataRecord)?.DataItem;
+            if (item != ActiveDataItem)
+            {
+                SetCurrentValue(ActiveDataItemProperty, item);
             }
         }
 
@@ -512,6 +547,7 @@ namespace Infragistics.Windows.DataPresenter
             {
                 ActiveRecord = null;
             }
+            ActivateRecordOfActiveDataItem();
             InitializeFieldLayout();
         }
 
