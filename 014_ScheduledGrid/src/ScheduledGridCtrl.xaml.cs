@@ -64,7 +64,7 @@ namespace ScheduledGrid
 
         private RootViewModel _rootViewModel;
 
-        private ICommandSource m_cmdSource;
+        private Microsoft.VisualC.MFC.ICommandSource m_cmdSource;
 
         #endregion
 
@@ -163,6 +163,7 @@ namespace ScheduledGrid
 
 		public event GridUpdatedEventHandler GridUpdatedEvent;
         public event GridRequestEventHandler GridRequestEvent;
+        public event SelectedActivityChangedEventHandler SelectedActivityChanged;
 
 		#endregion  // Public Events
 
@@ -205,10 +206,9 @@ namespace ScheduledGrid
         {
             try
             {
-                // This sets a separate RootViewModel as the DataContext, while RootViewModelProp
-                // lazily creates its own instance. Changes made through RootViewModelProp reach
-                // the bound view only through logic inside RootViewModel.
-                DataContext = new RootViewModel(this);
+                // The toolbar binds to the same RootViewModel that RootViewModelProp hands out, so
+                // view changes made in code reach the bound toolbar.
+                DataContext = RootViewModelProp;
 
                 // ChartCtrl may be null if the WinForms chart was not created, so the selection
                 // hook is optional.
@@ -480,6 +480,10 @@ namespace ScheduledGrid
         private void GridViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             RootViewModelProp?.EvaluateCommandStates();
+
+            // A new active row is reported to the host with the tags of the activity and its element.
+            if ("ActiveRecord" == e.PropertyName && null != SelectedActivityChanged)
+                SelectedActivityChanged(this, new SelectedActivityChangedEventArgs(GetSelectedActivity(), GetSelectedElement()));
         }
         public void PerformPostDataLoadInitialization()
         {
@@ -1277,7 +1281,24 @@ namespace ScheduledGrid
             }
         }  // end class GridRequestEventArgs
 
+        /// <summary>
+        /// Sent to the host when another activity becomes the active row; the tags are 0 when no
+        /// row is active.
+        /// </summary>
+        public class SelectedActivityChangedEventArgs : EventArgs
+        {
+            public SelectedActivityChangedEventArgs(int tagScheduledActivity, int tagElement)
+            {
+                Tag = tagScheduledActivity;
+                ElementTag = tagElement;
+            }
+
+            public int Tag { get; }
+            public int ElementTag { get; }
+        }
+
         public delegate void GridRequestEventHandler(object sender, GridRequestEventArgs e);
+        public delegate void SelectedActivityChangedEventHandler(object sender, SelectedActivityChangedEventArgs e);
         public delegate void GridUpdatedEventHandler(object sender, GridUpdatedEventArgs e);
 
         public enum ViewType
@@ -1330,7 +1351,7 @@ namespace ScheduledGrid
         }  // end OnUpdate() ------------------------------------------------
 
         //// ICommandTarget implementation
-        public void Initialize(ICommandSource cmdSource)
+        public void Initialize(Microsoft.VisualC.MFC.ICommandSource cmdSource)
         {
             // The source is kept so that PostCommandToCommandSource can post commands back later.
             // Commands posted before this method runs are dropped.
@@ -1364,8 +1385,8 @@ namespace ScheduledGrid
                 new CommandHandler(OnEditPaste));
             cmdSource.AddCommandUIHandler(ID_EDIT_PASTE,
                 new CommandUIHandler(OnUpdateEditPaste));
-            // ID_EDIT_SEARCH has no handler registered here, so OnEditSearch is never reached
-            // through the command source.
+            cmdSource.AddCommandHandler(ID_EDIT_SEARCH,
+                new CommandHandler(OnEditSearch));
             cmdSource.AddCommandHandler(ID_EDIT_SELECT_ALL,
                 new CommandHandler(OnEditSelectAll));
         }  // end Initilize() -----------------------------------------------

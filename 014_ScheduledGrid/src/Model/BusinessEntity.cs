@@ -1,5 +1,5 @@
 using System.ComponentModel;
-using ScheduledGrid.MVVMHelper;
+using OBBEBEX.Shared.MVVMHelper;
 namespace ScheduledGrid.Model
 {
 	/// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 
 using OBBEBEX.Shared;
-using OBBEBEX.Shared.GUI32;
+using static OBBEBEX.Shared.GUI32;
 using System.ComponentModel;
 using System.Xml;
 using System.Windows.Forms;

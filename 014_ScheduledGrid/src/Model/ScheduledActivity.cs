@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
 using System.Reflection;using System.Globalization;
-using System.Windows.Threading;using OBBEBEX.Shared;using OBBEBEX.Shared.GUI32;
+using System.Windows.Threading;using OBBEBEX.Shared;using static OBBEBEX.Shared.GUI32;
 using ScheduledGrid.Model;
 
 namespace ScheduledGrid.Model
@@ -524,7 +524,7 @@ namespace ScheduledGrid.Model
 					strError = "Description cannot be longer than " + kDefaultDescriptionLength + " characters";
 				}
 			} else if (ActivityTypeProperty == strColumnName) {
-				if (HierTypeEnum.HIERTYPE_NONE == ScheduledGridViewModel.GetHierTypeFromActivityType(m_strActivityType)) {
+				if (HierTypeConstants.kHIERTYPE_INVALID == ScheduledGridViewModel.GetHierTypeFromActivityType(m_strActivityType)) {
 					strError = "Not a recognized activity type.";
 				}
 			} else if ("CapLoss" == strColumnName){
@@ -1307,7 +1307,7 @@ namespace ScheduledGrid.Model
 				if (null == value) value = "";
 				if (value != ActivityType) {
 					m_strActivityType = value;
-					if (HierTypeEnum.HIERTYPE_NONE != ScheduledGridViewModel.GetHierTypeFromActivityType(m_strActivityType)) {
+					if (HierTypeConstants.kHIERTYPE_INVALID != ScheduledGridViewModel.GetHierTypeFromActivityType(m_strActivityType)) {
 						m_nTypeID = ScheduledGridViewModel.GetHierTypeFromActivityType(m_strActivityType);
 					}
 					OnNotifyPropertyChanged(ActivityTypeProperty, true);

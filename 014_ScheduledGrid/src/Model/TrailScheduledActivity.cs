@@ -8,7 +8,7 @@ using System.Windows.Media;
 using System.Windows.Forms;
 
 using OBBEBEX.Shared;
-using OBBEBEX.Shared.GUI32;
+using static OBBEBEX.Shared.GUI32;
 
 
 namespace ScheduledGrid.Model
