@@ -1,8 +1,9 @@
 /*
  * How callers create the engine. Type.GetTypeFromProgID with Activator.CreateInstance starts the
  * registered COM server. Where the runtime has no COM activation (Mono throws
- * NotImplementedException), the managed class that carries the engine's ProgId stands in: it is
- * looked for in the loaded assemblies, then in the assemblies beside the caller.
+ * NotImplementedException) or the server is not registered, the managed class that carries the
+ * engine's ProgId stands in: it is looked for in the loaded assemblies, then in the assemblies
+ * beside the caller.
  */
 using System;
 using System.IO;
@@ -25,8 +26,9 @@ namespace SIMENGINELib
       }
       catch (NotImplementedException)
       {
-        typeEngine = FindClassWithProgId(kstrProgId);
       }
+      if (typeEngine == null)
+        typeEngine = FindClassWithProgId(kstrProgId);
       if (typeEngine == null)
         throw new COMException(string.Format("The simulation engine '{0}' is not registered.", kstrProgId));
       return (Application)Activator.CreateInstance(typeEngine);

@@ -7,6 +7,8 @@
  * manifest must load before log or timing messages are written; until a path is set, those
  * messages are silently dropped.
  */
+using OBBEBEX.Shared;
+
 namespace SimManager.Model
 {
     using System;
@@ -470,11 +472,12 @@ namespace SimManager.Model
                                 sEntry.Initsc = nInitsc;
                                 sEntry.IntegrityTestMode = _bIntegrityTestMode;
 
-                                // Only entries with their own NumCycles attribute get a value
-                                // here; the value left in nNumCycles by an earlier entry is never
-                                // applied to another one.
+                                // An entry's own NumCycles attribute wins; the value left in
+                                // nNumCycles by an earlier entry is never applied to another one.
                                 if (XMLUtils.GetAttributeValue(xmlEntryNode, kstrAttribNumCycles, ref nNumCycles, 1))     // Otherwise, use one assigned at the batch node level
                                     sEntry.NumCycles = nNumCycles;
+                                else
+                                    sEntry.NumCycles = _nNumCycles;
 
                                 _listEntries.Add(sEntry);
                                 // Only a non-empty simulator path replaces whatever SimulatorPath

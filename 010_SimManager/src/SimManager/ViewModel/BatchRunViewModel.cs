@@ -15,6 +15,8 @@ using SimManager.Model.Reporting;
 using System.Windows.Controls;
 using SimManager.WindowsForms;
 using Microsoft.Win32;
+using ConditionalGrid.MVVMHelper;
+using OBBEBEX.Shared;
 
 namespace SimManager.ViewModel
 {
@@ -657,7 +659,7 @@ namespace SimManager.ViewModel
           }
 
           else if (_batchEntryManager.SingleModelRun)
-            SimulationRunCompleted_SingleModelRunGenerateDb();
+            bMergeFailed = !SimulationRunCompleted_SingleModelRunGenerateDb();
         }
 
         // Determine if we should automatically close based on if all runs were successful and the AutoClose is set.
@@ -696,7 +698,7 @@ namespace SimManager.ViewModel
 			}
 		}
 
-    private void SimulationRunCompleted_SingleModelRunGenerateDb()
+    private bool SimulationRunCompleted_SingleModelRunGenerateDb()
     {
       // For the merge, the jrf path will already be set to a temp file, 
       // and the merge method will have created that file via the merge
@@ -706,7 +708,7 @@ namespace SimManager.ViewModel
       StatusText = "Generating results database...";
       // The conversion runs on its own task but this thread waits for it, so the steps stay in
       // order: database, then binary, then zip.
-      Task.Factory.StartNew(this.SingleModelRunConvertJRFToResultsDatabase, _tokenCancellation).Wait();
+      bool bConverted = Task.Factory.StartNew(this.SingleModelRunConvertJRFToResultsDatabase, _tokenCancellation).Result;
       BatchEntryManager.WriteMasterLogMessage("DoManifestBasedBatchRunBackgroundWorker - Task.Factory.StartNew(SingleModelRunConvertJRFToResultsDatabase, _tokenCancellation) complete....");
       // Step 2. Start binary results generation
       if (!string.IsNullOrWhiteSpace(_batchEntryManager.BinaryResultsPath))
@@ -720,6 +722,7 @@ namespace SimManager.ViewModel
       BatchEntryManager.WriteMasterLogMessage("PerformMerge - ZipFullResultsJRFFile with " + _batchEntryManager.JRFPath);
       ZipFullResultsJRFFile(_batchEntryManager.JRFPath);
       BatchEntryManager.WriteMasterLogMessage(string.Format("PerformMerge - Completed ZipFullResultsJRFFile with {0}", _batchEntryManager.JRFPath));
+      return bConverted;
     }
 
     private void UpdateRunCompletedPhaseAndStatusText(bool mergeFailed)
@@ -992,11 +995,14 @@ namespace SimManager.ViewModel
 			}
     }
 
-    protected void SingleModelRunConvertJRFToResultsDatabase()
+    protected bool SingleModelRunConvertJRFToResultsDatabase()
     {
+      // The batch's results get an entry of their own, so the conversion's outcome does not
+      // overwrite the status of the first run.
+      BatchEntry batchResults = new BatchEntry() { IntegrityTestMode = _batchEntryManager.IntegrityTestMode };
       try
       {
-        ConvertJRFIntoDatabaseResultsWithSimResultsInterpreter(_batchEntryManager.GetEntries()[0], _batchEntryManager.DatabaseResultsPath, _batchEntryManager.DatabaseResultsWorkingPath, _batchEntryManager.JRFPath);
+        ConvertJRFIntoDatabaseResultsWithSimResultsInterpreter(batchResults, _batchEntryManager.DatabaseResultsPath, _batchEntryManager.DatabaseResultsWorkingPath, _batchEntryManager.JRFPath);
 
       }
       catch (Exception e)
@@ -1005,6 +1011,7 @@ namespace SimManager.ViewModel
 				if (!_batchEntryManager.IntegrityTestMode)
 					_messageBoxService.ShowMessage(e.Message);
 			}
+      return !batchResults.InErrorState;
     }
 
     protected void SingleModelRunConvertJRFToBinaryResults()
@@ -1108,7 +1115,12 @@ namespace SimManager.ViewModel
             else
               StatusText = "Generating partial results database from successful runs...";
             BatchEntryManager.WriteMasterLogMessage("PerformMerge - ConvertJRFIntoDatabaseResultsWithSimResultsInterpreter with " + _batchEntryManager.JRFPath);
-            ConvertJRFIntoDatabaseResultsWithSimResultsInterpreter(_batchEntryManager.GetEntries()[0], _batchEntryManager.DatabaseResultsPath, _batchEntryManager.DatabaseResultsWorkingPath, _batchEntryManager.JRFPath);
+            // The merged results get an entry of their own, so the conversion's outcome does not
+            // overwrite the status of the first run; a failed conversion fails the merge.
+            BatchEntry mergedResults = new BatchEntry() { IntegrityTestMode = _batchEntryManager.IntegrityTestMode };
+            ConvertJRFIntoDatabaseResultsWithSimResultsInterpreter(mergedResults, _batchEntryManager.DatabaseResultsPath, _batchEntryManager.DatabaseResultsWorkingPath, _batchEntryManager.JRFPath);
+            if (mergedResults.InErrorState)
+              bReturn = false;
             BatchEntryManager.WriteMasterLogMessage("PerformMerge - Completed ConvertJRFIntoDatabaseResultsWithSimResultsInterpreter with " + _batchEntryManager.JRFPath);
             // If not all runs were completed put DB results in *partial.db so UDB system doesn't automatically bring it up.
 

@@ -10,6 +10,7 @@ using System.ComponentModel;
 using System.Windows.Input;
 using System.Threading;
 using SimManager.MVVM;
+using ConditionalGrid.MVVMHelper;
 
 namespace SimManager.ViewModel
 {
