@@ -18,7 +18,7 @@ namespace EquipmentGrid
    /// <summary>
    /// Equipment Grid User Control - exposes the grid UI and interaction
    /// </summary>
-   public partial class EquipmentGridCtrl : System.Windows.Controls.UserControl, Microsoft.VisualC.MFC.IView
+   public partial class EquipmentGridCtrl : System.Windows.Controls.UserControl, Microsoft.VisualC.MFC.IView, Microsoft.VisualC.MFC.ICommandTarget
    {
        #region Constants
 
@@ -96,38 +96,38 @@ namespace EquipmentGrid
        //--------------------- WINDOWS msg-MAP CONSTANTS -------------------//
           
        ///<summary>ID for application menu command "Edit_Copy"</summary>
-       public const uint ID_EDIT_COPY = 0xe022;
+       public const uint ID_EDIT_COPY = 0xe122;
           
        ///<summary>ID for application menu command "Edit_Cut"</summary>
-       public const uint ID_EDIT_CUT = 0xe023;
+       public const uint ID_EDIT_CUT = 0xe123;
           
        ///<summary>ID for application menu command "Edit_Paste"</summary>
-       public const uint ID_EDIT_PASTE = 0xe025;
+       public const uint ID_EDIT_PASTE = 0xe125;
           
        ///<summary>ID for application menu command "Edit_Clear"</summary>
-       public const uint ID_EDIT_CLEAR = 0xe020;
+       public const uint ID_EDIT_CLEAR = 0xe120;
          
        //---------------------
        // Pane/splitter navigation commands
        //---------------------
 
        ///<summary>ID for application menu command "Pane_Next"</summary>
-       public const uint ID_NEXT_PANE = 0xe750;
+       public const uint ID_NEXT_PANE = 0xe150;
           
        ///<summary>ID for application menu command "Pane_Prev"</summary>
-       public const uint ID_PREV_PANE = 0xe751;
+       public const uint ID_PREV_PANE = 0xe151;
 
        ///<summary>ID for application menu command "Edit_Undo"</summary>
-       public const uint ID_EDIT_UNDO = 0xe02b;
+       public const uint ID_EDIT_UNDO = 0xe12b;
 
        ///<summary>ID for application menu command "Edit_Redo"</summary>
-       public const uint ID_EDIT_REDO = 0xe02c;
+       public const uint ID_EDIT_REDO = 0xe12c;
 
        ///<summary>ID for application menu command "Edit_SelectAll"</summary>
-       public const uint ID_EDIT_SELECT_ALL = 0xe02a;
+       public const uint ID_EDIT_SELECT_ALL = 0xe12a;
 
        ///<summary>ID for application menu command "Edit_Search"</summary>
-       public const uint ID_EDIT_SEARCH = 0x80c9;
+       public const uint ID_EDIT_SEARCH = 0x80a9;
 
        #endregion Constants
 
@@ -1160,6 +1160,7 @@ namespace EquipmentGrid
             cmdSource.AddCommandUIHandler(ID_EDIT_PASTE, new CommandUIHandler(this.OnUpdateEditPaste));
             // Select All has no UI handler either.
             cmdSource.AddCommandHandler(ID_EDIT_SELECT_ALL, new CommandHandler(this.OnEditSelectAll));
+            cmdSource.AddCommandHandler(ID_EDIT_SEARCH, new CommandHandler(this.OnEditSearch));
         }
 
         /// <summary>

@@ -1556,7 +1556,7 @@ namespace EquipmentGrid.Model {
     public bool SuspendParentElementUpdates {
       get {
         // Sensitivity-manager mode always suspends element propagation, whatever the flag holds.
-        return EquipmentGridViewModel.SensitivityManagerMode || m_bSuspendParentElementUpdates;
+        return EquipmentGridCtrl.SensitivityManagerMode || m_bSuspendParentElementUpdates;
       }
       set {
         m_bSuspendParentElementUpdates = value;
@@ -1586,7 +1586,7 @@ namespace EquipmentGrid.Model {
     /// file is returned.
     /// </summary>
     public override string GetRowErrorString() {
-      if(EquipmentGridViewModel.SensitivityManagerMode) {
+      if(EquipmentGridCtrl.SensitivityManagerMode) {
         return (ValidateData("", true));
       }
       return m_strRowError;
