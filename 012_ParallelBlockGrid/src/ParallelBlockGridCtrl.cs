@@ -1028,14 +1028,14 @@ namespace ParallelBlockGrid
 
         #region ICommandTarget Interface
 
-        private ICommandSource m_cmdSource;
+        private Microsoft.VisualC.MFC.ICommandSource m_cmdSource;
 
         /// <summary>
         /// Registers the edit and pane commands with the host. The registration must happen before
-        /// the host routes these IDs here. Clear and cut are registered but do nothing or stay
-        /// disabled, and select-all gets no UI handler.
+        /// the host routes these IDs here. Cut is registered but stays disabled, and select-all
+        /// and search get no UI handler.
         /// </summary>
-        public void Initialize(ICommandSource cmdSource)
+        public void Initialize(Microsoft.VisualC.MFC.ICommandSource cmdSource)
         {
             m_cmdSource = cmdSource;
 
@@ -1055,6 +1055,7 @@ namespace ParallelBlockGrid
             cmdSource.AddCommandHandler(ID_EDIT_PASTE, new CommandHandler(OnEditPaste));
             cmdSource.AddCommandUIHandler(ID_EDIT_PASTE, new CommandUIHandler(OnUpdateEditPaste));
             cmdSource.AddCommandHandler(ID_EDIT_SELECT_ALL, new CommandHandler(OnEditSelectAll));
+            cmdSource.AddCommandHandler(ID_EDIT_SEARCH, new CommandHandler(OnEditSearch));
         }
 
         /// <summary>
@@ -1068,6 +1069,21 @@ namespace ParallelBlockGrid
 
         protected void OnEditClear(uint cmdID)
         {
+            IInputElement element = System.Windows.Input.Keyboard.FocusedElement;
+
+            if (element != null && element is System.Windows.FrameworkElement)
+            {
+                FrameworkElement fe = element as FrameworkElement;
+
+                if (ParallelBlockGrid.Shared.UtilsWPF.FindVisualParent<ParallelBlockGridView>(fe) != null)
+                {
+                    m_viewParallelBlockGrid.OnEditClear();
+                }
+                else if (ParallelBlockGrid.Shared.UtilsWPF.FindVisualParent<TransientGridView>(fe) != null)
+                {
+                    m_viewTransientGrid.OnEditClear();
+                }
+            }
         }
 
         protected void OnUpdateEditClear(uint cmdID, ICommandUI cmdUI)
@@ -1308,8 +1324,12 @@ namespace ParallelBlockGrid
             }
         }
 
+        /// <summary>
+        /// The find window searches the block grid, wherever the focus is.
+        /// </summary>
         protected void OnEditSearch(uint cmdID)
         {
+            m_viewParallelBlockGrid.OnEditSearch();
         }
 
         #endregion

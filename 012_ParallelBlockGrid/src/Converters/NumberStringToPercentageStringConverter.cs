@@ -71,7 +71,7 @@ namespace ParallelBlockGrid.Converters
                                 {
                                     // The default rate format shows volume/time units; any other
                                     // shows a percent sign.
-                                    if (pblock.ParallelUnits[nUnit - 1].RateFormat == default(ParallelRateFormats))
+                                    if (pblock.ParallelUnits[nUnit - 1].RateFormat == ParallelUnit.RateFormatType.eVolume)
                                     {
                                         part2 = String.Format(" {0}/{1}", pblock.VolumeUnits, pblock.TimeUnits);
                                     }

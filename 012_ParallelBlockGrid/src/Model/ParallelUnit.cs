@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MFCMIFC80.CP;
-using MFCMIFC80;
 using System.Xml;
 using System.Diagnostics;
 using System.Windows;
 using static OBBEBEX.Shared.GUI32;
-using HIERCTRLLib;
 using System.ComponentModel;
 using System.Windows.Media;
 using System.Windows.Resources;
@@ -718,8 +715,8 @@ namespace ParallelBlockGrid.Model
                 XMLUtils.GetAttributeValue(nodeUnit, DESCDATA_DESCMODE, ref nTemp, 0);
                 _bUsePBDescription = nTemp == 1;
 
-                // The attribute names look swapped, but SaveToXML does not write either one, so
-                // the two must stay read this way to keep existing files loading.
+                // The attribute names look swapped, but existing files use them this way;
+                // SaveToXML writes both under the same names.
                 XMLUtils.GetAttributeValue(nodeUnit, DESCDATA_PBUNITDESCRIPTION, ref m_strDescription, "");
                 XMLUtils.GetAttributeValue(nodeUnit, DESCDATA_BLOCKUNITDESCRIPTION, ref _strPBUnitDescription, "");
 
@@ -788,6 +785,12 @@ namespace ParallelBlockGrid.Model
                 XMLUtils.SetAttributeValue(nodePU, DESCDATA_RATEFORMAT, (int)_rateFormat);
 
                 XMLUtils.SetAttributeValue(nodePU, DESCDATA_DESCMODE, _bUsePBDescription ? 1 : 0);
+                // Written under the names LoadFromXML reads.
+                XMLUtils.SetAttributeValue(nodePU, DESCDATA_ID, m_tag);
+                XMLUtils.SetAttributeValue(nodePU, DESCDATA_PBUNITDESCRIPTION, m_strDescription);
+                XMLUtils.SetAttributeValue(nodePU, DESCDATA_BLOCKUNITDESCRIPTION, _strPBUnitDescription);
+                XMLUtils.SetAttributeValue(nodePU, DESCDATA_UNITNUMBER, _nUnitNumber);
+                XMLUtils.SetAttributeValue(nodePU, DESCDATA_HASCHILDREN, _bHasChildren);
 
 
                 // Transients are saved from the grid rows, not the loaded list, so grid edits are

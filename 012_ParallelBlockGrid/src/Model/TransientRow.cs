@@ -327,9 +327,9 @@ namespace ParallelBlockGrid.Model
                 //Convert percentage to BBL/Day
                 tempBlockRate = o.Rate;
 
-                // Only eAmount rates are taken as-is here, while CalculateActivePercentage tests
+                // Only eVolume rates are taken as-is here, while CalculateActivePercentage tests
                 // for ePercentage; any third format is scaled in one method and not the other.
-                if (ParallelUnit.RateFormatType.eAmount != o.Unit.RateFormat)
+                if (ParallelUnit.RateFormatType.eVolume != o.Unit.RateFormat)
                 {
                     tempBlockRate = (tempBlockRate * capPer);
                 }

@@ -302,7 +302,7 @@ namespace ParallelBlockGrid.Model
                     {
                          result = "Minimum allowed rate is 0.01%";
                     }
-                    else if (ParallelUnit.RateFormatType.eAmount == this._unit.RateFormat &&
+                    else if (ParallelUnit.RateFormatType.eVolume == this._unit.RateFormat &&
                             this.Rate < phaseFlow.MinAcceptableUnitRate)
                     {
                         result = string.Format("Minimum allowed rate is {0} {1}", phaseFlow.MinAcceptableUnitRate, phaseFlow.FlowStreamUnits);
