@@ -290,9 +290,9 @@ namespace FlowGrid.View
 
       /// <summary>
       /// Maps a 1-based series number onto the colour list with wrap-around, falling back to blue.
-      /// With 16 colours, 1 gives dark green and 17 wraps to 1, also dark green. 16 and 32 reduce
-      /// to 0, fail the range check and get blue. An empty list makes the modulo divide by zero;
-      /// that exception is swallowed and blue is returned.
+      /// With 16 colours, 1 gives dark green, 16 moccasin and 17 wraps to 1, also dark green. An
+      /// empty list makes the modulo divide by zero; that exception is swallowed and blue is
+      /// returned.
       /// </summary>
       public Color GetColorForSeries( int nSeries )
       {
@@ -300,7 +300,7 @@ namespace FlowGrid.View
 
          try
          {
-            nSeries = nSeries % m_colDataArray.Count;
+            nSeries = ( ( nSeries - 1 ) % m_colDataArray.Count ) + 1;
 
             if ( ( nSeries >= 1 ) && ( nSeries <= m_colDataArray.Count ) && ( m_colDataArray.Count > 0 ) )
             {
