@@ -3,6 +3,7 @@ using System.ComponentModel.Composition.Hosting;
 using System.ComponentModel.Composition.Registration;
 using System.Reflection;
 using Syvenor.DocumentModel.Interfaces;
+using ResourceGrid.ViewModel;
 
 namespace ResourceGrid.Services
 {
@@ -55,6 +56,10 @@ namespace ResourceGrid.Services
             // DisableSilentRejection makes composition fail with an error when an export is
             // missing, instead of leaving DocumentModel null.
             _container = new CompositionContainer ( cat , CompositionOptions.DisableSilentRejection | CompositionOptions.IsThreadSafe );
+
+            // The grid's type factory goes to the document model's importing constructor, so the
+            // model builds the IDataErrorInfo wrappers that show its validation in the grid.
+            _container.ComposeExportedValue<IDocumentModelTypeFactory> ( new ResourceGridDocumentModelTypeFactory () );
         }
 
         public void Resolve ()

@@ -24,6 +24,7 @@ using Syvenor.DocumentModel;
 using Syvenor.DocumentModel.Interfaces;
 using ResourceGrid.ViewModel;
 using ResourceGrid.ViewModels;
+using ConditionalGrid.View;
 using System.Diagnostics;
 using System.Linq;
 

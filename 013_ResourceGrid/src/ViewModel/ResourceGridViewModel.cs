@@ -2,7 +2,7 @@ using Caliburn.Micro;
 using Syvenor.DocumentModel;
 using Syvenor.DocumentModel.Interfaces;
 using ResourceGrid.Annotations;
-using ResourceGrid.MVVMHelper;
+using OBBEBEX.Shared.MVVMHelper;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,4 +1,4 @@
-using ResourceGrid.MVVMHelper;
+using OBBEBEX.Shared.MVVMHelper;
 using System;
 using System.Windows.Input;
 
