@@ -1,6 +1,6 @@
 /*
  * File helpers of the batch run manager: deleting files, the application folder (where the
- * helper programs SimResultsMerge.exe, SimResultsInterpreter.exe and the GUI module are looked
+ * helper programs SimResultsMerge.exe, SimulatorManager.exe and the GUI module are looked
  * for) and putting a simulator results file (JRF) into the order the results readers expect.
  */
 using System;

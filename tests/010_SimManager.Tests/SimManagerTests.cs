@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
 using System.Text;
 using System.Threading;
@@ -66,15 +67,23 @@ namespace SimManager.Tests
         private readonly string m_strOldDir = Environment.CurrentDirectory;
         private readonly RecordingMessageBoxService m_messages = new RecordingMessageBoxService();
 
+        [DllImport("libc")]
+        private static extern int symlink(string strTarget, string strLinkPath);
+
         public SimManagerTests()
         {
             Directory.CreateDirectory(Path.Combine(m_strDir, "samples"));
             foreach (string strFile in Directory.GetFiles(Path.Combine(Utils.GetApplicationDirectory(), "samples")))
                 File.Copy(strFile, Path.Combine(m_strDir, "samples", Path.GetFileName(strFile)));
             Environment.CurrentDirectory = m_strDir;
-            // SimManager starts "<folder>\SimResultsMerge.exe"; Mono takes the folder before the
-            // last '/' as the program's base, so it is told where the merge program's assemblies are.
+            // SimManager starts "<folder>\SimResultsMerge.exe" and "<folder>\SimulatorManager.exe";
+            // Mono takes the folder before the last '/' as the program's base, so it is told where
+            // their assemblies are. Its runtime reads "<folder>\SimulatorManager.exe.config" by that
+            // very name, so a link of that name hands it the settings that keep the finalizers of
+            // Mono's missing OleDb from ending the conversion.
             Environment.SetEnvironmentVariable("MONO_PATH", Utils.GetApplicationDirectory());
+            if (Path.DirectorySeparatorChar != '\\')
+                symlink(Path.Combine(Utils.GetApplicationDirectory(), "SimulatorManager.exe.config"), Utils.GetApplicationDirectory() + "\\SimulatorManager.exe.config");
         }
 
         public void Dispose()
@@ -141,8 +150,7 @@ namespace SimManager.Tests
             Assert.All(vm.Entries, e => Assert.Equal(BatchEntry.StatusType.HaveJRF, e.Status));
             Assert.Equal("Simulation 4 of 4", vmMain.WindowTitle);
             Assert.Equal(1.0, vmMain.TaskBarProgressValue);
-            // The merged file is converted by SimResultsInterpreter.exe, which the suite does not hold.
-            Assert.Equal(" ******* Run finished with results merge issues!! ******* ", vm.StatusText);
+            Assert.Equal("Run finished", vm.StatusText);
             Assert.False(File.Exists("samples/Sample Plant.jrf"));
 
             ZipLib.ArchiveReader reader = new ZipLib.ArchiveReader();
@@ -154,6 +162,27 @@ namespace SimManager.Tests
             Assert.Contains(lines, l => l.StartsWith("  96:") && l.Contains("NUMBER of SIMULATIONS  : 4"));
             Assert.Contains(lines, l => l.StartsWith("  96:") && l.Contains("INITSC=1"));
             Assert.Contains(lines, l => l.StartsWith(" 150:") && l.Contains("average efficiency"));
+        }
+
+        [Fact]
+        public void SingleModelRunConvertsTheJRFWithSimulatorManager()
+        {
+            File.WriteAllText("samples/One.manifest", "<BatchManifest LogPath=\"samples/SimManager.log\" NumCores=\"1\"><Batches><Batch NumCycles=\"2\" " +
+                "JRFPath=\"samples/Sample Plant 1.jrf\" DatabaseResultsPath=\"samples/Sample Plant.udb\"><Entries>" +
+                "<Entry Document=\"samples/Sample Plant 1.doc\" MDL=\"samples/Sample Plant 1.mdl\" /></Entries></Batch></Batches></BatchManifest>");
+            MainViewModel vmMain = StartRun("samples/One.manifest");
+            BatchRunViewModel vm = vmMain.BatchRunViewModel;
+            WaitForRunEnd(vm);
+
+            Assert.Empty(m_messages.Messages);
+            Assert.Equal(BatchEntry.StatusType.HaveJRF, vm.Entries.Single().Status);
+            // SimulatorManager.exe writes the legacy text results, then stops at the missing OleDb
+            // provider; its exit code is not checked.
+            Assert.Equal("Run finished", vm.StatusText);
+            string[] lines = File.ReadAllLines("samples/Sample Plant.r");
+            Assert.Contains("| NUMBER of SIMULATIONS  : 2 |", lines);
+            Assert.Contains("GRP50", lines);
+            Assert.True(File.Exists("samples/Sample Plant 1.zjrf"));
         }
 
         [Fact]
@@ -189,7 +218,7 @@ namespace SimManager.Tests
             Assert.Equal(BatchEntry.StatusType.NotStarted, vm.Entries[1].Status);
             Assert.Equal("******* Run stopped!! ******* ", vm.StatusText);
             // Only entry 1's cycles are merged; the partial results database that would follow
-            // needs SimResultsInterpreter.exe.
+            // needs OleDb, which Mono lacks.
             string[] lines = File.ReadAllLines("samples/Sample Plant.jrf");
             Assert.Contains(lines, l => l.StartsWith("  96:") && l.Contains("INITSC=1"));
             Assert.DoesNotContain(lines, l => l.Contains("NUMBER of SIMULATIONS  : 100000000"));

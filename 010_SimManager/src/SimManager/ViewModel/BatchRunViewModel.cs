@@ -1466,7 +1466,7 @@ namespace SimManager.ViewModel
 					strDestDatabasePath, File.Exists(strDestDatabasePath),
 					strWorkingDatabasePath, File.Exists(strWorkingDatabasePath),
 					strJRFPath, File.Exists(strJRFPath)));
-        string strResultsInterpreterPath = string.Format(@"{0}\SimResultsInterpreter.exe", Utils.GetApplicationDirectory());
+        string strResultsInterpreterPath = string.Format(@"{0}\SimulatorManager.exe", Utils.GetApplicationDirectory());
         if (!File.Exists(strResultsInterpreterPath))
 				{
 					batchEntry.Status = BatchEntry.StatusType.SimResultsInterpreterNotFound;
@@ -1495,7 +1495,7 @@ namespace SimManager.ViewModel
               bSuccess = proc.WaitForExit(maxTime);
               if (!bSuccess)
 							{
-								BatchEntryManager.WriteSlaveLogMessage(batchEntry, string.Format("SimResultsInterpreter failed to return after timeout of {0} mins - {1} {2}", maxTime.ToString(), batchEntry.EntryNumber.ToString(), strJRFPath));
+								BatchEntryManager.WriteSlaveLogMessage(batchEntry, string.Format("SimulatorManager failed to return after timeout of {0} mins - {1} {2}", maxTime.ToString(), batchEntry.EntryNumber.ToString(), strJRFPath));
 							}
 						}
 						else
