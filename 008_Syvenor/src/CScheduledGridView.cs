@@ -12,6 +12,16 @@ using System.Runtime.InteropServices;
 internal unsafe struct CScheduledGridView
 {
     /// <summary>
+    /// Which of the two grids the view shows; the stagger view reports control type 11, the
+    /// scheduling view 10.
+    /// </summary>
+    public enum ViewType
+    {
+        SchedulingView = 0,
+        StaggerView = 1,
+    }
+
+    /// <summary>
     /// Forwards scheduled grid events to the native view. The native owner must call detach before
     /// it is destroyed.
     /// </summary>

@@ -118,7 +118,7 @@ internal partial class Module1
         // offset 52, which the methods below use.
         uint pView = (uint)(*(int*)((nint)o + 48 /*0x30*/));
         if (pView != 0)
-            Module1.dcj(pView);
+            Module1.dcj((CFlowGridView*)pView);
     }
 
     /// <summary>Activates or deactivates the Results Viewer</summary>
@@ -266,18 +266,18 @@ internal partial class Module1
             // the handle slot at offset 264, and every later call through ckd at that offset
             // relies on it. dfi, dfk and dfl are called without a null check, so they need this
             // step to have run first.
-            Module1.cma((hu*)obj1, new Controller(Module1.dfv((lk*)o1), (MainForm)null));
-            Controller controller = Module1.ckd((io*)obj1);
+            Module1.AutoGcRootReset((msclr.AutoController*)obj1, new Controller(Module1.dfv((lk*)o1), (MainForm)null));
+            Controller controller = Module1.ControllerRoot_Get((io*)obj1);
             IntPtr intPtr = (IntPtr)(*(int*)((nint)o + 32));
             // The controller needs the view's native window handle (offset 32) before any
             // displayed-view call is made.
             controller.Win32Hwnd = intPtr;
-            Controller mcppHandle = Module1.ckd((io*)obj1);
+            Controller mcppHandle = Module1.ControllerRoot_Get((io*)obj1);
             *(int*)((nint)o + 252) = mcppHandle.IsDisplayingCalendarFormat() ? 1 : 0;
             // The initial view is set with false as the second argument, while dfi passes true for
             // later changes.
-            Module1.ckd((io*)obj1).SetDisplayedView((Controller.ViewType)0, false);
-            Controller controller1 = Module1.ckd((io*)obj1);
+            Module1.ControllerRoot_Get((io*)obj1).SetDisplayedView((Controller.ViewType)0, false);
+            Controller controller1 = Module1.ControllerRoot_Get((io*)obj1);
             // The same delegate proxy object, created lazily by dfx, is used for both events. Both
             // handlers therefore call back into this same native view.
             CResultsViewerView* delegateProxyType1 = (CResultsViewerView*)((nint)o + 268);
@@ -286,7 +286,7 @@ internal partial class Module1
             controller1.PaneHeaderTextUpdatedEvent += new Controller.PaneHeaderTextUpdatedEventHandler(Module1.dfx((im*)delegateProxyType1, o).OnPaneHeaderTextUpdated);
             
             // Wire ResultsViewerRequestEvent
-            Module1.ckd((io*)obj1).ResultsViewerRequestEvent += new Controller.ResultsViewerRequestEventHandler(Module1.dfx((im*)delegateProxyType1, o).OnResultsViewerRequest);
+            Module1.ControllerRoot_Get((io*)obj1).ResultsViewerRequestEvent += new Controller.ResultsViewerRequestEventHandler(Module1.dfx((im*)delegateProxyType1, o).OnResultsViewerRequest);
             
             *(int*)((nint)o + 256) = 1;
             // The flag at offset 256 is set only after both events are wired. A message is then
@@ -328,7 +328,7 @@ internal partial class Module1
                 break;
         }
         // This needs the controller created in dff. It is not checked for null here.
-        Module1.ckd((io*)((nint)o + 264)).SetDisplayedView(mcppHandle, true);
+        Module1.ControllerRoot_Get((io*)((nint)o + 264)).SetDisplayedView(mcppHandle, true);
     }
 
     /// <summary>Sets whether CResultsViewerView view should be displayed in calendar format.</summary>
@@ -346,13 +346,13 @@ internal partial class Module1
             num = 0;
         }
         bool flag = num != 0;
-        Module1.ckd((io*)((nint)o + 264)).SetDisplayCalendarFormat(flag);
+        Module1.ControllerRoot_Get((io*)((nint)o + 264)).SetDisplayCalendarFormat(flag);
     }
 
     /// <summary>Publishes the format of the currently displayed view to an external request.</summary>
     internal static unsafe void dfl(CResultsViewerView* o)
     {
-        Module1.ckd((io*)((nint)o + 264)).OnFilePublish();
+        Module1.ControllerRoot_Get((io*)((nint)o + 264)).OnFilePublish();
     }
     #endregion
 

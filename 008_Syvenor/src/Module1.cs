@@ -230,14 +230,14 @@ unsafe internal partial class Module1
     internal static void AutoGcRootReset(msclr.AutoController* dst, Controller _new_ptr)
     {
         // Reference comparison through object avoids any overloaded equality on the managed type.
-        if ((object)ControllerGet((_Controller*)dst) != (object)_new_ptr)
+        if ((object)ControllerRoot_Get((io*)dst) != (object)_new_ptr)
         {
-            if ((object)ControllerGet((_Controller*)dst) != null)
+            if ((object)ControllerRoot_Get((io*)dst) != null)
             {
                 // Here the held value is assigned straight to IDisposable, unlike the sibling
                 // overloads which use an as-cast. This compiles only if Controller itself
                 // implements IDisposable.
-                IDisposable disp = ControllerGet((_Controller*)dst);
+                IDisposable disp = ControllerRoot_Get((io*)dst);
                 if (disp != null)
                 {
                     disp.Dispose();
@@ -245,7 +245,7 @@ unsafe internal partial class Module1
             }
             // Storing happens after disposing the old target, so the slot never points at an
             // object that is both held and about to be disposed.
-            ControllerSet((_Controller*)dst, _new_ptr);
+            ControllerRoot_Assign((io*)dst, _new_ptr);
         }
     }
 
@@ -255,129 +255,129 @@ unsafe internal partial class Module1
     /// </summary>
     internal static void AutoGcRootReset(msclr.AutoDocSpreadsheetReferences* dst, DocSpreadsheetReferences _new_ptr)
     {
-        if ((object)DocSpreadsheetReferencesGet((_DocSpreadsheetReferences*)dst) != (object)_new_ptr)
+        if ((object)DocSpreadsheetReferencesRoot_Get((ip*)dst) != (object)_new_ptr)
         {
-            if ((object)DocSpreadsheetReferencesGet((_DocSpreadsheetReferences*)dst) != null)
+            if ((object)DocSpreadsheetReferencesRoot_Get((ip*)dst) != null)
             {
-                IDisposable disp = (object)DocSpreadsheetReferencesGet((_DocSpreadsheetReferences*)dst) as IDisposable;
+                IDisposable disp = (object)DocSpreadsheetReferencesRoot_Get((ip*)dst) as IDisposable;
                 if (disp != null)
                 {
                     disp.Dispose();
                 }
             }
-            DocSpreadsheetReferencesSet((_DocSpreadsheetReferences*)dst, _new_ptr);
+            DocSpreadsheetReferencesRoot_Assign((ip*)dst, _new_ptr);
         }
     }
 
     internal static void AutoGcRootReset(msclr.AutoResultsBufferStatistics* dst, ResultsBufferStatistics _new_ptr)
     {
-        if ((object)ResultsBufferStatisticsGet((_ResultsBufferStatistics*)dst) != (object)_new_ptr)
+        if ((object)BufferStatisticsRoot_Get((iq*)dst) != (object)_new_ptr)
         {
-            if ((object)ResultsBufferStatisticsGet((_ResultsBufferStatistics*)dst) != null)
+            if ((object)BufferStatisticsRoot_Get((iq*)dst) != null)
             {
-                IDisposable disp = (object)ResultsBufferStatisticsGet((_ResultsBufferStatistics*)dst) as IDisposable;
+                IDisposable disp = (object)BufferStatisticsRoot_Get((iq*)dst) as IDisposable;
                 if (disp != null)
                 {
                     disp.Dispose();
                 }
             }
-            ResultsBufferStatisticsSet((_ResultsBufferStatistics*)dst, _new_ptr);
+            BufferStatisticsRoot_Assign((iq*)dst, _new_ptr);
         }
     }
 
     internal static void AutoGcRootReset(msclr.AutoResultsNodeProductionRateDiary* dst, ResultsNodeProductionRateDiary _new_ptr)
     {
-        if ((object)ResultsNodeProductionRateDiaryGet((_ResultsNodeProductionRateDiary*)dst) != (object)_new_ptr)
+        if ((object)NodeProductionRateDiaryRoot_Get((ir*)dst) != (object)_new_ptr)
         {
-            if ((object)ResultsNodeProductionRateDiaryGet((_ResultsNodeProductionRateDiary*)dst) != null)
+            if ((object)NodeProductionRateDiaryRoot_Get((ir*)dst) != null)
             {
-                IDisposable disp = (object)ResultsNodeProductionRateDiaryGet((_ResultsNodeProductionRateDiary*)dst) as IDisposable;
+                IDisposable disp = (object)NodeProductionRateDiaryRoot_Get((ir*)dst) as IDisposable;
                 if (disp != null)
                 {
                     disp.Dispose();
                 }
             }
-            ResultsNodeProductionRateDiarySet((_ResultsNodeProductionRateDiary*)dst, _new_ptr);
+            NodeProductionRateDiaryRoot_Assign((ir*)dst, _new_ptr);
         }
     }
 
     internal static void AutoGcRootReset(msclr.AutoResultsVariableRateDemandProfiles* dst, ResultsVariableRateDemandProfiles _new_ptr)
     {
-        if ((object)ResultsVariableRateDemandProfilesGet((_ResultsVariableRateDemandProfiles*)dst) != (object)_new_ptr)
+        if ((object)VariableRateDemandProfilesRoot_Get((it*)dst) != (object)_new_ptr)
         {
-            if ((object)ResultsVariableRateDemandProfilesGet((_ResultsVariableRateDemandProfiles*)dst) != null)
+            if ((object)VariableRateDemandProfilesRoot_Get((it*)dst) != null)
             {
-                IDisposable disp = (object)ResultsVariableRateDemandProfilesGet((_ResultsVariableRateDemandProfiles*)dst) as IDisposable;
+                IDisposable disp = (object)VariableRateDemandProfilesRoot_Get((it*)dst) as IDisposable;
                 if (disp != null)
                 {
                     disp.Dispose();
                 }
             }
-            ResultsVariableRateDemandProfilesSet((_ResultsVariableRateDemandProfiles*)dst, _new_ptr);
+            VariableRateDemandProfilesRoot_Assign((it*)dst, _new_ptr);
         }
     }
 
     internal static void AutoGcRootReset(msclr.AutoResultsMaterialBalanceLog* dst, ResultsMaterialBalanceLog _new_ptr)
     {
-        if ((object)ResultsMaterialBalanceLogGet((_ResultsMaterialBalanceLog*)dst) != (object)_new_ptr)
+        if ((object)MaterialBalanceLogRoot_Get((iu*)dst) != (object)_new_ptr)
         {
-            if ((object)ResultsMaterialBalanceLogGet((_ResultsMaterialBalanceLog*)dst) != null)
+            if ((object)MaterialBalanceLogRoot_Get((iu*)dst) != null)
             {
-                IDisposable disp = (object)ResultsMaterialBalanceLogGet((_ResultsMaterialBalanceLog*)dst) as IDisposable;
+                IDisposable disp = (object)MaterialBalanceLogRoot_Get((iu*)dst) as IDisposable;
                 if (disp != null)
                 {
                     disp.Dispose();
                 }
             }
-            ResultsMaterialBalanceLogSet((_ResultsMaterialBalanceLog*)dst, _new_ptr);
+            MaterialBalanceLogRoot_Assign((iu*)dst, _new_ptr);
         }
     }
 
     internal static void AutoGcRootReset(msclr.AutoResultsSubnetAvailabilityLog* dst, ResultsSubnetAvailabilityLog _new_ptr)
     {
-        if ((object)ResultsSubnetAvailabilityLogGet((_ResultsSubnetAvailabilityLog*)dst) != (object)_new_ptr)
+        if ((object)SubnetAvailabilityLogRoot_Get((iv*)dst) != (object)_new_ptr)
         {
-            if ((object)ResultsSubnetAvailabilityLogGet((_ResultsSubnetAvailabilityLog*)dst) != null)
+            if ((object)SubnetAvailabilityLogRoot_Get((iv*)dst) != null)
             {
-                IDisposable disp = (object)ResultsSubnetAvailabilityLogGet((_ResultsSubnetAvailabilityLog*)dst) as IDisposable;
+                IDisposable disp = (object)SubnetAvailabilityLogRoot_Get((iv*)dst) as IDisposable;
                 if (disp != null)
                 {
                     disp.Dispose();
                 }
             }
-            ResultsSubnetAvailabilityLogSet((_ResultsSubnetAvailabilityLog*)dst, _new_ptr);
+            SubnetAvailabilityLogRoot_Assign((iv*)dst, _new_ptr);
         }
     }
 
     internal static void AutoGcRootReset(msclr.AutoResultsNormallyClosedNodeLog* dst, ResultsNormallyClosedNodeLog _new_ptr)
     {
-        if ((object)ResultsNormallyClosedNodeLogGet((_ResultsNormallyClosedNodeLog*)dst) != (object)_new_ptr)
+        if ((object)NormallyClosedNodeLogRoot_Get((iw*)dst) != (object)_new_ptr)
         {
-            if ((object)ResultsNormallyClosedNodeLogGet((_ResultsNormallyClosedNodeLog*)dst) != null)
+            if ((object)NormallyClosedNodeLogRoot_Get((iw*)dst) != null)
             {
-                IDisposable disp = (object)ResultsNormallyClosedNodeLogGet((_ResultsNormallyClosedNodeLog*)dst) as IDisposable;
+                IDisposable disp = (object)NormallyClosedNodeLogRoot_Get((iw*)dst) as IDisposable;
                 if (disp != null)
                 {
                     disp.Dispose();
                 }
             }
-            ResultsNormallyClosedNodeLogSet((_ResultsNormallyClosedNodeLog*)dst, _new_ptr);
+            NormallyClosedNodeLogRoot_Assign((iw*)dst, _new_ptr);
         }
     }
 
     internal static void AutoGcRootReset(msclr.AutoResultsRateManagementOperationsLog* dst, ResultsRateManagementOperationsLog _new_ptr)
     {
-        if ((object)ResultsRateManagementOperationsLogGet((_ResultsRateManagementOperationsLog*)dst) != (object)_new_ptr)
+        if ((object)RateManagementOperationsLogRoot_Get((ix*)dst) != (object)_new_ptr)
         {
-            if ((object)ResultsRateManagementOperationsLogGet((_ResultsRateManagementOperationsLog*)dst) != null)
+            if ((object)RateManagementOperationsLogRoot_Get((ix*)dst) != null)
             {
-                IDisposable disp = (object)ResultsRateManagementOperationsLogGet((_ResultsRateManagementOperationsLog*)dst) as IDisposable;
+                IDisposable disp = (object)RateManagementOperationsLogRoot_Get((ix*)dst) as IDisposable;
                 if (disp != null)
                 {
                     disp.Dispose();
                 }
             }
-            ResultsRateManagementOperationsLogSet((_ResultsRateManagementOperationsLog*)dst, _new_ptr);
+            RateManagementOperationsLogRoot_Assign((ix*)dst, _new_ptr);
         }
     }
 

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Xml;
 using System.Windows.Forms;
+using OBBEBEX.Shared;
 
 namespace ToolBoxCtrl
 {

@@ -8,7 +8,7 @@ namespace ToolBoxCtrl
         /// <summary>
         /// Integer division rounds down. A rectangle at 10,20 of size 5x5 has its centre at 12,22.
         /// </summary>
-        public static Point RectCentre(Rectangle rect)
+        public static Point RectCentre(this Rectangle rect)
         {
             return new Point { X = rect.Left + rect.Width / 2, Y = rect.Top + rect.Height / 2 };
         }
@@ -16,7 +16,7 @@ namespace ToolBoxCtrl
         /// <summary>
         /// Euclidean distance, truncated to an int. A point 3 and 4 away gives 5; 1 and 1 gives 1.
         /// </summary>
-        public static int DistanceFromCentre(Rectangle rect, Point ptHit)
+        public static int DistanceFromCentre(this Rectangle rect, Point ptHit)
         {
             int nDistance = 0;
             Point ptCentre = RectCentre(rect);

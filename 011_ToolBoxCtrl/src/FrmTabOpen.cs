@@ -99,10 +99,10 @@ namespace ToolBoxCtrl
                 foreach (ToolBoxTab tab in tabListingDocument.Tabs)
                 {
                     // Tabs without an ID are skipped, since every later step looks tabs up and
-                    // stores their display state by integer ID.
+                    // stores their display state by ID.
                     if (tab.TabID != null)
                     {
-                        bool bIsTabDisplayed = m_document.IsTabDisplayed(m_strDBPath, (int)tab.TabID);
+                        bool bIsTabDisplayed = m_document.IsTabDisplayed(m_strDBPath, tab.TabID.Value);
                         // Each row wraps the tab so that ToString gives the catalogue name as the
                         // row text; the box starts ticked when the document already displays that
                         // database and ID.
@@ -144,7 +144,7 @@ namespace ToolBoxCtrl
                             bOk = false;
 							break;
                         }
-                        else if (m_document.ToolboxTabsDisplayed.LocateTabData((int)tabProp.Tab.TabID) != null)
+                        else if (m_document.ToolboxTabsDisplayed.LocateTabData(tabProp.Tab.TabID.Value) != null)
                         {
                             // matching ids.. throw message and quit..
 
@@ -180,7 +180,7 @@ namespace ToolBoxCtrl
 						bool bEnabled = m_lbTabs.GetItemChecked(i);
 						if (bEnabled)
 						{
-							m_document.ToolboxTabsDisplayed.SetTabDisplayedState(tabProp.DatabasePath, (int)tabProp.Tab.TabID, bEnabled);
+							m_document.ToolboxTabsDisplayed.SetTabDisplayedState(tabProp.DatabasePath, tabProp.Tab.TabID.Value, bEnabled);
 
                             if (changedTabNamesDictionary.ContainsKey(tabProp))
                             {
@@ -189,7 +189,7 @@ namespace ToolBoxCtrl
                                 {
                                     // The new name is written straight into that row's database,
                                     // keyed by tab ID.
-                                    ToolBoxTab.DbDirectSetTabName(tabProp.DatabasePath, (int)tabProp.Tab.TabID, strTabName);
+                                    ToolBoxTab.DbDirectSetTabName(tabProp.DatabasePath, tabProp.Tab.TabID.Value, strTabName);
                                 }
                             }
 						}

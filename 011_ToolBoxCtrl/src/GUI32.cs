@@ -152,6 +152,11 @@ namespace ToolBoxCtrl
 			kHIERTYPE_REF_TRANSPORT_LEG = 116,
 			kHIERTYPE_REF_TRANSPORT_EVENT = 117,
 			kHIERTYPE_REF_TRANSPORT_IMPACT = 118,
+			// Aliases of the reference types that the type labels map "Berth" and "Bulk Transport" to.
+			kHIERTYPE_BERTH = kHIERTYPE_REFBERTH,
+			kHIERTYPE_BULKTRANSPORT = kHIERTYPE_REFTRANSPORT,
+			// The shadow tank type's code is not known; 119 is a value no other type here uses.
+			kHIERTYPE_SVGTNK = 119,
 
 			// Non-MPT hierarchical types ------------------------------------------------
 			kHIERTYPE_USERDEFFOLDER = 34,
@@ -181,6 +186,17 @@ namespace ToolBoxCtrl
 			kHIERTYPE_MAROSWORKZONE = 67,
 			kHIERTYPE_FLARINGLIMIT = 71,
 			kHIERTYPE_BYPASSOP = 81
+		}
+
+		/*
+		-------------------------------------------------------------------------------
+		Subnet type enum (the SubTypeID a subnet item stores)
+		-------------------------------------------------------------------------------
+		*/
+		public enum SubnetTypeConstants
+		{
+			kMATERIALPROCESSING = 0,
+			kSTORAGEBUFFER = 1
 		}
 
 		/*

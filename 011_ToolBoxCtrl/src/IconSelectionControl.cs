@@ -10,6 +10,7 @@ using System.Windows.Forms.Design;
 using System.Data;
 using System.Xml;
 using System.Threading;
+using OBBEBEX.Shared;
 
 namespace ToolBoxCtrl
 {

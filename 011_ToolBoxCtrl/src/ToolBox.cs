@@ -510,7 +510,7 @@ namespace ToolBoxCtrl
 
 				//create the path for the user registry which cannot be done in the constructor
 				// because it uses the values that were set above!!
-                ToolBoxControl.CreateRegistryAccessors();
+                CreateRegistryAccessors();
 
 				if (bInitialTime)
 				{
@@ -634,8 +634,8 @@ namespace ToolBoxCtrl
 
 		/// <summary>
 		/// Runs after the host has called InitalizeExternalSiting, because the document reads paths
-		/// and registry values that call sets. If the master database file is missing, the whole
-		/// application is exited, not just this control.
+		/// and registry values that call sets. If the master database file is missing, the control
+		/// stays in its loading state; the host application carries on.
 		/// </summary>
 		public void Initialize()
 		{
@@ -647,7 +647,6 @@ namespace ToolBoxCtrl
 				{
 					if (!File.Exists(m_document.MasterDBPath))
 					{
-						Application.Exit();
 						return;
 					}
 					// The close button is only shown when the host has subscribed to
@@ -1568,7 +1567,7 @@ namespace ToolBoxCtrl
 				{
 					Initialize(); // re-initialise toolbox
 
-					if (ScrapbookImportType.iDirecory == dialogImport.ImportTypeProp)
+					if (FrmScrapbookImport.ImportType.eByFolder == dialogImport.ImportTypeProp)
 					{
 						foreach (string strFile in FileUtils.GetFilesRecursive(dialogImport.ImportRootFolder, "*.xml"))
 						{
@@ -1659,10 +1658,10 @@ namespace ToolBoxCtrl
 
 		/// <summary>
 		/// Reads the per-user settings with their defaults: icons and names, compact database on
-		/// (1), transparency off (0). Errors are traced and shown but not rethrown, so siting
-		/// carries on.
+		/// (1), transparency off (0); the view type is applied to the toolbox control when one has
+		/// been created. Errors are traced and shown but not rethrown, so siting carries on.
 		/// </summary>
-		protected void CreateRegistryAccessors()
+		protected static void CreateRegistryAccessors()
 		{
 			try
 			{
@@ -1672,11 +1671,13 @@ namespace ToolBoxCtrl
 				}
 
 				s_LocalUserRegistry               = new RegistryAccess(false, RegistryCompanyName, s_strUserRegistryForHostingAppName, true);
-				m_itemViewType                    = (ItemViewType)LocalUserRegistry.GetValue("ItemViewType", ItemViewType.eIconsAndNames);
 				s_bCompactMasterDatabase          = ((int)LocalUserRegistry.GetValue("CompactMasterDatabase", 1) == 1);
 				s_bBitmapTransparencyOn			= ((int)LocalUserRegistry.GetValue("BitmapTransparencyOn", 0) == 1);
 
-				SetItemViewType(m_itemViewType);
+				if (s_Toolbox != null)
+				{
+					s_Toolbox.SetItemViewType((ItemViewType)LocalUserRegistry.GetValue("ItemViewType", ItemViewType.eIconsAndNames));
+				}
 			}
 			catch (Exception exc)
 			{

@@ -12,6 +12,7 @@ using System.Reflection;
 using System.Drawing.Imaging;
 using System.ComponentModel;
 using ToolBoxCtrl.Properties;
+using OBBEBEX.Shared;
 
 namespace ToolBoxCtrl
 {

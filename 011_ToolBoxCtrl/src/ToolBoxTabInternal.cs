@@ -189,7 +189,7 @@ namespace ToolBoxCtrl
 				sf.FormatFlags	= StringFormatFlags.LineLimit;
 				// Titles beside icons are centred vertically in their box; in the other views they
 				// are centred horizontally under or in place of the icon.
-				if( ToolBox.ItemViewType.eNamesBesideIcons == ivt )
+				if( ToolBox.ItemViewType.eIconsAndNames == ivt )
 				{
 					sf.LineAlignment = StringAlignment.Center;
 				}
@@ -287,7 +287,7 @@ namespace ToolBoxCtrl
 							// Beside icons the type image sits 16 pixels left of the title text;
 							// in the other views it sits in the top-right corner of the item, 1
 							// pixel inside.
-							if( ToolBox.ItemViewType.eNamesBesideIcons == ivt )
+							if( ToolBox.ItemViewType.eIconsAndNames == ivt )
 							{
 								rectTypeImage	= new Rectangle( item.TitleTextBounds.Left - 16, item.Bounds.Top + 1, HierTypeImage.Width, HierTypeImage.Height );
 							}
@@ -473,7 +473,7 @@ namespace ToolBoxCtrl
 				}
 
 				// Determine item size
-				if( ToolBox.ItemViewType.eNamesBesideIcons == ivtItemViewType )
+				if( ToolBox.ItemViewType.eIconsAndNames == ivtItemViewType )
 				{
 					nItemHeightDefault	= 30;
 					nIconOffsetY		= 5;
@@ -562,7 +562,7 @@ namespace ToolBoxCtrl
 					//
 					// Icon and text layout
 					//
-					if( ToolBox.ItemViewType.eNamesBesideIcons == ivtItemViewType )
+					if( ToolBox.ItemViewType.eIconsAndNames == ivtItemViewType )
 					{
 						// Rows of icons and titles beside eachother
 						nItemWidth	= nTestMaxWidth + nBorderWidth * 2 + nIconOffsetY + nTextMaxWidth;

@@ -1073,7 +1073,7 @@ internal partial class Module1
             frm(array, (int)count, -1);
         }
 
-        frp(archive, *(int*)unchecked((nint)array + 4), *(int*)unchecked((nint)array + 8));
+        frp(archive, (CSubNetwork**)*(int*)unchecked((nint)array + 4), *(int*)unchecked((nint)array + 8));
     }
 
     internal unsafe static int GetArraySize(hv* array)

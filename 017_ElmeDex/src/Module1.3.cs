@@ -390,7 +390,7 @@ internal partial class Module1
 
 	internal static unsafe akk* fvo(akk* self, Controller _right)
 	{
-		gck(self, _right);
+		ResetControllerHandle(self, _right);
 		return self;
 	}
 
@@ -422,7 +422,7 @@ internal partial class Module1
 
 	internal static unsafe akl* fvu(akl* self, DocSpreadsheetReferences _right)
 	{
-		gcl(self, _right);
+		ResetDocSpreadsheetReferencesHandle(self, _right);
 		return self;
 	}
 
@@ -452,7 +452,7 @@ internal partial class Module1
 
 	internal static unsafe akm* fwa(akm* self, ResultsBufferStatistics _right)
 	{
-		gcm(self, _right);
+		ResetBufferStatisticsHandle(self, _right);
 		return self;
 	}
 
@@ -482,24 +482,24 @@ internal partial class Module1
 
 	internal static unsafe akn* fwg(akn* self, ResultsNodeProductionRateDiary _right)
 	{
-		gcn(self, _right);
+		ResetNodeProductionRateDiaryHandle(self, _right);
 		return self;
 	}
 
 	internal static unsafe ResultsNodeProductionRateDiary fwh(akn* self)
 	{
-		return fzw((alf*)self);
+		return GetNodeProductionRateDiaryRoot((alf*)self);
 	}
 
 	internal static unsafe ResultsNodeProductionRateDiary fwi(akn* self)
 	{
-		return fzw((alf*)self);
+		return GetNodeProductionRateDiaryRoot((alf*)self);
 	}
 
 	internal static unsafe ResultsNodeProductionRateDiary fwj(akn* self)
 	{
-		ResultsNodeProductionRateDiary result = fzw((alf*)self);
-		fzv((alf*)self, null);
+		ResultsNodeProductionRateDiary result = GetNodeProductionRateDiaryRoot((alf*)self);
+		SetNodeProductionRateDiaryRoot((alf*)self, null);
 		return result;
 	}
 
@@ -512,24 +512,24 @@ internal partial class Module1
 
 	internal static unsafe ako* fwm(ako* self, ResultsVariableRateDemandProfiles _right)
 	{
-		gco(self, _right);
+		ResetVariableRateDemandProfilesHandle(self, _right);
 		return self;
 	}
 
 	internal static unsafe ResultsVariableRateDemandProfiles fwn(ako* self)
 	{
-		return gac((alg*)self);
+		return GetVariableRateDemandProfilesRoot((alg*)self);
 	}
 
 	internal static unsafe ResultsVariableRateDemandProfiles fwo(ako* self)
 	{
-		return gac((alg*)self);
+		return GetVariableRateDemandProfilesRoot((alg*)self);
 	}
 
 	internal static unsafe ResultsVariableRateDemandProfiles fwp(ako* self)
 	{
-		ResultsVariableRateDemandProfiles result = gac((alg*)self);
-		gab((alg*)self, null);
+		ResultsVariableRateDemandProfiles result = GetVariableRateDemandProfilesRoot((alg*)self);
+		SetVariableRateDemandProfilesRoot((alg*)self, null);
 		return result;
 	}
 
@@ -542,24 +542,24 @@ internal partial class Module1
 
 	internal static unsafe akp* fws(akp* self, ResultsMaterialBalanceLog _right)
 	{
-		gcp(self, _right);
+		ResetMaterialBalanceLogHandle(self, _right);
 		return self;
 	}
 
 	internal static unsafe ResultsMaterialBalanceLog fwt(akp* self)
 	{
-		return gai((alh*)self);
+		return GetMaterialBalanceLogRoot((alh*)self);
 	}
 
 	internal static unsafe ResultsMaterialBalanceLog fwu(akp* self)
 	{
-		return gai((alh*)self);
+		return GetMaterialBalanceLogRoot((alh*)self);
 	}
 
 	internal static unsafe ResultsMaterialBalanceLog fwv(akp* self)
 	{
-		ResultsMaterialBalanceLog result = gai((alh*)self);
-		gah((alh*)self, null);
+		ResultsMaterialBalanceLog result = GetMaterialBalanceLogRoot((alh*)self);
+		SetMaterialBalanceLogRoot((alh*)self, null);
 		return result;
 	}
 
@@ -572,24 +572,24 @@ internal partial class Module1
 
 	internal static unsafe akq* fwy(akq* self, ResultsSubnetAvailabilityLog _right)
 	{
-		gcq(self, _right);
+		ResetSubnetAvailabilityLogHandle(self, _right);
 		return self;
 	}
 
 	internal static unsafe ResultsSubnetAvailabilityLog fwz(akq* self)
 	{
-		return gao((ali*)self);
+		return GetSubnetAvailabilityLogRoot((ali*)self);
 	}
 
 	internal static unsafe ResultsSubnetAvailabilityLog fxa(akq* self)
 	{
-		return gao((ali*)self);
+		return GetSubnetAvailabilityLogRoot((ali*)self);
 	}
 
 	internal static unsafe ResultsSubnetAvailabilityLog fxb(akq* self)
 	{
-		ResultsSubnetAvailabilityLog result = gao((ali*)self);
-		gan((ali*)self, null);
+		ResultsSubnetAvailabilityLog result = GetSubnetAvailabilityLogRoot((ali*)self);
+		SetSubnetAvailabilityLogRoot((ali*)self, null);
 		return result;
 	}
 
@@ -602,24 +602,24 @@ internal partial class Module1
 
 	internal static unsafe akr* fxe(akr* self, ResultsNormallyClosedNodeLog _right)
 	{
-		gcr(self, _right);
+		ResetNormallyClosedNodeLogHandle(self, _right);
 		return self;
 	}
 
 	internal static unsafe ResultsNormallyClosedNodeLog fxf(akr* self)
 	{
-		return gau((alj*)self);
+		return GetNormallyClosedNodeLogRoot((alj*)self);
 	}
 
 	internal static unsafe ResultsNormallyClosedNodeLog fxg(akr* self)
 	{
-		return gau((alj*)self);
+		return GetNormallyClosedNodeLogRoot((alj*)self);
 	}
 
 	internal static unsafe ResultsNormallyClosedNodeLog fxh(akr* self)
 	{
-		ResultsNormallyClosedNodeLog result = gau((alj*)self);
-		gat((alj*)self, null);
+		ResultsNormallyClosedNodeLog result = GetNormallyClosedNodeLogRoot((alj*)self);
+		SetNormallyClosedNodeLogRoot((alj*)self, null);
 		return result;
 	}
 
@@ -632,24 +632,24 @@ internal partial class Module1
 
 	internal static unsafe aks* fxk(aks* self, ResultsRateManagementOperationsLog _right)
 	{
-		gcs(self, _right);
+		ResetRateManagementOperationsLogHandle(self, _right);
 		return self;
 	}
 
 	internal static unsafe ResultsRateManagementOperationsLog fxl(aks* self)
 	{
-		return gba((alk*)self);
+		return GetRateManagementOperationsLogRoot((alk*)self);
 	}
 
 	internal static unsafe ResultsRateManagementOperationsLog fxm(aks* self)
 	{
-		return gba((alk*)self);
+		return GetRateManagementOperationsLogRoot((alk*)self);
 	}
 
 	internal static unsafe ResultsRateManagementOperationsLog fxn(aks* self)
 	{
-		ResultsRateManagementOperationsLog result = gba((alk*)self);
-		gaz((alk*)self, null);
+		ResultsRateManagementOperationsLog result = GetRateManagementOperationsLogRoot((alk*)self);
+		SetRateManagementOperationsLogRoot((alk*)self, null);
 		return result;
 	}
 
@@ -662,24 +662,24 @@ internal partial class Module1
 
 	internal static unsafe akt* fxq(akt* self, ResultsBlendingManagementOperationsLog _right)
 	{
-		gct(self, _right);
+		ResetBlendingManagementOperationsLogHandle(self, _right);
 		return self;
 	}
 
 	internal static unsafe ResultsBlendingManagementOperationsLog fxr(akt* self)
 	{
-		return gbg((all*)self);
+		return GetBlendingManagementOperationsLogRoot((all*)self);
 	}
 
 	internal static unsafe ResultsBlendingManagementOperationsLog fxs(akt* self)
 	{
-		return gbg((all*)self);
+		return GetBlendingManagementOperationsLogRoot((all*)self);
 	}
 
 	internal static unsafe ResultsBlendingManagementOperationsLog fxt(akt* self)
 	{
-		ResultsBlendingManagementOperationsLog result = gbg((all*)self);
-		gbf((all*)self, null);
+		ResultsBlendingManagementOperationsLog result = GetBlendingManagementOperationsLogRoot((all*)self);
+		SetBlendingManagementOperationsLogRoot((all*)self, null);
 		return result;
 	}
 
@@ -692,24 +692,24 @@ internal partial class Module1
 
 	internal static unsafe aku* fxw(aku* self, ResultsFlaringLog _right)
 	{
-		gcu(self, _right);
+		ResetFlaringLogHandle(self, _right);
 		return self;
 	}
 
 	internal static unsafe ResultsFlaringLog fxx(aku* self)
 	{
-		return gbm((alm*)self);
+		return GetFlaringLogRoot((alm*)self);
 	}
 
 	internal static unsafe ResultsFlaringLog fxy(aku* self)
 	{
-		return gbm((alm*)self);
+		return GetFlaringLogRoot((alm*)self);
 	}
 
 	internal static unsafe ResultsFlaringLog fxz(aku* self)
 	{
-		ResultsFlaringLog result = gbm((alm*)self);
-		gbl((alm*)self, null);
+		ResultsFlaringLog result = GetFlaringLogRoot((alm*)self);
+		SetFlaringLogRoot((alm*)self, null);
 		return result;
 	}
 
@@ -722,24 +722,24 @@ internal partial class Module1
 
 	internal static unsafe akv* fyc(akv* self, ResultsBlendConcentrations _right)
 	{
-		gcv(self, _right);
+		ResetBlendConcentrationsHandle(self, _right);
 		return self;
 	}
 
 	internal static unsafe ResultsBlendConcentrations fyd(akv* self)
 	{
-		return gbs((aln*)self);
+		return GetBlendConcentrationsRoot((aln*)self);
 	}
 
 	internal static unsafe ResultsBlendConcentrations fye(akv* self)
 	{
-		return gbs((aln*)self);
+		return GetBlendConcentrationsRoot((aln*)self);
 	}
 
 	internal static unsafe ResultsBlendConcentrations fyf(akv* self)
 	{
-		ResultsBlendConcentrations result = gbs((aln*)self);
-		gbr((aln*)self, null);
+		ResultsBlendConcentrations result = GetBlendConcentrationsRoot((aln*)self);
+		SetBlendConcentrationsRoot((aln*)self, null);
 		return result;
 	}
 
@@ -752,24 +752,24 @@ internal partial class Module1
 
 	internal static unsafe akw* fyi(akw* self, ResultsBufferLevelManagementOperationsLog _right)
 	{
-		gcw(self, _right);
+		ResetBufferLevelManagementOperationsLogHandle(self, _right);
 		return self;
 	}
 
 	internal static unsafe ResultsBufferLevelManagementOperationsLog fyj(akw* self)
 	{
-		return gby((alo*)self);
+		return GetBufferLevelManagementOperationsLogRoot((alo*)self);
 	}
 
 	internal static unsafe ResultsBufferLevelManagementOperationsLog fyk(akw* self)
 	{
-		return gby((alo*)self);
+		return GetBufferLevelManagementOperationsLogRoot((alo*)self);
 	}
 
 	internal static unsafe ResultsBufferLevelManagementOperationsLog fyl(akw* self)
 	{
-		ResultsBufferLevelManagementOperationsLog result = gby((alo*)self);
-		gbx((alo*)self, null);
+		ResultsBufferLevelManagementOperationsLog result = GetBufferLevelManagementOperationsLogRoot((alo*)self);
+		SetBufferLevelManagementOperationsLogRoot((alo*)self, null);
 		return result;
 	}
 
@@ -782,24 +782,24 @@ internal partial class Module1
 
 	internal static unsafe akx* fyo(akx* self, ResultsBulkTransportLogisticsStatusLog _right)
 	{
-		gcx(self, _right);
+		ResetBulkTransportLogisticsStatusLogHandle(self, _right);
 		return self;
 	}
 
 	internal static unsafe ResultsBulkTransportLogisticsStatusLog fyp(akx* self)
 	{
-		return gce((alp*)self);
+		return GetBulkTransportLogisticsStatusLogRoot((alp*)self);
 	}
 
 	internal static unsafe ResultsBulkTransportLogisticsStatusLog fyq(akx* self)
 	{
-		return gce((alp*)self);
+		return GetBulkTransportLogisticsStatusLogRoot((alp*)self);
 	}
 
 	internal static unsafe ResultsBulkTransportLogisticsStatusLog fyr(akx* self)
 	{
-		ResultsBulkTransportLogisticsStatusLog result = gce((alp*)self);
-		gcd((alp*)self, null);
+		ResultsBulkTransportLogisticsStatusLog result = GetBulkTransportLogisticsStatusLogRoot((alp*)self);
+		SetBulkTransportLogisticsStatusLogRoot((alp*)self, null);
 		return result;
 	}
 
@@ -812,18 +812,18 @@ internal partial class Module1
 
 	internal static unsafe aky* fyu(aky* self, DocFlowData _right)
 	{
-		gcy(self, _right);
+		ResetDocFlowDataHandle(self, _right);
 		return self;
 	}
 
 	internal static unsafe DocFlowData fyv(aky* self)
 	{
-		return gcj((alq*)self);
+		return GetDocFlowDataRoot((alq*)self);
 	}
 
 	internal static unsafe DocFlowData fyw(aky* self)
 	{
-		return gcj((alq*)self);
+		return GetDocFlowDataRoot((alq*)self);
 	}
 
 	internal static unsafe ATL.IAtlStringMgr* fyy()
@@ -833,7 +833,7 @@ internal partial class Module1
 
 	internal static unsafe akk* fyz(akk* self, Controller _right)
 	{
-		gck(self, _right);
+		ResetControllerHandle(self, _right);
 		return self;
 	}
 
@@ -887,7 +887,7 @@ internal partial class Module1
 
 	internal static unsafe akl* fzf(akl* self, DocSpreadsheetReferences _right)
 	{
-		gcl(self, _right);
+		ResetDocSpreadsheetReferencesHandle(self, _right);
 		return self;
 	}
 
@@ -934,7 +934,7 @@ internal partial class Module1
 
 	internal static unsafe akm* fzl(akm* self, ResultsBufferStatistics _right)
 	{
-		gcm(self, _right);
+		ResetBufferStatisticsHandle(self, _right);
 		return self;
 	}
 
@@ -980,14 +980,14 @@ internal partial class Module1
 
 	internal static unsafe akn* fzr(akn* self, ResultsNodeProductionRateDiary _right)
 	{
-		gcn(self, _right);
+		ResetNodeProductionRateDiaryHandle(self, _right);
 		return self;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool fzs(akn* self)
 	{
-		return fzw((alf*)self) != null;
+		return GetNodeProductionRateDiaryRoot((alf*)self) != null;
 	}
 
 	internal static unsafe alf* fzt(alf* self, ResultsNodeProductionRateDiary t)

@@ -1038,12 +1038,12 @@ internal partial class Module1
 	internal unsafe static CConditionalGridView.delegate_proxy_type has(ConditionalGridDelegateMap* pThis, CConditionalGridView* pNativeTarget)
 	{
 		ConditionalGridDelegateMap* ptr = (ConditionalGridDelegateMap*)((byte*)pThis + 4);
-		bool missing = hay((ConditionalGridDelegateRoot*)ptr) == null;
+		bool missing = CConditionalGridView_proxy_map_t_get_m_pNativeProxy((CConditionalGridView_proxy_map_t_type*)ptr) == null;
 		if (missing)
 		{
 			hax((ConditionalGridDelegateRoot*)ptr, new CConditionalGridView.delegate_proxy_type(pNativeTarget));
 		}
-		return hay((ConditionalGridDelegateRoot*)ptr);
+		return CConditionalGridView_proxy_map_t_get_m_pNativeProxy((CConditionalGridView_proxy_map_t_type*)ptr);
 	}
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]

@@ -53,11 +53,6 @@ internal partial class Module1
         s_isNativeInitialized = true;
     }
 
-    internal static unsafe uint CWnd_GetSafeHwnd(CWnd* __this)
-    {
-        return (uint)(CWnd_get_m_hWnd(__this));
-    }
-
     internal static unsafe CDocument* CView_GetDocument(CView* __this)
     {
         return (CDocument*)((int)(*(int*)((int)__this + 116)));
@@ -512,7 +507,7 @@ internal partial class Module1
 
     internal static unsafe EquipmentGrid.EquipmentGridCtrl CEquipmentGridView_GetControl(CEquipmentGridView* __this)
     {
-        return (EquipmentGrid.EquipmentGridCtrl)(object)(CEquipmentGridCtrl_get_Control((CEquipmentGridCtrl*)((int)__this + 376)));
+        return (EquipmentGrid.EquipmentGridCtrl)(object)(grf((FrameworkElementRoot*)((int)__this + 376)));
     }
 
     internal static unsafe void CPlannedRenewalItem_AddScheduledEvent(CPlannedRenewalItem* __this, uint tagEvent)

@@ -8,7 +8,7 @@ using FlowGrid;
 internal static partial class Module1
 {
     public static unsafe FlowGridCtrl GetFlowGrid(CFlowGridView* pCtrlView) {
-        return (FlowGridCtrl)GetWinFormsControl((WinFormsControlRoot*)((byte*)pCtrlView + 376));
+        return (FlowGridCtrl)grf((FrameworkElementRoot*)((byte*)pCtrlView + 376));
     }
 
     public static unsafe int TaroRunOptions_GetCalcMethod(CSimulatorRunOptions* pThis) {
@@ -573,7 +573,7 @@ internal static partial class Module1
         Microsoft.VisualC.MFC.CWinFormsControlSite* pm_controlSite = *(Microsoft.VisualC.MFC.CWinFormsControlSite**)((byte*)pThis + 236);
         pControl = null;
         if (pm_controlSite != null) {
-            pControl = CWinFormsControlSite_GetControl(pm_controlSite);
+            pControl = CWinFormsControlSite_get_WinformsControl(pm_controlSite);
         }
         ViewCollectionRoot* pm_resultsViewCollection = (ViewCollectionRoot*)((byte*)pThis + 260);
         ViewCollectionPtr_Assign(pm_resultsViewCollection, (CYLATRO.ResultsViewer.ViewCollection)pControl);
@@ -581,21 +581,21 @@ internal static partial class Module1
             CYLATRO.ResultsViewer.Controller newViewController = new CYLATRO.ResultsViewer.Controller(
                 ViewCollectionPtr_op_implicit(pm_resultsViewCollection), (CYLATRO.ResultsViewer.MainForm)null);
             ControllerRoot* pm_controller = (ControllerRoot*)((byte*)pThis + 264);
-            ControllerAutoRoot_Assign((msclr.ControllerAutoRoot*)pm_controller, newViewController);
+            ResetControllerHandle((msclr.akk*)pm_controller, newViewController);
             // The controller is given the native window handle of this view.
             IntPtr pNativeWindow = new IntPtr(*(void**)((byte*)pThis + 32));
-            ControllerRoot_Get(pm_controller).Win32Hwnd = pNativeWindow;
-            CYLATRO.ResultsViewer.Controller controller = ControllerRoot_Get(pm_controller);
+            fze((alc*)pm_controller).Win32Hwnd = pNativeWindow;
+            CYLATRO.ResultsViewer.Controller controller = fze((alc*)pm_controller);
             *(int*)((byte*)pThis + 252) = controller.IsDisplayingCalendarFormat() ? 1 : 0;
             // The bar view is the initial display, set with the second argument false, unlike
             // RefreshView, which passes true.
-            ControllerRoot_Get(pm_controller).SetDisplayedView(CYLATRO.ResultsViewer.Controller.ViewType.Bar, false);
-            CYLATRO.ResultsViewer.Controller eventController = ControllerRoot_Get(pm_controller);
+            fze((alc*)pm_controller).SetDisplayedView(CYLATRO.ResultsViewer.Controller.ViewType.Bar, false);
+            CYLATRO.ResultsViewer.Controller eventController = fze((alc*)pm_controller);
             msclr.delegate_map.@internal.OnResultsViewerRequestEventHandler_delegate_type* pDelegateMap =
                 (msclr.delegate_map.@internal.OnResultsViewerRequestEventHandler_delegate_type*)((byte*)pThis + 268);
             eventController.PaneHeaderTextUpdatedEvent += new CYLATRO.ResultsViewer.Controller.PaneHeaderTextUpdatedEventHandler(
                 OnResultsViewerRequestEventHandler(pDelegateMap, pThis).OnPaneHeaderTextUpdated);
-            ControllerRoot_Get(pm_controller).ResultsViewerRequestEvent += new CYLATRO.ResultsViewer.Controller.ResultsViewerRequestEventHandler(
+            fze((alc*)pm_controller).ResultsViewerRequestEvent += new CYLATRO.ResultsViewer.Controller.ResultsViewerRequestEventHandler(
                 OnResultsViewerRequestEventHandler(pDelegateMap, pThis).OnResultsViewerRequest);
             *(int*)((byte*)pThis + 256) = 1;
             // Notifies all views of the document with hint 1071 once the results viewer is ready.
@@ -628,7 +628,7 @@ internal static partial class Module1
         }
         // Assumes OnInitialUpdate created the controller. If it did not, there is no controller to
         // read here.
-        ControllerRoot_Get((ControllerRoot*)((byte*)pThis + 264)).SetDisplayedView(desiredViewType, true);
+        fze((alc*)((byte*)pThis + 264)).SetDisplayedView(desiredViewType, true);
     }
 
     /// <summary>
@@ -643,11 +643,11 @@ internal static partial class Module1
         } else {
             bDisplayInCalendarFormat = true;
         }
-        ControllerRoot_Get((ControllerRoot*)((byte*)pThis + 264)).SetDisplayCalendarFormat(bDisplayInCalendarFormat);
+        fze((alc*)((byte*)pThis + 264)).SetDisplayCalendarFormat(bDisplayInCalendarFormat);
     }
 
     public static unsafe void CResultsViewerView_PublishUpload(CResultsViewerView* pThis) {
-        ControllerRoot_Get((ControllerRoot*)((byte*)pThis + 264)).OnFilePublish();
+        fze((alc*)((byte*)pThis + 264)).OnFilePublish();
     }
 
     [SecuritySafeCritical]
@@ -777,7 +777,7 @@ internal static partial class Module1
     }
 
     public static unsafe ScheduledGrid.ScheduledGridCtrl CScheduledGridView_GetScheduledGrid(CScheduledGridView* pThis) {
-        return (ScheduledGrid.ScheduledGridCtrl)GetWinFormsControl((WinFormsControlRoot*)((byte*)pThis + 376));
+        return (ScheduledGrid.ScheduledGridCtrl)grf((FrameworkElementRoot*)((byte*)pThis + 376));
     }
 
     public static unsafe CStaggerAndAlignStatusArray* CStaggerAndAlignPolicy_Span(CStaggerAndAlignPolicy* pThis) {
@@ -927,6 +927,6 @@ internal static partial class Module1
 
         // This runs after the resize when loading, so the buffer pointer and count are read only
         // after SetSize may have reallocated them.
-        SerializeElements(ar, *(ATL.COleDateTime**)((byte*)pThis + 4), *(int*)((byte*)pThis + 8));
+        idg(ar, *(ATL.COleDateTime**)((byte*)pThis + 4), *(int*)((byte*)pThis + 8));
     }
 }

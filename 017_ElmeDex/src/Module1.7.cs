@@ -806,7 +806,7 @@ partial class Module1
         var site = (CWinFormsControlSite*)*(int*)((nint)host + 108);
         System.Windows.Forms.Control control = null;
         if (site != null)
-            control = hdc(site);
+            control = CWinFormsControlSite_get_WinformsControl(site);
         return (ToolBoxCtrl.ToolBox)control;
     }
 
@@ -815,7 +815,7 @@ partial class Module1
         var site = (CWinFormsControlSite*)*(int*)((nint)host + 108);
         System.Windows.Forms.Control control = null;
         if (site != null)
-            control = hdc(site);
+            control = CWinFormsControlSite_get_WinformsControl(site);
         return (ToolBoxCtrl.ToolBox)control;
     }
 
@@ -987,7 +987,7 @@ partial class Module1
         var site = (CWinFormsControlSite*)*(int*)((nint)host + 108);
         System.Windows.Forms.Control control = null;
         if (site != null)
-            control = hdc(site);
+            control = CWinFormsControlSite_get_WinformsControl(site);
         return (ToolBoxCtrl.IconSelectionControl)control;
     }
 
@@ -996,7 +996,7 @@ partial class Module1
         var site = (CWinFormsControlSite*)*(int*)((nint)host + 108);
         System.Windows.Forms.Control control = null;
         if (site != null)
-            control = hdc(site);
+            control = CWinFormsControlSite_get_WinformsControl(site);
         return (ToolBoxCtrl.IconSelectionControl)control;
     }
 
@@ -1081,7 +1081,7 @@ partial class Module1
         // Only an element that implements ICommandTarget receives a new CWPFCommandSource. The
         // source is stored at offset 384 before Initialize is called, and that slot must already
         // be allocated.
-        var target = (object)grf((CSafeGcHandle*)((nint)view + 376)) as ICommandTarget;
+        var target = (object)grf((FrameworkElementRoot*)((nint)view + 376)) as ICommandTarget;
         if (target != null)
         {
             var commandSource = new CWPFCommandSource();
@@ -1090,7 +1090,7 @@ partial class Module1
         }
         // Succeeds only when jhv returned non-zero and the element slot holds an object. Failure
         // from either side gives 0.
-        if (created != 0 && (object)grf((CSafeGcHandle*)((nint)view + 376)) != null)
+        if (created != 0 && (object)grf((FrameworkElementRoot*)((nint)view + 376)) != null)
             result = 1;
         else
             result = 0;

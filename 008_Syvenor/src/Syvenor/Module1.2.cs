@@ -5,8 +5,6 @@ using System.Security;
 using System.Windows.Forms;
 using Microsoft.VisualC.MFC;
 
-namespace Syvenor
-{
     internal partial class Module1
     {
         internal static unsafe CObject* csp()
@@ -987,4 +985,3 @@ namespace Syvenor
             }
         }
     }
-}

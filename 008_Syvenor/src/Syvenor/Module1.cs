@@ -5,8 +5,6 @@ using System.Security;
 
 // ReSharper disable InconsistentNaming
 
-namespace Syvenor;
-
 internal unsafe partial class Module1
 {
     #region Memory and runtime support

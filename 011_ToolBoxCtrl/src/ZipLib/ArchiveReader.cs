@@ -127,8 +127,8 @@ namespace ZipLib
 							FileStream streamWriter = null;
 							using(streamWriter = File.Create(strExtractPathName))
 							{
-  			                    // The chunk size will be either 4096 or the whole file (whichever is smaller)
-								int size = (int)System.Math.Min((long)4096, theEntry.Size);
+  			                    // The chunk size will be either 4096 or the whole file (whichever is smaller); 4096 when the size is not known yet
+								int size = (theEntry.Size < 0) ? 4096 : (int)System.Math.Min((long)4096, theEntry.Size);
 								int fileSize = 0; // track the number of bytes actually written
 								int writeSize;	// how bytes to write for each Write statement
 								byte[] data = new byte[size]; // the actual data to write
@@ -213,8 +213,8 @@ namespace ZipLib
         {
 			if (theEntry.Name == strZipFileName)
 			{
-              // The chunk size will be either 4096 or the whole file (whichever is smaller)
-			  int size = (int)System.Math.Min((long)4096, theEntry.Size);
+              // The chunk size will be either 4096 or the whole file (whichever is smaller); 4096 when the size is not known yet
+			  int size = (theEntry.Size < 0) ? 4096 : (int)System.Math.Min((long)4096, theEntry.Size);
 				int fileSize = 0; // track the number of bytes actually written
 				int writeSize;	// how bytes to write for each Write statement
 				byte[] data = new byte[size]; // the actual data to write
@@ -330,8 +330,8 @@ namespace ZipLib
         {
           if (theEntry.Name == strZipFileName)
           {
-            // The chunk size will be either 4096 or the whole file (whichever is smaller)
-            int size = (int)System.Math.Min((long)4096, theEntry.Size);
+            // The chunk size will be either 4096 or the whole file (whichever is smaller); 4096 when the size is not known yet
+            int size = (theEntry.Size < 0) ? 4096 : (int)System.Math.Min((long)4096, theEntry.Size);
             int fileSize = 0; // track the number of bytes actually written
             int writeSize;	// how bytes to write for each Write statement
             byte[] data = new byte[size]; // the actual data to write
@@ -426,8 +426,8 @@ namespace ZipLib
 					  FileStream streamWriter = null;
 					  using(streamWriter = File.Create(strExtractPathName))
 					  {
-                        // The chunk size will be either 4096 or the whole file (whichever is smaller)
-						int size = (int)System.Math.Min((long)4096, theEntry.Size);
+                        // The chunk size will be either 4096 or the whole file (whichever is smaller); 4096 when the size is not known yet
+						int size = (theEntry.Size < 0) ? 4096 : (int)System.Math.Min((long)4096, theEntry.Size);
 						int fileSize = 0; // track the number of bytes actually written
 						int writeSize;	// how bytes to write for each Write statement
 						byte[] data = new byte[size]; // the actual data to write

@@ -1,7 +1,5 @@
 using System;
 
-namespace ElmeDex
-{
     internal partial class Module1
     {
         [global::System.Diagnostics.DebuggerStepThrough()]
@@ -919,4 +917,3 @@ namespace ElmeDex
             return (void*)pair;
         }
     }
-}

@@ -1,0 +1,32 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+#pragma warning disable 0649
+#pragma warning disable 0169
+
+/// <summary>
+/// Size must match the native class layout (416 bytes, as allocated by the view's CreateObject). Only pointers to the struct are used.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Size = 416)]
+[NativeCppClass]
+internal unsafe struct CParallelBlockGridView
+{
+    /// <summary>
+    /// The proxy the view's delegate map hands out for its parallel block grid. The native owner must call detach
+    /// before it is destroyed.
+    /// </summary>
+    public class delegate_proxy_type
+    {
+        private CParallelBlockGridView* m_p_native_target;
+        public delegate_proxy_type(CParallelBlockGridView* pNativeTarget)
+        {
+            m_p_native_target = pNativeTarget;
+        }
+        public void detach()
+        {
+            m_p_native_target = null;
+        }
+    }
+}
+#pragma warning restore
+#pragma warning restore
