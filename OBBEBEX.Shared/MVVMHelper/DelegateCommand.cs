@@ -1,4 +1,3 @@
-// Copy of 014_ScheduledGrid/src/MVVMHelper/DelegateCommand.cs (= 001's), used by ViewModelBase.CloseCommand.
 using System;
 using System.Windows.Input;
 

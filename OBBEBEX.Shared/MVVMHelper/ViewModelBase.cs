@@ -1,4 +1,3 @@
-// Copy of 007_FlowGrid/src/MVVMHelper/ViewModelBase.cs: the base of the EquipmentGrid classes below.
 /*
  * Gives view models property-change notification, a change-stamp GUID, a string-keyed store for
  * property values, a way to post work onto a captured synchronization context, a close command
@@ -30,7 +29,7 @@ namespace OBBEBEX.Shared.MVVMHelper
         /// </summary>
         protected System.Guid m_guidLastChange = System.Guid.NewGuid();
 
-        public System.Guid LastChangeGuid
+        public virtual System.Guid LastChangeGuid
         {
             get { return m_guidLastChange; }
 
@@ -89,11 +88,11 @@ namespace OBBEBEX.Shared.MVVMHelper
         /// Raises this object's PropertyChanged event.
         /// </summary>
         /// <param name="propertyName">The property that has a new value.</param>
-        protected virtual void OnNotifyPropertyChanged(string propertyName, bool bGenerateNewChangeGUID = true, bool bValidatePropertyName = true)
+        public virtual void OnNotifyPropertyChanged(string propertyName, bool bIncludeDefaultEvent = true, bool bValidatePropertyName = true)
         {
             // The stamp is renewed before handlers run, so a handler that reads LastChangeGuid
             // already sees the new value.
-            if ( bGenerateNewChangeGUID) m_guidLastChange = System.Guid.NewGuid();
+            if ( bIncludeDefaultEvent) m_guidLastChange = System.Guid.NewGuid();
 
             // Null or empty names skip validation but are still passed on unchanged in the event
             // below.

@@ -3,8 +3,8 @@ using System;
 namespace FlowGrid.MVVMHelper
 {
     /// <summary>
-    /// The view models' command: the suite's one DelegateCommand (OBBEBEX.Shared.MVVMHelper, the copy
-    /// of 014's and 001's), under the name FlowGrid's files use.
+    /// The view models' command: the suite's one DelegateCommand (OBBEBEX.Shared.MVVMHelper, moved there
+    /// from 014; 001's is the same), under the name FlowGrid's files use.
     /// </summary>
     public class DelegateCommand : OBBEBEX.Shared.MVVMHelper.DelegateCommand
     {

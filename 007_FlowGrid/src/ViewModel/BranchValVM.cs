@@ -541,7 +541,7 @@ namespace FlowGrid.ViewModel
         /// <param name="propertyName">Property name</param>
         /// <param name="bGenerateNewChangeGUID"></param>
         /// <param name="bValidatePropertyName"></param>
-        protected override void OnNotifyPropertyChanged(string propertyName, bool bGenerateNewChangeGUID = true, bool bValidatePropertyName = true)
+        public override void OnNotifyPropertyChanged(string propertyName, bool bGenerateNewChangeGUID = true, bool bValidatePropertyName = true)
         {
             // The base call runs first; the owner then gets the nested path, with name validation
             // off because that path is not a property of the row.

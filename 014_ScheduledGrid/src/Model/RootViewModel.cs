@@ -8,7 +8,7 @@
  */
 namespace ScheduledGrid.Model
 {
-    using ScheduledGrid.MVVMHelper;
+    using OBBEBEX.Shared.MVVMHelper;
 
     using System;
     using System.ComponentModel;

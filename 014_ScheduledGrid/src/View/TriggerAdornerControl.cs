@@ -5,7 +5,7 @@
 namespace ScheduledGrid.View
 {
     using ScheduledGrid.Adorners;
-    using ScheduledGrid.MVVMHelper;
+    using OBBEBEX.Shared.MVVMHelper;
     using ScheduledGrid.Model;
 
 

@@ -15,7 +15,7 @@ using SimManager.Model.Reporting;
 using System.Windows.Controls;
 using SimManager.WindowsForms;
 using Microsoft.Win32;
-using ConditionalGrid.MVVMHelper;
+using OBBEBEX.Shared.MVVMHelper;
 using OBBEBEX.Shared;
 
 namespace SimManager.ViewModel

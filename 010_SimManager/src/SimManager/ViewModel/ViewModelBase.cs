@@ -10,7 +10,7 @@ using System.ComponentModel;
 using System.Windows.Input;
 using System.Threading;
 using SimManager.MVVM;
-using ConditionalGrid.MVVMHelper;
+using OBBEBEX.Shared.MVVMHelper;
 
 namespace SimManager.ViewModel
 {
