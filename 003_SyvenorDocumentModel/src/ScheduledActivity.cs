@@ -903,6 +903,8 @@ namespace Syvenor.DocumentModel
         {
             base.LoadFromXML(xmlElement);
             ActivityRefCode = xmlElement.GetAttributeStringValue(kstrAttributeActivityCode);
+            // The base loads the stored text into the field; the getter uses it unless it equals the code's description.
+            _bUseActivityDescription = (0 == string.Compare(_strDescription, ActivityRefCodeDescription));
             CapLoss = xmlElement.GetAttributeDoubleValue(kstrAttributeCapLoss);
             Source = xmlElement.GetAttributeStringValue(kstrAttributeSource);
             // A missing attribute yields -1, cast straight to RepairType with no range check.

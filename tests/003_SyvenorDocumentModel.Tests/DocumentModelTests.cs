@@ -103,6 +103,7 @@ namespace SyvenorDocumentModel.Tests
                 Assert.Equal(item.Parent.Tag, other.Parent.Tag);
             }
             Assert.Equal("Plant", reloaded.HierarchyRoot.Description);
+            Assert.Equal("Overhaul", reloaded.ScheduledActivities[0].Description);
             Assert.Equal(new[] { 0.5, 1.0 }, reloaded.DistributionTables[0].Rows.Select(r => r.Probability));
             Assert.Equal(95, ((Crew)reloaded.Crews[0]).SkillsCollection[0].HourlyRateOverride);
             Assert.True(reloaded.Vessels[0].Availability_Seasonal_Defined);
