@@ -637,8 +637,9 @@ namespace ScheduledGrid
 						// with the same LastChangeGuid are dropped.
 						if (false == scheduledActivity.LastChangeGuid.Equals(m_guidLastChange))
 						{
+                            // A Trail-only column (Delay, Stoppage...) has no descriptor in this list of ScheduledActivity.
                                                         bool bRequiresStaggerAlignEvaluation 
-                                = ScheduledActivity.FieldUpdateForcesStaggerAlignEvaluation(e.PropertyDescriptor.Name);
+                                = ScheduledActivity.FieldUpdateForcesStaggerAlignEvaluation(e.PropertyDescriptor?.Name);
                             OnGridUpdated(GridUpdatedEventArgs.ActionType.eUpdating, scheduledActivity, bRequiresStaggerAlignEvaluation);
 							m_guidLastChange = scheduledActivity.LastChangeGuid;
 						}

@@ -271,12 +271,15 @@ namespace EquipmentGrid.Model
                 failureMode.LoadFromXML(node);
                 Add(failureMode);
             }
+            // The rows are in the list by now: loaded triggers must not reach the host as edits.
+            RaiseListChangedEvents = false;
             foreach (XmlNode node in root.SelectNodes(DESCDATA_TRIGGERS + "/" + DESCDATA_FAILUREMODE))
             {
                 int tag = 0;
                 XMLUtils.GetAttributeValue(node, DESCDATA_ID, ref tag, 0);
                 this.FirstOrDefault(f => f.Tag == tag)?.LoadTriggerDataFromXML(node);
             }
+            RaiseListChangedEvents = true;
 
             if (bLastFile)
             {
