@@ -838,7 +838,7 @@ namespace DeliveryScheduleCtrl
                 }
 
                 cell = m_grid.ActiveCell;
-                column = cell.Column;
+                column = cell?.Column;
                 // Uses the visible position, not the column index, because visible positions are
                 // reassigned in InitializeLayout and the paste fills columns in the order they
                 // appear.
