@@ -1,9 +1,10 @@
 /*
- * The model side of the resource grid under Mono. ResourceGridViewModel cannot load here (its field
- * of type ResourceGridCtrl needs PresentationFramework) and IocConfiguration cannot either (its
+ * The model side of the resource grid under Mono. IocConfiguration cannot load here (its
  * RegistrationBuilder needs System.ComponentModel.Composition.Registration, which Mono lacks), so the
- * first test composes the model exactly as IocConfiguration.Register/Resolve do, and both tests then
- * go through the grid's own type factory and IDataErrorInfo wrappers.
+ * first test composes the model exactly as IocConfiguration.Register/Resolve do, and the tests then
+ * go through the grid's own type factory and IDataErrorInfo wrappers. ResourceGridViewModel loads
+ * with the WPF types of stubs/WpfTypes; the grid and its views need WPF itself, so the skill rows'
+ * delete is driven from the view model call the view makes for them.
  */
 using System;
 using System.ComponentModel;
@@ -73,6 +74,27 @@ namespace ResourceGrid.Tests
             skill.Count = 0;
             Assert.Contains("greater than zero", ((IDataErrorInfo)skill)["Count"]);
             Assert.Contains("greater than zero", crewErrors["SkillsCollection"]);
+        }
+
+        [Fact]
+        public void DeletingASkillRowRemovesTheSkillFromItsCrewAndTheSkillsCombo()
+        {
+            var doc = new Syvenor.DocumentModel.DocumentModel(new ResourceGridDocumentModelTypeFactory());
+            doc.LoadFromXML(SampleXml);
+            // As SetData does, for the Available Resources folder (tag 11); no owner control here.
+            var vm = new ResourceGridViewModel(null, doc, 11);
+            var crew = (Crew)vm.Resources.OfType<ICrew>().Single();
+            // The data item of the crew's skill child record.
+            ICrewSkill skill = crew.Skills.Single();
+            Assert.Equal(new[] { "Mechanic" }, vm.SkillsCollection);
+            Assert.Same(crew, vm.GetCrewFromSkill(skill));
+
+            // What ResourceGridView.DeleteSelectedRows calls for a selected skill record.
+            vm.DeleteSkill(skill);
+
+            Assert.Empty(crew.Skills);
+            Assert.Empty(vm.SkillsCollection);
+            Assert.Null(vm.GetCrewFromSkill(skill));
         }
     }
 }

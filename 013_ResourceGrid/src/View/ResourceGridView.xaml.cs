@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Interop;
@@ -1329,12 +1330,36 @@ namespace ResourceGrid.View
         }
 
         /// <summary>
+        /// The view model's label of each generated field whose label names the document's units
+        /// or currency.
+        /// </summary>
+        protected static readonly Dictionary<string, string> s_mapModelLabels = new Dictionary<string, string>
+        {
+            { "MobilizationTimeLow", nameof(ResourceGridViewModel.MobTimeLowLabel) },
+            { "MobilizationTimeHigh", nameof(ResourceGridViewModel.MobTimeHighLabel) },
+            { "CostMobDemob", nameof(ResourceGridViewModel.MobDemobCostLabel) },
+            { "HourlyRate", nameof(ResourceGridViewModel.HourlyRateLabel) },
+            { "HourlyRateOverride", nameof(ResourceGridViewModel.HourlyRateOverrideLabel) },
+            { "UnitCost", nameof(ResourceGridViewModel.UnitCostLabel) },
+            { "DailyRate", nameof(ResourceGridViewModel.DayRatesLabel) }
+        };
+
+        /// <summary>
         /// Loads customizations again once the grid has built a field layout, in addition to the
-        /// load in SetViewModel.
+        /// load in SetViewModel. The grid builds a layout per item type (resources, a crew's
+        /// skills); the fields the view model words a label for are bound to it first.
         /// </summary>
         private void xamDataGrid_FieldLayoutInitialized(object sender,
             FieldLayoutInitializedEventArgs e)
         {
+            foreach (Field fld in e.FieldLayout.Fields)
+            {
+                string strLabel;
+                if (s_mapModelLabels.TryGetValue(fld.Name, out strLabel))
+                {
+                    BindingOperations.SetBinding(fld, FieldItem.LabelProperty, new Binding("DataContext." + strLabel) { Source = this });
+                }
+            }
             LoadUserCustomizations();
         }
 

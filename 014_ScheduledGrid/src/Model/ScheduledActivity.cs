@@ -347,9 +347,11 @@ namespace ScheduledGrid.Model
 							m_strRowError = strColumns[nStaggerAlignOffset + 26].Replace("¬^!", "\"");
 						}
 					}
-					// This replaces any triggers loaded before, so LoadTriggerDataFromXML has to
-					// run after this method.
-					m_triggerData = new TriggerData(m_ownerCollection, this);
+					// A full load replaces any triggers loaded before, so LoadTriggerDataFromXML has
+					// to run after this method. A stagger/align update carries no triggers, so the
+					// activity keeps its own.
+					if (!bIsStaggerAlignUpdate || null == m_triggerData)
+						m_triggerData = new TriggerData(m_ownerCollection, this);
 				}
 			} catch (Exception theException) {
 				Trace.WriteLine(theException.Message + theException.StackTrace);

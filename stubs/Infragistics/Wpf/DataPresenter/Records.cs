@@ -1,9 +1,14 @@
 // Stand-in for the grid suite's records and cells in Infragistics.Windows.DataPresenter. Written from the
-// callers only: one DataRecord per item of the grid's DataSource, one Cell per field of the layout; a
-// cell's Value is read and written through a WPF binding on the field's path into the data item.
+// callers only: one DataRecord per item of the grid's DataSource, one Cell per field of the item's layout;
+// a collection field of the layout gives the record an ExpandableFieldRecord child, holding one DataRecord
+// per item of the collection. A cell's Value is read and written through a WPF binding on the field's path
+// into the data item.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 
@@ -11,32 +16,74 @@ namespace Infragistics.Windows.DataPresenter
 {
     public abstract class Record
     {
-        internal Record(XamDataGrid owner)
+        internal Record(XamDataGrid owner, Record parentRecord)
         {
             Owner = owner;
+            ParentRecord = parentRecord;
         }
 
         internal XamDataGrid Owner { get; private set; }
 
         /// <summary>
-        /// Position in the grid's Records, -1 once the record has left the grid.
+        /// The record whose ChildRecords list this one; null for a record of the grid's Records.
+        /// </summary>
+        internal Record ParentRecord { get; private set; }
+
+        /// <summary>
+        /// The records listed under this one.
+        /// </summary>
+        public abstract RecordCollection ChildRecords { get; }
+
+        /// <summary>
+        /// The records this one is listed with: the grid's Records or its parent's ChildRecords.
+        /// </summary>
+        internal RecordCollection Siblings
+        {
+            get { return ParentRecord != null ? ParentRecord.ChildRecords : Owner.Records; }
+        }
+
+        /// <summary>
+        /// Position among its siblings, -1 once the record has left them.
         /// </summary>
         public int Index
         {
-            get { return Owner.Records.IndexOf(this); }
+            get { return Siblings.IndexOf(this); }
+        }
+
+        /// <summary>
+        /// Whether the record and every record above it are still listed.
+        /// </summary>
+        internal bool IsInGrid
+        {
+            get { return Index >= 0 && (ParentRecord == null || ParentRecord.IsInGrid); }
         }
 
         public bool IsSelected
         {
             get { return Owner.SelectedItems.Records.Contains(this); }
         }
+
+        /// <summary>
+        /// The value kept for key, made by create and kept the first time.
+        /// </summary>
+        internal static TValue GetOrAdd<TKey, TValue>(Dictionary<TKey, TValue> map, TKey key, Func<TValue> create)
+        {
+            TValue value;
+            if (!map.TryGetValue(key, out value))
+            {
+                value = create();
+                map[key] = value;
+            }
+            return value;
+        }
     }
 
     public class DataRecord : Record
     {
         private readonly Dictionary<Field, Cell> m_cells = new Dictionary<Field, Cell>();
+        private readonly Dictionary<Field, ExpandableFieldRecord> m_expandableRecords = new Dictionary<Field, ExpandableFieldRecord>();
 
-        internal DataRecord(XamDataGrid owner, object dataItem) : base(owner)
+        internal DataRecord(XamDataGrid owner, object dataItem, Record parentRecord) : base(owner, parentRecord)
         {
             DataItem = dataItem;
         }
@@ -44,27 +91,67 @@ namespace Infragistics.Windows.DataPresenter
         public object DataItem { get; private set; }
 
         /// <summary>
-        /// One cell per field of the grid's first layout, in field order.
+        /// One cell per field of the item's layout that is not a collection, in field order.
         /// </summary>
         public CellCollection Cells
         {
             get
             {
-                List<Cell> listCells = new List<Cell>();
-                if (Owner.FieldLayouts.Count > 0)
+                return new CellCollection(GetLayoutFields(false).Select(fld => GetOrAdd(m_cells, fld, () => new Cell(this, fld))).ToList());
+            }
+        }
+
+        /// <summary>
+        /// One ExpandableFieldRecord per collection field of the item's layout, in field order.
+        /// </summary>
+        public override RecordCollection ChildRecords
+        {
+            get
+            {
+                return new RecordCollection(new ObservableCollection<Record>(
+                    GetLayoutFields(true).Select(fld => GetOrAdd(m_expandableRecords, fld, () => new ExpandableFieldRecord(this, fld)))));
+            }
+        }
+
+        /// <summary>
+        /// The collection fields (bExpandable) or the other fields of the item's layout, in order.
+        /// </summary>
+        private IEnumerable<Field> GetLayoutFields(bool bExpandable)
+        {
+            FieldLayout layout = Owner.GetFieldLayout(DataItem);
+            return layout != null ? layout.Fields.Where(f => f.IsExpandable == bExpandable) : Enumerable.Empty<Field>();
+        }
+    }
+
+    /// <summary>
+    /// A collection field of a data record: one DataRecord per item the collection holds when asked,
+    /// the same record for an item each time.
+    /// </summary>
+    public class ExpandableFieldRecord : Record
+    {
+        private readonly Field m_field;
+        private readonly Dictionary<object, DataRecord> m_records = new Dictionary<object, DataRecord>();
+
+        internal ExpandableFieldRecord(DataRecord parentRecord, Field fld) : base(parentRecord.Owner, parentRecord)
+        {
+            m_field = fld;
+        }
+
+        public override RecordCollection ChildRecords
+        {
+            get
+            {
+                ObservableCollection<Record> records = new ObservableCollection<Record>();
+                object dataItem = ((DataRecord)ParentRecord).DataItem;
+                IEnumerable items = TypeDescriptor.GetProperties(dataItem)[m_field.Name]?.GetValue(dataItem) as IEnumerable;
+                if (items != null)
                 {
-                    foreach (Field fld in Owner.FieldLayouts[0].Fields)
+                    foreach (object item in items)
                     {
-                        Cell cell;
-                        if (!m_cells.TryGetValue(fld, out cell))
-                        {
-                            cell = new Cell(this, fld);
-                            m_cells[fld] = cell;
-                        }
-                        listCells.Add(cell);
+                        records.Add(item != null ? GetOrAdd(m_records, item, () => new DataRecord(Owner, item, this)) : new DataRecord(Owner, null, this));
                     }
                 }
-                return new CellCollection(listCells);
+                return new RecordCollection(records);
             }
         }
     }

@@ -1,6 +1,7 @@
 // Stand-in for the grid suite's data grid control (Infragistics.Windows.DataPresenter.XamDataGrid).
 // Written from the callers only. It keeps one record per item of DataSource (following list changes),
-// the field layouts, the active cell and the selection, and carries out the grid commands: moving the
+// the field layouts (given, or generated per item type with collection properties as child records),
+// the active cell and the selection, and carries out the grid commands: moving the
 // active cell, edit mode, copy/cut/paste of cell text through the clipboard (raising ClipboardPasting),
 // and undo/redo of cell value changes. Layout customizations are saved and loaded as XML of field
 // positions and visibility. It draws nothing; events that only a user's gesture on a drawn grid raises
@@ -201,8 +202,9 @@ namespace Infragistics.Windows.DataPresenter
             }
             if (command == DataPresenterCommands.CellAbove || command == DataPresenterCommands.CellBelow)
             {
+                RecordCollection siblings = m_activeCell.Record.Siblings;
                 int nRecord = m_activeCell.Record.Index + (command == DataPresenterCommands.CellAbove ? -1 : 1);
-                DataRecord record = nRecord >= 0 && nRecord < m_records.Count ? m_records[nRecord] as DataRecord : null;
+                DataRecord record = nRecord >= 0 && nRecord < siblings.Count ? siblings[nRecord] as DataRecord : null;
                 if (record == null)
                 {
                     return false;
@@ -383,7 +385,7 @@ namespace Infragistics.Windows.DataPresenter
             {
                 listRows.RemoveAt(listRows.Count - 1);
             }
-            List<DataRecord> listRecords = m_records.Skip(cellTarget.Record.Index).OfType<DataRecord>().Take(listRows.Count).ToList();
+            List<DataRecord> listRecords = cellTarget.Record.Siblings.Skip(cellTarget.Record.Index).OfType<DataRecord>().Take(listRows.Count).ToList();
             Field[] targetFields = cellTarget.Record.Cells.Select(c => c.Field)
                 .Where(f => f.Visibility == Visibility.Visible && f.Index >= cellTarget.Field.Index)
                 .Take(listRows.Max(r => r.Length)).ToArray();
@@ -444,7 +446,22 @@ namespace Infragistics.Windows.DataPresenter
 
         private List<Cell> GetVisibleCellsInOrder()
         {
-            return m_records.OfType<DataRecord>().SelectMany(r => r.Cells).Where(c => c.Field.Visibility == Visibility.Visible).ToList();
+            return GetDataRecordsInOrder(m_records).SelectMany(r => r.Cells).Where(c => c.Field.Visibility == Visibility.Visible).ToList();
+        }
+
+        /// <summary>
+        /// Each data record followed by the data records under it.
+        /// </summary>
+        private static IEnumerable<DataRecord> GetDataRecordsInOrder(IEnumerable<Record> records)
+        {
+            foreach (DataRecord record in records.OfType<DataRecord>())
+            {
+                yield return record;
+                foreach (DataRecord child in GetDataRecordsInOrder(record.ChildRecords.SelectMany(r => r.ChildRecords)))
+                {
+                    yield return child;
+                }
+            }
         }
 
         private void RememberDefaultCustomizations()
@@ -521,7 +538,7 @@ namespace Infragistics.Windows.DataPresenter
                     DataRecord record;
                     if (item == null || !mapOld.TryGetValue(item, out record))
                     {
-                        record = new DataRecord(this, item);
+                        record = new DataRecord(this, item, null);
                     }
                     else
                     {
@@ -535,55 +552,69 @@ namespace Infragistics.Windows.DataPresenter
             {
                 m_records.Add(record);
             }
-            foreach (Record record in SelectedItems.Records.Where(r => !listNew.Contains(r)).ToList())
+            foreach (Record record in SelectedItems.Records.Where(r => !r.IsInGrid).ToList())
             {
                 SelectedItems.Records.Remove(record);
             }
-            foreach (Cell cell in SelectedItems.Cells.Where(c => !listNew.Contains(c.Record)).ToList())
+            foreach (Cell cell in SelectedItems.Cells.Where(c => !c.Record.IsInGrid).ToList())
             {
                 SelectedItems.Cells.Remove(cell);
             }
-            if (m_activeRecord != null && !listNew.Contains(m_activeRecord))
+            if (m_activeRecord != null && !m_activeRecord.IsInGrid)
             {
                 ActiveRecord = null;
             }
             ActivateRecordOfActiveDataItem();
-            InitializeFieldLayout();
+            foreach (DataRecord record in m_records.OfType<DataRecord>())
+            {
+                GetFieldLayout(record.DataItem);
+            }
         }
 
         /// <summary>
-        /// Once there are records: gives the grid a layout if it has none, generates its fields from
-        /// the items' properties when it has none and AutoGenerateFields allows it, and raises
-        /// FieldLayoutInitialized for it.
+        /// The layout of a data item. With a layout given (or AutoGenerateFields off) it is the grid's
+        /// first layout, for every item; otherwise the layout generated for the item's type, a field per
+        /// public property, a collection property (not a string) giving child records. A layout raises
+        /// FieldLayoutInitialized at its first item.
         /// </summary>
-        private void InitializeFieldLayout()
+        internal FieldLayout GetFieldLayout(object dataItem)
         {
-            DataRecord first = m_records.OfType<DataRecord>().FirstOrDefault(r => r.DataItem != null);
-            if (first == null)
+            FieldLayout layout;
+            if ((FieldLayoutSettings != null && !FieldLayoutSettings.AutoGenerateFields) || FieldLayouts.Any(l => l.ItemType == null && l.Fields.Count > 0))
             {
-                return;
-            }
-            if (FieldLayouts.Count == 0)
-            {
-                FieldLayouts.Add(new FieldLayout());
-            }
-            FieldLayout layout = FieldLayouts[0];
-            if (layout.IsInitialized)
-            {
-                return;
-            }
-            if (layout.Fields.Count == 0 && (FieldLayoutSettings == null || FieldLayoutSettings.AutoGenerateFields))
-            {
-                foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(first.DataItem))
+                if (FieldLayouts.Count == 0)
                 {
-                    if (property.IsBrowsable)
+                    FieldLayouts.Add(new FieldLayout());
+                }
+                layout = FieldLayouts[0];
+            }
+            else if (dataItem == null)
+            {
+                return null;
+            }
+            else
+            {
+                layout = FieldLayouts.FirstOrDefault(l => l.ItemType == dataItem.GetType());
+                if (layout == null)
+                {
+                    layout = new FieldLayout { ItemType = dataItem.GetType() };
+                    foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(dataItem))
                     {
-                        layout.Fields.Add(new Field { Name = property.Name, Label = property.DisplayName, DataType = property.PropertyType, IsReadOnly = property.IsReadOnly });
+                        if (property.IsBrowsable)
+                        {
+                            bool bCollection = typeof(IEnumerable).IsAssignableFrom(property.PropertyType) && property.PropertyType != typeof(string);
+                            layout.Fields.Add(new Field { Name = property.Name, Label = property.DisplayName, DataType = property.PropertyType, IsReadOnly = property.IsReadOnly, IsExpandable = bCollection });
+                        }
                     }
+                    FieldLayouts.Add(layout);
                 }
             }
-            layout.IsInitialized = true;
-            FieldLayoutInitialized?.Invoke(this, new FieldLayoutInitializedEventArgs(layout));
+            if (dataItem != null && !layout.IsInitialized)
+            {
+                layout.IsInitialized = true;
+                FieldLayoutInitialized?.Invoke(this, new FieldLayoutInitializedEventArgs(layout));
+            }
+            return layout;
         }
 
         private sealed class CellValueChange
