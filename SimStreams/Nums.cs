@@ -6,6 +6,7 @@ namespace SimStreams
     /// </summary>
     public enum Nums
     {
+        eBufferStatisticsDuration = 30,
         eBufferStatisticsAverageVolume = 31,
         eContractLosses = 34,
         eBufferStatistics = 35,

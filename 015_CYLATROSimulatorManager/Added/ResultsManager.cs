@@ -28,6 +28,7 @@ namespace CYLATRO.SimulatorManager
 		protected OleDbConnection m_dbConnection;
 		protected OleDbTransaction m_dbTransaction;
 		protected Dictionary<SimStreams.Nums, Route> m_routes = new Dictionary<SimStreams.Nums, Route>();
+		protected Dictionary<SimStreams.Nums, Func<ResultsBase, string, bool>> m_readers = new Dictionary<SimStreams.Nums, Func<ResultsBase, string, bool>>();
 		protected List<Route> m_activeRoutes = new List<Route>();
 		protected Dictionary<SimStreams.Nums, Stopwatch> m_streamTimes = new Dictionary<SimStreams.Nums, Stopwatch>();
 		protected Dictionary<SimStreams.Nums, int> m_streamLines = new Dictionary<SimStreams.Nums, int>();
@@ -67,7 +68,12 @@ namespace CYLATRO.SimulatorManager
 			AddRoute(() => new ResultsBufferLevelManagementLifecycleLog(), SimStreams.Nums.eBufferLevelManagementLifecycleLog);
 			AddRoute(() => new ResultsBufferLevelManagementOperationsLog(), SimStreams.Nums.eBufferLevelManagementOperationsLog);
 			AddRoute(() => new ResultsBufferLevelManagementSummary(), SimStreams.Nums.eBufferLevelSummary);
-			AddRoute(() => new ResultsBufferStatistics(), SimStreams.Nums.eBufferStatistics);
+			// The buffer statistics interpreter reads the average volumes (31) and the durations
+			// (30, so named by 016) with readers of their own. Its older-format reader
+			// (InterpretSimulatorDataLineSyvenor8Format) has no stream or switch in the code.
+			AddRoute(() => new ResultsBufferStatistics(), SimStreams.Nums.eBufferStatistics, SimStreams.Nums.eBufferStatisticsAverageVolume, SimStreams.Nums.eBufferStatisticsDuration);
+			m_readers.Add(SimStreams.Nums.eBufferStatisticsAverageVolume, (handler, strLine) => ((ResultsBufferStatistics)handler).InterpretSimulatorDataLineAverages(strLine));
+			m_readers.Add(SimStreams.Nums.eBufferStatisticsDuration, (handler, strLine) => ((ResultsBufferStatistics)handler).InterpretSimulatorDataLineDurations(strLine));
 			AddRoute(() => new ResultsBulkTransportLifecycleStatistics(), SimStreams.Nums.eBulkTransportLifecycleStatistics);
 			AddRoute(() => new ResultsBulkTransportLoadStatistics(), SimStreams.Nums.eBulkTransportLoad);
 			AddRoute(() => new ResultsBulkTransportLogisticsStatusLog(), SimStreams.Nums.eBulkTransportLogisticsStatusLog);
@@ -290,6 +296,7 @@ namespace CYLATRO.SimulatorManager
 			SimStreams.Nums nStream;
 			string strPayload;
 			Route route;
+			Func<ResultsBase, string, bool> reader;
 			if (!GetStreamNum(strLine, out nStream, out strPayload))
 			{
 				return false;
@@ -318,7 +325,14 @@ namespace CYLATRO.SimulatorManager
 			bool bResult;
 			try
 			{
-				bResult = route.Handler.InterpretSimulatorDataLine(bKeepPrefix ? strLine : strPayload, (int)nStream);
+				if (m_readers.TryGetValue(nStream, out reader))
+				{
+					bResult = reader(route.Handler, strPayload);
+				}
+				else
+				{
+					bResult = route.Handler.InterpretSimulatorDataLine(bKeepPrefix ? strLine : strPayload, (int)nStream);
+				}
 			}
 			catch (Exception e)
 			{

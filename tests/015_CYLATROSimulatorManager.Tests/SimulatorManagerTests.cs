@@ -104,6 +104,22 @@ namespace SimulatorManager.Tests
         }
 
         [Fact]
+        public void BufferAverageVolumeLines_ReachTheAveragesReaderOfTheBufferStatisticsInterpreter()
+        {
+            ResultsManager manager = new ResultsManager();
+            TraceLevel level = MainForm.GetTraceSwitch().Level;
+            MainForm.GetTraceSwitch().Level = TraceLevel.Error;
+            string strReported;
+            try { strReported = CaptureTrace(() => manager.InterpretSimulatorDataLine("  31:  Int|    1|    2|")); }
+            finally { MainForm.GetTraceSwitch().Level = level; }
+
+            // Mono has no OleDb: the reader stops where it prepares the averages insert.
+            Assert.Contains("ResultsBufferStatistics.PrepareDBAveragesCommand", strReported);
+            Assert.Contains("ResultsBufferStatistics.InterpretSimulatorDataLineAverages", strReported);
+            Assert.Same(manager.GetHandler(SimStreams.Nums.eBufferStatistics), manager.GetHandler(SimStreams.Nums.eBufferStatisticsAverageVolume));
+        }
+
+        [Fact]
         public void Convert_WritesLegacyResultsSkippingIgnoredStreams_ThenStopsAtTheDatabaseConnection()
         {
             string strDatabase = Path.Combine(m_strDir, "SamplePlatform.mdb");
