@@ -26,6 +26,18 @@ internal unsafe struct CResourceGridView
         {
             m_p_native_target = null;
         }
+        public void OnGridUpdated(System.Object arg0, ResourceGrid.ResourceGridCtrl.GridUpdatedEventArgs arg1)
+        {
+            var pNativeTarget = m_p_native_target;
+            if (pNativeTarget == null) throw new System.ArgumentNullException("Delegate call failed: Native sink was not attached or has already detached from the managed proxy (m_p_native_target == NULL). Hint: see if native sink was destructed or not constructed properly");
+            Module1.CResourceGridView_OnGridUpdated(pNativeTarget, arg0, arg1);
+        }
+        public void OnGridRequest(System.Object arg0, ResourceGrid.ResourceGridCtrl.GridRequestEventArgs arg1)
+        {
+            var pNativeTarget = m_p_native_target;
+            if (pNativeTarget == null) throw new System.ArgumentNullException("Delegate call failed: Native sink was not attached or has already detached from the managed proxy (m_p_native_target == NULL). Hint: see if native sink was destructed or not constructed properly");
+            Module1.CResourceGridView_OnGridRequest(pNativeTarget, arg0, arg1);
+        }
     }
 }
 #pragma warning restore

@@ -14,4 +14,120 @@ internal partial class Module1
         GCHandle handle = (GCHandle)new IntPtr(*(int*)o);
         return (FrameworkElement)handle.Target;
     }
+
+    // The managed part of each hosted control's set-up, as cwo is the delivery schedule view's: the
+    // control is read from where the native object keeps it, and its events are hooked to the proxy
+    // of the object's delegate map. A WPF view's element is made by its Create (dnb) and held at
+    // +376. The delegate map is a view's last member (cwo's at +260 of 268 bytes, dff's at +268 of
+    // 276), so each view's map below is at its size (the CreateObject's @new) less 8.
+
+    /// <summary>The managed part of the equipment grid view's initial update.</summary>
+    internal static unsafe void CEquipmentGridView_OnInitialUpdate(CEquipmentGridView* pThis)
+    {
+        EquipmentGrid.EquipmentGridCtrl pGrid = (EquipmentGrid.EquipmentGridCtrl)crg((jo*)((nint)pThis + 376));
+        if (null != pGrid)
+        {
+            msclr.delegate_map.@internal.kg* pMap = (msclr.delegate_map.@internal.kg*)((nint)pThis + 408);
+            pGrid.GridUpdatedEvent += new EquipmentGrid.EquipmentGridCtrl.GridUpdatedEventHandler(czm(pMap, pThis).OnGridUpdated);
+            pGrid.GridRequestEvent += new EquipmentGrid.EquipmentGridCtrl.GridRequestEventHandler(czm(pMap, pThis).OnGridRequest);
+        }
+    }
+
+    /// <summary>The managed part of the flow grid view's initial update.</summary>
+    internal static unsafe void CFlowGridView_OnInitialUpdate(CFlowGridView* pThis)
+    {
+        FlowGrid.FlowGridCtrl pGrid = (FlowGrid.FlowGridCtrl)crg((jo*)((nint)pThis + 376));
+        if (null != pGrid)
+        {
+            msclr.delegate_map.@internal.ld* pMap = (msclr.delegate_map.@internal.ld*)((nint)pThis + 504);
+            pGrid.GridUpdatedEvent += new FlowGrid.FlowGridCtrl.GridUpdatedEventHandler(dcw(pMap, pThis).OnGridUpdated);
+            pGrid.GridRequestEvent += new FlowGrid.FlowGridCtrl.GridRequestEventHandler(dcw(pMap, pThis).OnGridRequest);
+        }
+    }
+
+    /// <summary>The managed part of the scheduled grid view's initial update.</summary>
+    internal static unsafe void CScheduledGridView_OnInitialUpdate(CScheduledGridView* pThis)
+    {
+        ScheduledGrid.ScheduledGridCtrl pGrid = (ScheduledGrid.ScheduledGridCtrl)crg((jo*)((nint)pThis + 376));
+        if (null != pGrid)
+        {
+            li* pMap = (li*)((nint)pThis + 412);
+            pGrid.GridUpdatedEvent += new ScheduledGrid.ScheduledGridCtrl.GridUpdatedEventHandler(dhv(pMap, pThis).OnGridUpdated);
+            pGrid.GridRequestEvent += new ScheduledGrid.ScheduledGridCtrl.GridRequestEventHandler(dhv(pMap, pThis).OnGridRequest);
+            pGrid.SelectedActivityChanged += new ScheduledGrid.ScheduledGridCtrl.SelectedActivityChangedEventHandler(dhv(pMap, pThis).OnSelectedActivityChanged);
+        }
+    }
+
+    /// <summary>The managed part of the parallel block grid view's initial update.</summary>
+    internal static unsafe void CParallelBlockGridView_OnInitialUpdate(CParallelBlockGridView* pThis)
+    {
+        ParallelBlockGrid.ParallelBlockGridCtrl pGrid = (ParallelBlockGrid.ParallelBlockGridCtrl)crg((jo*)((nint)pThis + 376));
+        if (null != pGrid)
+        {
+            msclr.delegate_map.@internal.ParallelBlockGridViewProxyFactory* pMap = (msclr.delegate_map.@internal.ParallelBlockGridViewProxyFactory*)((nint)pThis + 408);
+            pGrid.GridUpdatedEvent += new ParallelBlockGrid.ParallelBlockGridCtrl.GridUpdatedEventHandler(GetDelegateProxy(pMap, pThis).OnGridUpdated);
+            pGrid.GridRequestEvent += new ParallelBlockGrid.ParallelBlockGridCtrl.GridRequestEventHandler(GetDelegateProxy(pMap, pThis).OnGridRequest);
+        }
+    }
+
+    /// <summary>The managed part of the resource grid view's initial update.</summary>
+    internal static unsafe void CResourceGridView_OnInitialUpdate(CResourceGridView* pThis)
+    {
+        ResourceGrid.ResourceGridCtrl pGrid = (ResourceGrid.ResourceGridCtrl)crg((jo*)((nint)pThis + 376));
+        if (null != pGrid)
+        {
+            msclr.delegate_map.@internal.ju* pMap = (msclr.delegate_map.@internal.ju*)((nint)pThis + 408);
+            pGrid.GridUpdatedEvent += new ResourceGrid.ResourceGridCtrl.GridUpdatedEventHandler(ctm(pMap, pThis).OnGridUpdated);
+            pGrid.GridRequestEvent += new ResourceGrid.ResourceGridCtrl.GridRequestEventHandler(ctm(pMap, pThis).OnGridRequest);
+        }
+    }
+
+    /// <summary>The managed part of the conditional grid view's initial update.</summary>
+    internal static unsafe void CConditionalGridView_OnInitialUpdate(CConditionalGridView* pThis)
+    {
+        ConditionalGrid.ConditionalGridCtrl pGrid = (ConditionalGrid.ConditionalGridCtrl)crg((jo*)((nint)pThis + 376));
+        if (null != pGrid)
+        {
+            msclr.delegate_map.@internal.jy* pMap = (msclr.delegate_map.@internal.jy*)((nint)pThis + 412);
+            pGrid.GridUpdatedEvent += new ConditionalGrid.ConditionalGridCtrl.GridUpdatedEventHandler(cvr(pMap, pThis).OnGridUpdated);
+            pGrid.GridRequestEvent += new ConditionalGrid.ConditionalGridCtrl.GridRequestEventHandler(cvr(pMap, pThis).OnGridRequest);
+        }
+    }
+
+    /// <summary>
+    /// Hooks the toolbox sited in pHost (site at +108, as 017's iiq reads it) to the toolbox proxy
+    /// (128 bytes, map at +120); its got-focus event reaches the native eet.
+    /// </summary>
+    internal static unsafe void CManagedComponentToolboxProxy_Attach(CManagedComponentToolboxProxy* pThis, ToolBoxControlHost* pHost)
+    {
+        Microsoft.VisualC.MFC.CWinFormsControlSite* pSite = (Microsoft.VisualC.MFC.CWinFormsControlSite*)*(int*)((nint)pHost + 108);
+        ToolBoxCtrl.ToolBox pToolBox = null;
+        if (pSite != null)
+        {
+            pToolBox = (ToolBoxCtrl.ToolBox)cwa(pSite);
+        }
+        if (null != pToolBox)
+        {
+            ln* pMap = (ln*)((nint)pThis + 120);
+            pToolBox.CustomGotFocusEvent += new ToolBoxCtrl.ToolBox.CustomGotFocusEventHandler(dky(pMap, pThis).OnGotFocus);
+        }
+    }
+
+    /// <summary>
+    /// Hooks the icon picker sited in pHost to the icon panel proxy, whose map is passed in (the
+    /// proxy's size is nowhere in the code); Cancel reaches CIconSelectionPanelProxy_OnCancelClicked.
+    /// </summary>
+    internal static unsafe void CIconSelectionPanelProxy_Attach(CIconSelectionPanelProxy* pThis, IconSelectionControlHost* pHost, lt* pMap)
+    {
+        Microsoft.VisualC.MFC.CWinFormsControlSite* pSite = (Microsoft.VisualC.MFC.CWinFormsControlSite*)*(int*)((nint)pHost + 108);
+        ToolBoxCtrl.IconSelectionControl pPanel = null;
+        if (pSite != null)
+        {
+            pPanel = (ToolBoxCtrl.IconSelectionControl)cwa(pSite);
+        }
+        if (null != pPanel)
+        {
+            pPanel.CancelClickedEvent += new ToolBoxCtrl.IconSelectionControl.CancelClickedEventHandler(dmh(pMap, pThis).OnCancelClicked);
+        }
+    }
 }

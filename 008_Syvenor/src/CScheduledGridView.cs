@@ -34,7 +34,7 @@ internal unsafe struct CScheduledGridView
         }
         public void detach()
         {
-            // Afterwards, both handlers throw ArgumentNullException rather than call into a
+            // Afterwards, the handlers throw ArgumentNullException rather than call into a
             // destroyed view.
             m_p_native_target = null;
         }
@@ -50,6 +50,12 @@ internal unsafe struct CScheduledGridView
             var pNativeTarget = m_p_native_target;
             if (pNativeTarget == null) throw new System.ArgumentNullException("Delegate call failed: Native sink was not attached or has already detached from the managed proxy (m_p_native_target == NULL). Hint: see if native sink was destructed or not constructed properly");
             Module1.dhh(pNativeTarget, arg0, arg1);
+        }
+        public void OnSelectedActivityChanged(System.Object arg0, ScheduledGrid.ScheduledGridCtrl.SelectedActivityChangedEventArgs arg1)
+        {
+            var pNativeTarget = m_p_native_target;
+            if (pNativeTarget == null) throw new System.ArgumentNullException("Delegate call failed: Native sink was not attached or has already detached from the managed proxy (m_p_native_target == NULL). Hint: see if native sink was destructed or not constructed properly");
+            Module1.CScheduledGridView_OnSelectedActivityChanged(pNativeTarget, arg0, arg1);
         }
     }
 }

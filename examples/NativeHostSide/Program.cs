@@ -16,6 +16,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using CrtImplementationDetails;
 using CYLATRO.ResultsViewer;
+using Microsoft.VisualC.MFC;
 using NativeHost;
 using DSCtrl = DeliveryScheduleCtrl.DeliveryScheduleCtrl;
 
@@ -56,18 +57,26 @@ namespace NativeHostSide
             Module1.cwz(pGrid);
             Module1.cxh((kd*)((byte*)pView + 264));
 
-            // The MFC view creates the control and sites it in its window.
+            // The MFC view creates the control and sites it in its window; the site keeps MFC's
+            // events helper, which holds the control, in a handle at +240.
             DSCtrl ctrl = new DSCtrl();
             Form window = new Form();
             ctrl.Dock = DockStyle.Fill;
             window.Controls.Add(ctrl);
             window.Show();
+            CWinFormsControlSite* pSite = (CWinFormsControlSite*)NewNative(244);
+            GCHandle helper = GCHandle.Alloc(new CWinFormsEventsHelper { m_pControl = ctrl });
+            *(int*)((byte*)pSite + 240) = GCHandle.ToIntPtr(helper).ToInt32();
 
-            // What OnInitialUpdate (Module1.cwo) does after MFC's own: keep the control at +256 and
-            // hook its events to the view's proxy.
-            Module1.cxb(pGrid, ctrl);
-            Module1.cxd(pGrid).ScheduleUpdatedEvent += new DSCtrl.ScheduleUpdatedEventHandler(Module1.cxf(pMap, pView).OnScheduleUpdated);
-            Module1.cxd(pGrid).UpdateCargoAcceptancePolicyEvent += new DSCtrl.UpdateCargoAcceptancePolicyEventHandler(Module1.cxf(pMap, pView).OnUpdateCargoAcceptancePolicy);
+            // OnInitialUpdate (Module1.cwo) first runs MFC's own (native, absent here), then its
+            // own pieces, in its order: the control from the site, kept at +256, and, when there,
+            // its events hooked to the view's proxy.
+            Module1.cxb(pGrid, (DSCtrl)Module1.cwa(pSite));
+            if (null != Module1.cxc(pGrid))
+            {
+                Module1.cxd(pGrid).ScheduleUpdatedEvent += new DSCtrl.ScheduleUpdatedEventHandler(Module1.cxf(pMap, pView).OnScheduleUpdated);
+                Module1.cxd(pGrid).UpdateCargoAcceptancePolicyEvent += new DSCtrl.UpdateCargoAcceptancePolicyEventHandler(Module1.cxf(pMap, pView).OnUpdateCargoAcceptancePolicy);
+            }
 
             // The view hands the control its data; the control then reports the schedule and a new
             // cargo acceptance policy.
@@ -93,7 +102,9 @@ namespace NativeHostSide
             }
             Module1.cxi((kd*)((byte*)pView + 264));
             Module1.cxa(pGrid);
+            helper.Free();
             window.Close();
+            Marshal.FreeHGlobal((IntPtr)pSite);
             Marshal.FreeHGlobal((IntPtr)pView);
         }
 

@@ -1,3 +1,6 @@
+// Stand-in for the results viewer component (CYLATRO.ResultsViewer), outside code that the host's
+// results views site and whose objects the host keeps in handle slots; it is not part of this suite.
+// Only the members the host's managed half (008/017) calls.
 using System;
 
 namespace CYLATRO.ResultsViewer
@@ -7,7 +10,7 @@ namespace CYLATRO.ResultsViewer
     /// in the hosted ViewCollection and tells the host when the pane header text changes or when the
     /// viewer needs the host (publishing).
     /// </summary>
-    internal class Controller : IDisposable
+    public class Controller : IDisposable
     {
         /// <summary>The views the host selects through CDocFrame view types 7, 8 and 9.</summary>
         public enum ViewType

@@ -1,10 +1,15 @@
 extern alias ElmeDex;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
 using CrtImplementationDetails;
 using CYLATRO.ResultsViewer;
+using Microsoft.VisualC.MFC;
 using NativeHost;
+using ToolBoxCtrl;
 using Xunit;
 using DSCtrl = DeliveryScheduleCtrl.DeliveryScheduleCtrl;
 
@@ -53,6 +58,77 @@ namespace Syvenor.Tests
             Marshal.FreeHGlobal((IntPtr)pView);
         }
 
+        [DllImport("libc")]
+        private static extern IntPtr mmap(IntPtr pAddr, UIntPtr nLength, int nProt, int nFlags, int fd, IntPtr nOffset);
+
+        /// <summary>
+        /// Sites the control as MFC does and returns the host window: it keeps the site at +108, the
+        /// site keeps the events helper's handle at +240. The site goes below 2 GB, because the host
+        /// keeps it in a 32-bit slot and Mono runs 64-bit here.
+        /// </summary>
+        private static byte* SiteControl(Control control)
+        {
+            // PROT_READ | PROT_WRITE; MAP_PRIVATE | MAP_ANONYMOUS | MAP_32BIT
+            byte* pSite = (byte*)mmap(IntPtr.Zero, (UIntPtr)244u, 3, 0x62, -1, IntPtr.Zero);
+            *(int*)(pSite + 240) = GCHandle.ToIntPtr(GCHandle.Alloc(new CWinFormsEventsHelper { m_pControl = control })).ToInt32();
+            byte* pHost = NewNative(112);
+            *(int*)(pHost + 108) = (int)pSite;
+            return pHost;
+        }
+
+        private static string[] SinksReached()
+        {
+            return NativeSinkLog.Calls.Select(c => c.m_strSink + " 0x" + c.m_pView.ToString("x")).ToArray();
+        }
+
+        [Fact]
+        public void ToolboxFocusReachesEachModulesOwnHandler()
+        {
+            // Mono's ToolStripPanel refuses the ToolBox constructor's transparent BackColor; the
+            // focus event needs nothing that the constructor makes.
+            ToolBox toolBox = (ToolBox)FormatterServices.GetUninitializedObject(typeof(ToolBox));
+            GC.SuppressFinalize(toolBox);
+            ToolBoxControlHost* pHost = (ToolBoxControlHost*)SiteControl(toolBox);
+            // Each module's proxy keeps the bar at +8 and its delegate map at +120 (handle at +124).
+            byte* pProxy = NewNative(128);
+            byte* pElmeDexProxy = NewNative(128);
+            *(int*)(pProxy + 8) = 0x508;
+            *(int*)(pElmeDexProxy + 8) = 0x517;
+            Module1.dla((lo*)(pProxy + 124));
+            ElmeDex::Module1.iih((ToolboxProxyDelegateHandle*)(pElmeDexProxy + 124));
+            Module1.CManagedComponentToolboxProxy_Attach((CManagedComponentToolboxProxy*)pProxy, pHost);
+            ElmeDex::Module1.CManagedComponentToolboxProxy_Attach((ElmeDex::CManagedComponentToolboxProxy*)pElmeDexProxy, pHost);
+            NativeSinkLog.Calls.Clear();
+
+            toolBox.OnGotFocusEvent();
+
+            // 008's proxy calls the native eet, 017's its own ihi, which calls the native jha.
+            Assert.Equal(new[] { "eet 0x508", "jha 0x517" }, SinksReached());
+        }
+
+        [Fact]
+        public void IconPanelCancelReachesEachModulesOwnHandler()
+        {
+            IconSelectionControl panel = new IconSelectionControl();
+            IconSelectionControlHost* pHost = (IconSelectionControlHost*)SiteControl(panel);
+            // 017's handler reads +12 of its proxy; each delegate map keeps its handle at +4.
+            byte* pProxy = NewNative(16);
+            byte* pElmeDexProxy = NewNative(16);
+            *(int*)(pElmeDexProxy + 12) = 0x517;
+            byte* pMap = NewNative(8);
+            byte* pElmeDexMap = NewNative(8);
+            Module1.dmj((lu*)(pMap + 4));
+            ElmeDex::Module1.ilt((IconPanelProxyDelegateHandle*)(pElmeDexMap + 4));
+            Module1.CIconSelectionPanelProxy_Attach((CIconSelectionPanelProxy*)pProxy, pHost, (lt*)pMap);
+            ElmeDex::Module1.CIconSelectionPanelProxy_Attach((ElmeDex::CIconSelectionPanelProxy*)pElmeDexProxy, pHost, (msclr.delegate_map.@internal.IconPanelProxyDelegateMap*)pElmeDexMap);
+            NativeSinkLog.Calls.Clear();
+
+            panel.Controls.OfType<Button>().First(b => b.Text == "Cancel").PerformClick();
+
+            // 017's proxy calls its own ikt, which calls the native ilm.
+            Assert.Equal(new[] { "CIconSelectionPanelProxy_OnCancelClicked 0x" + ((IntPtr)pProxy).ToString("x"), "ilm 0x517" }, SinksReached());
+        }
+
         [Fact]
         public void HandleSlotHoldsObjectUntilFreedAndReplacingDisposesTheOld()
         {
@@ -74,7 +150,7 @@ namespace Syvenor.Tests
 
             // 017: a results holder slot.
             alm* pRoot = (alm*)NewNative(IntPtr.Size);
-            var log = new ElmeDex::CYLATRO.ResultsViewer.ResultsFlaringLog();
+            var log = new ResultsFlaringLog();
             ElmeDex::Module1.CreateFlaringLogRoot(pRoot, log);
             Assert.Same(log, ElmeDex::Module1.GetFlaringLogRoot(pRoot));
             ElmeDex::Module1.SetFlaringLogRoot(pRoot, null);

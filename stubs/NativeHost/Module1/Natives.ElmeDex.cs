@@ -198,7 +198,6 @@ internal unsafe partial class Module1
     [DllImport(NativeModule)] internal static extern CToolBoxDialogBar* ihp(CToolBoxDialogBar* p1);
     [DllImport(NativeModule)] internal static extern AFX_MSGMAP* ihw();
     [DllImport(NativeModule)] internal static extern AFX_MSGMAP* ilh();
-    [DllImport(NativeModule)] internal static extern void ilm(int p1);
     [DllImport(NativeModule)] internal static extern CRuntimeClass* iog();
     [DllImport(NativeModule)] internal static extern CWPFView* ioi(CWPFView* p1, void* p2);
     [DllImport(NativeModule)] internal static extern AFX_MSGMAP* iom();
@@ -255,7 +254,6 @@ internal unsafe partial class Module1
     [DllImport(NativeModule)] internal static extern void jcm(CDistributionDisplay* p1);
     [DllImport(NativeModule)] internal static extern bool jcr(CTagArray* p1, uint p2);
     [DllImport(NativeModule)] internal static extern void jcs(CTagArray* p1, uint p2);
-    [DllImport(NativeModule)] internal static extern void jha(CWnd* p1);
     [DllImport(NativeModule)] internal static extern void jhc(CControlCreationInfo* p1);
     [DllImport(NativeModule)] internal static extern int jhf(CDockablePane* p1, tagMSG* p2);
     [DllImport(NativeModule)] internal static extern CRuntimeClass* jhh();

@@ -1,7 +1,7 @@
 // Stand-in for the native views' handlers that the delegate proxies call. In the host program these
 // are member functions of the native views; the native program is absent, so each one only records
 // what reached it (NativeHost.NativeSinkLog). This file is part of <Module> (class Module1) and is
-// compiled into Syvenor and ElmeDex.
+// compiled into Syvenor and ElmeDex; jha and ilm, which 017's own handlers call, only into ElmeDex.
 using System;
 using NativeHost;
 
@@ -52,6 +52,60 @@ internal unsafe partial class Module1
     {
         NativeSinkLog.Record("eet", (IntPtr)nf);
     }
+
+    internal static void CScheduledGridView_OnSelectedActivityChanged(CScheduledGridView* pThis, object sender, ScheduledGrid.ScheduledGridCtrl.SelectedActivityChangedEventArgs e)
+    {
+        NativeSinkLog.Record("CScheduledGridView_OnSelectedActivityChanged", (IntPtr)pThis, sender, e);
+    }
+
+    internal static void CConditionalGridView_OnGridUpdated(CConditionalGridView* pThis, object sender, ConditionalGrid.ConditionalGridCtrl.GridUpdatedEventArgs e)
+    {
+        NativeSinkLog.Record("CConditionalGridView_OnGridUpdated", (IntPtr)pThis, sender, e);
+    }
+
+    internal static void CConditionalGridView_OnGridRequest(CConditionalGridView* pThis, object sender, ConditionalGrid.ConditionalGridCtrl.GridRequestEventArgs e)
+    {
+        NativeSinkLog.Record("CConditionalGridView_OnGridRequest", (IntPtr)pThis, sender, e);
+    }
+
+    internal static void CParallelBlockGridView_OnGridUpdated(CParallelBlockGridView* pThis, object sender, ParallelBlockGrid.ParallelBlockGridCtrl.GridUpdatedEventArgs e)
+    {
+        NativeSinkLog.Record("CParallelBlockGridView_OnGridUpdated", (IntPtr)pThis, sender, e);
+    }
+
+    internal static void CParallelBlockGridView_OnGridRequest(CParallelBlockGridView* pThis, object sender, ParallelBlockGrid.ParallelBlockGridCtrl.GridRequestEventArgs e)
+    {
+        NativeSinkLog.Record("CParallelBlockGridView_OnGridRequest", (IntPtr)pThis, sender, e);
+    }
+
+    internal static void CResourceGridView_OnGridUpdated(CResourceGridView* pThis, object sender, ResourceGrid.ResourceGridCtrl.GridUpdatedEventArgs e)
+    {
+        NativeSinkLog.Record("CResourceGridView_OnGridUpdated", (IntPtr)pThis, sender, e);
+    }
+
+    internal static void CResourceGridView_OnGridRequest(CResourceGridView* pThis, object sender, ResourceGrid.ResourceGridCtrl.GridRequestEventArgs e)
+    {
+        NativeSinkLog.Record("CResourceGridView_OnGridRequest", (IntPtr)pThis, sender, e);
+    }
+
+    internal static void CIconSelectionPanelProxy_OnCancelClicked(CIconSelectionPanelProxy* pThis, object sender, EventArgs e)
+    {
+        NativeSinkLog.Record("CIconSelectionPanelProxy_OnCancelClicked", (IntPtr)pThis, sender, e);
+    }
+
+#if ELMEDEX
+    /// <summary>Receives the toolbox bar: from 017's toolbox handler ihi (offset 8 of its proxy) and from the bar's iic.</summary>
+    internal static void jha(CWnd* pWnd)
+    {
+        NativeSinkLog.Record("jha", (IntPtr)pWnd);
+    }
+
+    /// <summary>Receives the value 017's icon panel handler (ikt) reads at offset 12 of its proxy.</summary>
+    internal static void ilm(int n)
+    {
+        NativeSinkLog.Record("ilm", (IntPtr)n);
+    }
+#endif
 
     internal static void CResultsViewerView_OnPaneHeaderTextUpdated(CResultsViewerView* pThis, object sender, EventArgs e)
     {
