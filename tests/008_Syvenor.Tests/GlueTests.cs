@@ -61,15 +61,42 @@ namespace Syvenor.Tests
         [DllImport("libc")]
         private static extern IntPtr mmap(IntPtr pAddr, UIntPtr nLength, int nProt, int nFlags, int fd, IntPtr nOffset);
 
+        [DllImport("libc")]
+        private static extern int munmap(IntPtr pAddr, UIntPtr nLength);
+
         /// <summary>
         /// Sites the control as MFC does and returns the host window: it keeps the site at +108, the
         /// site keeps the events helper's handle at +240. The site goes below 2 GB, because the host
-        /// keeps it in a 32-bit slot and Mono runs 64-bit here.
+        /// keeps it in a 32-bit slot and Mono runs 64-bit here: it is mapped at the first free hint
+        /// from 1 GB up, in 64 KB steps (page aligned for 4, 16 and 64 KB pages), with
+        /// MAP_FIXED_NOREPLACE, whose value is the same on x86-64 and Arm64 (MAP_32BIT is x86-64 only).
         /// </summary>
         private static byte* SiteControl(Control control)
         {
-            // PROT_READ | PROT_WRITE; MAP_PRIVATE | MAP_ANONYMOUS | MAP_32BIT
-            byte* pSite = (byte*)mmap(IntPtr.Zero, (UIntPtr)244u, 3, 0x62, -1, IntPtr.Zero);
+            const long nLimit = 0x80000000;
+            byte* pSite = null;
+            for (long nHint = 0x40000000; pSite == null && nHint < nLimit; nHint += 0x10000)
+            {
+                // PROT_READ | PROT_WRITE; MAP_PRIVATE | MAP_ANONYMOUS | MAP_FIXED_NOREPLACE. A hint in
+                // use fails (EEXIST); a kernel without the flag may place it elsewhere: kept if below 2 GB.
+                IntPtr p = mmap((IntPtr)nHint, (UIntPtr)244u, 3, 0x100022, -1, IntPtr.Zero);
+                if (p == (IntPtr)(-1))
+                {
+                    continue;
+                }
+                if ((long)p + 244 <= nLimit)
+                {
+                    pSite = (byte*)p;
+                }
+                else
+                {
+                    munmap(p, (UIntPtr)244u);
+                }
+            }
+            if (pSite == null)
+            {
+                Assert.Fail("No mapping below 2 GB could be made for the control site.");
+            }
             *(int*)(pSite + 240) = GCHandle.ToIntPtr(GCHandle.Alloc(new CWinFormsEventsHelper { m_pControl = control })).ToInt32();
             byte* pHost = NewNative(112);
             *(int*)(pHost + 108) = (int)pSite;
