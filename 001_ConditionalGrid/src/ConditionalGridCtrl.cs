@@ -1045,7 +1045,7 @@ namespace ConditionalGrid
                 // A DWORD value of 1 in the user's registry dumps every incoming data set to a
                 // fixed file. The previous dump is deleted first so the file holds only the latest
                 // call.
-                if (1 == ((int)LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", 0)))
+                if (LocalUserRegistry != null && 1 == ((int)LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", 0)))
                 {
                     string strFilePath = @"c:\temp\ConditionalGrid.xml";
 
