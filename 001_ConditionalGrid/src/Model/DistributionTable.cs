@@ -74,9 +74,10 @@ namespace ConditionalGrid.Model
             try
             {
                 base.LoadFromXML(node);
-                // The description is read from the element's inner text, but SaveToXML writes it
-                // to a Description attribute. The two forms are not symmetric.
-                m_strDescription = node.InnerText;
+                // The description is read from the Description attribute that SaveToXML writes,
+                // falling back to the element's inner text, which is how the host sends it.
+                XmlAttribute descAttr = node.Attributes?[DESCDATA_DISTRIBUTIONTABLE_DESCRIPTION];
+                m_strDescription = descAttr != null ? descAttr.Value : node.InnerText;
                 // A missing attribute becomes -1, which maps to eUnknown. Any other integer is
                 // cast as is, even if no enum member matches it.
                 XMLUtils.GetAttributeValue(node, DESCDATA_DISTRIBUTIONTABLE_KIND, ref kindInt, -1);
@@ -134,11 +135,10 @@ namespace ConditionalGrid.Model
             DistributionTable ltable = obj as DistributionTable;
             if (ltable != null)
             {
-                // A none entry always sorts before real tables. Comparing two none entries also
-                // returns -1, so their relative order is not consistent.
+                // A none entry always sorts before real tables. Two none entries compare equal.
                 if (EntryType.eNoneEntry == EntryTypeProp)
                 {
-                    return -1;
+                    return EntryType.eNoneEntry == ltable.EntryTypeProp ? 0 : -1;
                 }
                 if (EntryType.eNoneEntry == ltable.EntryTypeProp)
                 {
