@@ -31,6 +31,7 @@ namespace ConditionalGrid.Model
         protected HierItem m_rootItem = null;
         protected TreeCompatibleBusinessEntity m_selectedTreeNode = null;
         protected bool m_bSuppressGUIUpdates = false;
+        private bool m_bSilentPackageErrors = false;
         protected TriggerSet m_selectedRecord = null;
 
         #region Implementation for ExpandAll Command
@@ -149,6 +150,14 @@ namespace ConditionalGrid.Model
                 {
                     m_selectedRecord = value;
                     OnNotifyPropertyChanged("ActiveRecord", true);
+                    if (m_cmdDeleteTriggerSet != null)
+                    {
+                        m_cmdDeleteTriggerSet.RaiseCanExecuteChanged();
+                    }
+                    if (m_cmdShowTriggerSetProperties != null)
+                    {
+                        m_cmdShowTriggerSetProperties.RaiseCanExecuteChanged();
+                    }
                 }
             }
         }
@@ -190,9 +199,8 @@ namespace ConditionalGrid.Model
             }
         }
         /// <summary>
-        /// Only the FindInHierarchy and DeleteTrigger commands are refreshed here, because they are
-        /// the ones whose CanExecute depends on the tree selection. ExpandAll depends on it too but
-        /// is not refreshed.
+        /// The FindInHierarchy, DeleteTrigger and ExpandAll commands are refreshed here, because
+        /// they are the ones whose CanExecute depends on the tree selection.
         /// </summary>
         public void NewSelectedTreeItem(TreeCompatibleBusinessEntity selectedItem)
         {
@@ -204,6 +212,10 @@ namespace ConditionalGrid.Model
             if (m_cmdDeleteTrigger != null)
             {
                 m_cmdDeleteTrigger.RaiseCanExecuteChanged();
+            }
+            if (m_cmdExpandAll != null)
+            {
+                m_cmdExpandAll.RaiseCanExecuteChanged();
             }
         }
         void m_vmConditionals_ConditionalElementSelected(object sender, ConditionalGridViewModel.ConditionalElementEventArgs e)
@@ -235,7 +247,7 @@ namespace ConditionalGrid.Model
             {
                 // If the registry option is on, dump the xml out to the disk for assistance
                 // in determining the root cause of problems.
-                Int32 iDumpXMLDataToDisk = (Int32)ConditionalGridCtrl.LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", 0);
+                Int32 iDumpXMLDataToDisk = (ConditionalGridCtrl.LocalUserRegistry != null) ? (Int32)ConditionalGridCtrl.LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", 0) : 0;
                 // Only the exact value 1 enables the dump; any other value, or a missing value
                 // (default 0), skips it.
                 if ( iDumpXMLDataToDisk == 1 )
@@ -259,6 +271,7 @@ namespace ConditionalGrid.Model
                 // A fresh root is assigned before parsing. If the XML is invalid, the view shows
                 // an empty tree rather than the previous element's triggers.
                 RootItem = new HierItem(this, null);
+                ActiveRecord = null;
                 XmlDocument xmlDoc = new XmlDocument();
                 // A null resolver stops the parser from fetching external DTDs or entities
                 // referenced by the XML.
@@ -292,7 +305,7 @@ namespace ConditionalGrid.Model
                                 }
                             }
                             // The first set becomes the active record. If there are no sets,
-                            // ActiveRecord keeps its earlier value and is not cleared.
+                            // ActiveRecord stays null.
                             ActiveRecord = RootItem.TriggerSets[0];
                         }
                     }
@@ -652,7 +665,10 @@ namespace ConditionalGrid.Model
                         {
                             int tagTrigger = 0;
                             GUI32.HierTypeConstants typeID = GUI32.HierTypeConstants.kHIERTYPE_INVALID;
-                            if (InteretGUIXMLPackage(strXML, ref tagTrigger, ref typeID))
+                            m_bSilentPackageErrors = true;
+                            bool bParsed = InteretGUIXMLPackage(strXML, ref tagTrigger, ref typeID);
+                            m_bSilentPackageErrors = false;
+                            if (bParsed)
                             {
                                 // DragOver checks the type list, but Drop does not. The list
                                 // therefore controls only the feedback shown while dragging.
@@ -737,7 +753,7 @@ namespace ConditionalGrid.Model
                     {
                         // A package with several items is rejected by an exception, which the
                         // catch below turns into a message box and a false result. During DragOver
-                        // this message appears while the drag is still in progress.
+                        // the message is not shown.
                         if (rootNode.ChildNodes.Count > 1)
                         {
                             throw new System.Exception("You can only drag a single trigger onto the tree.");
@@ -768,7 +784,10 @@ namespace ConditionalGrid.Model
             catch (Exception err)
             {
                 Trace.WriteLine(err.Message + err.StackTrace);
-                MessageBox.Show(err.Message, ConditionalGridCtrl.ProductName);
+                if (!m_bSilentPackageErrors)
+                {
+                    MessageBox.Show(err.Message, ConditionalGridCtrl.ProductName);
+                }
             }
             return bSuccessful;
         }
