@@ -69,7 +69,12 @@ namespace ConditionalGrid
             bool functionReturnValue = false;
             try
             {
-                this.m_rkAppSettings = Registry.CurrentUser.CreateSubKey(strKey);
+                RegistryKey rkNew = Registry.CurrentUser.CreateSubKey(strKey);
+                if (this.m_rkAppSettings != null)
+                {
+                    this.m_rkAppSettings.Close();
+                }
+                this.m_rkAppSettings = rkNew;
                 functionReturnValue = (this.m_rkAppSettings != null);
             }
             catch (Exception ex)
