@@ -54,10 +54,13 @@ namespace ConditionalGrid.View {
         protected string m_strUserCustomizationPath = "";
         private List<int> m_listSelectedCEs = new List<int>();
 
+        static ConditionalGridView() {
+            EventManager.RegisterClassHandler(typeof(XamCheckEditor), ValueEditor.ValueChangedEvent, new RoutedPropertyChangedEventHandler<object>(OnCheckBoxValueChanged));
+        }
+
         public ConditionalGridView() {
             InitializeComponent();
             Loaded += new RoutedEventHandler(ScheduledGridView_Loaded);
-            EventManager.RegisterClassHandler(typeof(XamCheckEditor), ValueEditor.ValueChangedEvent, new RoutedPropertyChangedEventHandler<object>(OnCheckBoxValueChanged));
             _dataPresenter = m_grid;
             m_grid.Grouped += new EventHandler<GroupedEventArgs>(m_grid_Grouped);
             m_grid.Sorted += new EventHandler<SortedEventArgs>(m_grid_Sorted);
