@@ -278,6 +278,7 @@ namespace DeliveryScheduleCtrl
             {
                 // None sorts before everything, then Create, then normal entries by Description.
                 // For example: None, Create..., A, B.
+                if (this.EntryTypeProp == objOther.EntryTypeProp && this.EntryTypeProp != CargoAcceptancePolicy.EntryType.eCargoAcceptancePolicy) return 0;
                 if (this.EntryTypeProp == CargoAcceptancePolicy.EntryType.eNoneEntry) return -1;
                 if (objOther.EntryTypeProp == CargoAcceptancePolicy.EntryType.eNoneEntry) return 1;
 

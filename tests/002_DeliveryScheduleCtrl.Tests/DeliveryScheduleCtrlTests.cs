@@ -345,6 +345,16 @@ namespace DeliveryScheduleCtrl.Tests
         }
 
         [Fact]
+        public void PolicyPlaceholdersCompareEqualToTheirOwnKind()
+        {
+            foreach (CargoAcceptancePolicy.EntryType type in new[] { CargoAcceptancePolicy.EntryType.eNoneEntry, CargoAcceptancePolicy.EntryType.eCreateEntry })
+            {
+                IComparable placeholder = new CargoAcceptancePolicy { EntryTypeProp = type };
+                Assert.Equal(0, placeholder.CompareTo(placeholder));
+            }
+        }
+
+        [Fact]
         public void LinksResolveByTagThenByNameAndTheTagFollowsTheName()
         {
             string strPackage = Host.Package.Replace("SupplierTag=\"202\"", "SupplierTag=\"999\"")
