@@ -113,7 +113,7 @@ namespace DeliveryScheduleCtrl
             try
             {
                 // Clears entries so a reload replaces rather than appends. Routes, suppliers and
-                // policies are also rebuilt below, but the header attributes keep their old values
+                // policies are also rebuilt below, and the schedule header attributes are reset
                 // when the new XML lacks the matching node.
                 this.Clear(); //make sure the collection is emtpy
             
@@ -177,6 +177,13 @@ namespace DeliveryScheduleCtrl
                     XMLUtils.GetAttributeValue(xmlnodeSequences, "IsStockObject", ref m_strStockObject, "");
                     XMLUtils.GetAttributeValue(xmlnodeSequences, "ItemGUID", ref m_strItemGuid, "");
                 }
+                else
+                {
+                    m_strDyncreate = "";
+                    m_tag = 0;
+                    m_strStockObject = "";
+                    m_strItemGuid = "";
+                }
 
                 //create the delivery schedule entries
                 foreach (XmlNode xmlnodeEntry in docXML.SelectNodes("//" + DESCDATA_DELIVERYSCHEDULECOLLECTION + "/DeliveryScheduleEntry", nsmgr))
@@ -232,7 +239,7 @@ namespace DeliveryScheduleCtrl
                 strResult = XMLUtils.GetXMLFromDocument(docXML, false, false);
 
                 //should we dump the xml to disk?
-                if (1 == (int)DeliveryScheduleCtrl.LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", 0))
+                if (DeliveryScheduleCtrl.LocalUserRegistry != null && 1 == (int)DeliveryScheduleCtrl.LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", 0))
                 {
                     string strFileName = "c:\\Updated.xml";
                     if (File.Exists(strFileName))
@@ -251,6 +258,8 @@ namespace DeliveryScheduleCtrl
             catch (System.Exception ex)
             {
                 System.Diagnostics.Trace.WriteLine(ex.Message + ex.StackTrace);
+                // A failed build goes to the caller, which shows it; a failed debug dump keeps the XML.
+                if (strResult == "") throw;
                 MessageBox.Show(ex.Message, DeliveryScheduleCtrl.ProductName);
             }
 
