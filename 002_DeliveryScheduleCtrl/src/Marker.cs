@@ -44,7 +44,7 @@ namespace DeliveryScheduleCtrl {
                 FireValueChangedEvent();
 
                 // assume value changed affects other marker(s)
-                m_TrackBar.PropertyUpdated();
+                if (m_TrackBar != null) m_TrackBar.PropertyUpdated();
             }
         }
         /// <summary>
@@ -372,6 +372,7 @@ namespace DeliveryScheduleCtrl {
                 brushFill.Dispose();
                 fontLabel.Dispose();
                 brushLabel.Dispose();
+                strFormat.Dispose();
 
             }
         }
@@ -556,9 +557,9 @@ namespace DeliveryScheduleCtrl {
                 if (arrShortestDistanceIndex.Count == 1) {
                     oReturnCandidateMarker = (MultiTrackBarMarker)arrShortestDistanceIndex[0];
                 } // still didnt have an exact hit ?
-                else if (ptHit.X > ((MultiTrackBarMarker)arrShortestDistanceIndex[0]).CentreX) {
+                else if (arrShortestDistanceIndex.Count > 1 && ptHit.X > ((MultiTrackBarMarker)arrShortestDistanceIndex[0]).CentreX) {
                     oReturnCandidateMarker = (MultiTrackBarMarker)arrShortestDistanceIndex[arrShortestDistanceIndex.Count - 1]; // use last as hint, we are, of-course, using the uppermost index..
-                } else {
+                } else if (arrShortestDistanceIndex.Count > 0) {
                     oReturnCandidateMarker = (MultiTrackBarMarker)arrShortestDistanceIndex[0];
                 }
 

@@ -355,6 +355,15 @@ namespace DeliveryScheduleCtrl.Tests
         }
 
         [Fact]
+        public void TrackBarMarkersTakeValuesUnattachedAndAnEmptyBarHitsNothing()
+        {
+            MultiTrackBarMarker marker = new MultiTrackBarMarker();
+            marker.Value = 5;
+            Assert.Equal(5, marker.Value);
+            Assert.Null(new MultiTrackBarMarkerArray().HitTest(new System.Drawing.Point(10, 10), false));
+        }
+
+        [Fact]
         public void LinksResolveByTagThenByNameAndTheTagFollowsTheName()
         {
             string strPackage = Host.Package.Replace("SupplierTag=\"202\"", "SupplierTag=\"999\"")
