@@ -270,7 +270,7 @@ namespace DeliveryScheduleCtrl
 				int Diff1 = nValue - nValueLow;
 				int Diff2 = nValueNext - nValue;
 
-				if (Diff1 >= Diff2)
+				if (Diff1 <= Diff2)
 				{
 					nValue = nValueLow;
 				}
@@ -351,15 +351,19 @@ namespace DeliveryScheduleCtrl
 						j++;
 					}
 				}
-				/// Dispose the fontgraph variable
-				if ( fntLabelFonts != null)
-				{
-					fntLabelFonts.Dispose();
-				}
-				if ( sbrushNoBulk != null)
-				{
-					sbrushNoBulk.Dispose();
-				}
+			}
+			/// Dispose the fontgraph variable
+			if ( fntLabelFonts != null)
+			{
+				fntLabelFonts.Dispose();
+			}
+			if ( sbrushNoBulk != null)
+			{
+				sbrushNoBulk.Dispose();
+			}
+			if ( DrawFormat != null)
+			{
+				DrawFormat.Dispose();
 			}
 
 			penLineGrey.Dispose();
@@ -416,6 +420,7 @@ namespace DeliveryScheduleCtrl
 							// SetDraggedMarkerValue call. m_markerDrag stays null, so later mouse
 							// moves do not drag it.
 							markerHit.Dragging = true;
+							nValue = markerHit.m_nValue;
 							if (ptMouse.X < markerHit.CentreX)
 							{
 								nValue = markerHit.m_nValue - m_nLargeChange;
