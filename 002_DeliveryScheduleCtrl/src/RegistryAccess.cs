@@ -8,7 +8,7 @@ using System.Security.Permissions;
 namespace DeliveryScheduleCtrl
 {
     /// <summary>
-    /// Wraps one registry key. Every call quietly does nothing or returns null or false when that
+    /// Wraps one registry key. Every call quietly does nothing or returns null, false or the given default when that
     /// key could not be opened.
     /// </summary>
     public class RegistryAccess
@@ -76,7 +76,9 @@ namespace DeliveryScheduleCtrl
             {
                 // Replaces any key already held, and opens it writable under the current user
                 // only.
-                this.m_rkAppSettings = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(strKey);
+                RegistryKey rkNew = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(strKey);
+                if (this.m_rkAppSettings != null) this.m_rkAppSettings.Close();
+                this.m_rkAppSettings = rkNew;
                 bRet = this.m_rkAppSettings != null;
             }
             catch (Exception exp)
@@ -125,8 +127,8 @@ namespace DeliveryScheduleCtrl
         /// </summary>
         public object GetValue(RegistryKey key, string strValueName, object objDefault)
         {
-            // With no key, this returns null and not objDefault.
-            if (key == null) return (null);
+            // With no key, this returns objDefault.
+            if (key == null) return (objDefault);
             return (key.GetValue(strValueName, objDefault));
         }
 
