@@ -75,7 +75,7 @@ namespace Syvenor.DocumentModel
                 // Special cases if one of the entries is none or new then that one is first and then sort by description
                 if (this.EntryTypeProp == EntryType.eNoneEntry)  
                 {
-                    return -1;
+                    return (category.EntryTypeProp == EntryType.eNoneEntry) ? 0 : -1;
                 }
                 else if (category.EntryTypeProp == EntryType.eNoneEntry)
                 {
@@ -83,7 +83,7 @@ namespace Syvenor.DocumentModel
                 }
                 else if (this.EntryTypeProp == EntryType.eCreateEntry)
                 {
-                    return -1;
+                    return (category.EntryTypeProp == EntryType.eCreateEntry) ? 0 : -1;
                 }
                 else if (category.EntryTypeProp == EntryType.eCreateEntry)
                 {
