@@ -91,6 +91,14 @@ namespace Syvenor.DocumentModel
 
         private void SkillsCollection_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            if (e.OldItems != null)
+            {
+                foreach (CrewSkill s in e.OldItems)
+                {
+                    s.PropertyChanged -= CrewSkillPropertyChanged;
+                    s.PropertyChanged -= CrewSkillPropertyChangedSkillsCollection;
+                }
+            }
             MonitorSkillsCollection();
         }
 
