@@ -11,7 +11,7 @@ namespace DocumentModelPCL.Services
             // Handles both direct member access and a boxed value-type member, where the member
             // access is wrapped in a Convert node; any other body shape returns null.
             var body = (expression.Body as MemberExpression) ??
-               ((UnaryExpression)expression.Body).Operand as MemberExpression;
+               (expression.Body is UnaryExpression ? ((UnaryExpression)expression.Body).Operand as MemberExpression : null);
 
             if (body == null)
                 return null;
