@@ -154,6 +154,29 @@ namespace SyvenorDocumentModel.Tests
         }
 
         [Fact]
+        public void LoadAndSeasonalTextWorkUnderACommaDecimalCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Model doc = Load(SampleXml);
+                Assert.Equal(12.5, ((Spare)doc.Spares[0]).UnitCost);
+                Assert.Equal(0.5, doc.DistributionTables[0].Rows[0].Probability);
+
+                // The shown text, written back unchanged, parses again.
+                var vessel = (Vessel)doc.Vessels[0];
+                vessel.Availability_Seasonal_StartDate = new DateTime(2032, 5, 1);
+                vessel.Availability_Seasonal_StartDateString = vessel.Availability_Seasonal_StartDateString;
+                Assert.Equal(new DateTime(2032, 5, 1), vessel.Availability_Seasonal_StartDate);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void RetrofitAddsCategoriesToAnOldDocument()
         {
             XElement xml = XElement.Parse(SampleXml);

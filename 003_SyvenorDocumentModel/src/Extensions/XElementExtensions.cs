@@ -196,9 +196,9 @@ namespace Extensions
             if (element.Attribute(strAttribute) != null)
             {
                 float fParsed = 0f;
-                // The float and double getters parse with the current culture, unlike the date
+                // The float and double getters parse with the invariant culture, like the date
                 // getters.
-                if (float.TryParse(element.Attribute(strAttribute).Value, out fParsed))
+                if (float.TryParse(element.Attribute(strAttribute).Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fParsed))
                     fRetVal = fParsed;
             }
             return fRetVal;
@@ -212,7 +212,7 @@ namespace Extensions
             if (element.Attribute(strAttribute) != null)
             {
                 float fParsed = 0f;
-                if (float.TryParse(element.Attribute(strAttribute).Value, out fParsed))
+                if (float.TryParse(element.Attribute(strAttribute).Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fParsed))
                     fRetVal = fParsed;
             }
             return fRetVal;
@@ -226,7 +226,7 @@ namespace Extensions
             if (element.Attribute(strAttribute) != null)
             {
                 double fParsed = 0D;
-                if (double.TryParse(element.Attribute(strAttribute).Value, out fParsed))
+                if (double.TryParse(element.Attribute(strAttribute).Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fParsed))
                     fRetVal = fParsed;
             }
             return fRetVal;
@@ -240,7 +240,7 @@ namespace Extensions
             if (element.Attribute(strAttribute) != null)
             {
                 double fParsed = 0D;
-                if (double.TryParse(element.Attribute(strAttribute).Value, out fParsed))
+                if (double.TryParse(element.Attribute(strAttribute).Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fParsed))
                     fRetVal = fParsed;
             }
             return fRetVal;
@@ -256,7 +256,7 @@ namespace Extensions
             if (element.Attribute(strAttribute) != null)
             {
                 double fParsed = 0D;
-                if (double.TryParse(element.Attribute(strAttribute).Value, out fParsed))
+                if (double.TryParse(element.Attribute(strAttribute).Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fParsed))
                 {
                     if (fParsed != fpNotSetVal)
                         fRetVal = fParsed;
