@@ -134,6 +134,7 @@ namespace Syvenor.DocumentModel
                 if (!_bElementAncestorDisabled && (value != _bElementDirectlyDisabled))
                 {
                     _bElementDirectlyDisabled = value;
+                    NotifyOfPropertyChange(() => ElementDirectlyDisabled);
                     NotifyOfPropertyChange(() => ElementEffectivelyDisabled);
                     NotifyOfPropertyChange(() => ElementAncestorEnabled);
                     NotifyOfPropertyChange(() => FailureModeAncestorEnabled);
