@@ -86,10 +86,10 @@ namespace Syvenor.DocumentModel
 
 
             // Sentinel entries are checked before descriptions are compared. If both sides are the
-            // same sentinel, the result is -1 from either side.
+            // same sentinel, the result is 0.
             if (this.EntryTypeProp == EntryType.eNoneEntry)
             {
-                return -1;
+                return oUnit.EntryTypeProp == EntryType.eNoneEntry ? 0 : -1;
             }
             if (oUnit.EntryTypeProp == EntryType.eNoneEntry)
             {
@@ -97,7 +97,7 @@ namespace Syvenor.DocumentModel
             }
             if (this.EntryTypeProp == EntryType.eCreateEntry)
             {
-                return -1;
+                return oUnit.EntryTypeProp == EntryType.eCreateEntry ? 0 : -1;
             }
             if (oUnit.EntryTypeProp == EntryType.eCreateEntry)
             {
