@@ -136,9 +136,8 @@ namespace Syvenor.DocumentModel
             this.Units = xmlElement.GetAttributeStringValue(kstrAttributeUnits, true);
 
             this.StorageInitialVolume = xmlElement.GetAttributeDoubleNullableValue(kstrAttributeStorageInitialVolume);
-            // The maximum volume is read as a float and widened to double, so it keeps only float
-            // precision. For example, 0.1 comes back as about 0.100000001490116.
-            float? tMaxVolume = xmlElement.GetAttributeFloatNullableValue(kstrAttributeStorageMaxVolume);
+            // The maximum volume is read as a double, so it keeps full double precision.
+            double? tMaxVolume = xmlElement.GetAttributeDoubleNullableValue(kstrAttributeStorageMaxVolume);
             this.StorageMaxVolume = (null == tMaxVolume) ? (double?)null : (double)tMaxVolume;
 
 
