@@ -201,7 +201,7 @@ namespace Syvenor.DocumentModel
         {
             // Only month and day are shown. For example, 3 March displays as "March 03", and the
             // stored year is not shown.
-            get { return Availability_Seasonal_StartDate?.ToString("MMMM dd") ?? ""; }
+            get { return Availability_Seasonal_StartDate?.ToString("MMMM dd", CultureInfo.InvariantCulture) ?? ""; }
             set
             {
                 // An empty or whitespace value clears the date rather than failing to parse.
@@ -235,7 +235,7 @@ namespace Syvenor.DocumentModel
 
         public string Availability_Seasonal_EndDateString
         {
-            get { return Availability_Seasonal_EndDate?.ToString("MMMM dd") ?? ""; }
+            get { return Availability_Seasonal_EndDate?.ToString("MMMM dd", CultureInfo.InvariantCulture) ?? ""; }
             set
             {
                 if (String.IsNullOrWhiteSpace(value))
@@ -495,7 +495,9 @@ namespace Syvenor.DocumentModel
                 validationContext.MemberName == availabilityHourlyShiftStartPropName ||
                 validationContext.MemberName == availabilityHourlyShiftEndPropName ||
                 validationContext.MemberName == availabilitySeasonalStartDatePropName ||
-                validationContext.MemberName == availabilitySeasonalEndDatePropName)
+                validationContext.MemberName == availabilitySeasonalEndDatePropName ||
+                validationContext.MemberName == availabilitySeasonalStartDateStringPropName ||
+                validationContext.MemberName == availabilitySeasonalEndDateStringPropName)
             {
                 var hourlyShiftDefined =
                     this.Availability_HourlyShift_Start != null
