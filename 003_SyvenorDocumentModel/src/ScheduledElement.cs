@@ -70,17 +70,18 @@ namespace Syvenor.DocumentModel {
     #region Load and Save Methods
     public override void LoadFromXML(XElement xmlElement) {
       base.LoadFromXML(xmlElement);
-      // RoutineNumber is neither loaded nor saved here, so it keeps its default empty string after
-      // a load.
+      // RoutineNumber is optional; when absent it keeps its default empty string after a load.
       Category = xmlElement.GetAttributeStringValue(kstrAttributeCategory,true);
+      RoutineNumber = xmlElement.GetAttributeStringValue(kstrAttributeRoutineNumber,false) ?? "";
     }
 
     public override XElement SaveToXML() {
       XElement xmlElement = new XElement(kstrElementScheduledElement);
-      // The base attributes go on first, then Category; a round trip through LoadFromXML restores
-      // both.
+      // The base attributes go on first, then Category and RoutineNumber; a round trip through
+      // LoadFromXML restores them all.
       base.SaveToXML(ref xmlElement);
       xmlElement.Add(new XAttribute(kstrAttributeCategory, Category));
+      xmlElement.Add(new XAttribute(kstrAttributeRoutineNumber, RoutineNumber ?? ""));
       return xmlElement;
     }
     #endregion    

@@ -154,6 +154,19 @@ namespace SyvenorDocumentModel.Tests
         }
 
         [Fact]
+        public void RoutineNumberAndMaxVolumeSurviveASaveAndReload()
+        {
+            XElement xml = XElement.Parse(SampleXml);
+            xml.Descendants("ScheduledElement").Single().SetAttributeValue("Activity", "R-7");
+            xml.Descendants("Node").Single().SetAttributeValue("StorageInitLevel", 0);
+            xml.Descendants("Node").Single().SetAttributeValue("StorageMaxVolume", "0.1");
+
+            Model reloaded = Load(Load(xml.ToString()).SaveToXML());
+            Assert.Equal("R-7", reloaded.ScheduledElements[0].RoutineNumber);
+            Assert.Equal(0.1, ((Node)reloaded.Nodes[0]).StorageMaxVolume);
+        }
+
+        [Fact]
         public void LoadAndSeasonalTextWorkUnderACommaDecimalCulture()
         {
             var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
