@@ -105,9 +105,10 @@ namespace EquipmentGrid.Model
             {
                 base.LoadFromXML(node);
 
-                // The description is read from the node's inner text, while SaveToXML writes it to
-                // the Description attribute.
-                m_strDescription = node.InnerText;
+                // The description is read from the Description attribute that SaveToXML writes;
+                // without that attribute, the node's inner text is used.
+                XmlAttribute descAttr = node.Attributes?[DESCDATA_DISTRIBUTIONTABLE_DESCRIPTION];
+                m_strDescription = descAttr != null ? descAttr.Value : node.InnerText;
                 int nKind = -1;
                 // A missing DistributionKind attribute leaves -1, which is eUnknown. A present
                 // value is cast without a range check.
@@ -182,7 +183,7 @@ namespace EquipmentGrid.Model
             {
                 if (this.EntryTypeProp == EntryType.eNoneEntry)
                 {
-                    return -1;
+                    return compareObj.EntryTypeProp == EntryType.eNoneEntry ? 0 : -1;
                 }
                 if (compareObj.EntryTypeProp == EntryType.eNoneEntry)
                 {
