@@ -226,11 +226,10 @@ namespace EquipmentGrid.Model {
       try {
         XMLUtils.GetAttributeValue(node, "ID", ref m_tag, 0);
         strColumns = Utils.BreakUpCommaSeparatedString(node.InnerText);
-        // Rows with fewer than 20 comma-separated columns keep their field defaults; only the ID
-        // attribute and a fresh TriggerData are applied. The branch still reads columns 20 to 24,
-        // and column 25 outside Trail, so a row needs at least 25 or 26 columns to load without an
-        // index exception.
-        if (strColumns.Count() >= 20) {
+        // Rows with fewer than 25 comma-separated columns keep their field defaults; only the ID
+        // attribute and a fresh TriggerData are applied. Column 25 outside Trail is read only when
+        // present; Trail's columns 25 to 33 only when all are present.
+        if (strColumns.Count() >= 25) {
           int.TryParse(strColumns[0], out m_tagSubSystem);
           int.TryParse(strColumns[1], out m_tagElement);
           m_strDescription = m_ownerCollection.LookupDescription(strColumns[2]);
@@ -287,10 +286,14 @@ namespace EquipmentGrid.Model {
           // Trail rows hand the trailing columns to the subclass; other rows read the passive-unit
           // flag and, when present, a stored error state and message.
           if(AppFamilyIDCodes.eTrail == AppFamilyCode) {
-            LoadFromXMLTrailSpecific(strColumns);
+            if(strColumns.GetUpperBound(0) >= 33) {
+              LoadFromXMLTrailSpecific(strColumns);
+            }
           } else {
-            int.TryParse(strColumns[25], out tempInt);
-            m_bPassiveUnitDescendent = (tempInt == 1);
+            if(strColumns.GetUpperBound(0) >= 25) {
+              int.TryParse(strColumns[25], out tempInt);
+              m_bPassiveUnitDescendent = (tempInt == 1);
+            }
             // GetUpperBound(0) >= 27 means at least 28 columns, which covers both index 26 and
             // index 27.
             if(strColumns.GetUpperBound(0) >= 27) {
@@ -1487,7 +1490,7 @@ namespace EquipmentGrid.Model {
         if(m_ownerCollection.CreateMaintenanceProfileRequest(this, ref newMaintenanceProfile)) {
           MaintenanceProfileString = newMaintenanceProfile.Description;
         } else {
-          MaintenanceProfileString = m_strOldMaintenanceProfile;
+          SetMaintenanceProfile(m_strOldMaintenanceProfile);
         }
       }
     }
@@ -1519,6 +1522,7 @@ namespace EquipmentGrid.Model {
       }
       set {
         if(!ReferenceEquals(value, MaintenanceProfileProp)) {
+          m_strOldMaintenanceProfile = m_strMaintenanceProfile;
           m_maintenanceProfile = value;
           OnNotifyPropertyChanged(MaintenanceProfileProperty, true);
         }
