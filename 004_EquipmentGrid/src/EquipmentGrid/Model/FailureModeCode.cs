@@ -153,7 +153,7 @@ namespace EquipmentGrid.Model
             {
                 if (this.EntryTypeProp == EntryType.eNoneEntry)
                 {
-                    return -1;
+                    return compareObj.EntryTypeProp == EntryType.eNoneEntry ? 0 : -1;
                 }
                 if (compareObj.EntryTypeProp == EntryType.eNoneEntry)
                 {
@@ -161,7 +161,7 @@ namespace EquipmentGrid.Model
                 }
                 if (this.EntryTypeProp == EntryType.eCreateEntry)
                 {
-                    return -1;
+                    return compareObj.EntryTypeProp == EntryType.eCreateEntry ? 0 : -1;
                 }
                 if (compareObj.EntryTypeProp == EntryType.eCreateEntry)
                 {
