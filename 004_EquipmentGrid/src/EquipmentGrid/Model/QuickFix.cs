@@ -65,15 +65,17 @@ namespace EquipmentGrid.Model
 
     #region Persistence
     /// <summary>
-    /// The description is read from the node's inner text, but SaveToXML writes it as a Description
-    /// attribute. Load errors are traced and shown to the user, not rethrown.
+    /// The description is read from the Description attribute written by SaveToXML, or from the
+    /// node's inner text if that attribute is absent. Load errors are traced and shown to the user,
+    /// not rethrown.
     /// </summary>
     public override void LoadFromXML(XmlNode node)
     {
       try
       {
         base.LoadFromXML(node);
-        m_strDescription = node.InnerText;
+        XmlAttribute attrDesc = node.Attributes != null ? node.Attributes[DESCDATA_QUICKFIX_DESCRIPTION] : null;
+        m_strDescription = attrDesc != null ? attrDesc.Value : node.InnerText;
       }
       catch (Exception exc)
       {
@@ -130,13 +132,14 @@ namespace EquipmentGrid.Model
 
     /// <summary>
     /// Sort order: None first, then Create, then the rest by description using the current culture.
-    /// Two None entries still return -1, so the order is not symmetric for them. A non-QuickFix
+    /// Two None entries, or two Create entries, compare equal. A non-QuickFix
     /// argument throws ArgumentException.
     /// </summary>
     int IComparable.CompareTo(object obj)
     {
       QuickFix quickFix2 = obj as QuickFix;
       if (quickFix2 != null) {
+        if (this.EntryTypeProp == quickFix2.EntryTypeProp && this.EntryTypeProp != EntryType.eQuickFix) return 0;
         if (this.EntryTypeProp == EntryType.eNoneEntry) return -1;
         if (quickFix2.EntryTypeProp == EntryType.eNoneEntry) return 1;
         if (this.EntryTypeProp == EntryType.eCreateEntry) return -1;
