@@ -186,6 +186,7 @@ namespace EquipmentGrid.Model
           m_bStoppageAtRepair = value;
           OnNotifyPropertyChanged(StoppageAtRepairProperty);
           // Other properties will have changed too, update them
+          OnNotifyPropertyChanged(DelayTimeAtRepairProperty, false);
           OnNotifyPropertyChanged(StopAtRepairBrushProperty, false);
           OnNotifyPropertyChanged(StopAtRepairForegroundBrushProperty, false);
         }
