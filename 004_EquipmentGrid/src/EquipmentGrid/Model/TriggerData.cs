@@ -26,8 +26,8 @@ namespace EquipmentGrid.Model
         {
             m_viewModel = viewModel;
             m_failureMode = failureMode;
-            // Subscribes to the collection created in the field initializer. If the Triggers
-            // setter swaps in a new collection, the failure mode never hears about changes to it.
+            // Subscribes to the collection created in the field initializer. The Triggers
+            // setter moves the subscription when it swaps in a new collection.
             m_listTriggers.CollectionChanged += new NotifyCollectionChangedEventHandler(failureMode.Triggers_CollectionChanged);
         }
 
@@ -117,7 +117,15 @@ namespace EquipmentGrid.Model
             }
             set
             {
+                if (m_listTriggers != null)
+                {
+                    m_listTriggers.CollectionChanged -= new NotifyCollectionChangedEventHandler(m_failureMode.Triggers_CollectionChanged);
+                }
                 m_listTriggers = value;
+                if (m_listTriggers != null)
+                {
+                    m_listTriggers.CollectionChanged += new NotifyCollectionChangedEventHandler(m_failureMode.Triggers_CollectionChanged);
+                }
             }
         }
     }
