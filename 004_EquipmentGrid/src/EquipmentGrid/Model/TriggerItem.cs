@@ -51,8 +51,7 @@ namespace EquipmentGrid.Model
 
         /// <summary>
         /// Loads the icon once per type and reuses the cached image after that. eUnknown, or any
-        /// value outside the enum, matches no case, leaves the URI null and makes GetResourceStream
-        /// throw.
+        /// value outside the enum, matches no case, leaves the URI null and yields no image.
         /// </summary>
         protected System.Drawing.Image GetTriggerTypeIcon()
         {
@@ -82,12 +81,16 @@ namespace EquipmentGrid.Model
                         uriResource = new Uri("/EquipmentGridCtrl;component/Resources/type_pr_aff.bmp", UriKind.Relative);
                         break;
                 }
-                // The Drawing image is built from the stream while it is still open. FromStream
-                // may keep reading the stream later, so this relies on the image being fully
-                // decoded here.
-                using (var stream = Application.GetResourceStream(uriResource).Stream)
+                if (uriResource == null)
                 {
-                    image = System.Drawing.Image.FromStream(stream);
+                    return null;
+                }
+                // The Drawing image is built from the stream while it is still open, then copied
+                // into a bitmap so that it no longer depends on the stream.
+                using (var stream = Application.GetResourceStream(uriResource).Stream)
+                using (var streamImage = System.Drawing.Image.FromStream(stream))
+                {
+                    image = new System.Drawing.Bitmap(streamImage);
                 }
                 // Caches under the current type, so a later change of TriggerTypeProp brings in
                 // the image for the new type rather than reusing this one.
@@ -433,6 +436,9 @@ namespace EquipmentGrid.Model
                     // The icon URI is derived from the type, so bindings to it must be told to
                     // refresh as well.
                     OnNotifyPropertyChanged("TriggerTypeIconUri", true);
+                    OnNotifyPropertyChanged("TriggerTypeIcon2", true);
+                    OnNotifyPropertyChanged("TriggerTypeDesc", true);
+                    OnNotifyPropertyChanged("TriggerTypeDescWithEnclosureInfo", true);
                 }
             }
         }
