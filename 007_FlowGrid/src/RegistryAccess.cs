@@ -72,7 +72,12 @@ namespace FlowGrid
             bool bWorked = false;
             try
             {
-                m_rkAppSettings = Registry.CurrentUser.CreateSubKey(strKey);
+                RegistryKey rkNew = Registry.CurrentUser.CreateSubKey(strKey);
+                if (m_rkAppSettings != null)
+                {
+                    m_rkAppSettings.Close();
+                }
+                m_rkAppSettings = rkNew;
                 bWorked = (m_rkAppSettings != null);
             }
             catch (Exception ex)
