@@ -103,8 +103,9 @@ namespace FlowGrid.View
                     Clipboard.SetDataObject(oDataObject, false);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("Unable to copy the chart: " + ex.Message, "Copy", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -136,27 +137,27 @@ namespace FlowGrid.View
                         eType = ChartImageFormat.Bmp;
                         // The format is picked from the file name's ending, not from the chosen
                         // filter; a name ending in anything unlisted is saved as a bitmap.
-                        if (oFileDialog.FileName.EndsWith("bmp"))
+                        if (oFileDialog.FileName.EndsWith("bmp", StringComparison.OrdinalIgnoreCase))
                         {
                             eType = ChartImageFormat.Bmp;
                         }
-                        else if (oFileDialog.FileName.EndsWith("jpg"))
+                        else if (oFileDialog.FileName.EndsWith("jpg", StringComparison.OrdinalIgnoreCase))
                         {
                             eType = ChartImageFormat.Jpeg;
                         }
-                        else if (oFileDialog.FileName.EndsWith("emf"))
+                        else if (oFileDialog.FileName.EndsWith("emf", StringComparison.OrdinalIgnoreCase))
                         {
                             eType = ChartImageFormat.Emf;
                         }
-                        else if (oFileDialog.FileName.EndsWith("gif"))
+                        else if (oFileDialog.FileName.EndsWith("gif", StringComparison.OrdinalIgnoreCase))
                         {
                             eType = ChartImageFormat.Gif;
                         }
-                        else if (oFileDialog.FileName.EndsWith("png"))
+                        else if (oFileDialog.FileName.EndsWith("png", StringComparison.OrdinalIgnoreCase))
                         {
                             eType = ChartImageFormat.Png;
                         }
-                        else if (oFileDialog.FileName.EndsWith("tif"))
+                        else if (oFileDialog.FileName.EndsWith("tif", StringComparison.OrdinalIgnoreCase))
                         {
                             eType = ChartImageFormat.Tiff;
                         }
@@ -164,8 +165,9 @@ namespace FlowGrid.View
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("Unable to save the chart: " + ex.Message, "Save As", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
