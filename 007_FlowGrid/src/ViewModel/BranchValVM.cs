@@ -520,9 +520,9 @@ namespace FlowGrid.ViewModel
                 {
                     // If this is a locked-down cell, populate the _strLockedDownValueString property so it displays from the property
                     // instead of just the CTag...
-                    if (!Product.UseMaxCapRules && !_colData.IsEnabled)
+                    if (Product != null && !Product.UseMaxCapRules && !_colData.IsEnabled)
                     {
-                        // Needs Product and _colData to be non-null here. Example: 12.34567 is
+                        // Needs _colData to be non-null here. Example: 12.34567 is
                         // shown as "12.346", and a null value gives "".
                         _strLockedDownValueString = _fVal.HasValue ? string.Format("{0:0.###}", (float)_fVal.Value) : "";
                     }
