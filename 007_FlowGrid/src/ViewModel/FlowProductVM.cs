@@ -523,8 +523,8 @@ namespace FlowGrid.ViewModel
 
                     // Properties and Defaults are only allowed in chart mode, so their
                     // availability is re-evaluated after every switch.
-                    _cmdCmdBarProperties.RaiseCanExecuteChanged();
-                    _cmdCmdBarDefaults.RaiseCanExecuteChanged();
+                    _cmdCmdBarProperties?.RaiseCanExecuteChanged();
+                    _cmdCmdBarDefaults?.RaiseCanExecuteChanged();
                 }
                 
             }
@@ -864,7 +864,8 @@ namespace FlowGrid.ViewModel
                         else if (InsertSeriesViewModel.StepUnits.eMonth == viewModel.StepUnitsProp)
                         {
                             // Advances the month StepValue times with wrap-around, keeping the
-                            // day, hour and minute and resetting seconds to 0. Example: 15
+                            // start day (limited to the new month's length), hour and minute and
+                            // resetting seconds to 0. Example: 15
                             // November 2023 with a step of 3 goes through 12, then 1 with the year
                             // incremented, then 2, giving 15 February 2024.
                             int month = curDateTime.Month;
@@ -879,7 +880,7 @@ namespace FlowGrid.ViewModel
                                 }
                             }
 
-                            curDateTime = new DateTime(year, month, curDateTime.Day, curDateTime.Hour, curDateTime.Minute, 0);
+                            curDateTime = new DateTime(year, month, Math.Min(viewModel.StartDate.Day, DateTime.DaysInMonth(year, month)), curDateTime.Hour, curDateTime.Minute, 0);
                         }
                         else // viewModel.StepUnits.eYear == viewModel.StepUnitsProp
                         {
