@@ -156,15 +156,15 @@ namespace FlowGrid.ViewModel
 		}
 
 		/// <summary>
-		/// Sets Products to null, whose setter runs UpdateProductTabs, which builds a fresh empty
-		/// collection because Products is null.
+		/// Disposes the products and clears the field without the setter, so no fresh collection
+		/// is built.
 		/// </summary>
 		private void DisposeProductsCollection()
 		{
 			if (this.Products != null)
 			{
 				this.Products.Dispose();
-				this.Products = null;
+				_productsCollection = null;
 
 				// based on http://stackoverflow.com/questions/10471389/how-to-force-garbage-collector-to-run#10480825
 				GCSettings.LargeObjectHeapCompactionMode = GCLargeObjectHeapCompactionMode.CompactOnce;
@@ -571,6 +571,12 @@ namespace FlowGrid.ViewModel
 			{
 				this.ProductTabs.Remove(toRemove[idx]);
 				this.ProductViews.Remove(toRemove[idx].Content as FlowProductView);
+				var removedView = toRemove[idx].Content as FlowProductView;
+				if (removedView != null && _listViewsRequiringDisposal.Remove(removedView)
+					&& removedView._viewChart != null && removedView._viewChart.m_winFormsHost != null)
+				{
+					removedView._viewChart.m_winFormsHost.Dispose();
+				}
 			}
 		}
 
