@@ -253,7 +253,7 @@ using Microsoft.VisualC.MFC;
         {
             // The control site lives 240 bytes into the view.
             CWinFormsControlSite* pSite = (CWinFormsControlSite*)((nint)pThis + 240);
-            Control pResult = cwv((ik*)pSite).m_pControl;
+            Control pResult = cwv((ik*)pSite)?.m_pControl;
             // Throws rather than returning null when either the events helper or its control is
             // missing, so callers always get a live control.
             if (cwu((ik*)pSite) == null || pResult == null)
