@@ -292,7 +292,7 @@ namespace GarbeBex
 				m_timerSchedule = new Timer();
 				m_timerSchedule.Interval = 60 * 1000;
 				m_timerSchedule.Tick += OnScheduledScanTrigger;
-				m_timerSchedule.Start();
+				m_timerSchedule.Enabled = m_bEnabled;
 
 				// *** Ballon ***
 				if (0 < m_nRestartedNumFilesUpdated)
@@ -393,13 +393,13 @@ namespace GarbeBex
 							if (strNonFlagArgument.StartsWith("\""))
 								strNonFlagArgument = strNonFlagArgument.Substring(1);
 							if (strNonFlagArgument.EndsWith("\""))
-								strNonFlagArgument = strNonFlagArgument.Substring(1);
+								strNonFlagArgument = strNonFlagArgument.Substring(0, strNonFlagArgument.Length - 1);
 
 							if (CmdLineModeType.eNone == nCmdLineModeType)
 								throw new Exception("Unexpected argument '" + strArg + "'");
 
 							if (CmdLineModeType.eAppDir == nCmdLineModeType)
-								s_strAppDir = strArg;
+								s_strAppDir = strNonFlagArgument;
 							else if (CmdLineModeType.eFilesUpdated == nCmdLineModeType)
 								int.TryParse(strArg, out m_nRestartedNumFilesUpdated);
 
@@ -589,14 +589,14 @@ namespace GarbeBex
 					MessageBox.Show(strMultiple, UpdaterProductName,
 						MessageBoxButtons.OK,
 						MessageBoxIcon.Error);
-					Application.Exit();
+					Environment.Exit(-1);
 					}
 				else
 					{
 					MessageBox.Show("Unable to detect any MELVENIX Performance Forecasting products in the update directory.", UpdaterProductName,
 						MessageBoxButtons.OK,
 						MessageBoxIcon.Error);
-					Application.Exit();
+					Environment.Exit(-1);
 					}
 
 				}
@@ -1396,7 +1396,7 @@ namespace GarbeBex
 								{
 								m_statusType = DownloadStatusType.eCancelled;
 								m_objWebClient.CancelAsync();
-								MessageBox.Show("Download has been canceled.");
+								LogMessage("Download has been canceled.");
 								}
 							}
 						catch (Exception ex)
