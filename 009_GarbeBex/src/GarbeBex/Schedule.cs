@@ -209,19 +209,20 @@ namespace GarbeBex
                 else if (MainForm.ScheduleType.eMonthly == m_frequency)
                 {
                     DateTime dtNow = DateTime.Now;
-                    // The day of month is never clamped. A value of 31 in a 30-day month makes the
-                    // DateTime constructor throw, and the catch leaves the previous next time in
-                    // place.
+                    // The day of month is clamped to the last day of the target month, so a value
+                    // of 31 in a 30-day month gives the 30th.
                     if (dtNow.Day > m_nDayOfMonth)
                     {
                         // Schedule for next month
                         DateTime dtNextMonth = dtNow.AddMonths(1);
-                        m_dtNextScheduledUpdateTime = new DateTime(dtNextMonth.Year, dtNextMonth.Month, m_nDayOfMonth,
+                        m_dtNextScheduledUpdateTime = new DateTime(dtNextMonth.Year, dtNextMonth.Month,
+                            Math.Min(m_nDayOfMonth, DateTime.DaysInMonth(dtNextMonth.Year, dtNextMonth.Month)),
                             m_dtTime.Hour, m_dtTime.Minute, m_dtTime.Second);
                     }
                     else
                     {
-                        m_dtNextScheduledUpdateTime = new DateTime(dtNow.Year, dtNow.Month, m_nDayOfMonth,
+                        m_dtNextScheduledUpdateTime = new DateTime(dtNow.Year, dtNow.Month,
+                            Math.Min(m_nDayOfMonth, DateTime.DaysInMonth(dtNow.Year, dtNow.Month)),
                             m_dtTime.Hour, m_dtTime.Minute, m_dtTime.Second);
                     }
 
