@@ -359,9 +359,9 @@ namespace SimManager.Model
                 // Graph sets from an earlier load are dropped together with the entries.
                 _listGraphSets = new ObservableCollection<GraphSet>();
 
-                // Read/write access with FileShare.None: the open fails if another process has the
+                // Read access with FileShare.None: the open fails if another process has the
                 // file open, and no other process can open it until the using block ends.
-                using (FileStream fileStream = new FileStream(strManifestPath, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                using (FileStream fileStream = new FileStream(strManifestPath, FileMode.Open, FileAccess.Read, FileShare.None))
                 {
                     xmlDocument.Load(fileStream);
 
@@ -748,6 +748,14 @@ namespace SimManager.Model
 								bWrote = true;
 							}
 						}
+						catch (DirectoryNotFoundException)
+						{
+							break;
+						}
+						catch (UnauthorizedAccessException)
+						{
+							break;
+						}
 						catch (Exception)
 						{
 							// Exception 'expected' every once in a while if another thread holds the file
@@ -788,6 +796,14 @@ namespace SimManager.Model
 								file.WriteLine(strMessage);
 								bWrote = true;
 							}
+						}
+						catch (DirectoryNotFoundException)
+						{
+							break;
+						}
+						catch (UnauthorizedAccessException)
+						{
+							break;
 						}
 						catch (Exception)
 						{
