@@ -20,7 +20,7 @@ namespace SimManager.View
 			// maintain a reference to the chart
 			this.DataContextChanged += new DependencyPropertyChangedEventHandler(BatchRunView_DataContextChanged);
 			this.Loaded += new RoutedEventHandler( BatchRunView_Loaded );
-			this.Unloaded += new RoutedEventHandler( BatchRunView_Unloaded );
+			this.Dispatcher.ShutdownStarted += delegate { BatchRunView_Unloaded( this, null ); };
 		}
 
 		void BatchRunView_Loaded( object sender, RoutedEventArgs e )
@@ -39,8 +39,8 @@ namespace SimManager.View
 		{
 			try
 			{
-				// The host is disposed on every unload, so a view unloaded and reloaded has a
-				// disposed chart host.
+				// The host is disposed when the dispatcher shuts down, so a view unloaded and
+				// reloaded keeps a live chart host.
 				if( wfhChart != null ) { wfhChart.Dispose(); }
 			}
 			catch( Exception ex )
