@@ -925,8 +925,14 @@ namespace SimManager.ViewModel
         Utils.DeleteFile(zippedPath);
         // The zip is created with compression level 6.
         z.Open(zippedPath, 6);
-        z.Add(localRawJrfPath, Path.GetFileName(localRawJrfPath));
-        z.Close();
+        try
+        {
+          z.Add(localRawJrfPath, Path.GetFileName(localRawJrfPath));
+        }
+        finally
+        {
+          z.Close();
+        }
 
         BatchEntryManager.WriteMasterLogMessage(string.Format("ZipFullResultsJRFFile - Local zip created '{0}'", zippedPath));
 
@@ -1099,14 +1105,16 @@ namespace SimManager.ViewModel
             if (!proc.HasExited)
             {
               proc.WaitForExit();
-              nMergeExitCode = proc.ExitCode;
-              BatchEntryManager.WriteMasterLogMessage("PerformMerge - SimResultsMerge returned code - " + proc.ExitCode.ToString());
             }
+            nMergeExitCode = proc.ExitCode;
+            BatchEntryManager.WriteMasterLogMessage("PerformMerge - SimResultsMerge returned code - " + proc.ExitCode.ToString());
             proc.Close();
           }
           
-          // A non-zero exit code from the merge tool skips conversion and zipping, yet bReturn
-          // stays true, so the run is not reported as a merge failure.
+          // A non-zero exit code from the merge tool skips conversion and zipping, and bReturn
+          // is set to false, so the run is reported as a merge failure.
+          if (nMergeExitCode != 0)
+            bReturn = false;
           if (nMergeExitCode == 0)
           {
             // Step 3.  Perform jrf conversion
@@ -1566,6 +1574,9 @@ namespace SimManager.ViewModel
       }
       catch (Exception e)
       {
+        BatchEntryManager.WriteMasterLogMessage(e);
+				if (!_batchEntryManager.IntegrityTestMode)
+					_messageBoxService.ShowMessage(e.Message);
       }
     }
 
