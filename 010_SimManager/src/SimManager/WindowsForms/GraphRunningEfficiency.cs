@@ -299,6 +299,7 @@ namespace SimManager.WindowsForms
 
                 Legends.Clear();
                 Series.Clear();
+                m_bPlottingConfidenceLevels = false;
 
                 // When bands are supported, black is put at the front of the color list.
                 m_bSupportsConfidenceLevels = Model.GraphSet.SupportsConfidenceLevels(_listSets, nTotalNumCycles);
