@@ -58,6 +58,7 @@ namespace ZipLib
         /// </summary>
         public void Open(string strPathToZip)
         {
+            Close();
             m_strPathToZip = strPathToZip;
             // Only opens the file; each Extract or GetFileList call builds its own ZipInputStream
             // on top of it.
@@ -157,7 +158,10 @@ namespace ZipLib
                         if (file != String.Empty)
                         {
                             //validate the directory first
-                            Directory.CreateDirectory(strDirectory);
+                            if (!String.IsNullOrEmpty(strDirectory))
+                            {
+                                Directory.CreateDirectory(strDirectory);
+                            }
 
                             //we found a suitable candidate. commence copy to disk..
                             FileStream streamWriter = null;
@@ -165,7 +169,7 @@ namespace ZipLib
                             {
                                 // The buffer is capped at 4096 bytes; for a zero-size entry it is
                                 // zero bytes long, Read returns 0 and an empty file is created.
-                                long size = Math.Min(4096, zipEntry.Size);
+                                long size = zipEntry.Size < 0 ? 4096 : Math.Min(4096, zipEntry.Size);
                                 int readsize = 0;
                                 int bytesRead = 0;
                                 byte[] data = new byte[size];
@@ -284,7 +288,7 @@ namespace ZipLib
                                                             //and then continue..below
                     {
                         //we found a suitable candidate. commence copy to MemoryStream..
-                        long size = Math.Min(4096, zipEntry.Size);
+                        long size = zipEntry.Size < 0 ? 4096 : Math.Min(4096, zipEntry.Size);
                         int readsize = 0;
                         int bytesRead = 0;
                         byte[] data = new byte[size];
@@ -390,7 +394,7 @@ namespace ZipLib
                             FileStream streamWriter = null;
                             using (streamWriter = File.Create(strExtractPathName))
                             {
-                                long size = Math.Min(4096, zipEntry.Size);
+                                long size = zipEntry.Size < 0 ? 4096 : Math.Min(4096, zipEntry.Size);
                                 int readsize = 0;
                                 int bytesRead = 0;
                                 byte[] data = new byte[size];
