@@ -53,7 +53,7 @@ namespace ToolBoxCtrl
 		}	// End of Property
 
 		[System.ComponentModel.Category("CYLATRO"),
-		 System.ComponentModel.DefaultValue("None"),
+		 System.ComponentModel.DefaultValue(CaseHandling.None),
 		 System.ComponentModel.Description("Coerces the text to adopt the specified case.")]
 		public CaseHandling AutoCase
 		{
@@ -125,7 +125,7 @@ namespace ToolBoxCtrl
 						{
 							// A word starts a sentence when it is the first word or the previous
 							// word ends with a period, e.g. "ok. then" becomes "Ok. Then".
-							if (0 == i || rgWords[i-1].EndsWith("."))
+							if (0 == strSentCase.Length || strSentCase.TrimEnd().EndsWith("."))
 							{
 								if (0 < rgWords[i].Length)
 								{
