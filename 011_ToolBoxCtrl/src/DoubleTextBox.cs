@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using ToolBoxCtrl.Properties;
 
 namespace ToolBoxCtrl
@@ -92,7 +93,7 @@ namespace ToolBoxCtrl
 				{
 					// Empty or unparsable text throws here and is reported as the general error in
 					// the catch.
-					fVal = Convert.ToDouble(Text);
+					fVal = Convert.ToDouble(Text, CultureInfo.InvariantCulture);
 					if (m_bMinimumSpecified)
 					{
 						if (m_bMinimumCheckStrict)
