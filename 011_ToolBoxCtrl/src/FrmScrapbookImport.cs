@@ -113,10 +113,13 @@ namespace ToolBoxCtrl
             {
                 // Fills diagonally from the top-left corner to the bottom-right; at the designed
                 // 824x372 size, SeaShell at (0,0) blends to Silver at (824,372).
-                e.Graphics.FillRectangle (new LinearGradientBrush (new Point(0,0), 
+                using (LinearGradientBrush brush = new LinearGradientBrush (new Point(0,0), 
                                                                    new Point(this.ClientSize.Width,this.ClientSize.Height), 
                                                                    System.Drawing.Color.SeaShell,
-                                                                   System.Drawing.Color.Silver), this.ClientRectangle );
+                                                                   System.Drawing.Color.Silver))
+                {
+                    e.Graphics.FillRectangle (brush, this.ClientRectangle );
+                }
             }
         }
         #endregion
@@ -124,8 +127,8 @@ namespace ToolBoxCtrl
         #region Methods
 
         /// <summary>
-        /// Called on load, on either radio change, after Add or Browse, and on every tab-name edit;
-        /// folder-text edits have no handler of their own.
+        /// Called on load, on either radio change, after Add or Browse, and on every tab-name or
+        /// folder-text edit.
         /// </summary>
         protected void EnableWindows()
         {
@@ -197,6 +200,11 @@ namespace ToolBoxCtrl
             {
                 MessageBox.Show(err.Message, ToolBox.ProductName);
             }
+        }
+
+        private void m_editRootFolder_TextChanged(object sender, EventArgs e)
+        {
+            EnableWindows();
         }
 
         private void m_editTabName_TextChanged(object sender, EventArgs e)
@@ -419,6 +427,7 @@ namespace ToolBoxCtrl
             this.m_editRootFolder.Name = "m_editRootFolder";
             this.m_editRootFolder.Size = new System.Drawing.Size(743, 20);
             this.m_editRootFolder.TabIndex = 8;
+            this.m_editRootFolder.TextChanged += new System.EventHandler(this.m_editRootFolder_TextChanged);
             // 
             // m_btnBrowseFolder
             // 
