@@ -114,9 +114,11 @@ namespace ToolBoxCtrl
 			{
 				if (this.ClientSize.Height > 0)
 				{
-					pevent.Graphics.FillRectangle(new System.Drawing.Drawing2D.LinearGradientBrush(new Point(0, 0), new Point(this.ClientSize.Width, this.ClientSize.Height), 
-					                                                                               ToolBox.BackgroundColourFrom, ToolBox.BackgroundColourTo), 
-					                              this.ClientRectangle);
+					using (LinearGradientBrush brush = new System.Drawing.Drawing2D.LinearGradientBrush(new Point(0, 0), new Point(this.ClientSize.Width, this.ClientSize.Height), 
+					                                                                               ToolBox.BackgroundColourFrom, ToolBox.BackgroundColourTo))
+					{
+						pevent.Graphics.FillRectangle(brush, this.ClientRectangle);
+					}
 				}
 			}
 		}
@@ -232,6 +234,12 @@ namespace ToolBoxCtrl
 			{
 				MessageBox.Show(ex.Message, ToolBox.ProductName);
 			}
+		}
+
+		private void m_lbTabs_ItemCheck(object sender, ItemCheckEventArgs e)
+		{
+			// The new check state is applied after this event, so the buttons are updated afterwards
+			this.BeginInvoke(new MethodInvoker(EnableWindows));
 		}
 
 		private void m_btnSelectAll_Click(object sender, System.EventArgs e)
@@ -411,6 +419,7 @@ namespace ToolBoxCtrl
 			this.m_lbTabs.Size = new System.Drawing.Size(472, 139);
 			this.m_lbTabs.TabIndex = 13;
 			this.m_lbTabs.SelectedIndexChanged += new System.EventHandler(this.m_lbTabs_SelectedIndexChanged);
+			this.m_lbTabs.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.m_lbTabs_ItemCheck);
 			// 
 			// m_btnClearAll
 			// 
