@@ -115,9 +115,11 @@ namespace ToolBoxCtrl
 			{
 				if (this.ClientSize.Height > 0)
 				{
-					pevent.Graphics.FillRectangle(new System.Drawing.Drawing2D.LinearGradientBrush(new Point(0, 0), new Point(this.ClientSize.Width, this.ClientSize.Height), 
-					                                                                               ToolBox.BackgroundColourFrom, ToolBox.BackgroundColourTo), 
-					                              this.ClientRectangle);
+					using (LinearGradientBrush brush = new System.Drawing.Drawing2D.LinearGradientBrush(new Point(0, 0), new Point(this.ClientSize.Width, this.ClientSize.Height), 
+					                                                                               ToolBox.BackgroundColourFrom, ToolBox.BackgroundColourTo))
+					{
+						pevent.Graphics.FillRectangle(brush, this.ClientRectangle);
+					}
 				}
 			}
 		}
@@ -227,6 +229,19 @@ namespace ToolBoxCtrl
 			{
 				// The OK button is enabled if a catalogue is selected to be moved
 				EnableWindows();
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message, ToolBox.ProductName);
+			}
+		}
+
+		private void m_lbTabs_ItemCheck(object sender, ItemCheckEventArgs e)
+		{
+			try
+			{
+				// The checked count only changes after this event, so refresh the buttons afterwards
+				this.BeginInvoke(new MethodInvoker(EnableWindows));
 			}
 			catch (Exception ex)
 			{
@@ -408,6 +423,7 @@ namespace ToolBoxCtrl
 			this.m_lbTabs.Size = new System.Drawing.Size(480, 184);
 			this.m_lbTabs.TabIndex = 13;
 			this.m_lbTabs.SelectedIndexChanged += new System.EventHandler(this.m_lbTabs_SelectedIndexChanged);
+			this.m_lbTabs.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.m_lbTabs_ItemCheck);
 			// 
 			// m_btnClearAll
 			// 
