@@ -139,6 +139,7 @@ namespace ToolBoxCtrl
 					ToolBox.BackgroundColourFrom,
 					ToolBox.BackgroundColourTo);
 				pevent.Graphics.FillRectangle(linGrBrush, this.ClientRectangle);
+				linGrBrush.Dispose();
 			}
 		}
 
