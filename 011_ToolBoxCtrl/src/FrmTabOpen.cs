@@ -72,6 +72,7 @@ namespace ToolBoxCtrl
 					ToolBox.BackgroundColourFrom,
 					ToolBox.BackgroundColourTo);
 				pevent.Graphics.FillRectangle(linGrBrush, this.ClientRectangle);
+				linGrBrush.Dispose();
 			}
 		}
 
@@ -133,7 +134,7 @@ namespace ToolBoxCtrl
 				for (int i = 0; i < m_lbTabs.Items.Count; i++)
 				{
 					ToolBoxTabProperties tabProp = m_lbTabs.Items[i] as ToolBoxTabProperties;
-					if (m_lbTabs.GetItemChecked(i))
+					if (m_lbTabs.GetItemChecked(i) && !m_document.IsTabDisplayed(m_strDBPath, tabProp.Tab.TabID.Value))
 					{
                         // Checks run in order: the same tab already shown, then any shown tab with
                         // the same ID, then a name clash. An ID clash is therefore reported before
