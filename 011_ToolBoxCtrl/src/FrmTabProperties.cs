@@ -69,6 +69,7 @@ namespace ToolBoxCtrl
 					Color.SeaShell,
 					Color.Silver);
 				pevent.Graphics.FillRectangle(linGrBrush, this.ClientRectangle);
+				linGrBrush.Dispose();
 			}
 		}
 
