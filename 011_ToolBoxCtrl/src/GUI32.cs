@@ -763,6 +763,10 @@ namespace ToolBoxCtrl
 				{
 					imgDefaultSrc.Dispose();
 				}
+				if (imgAttr != null)
+				{
+					imgAttr.Dispose();
+				}
 			}
 
 			// On an exception the bitmap may be null or only partly drawn, and the user has
