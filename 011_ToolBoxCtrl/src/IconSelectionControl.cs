@@ -441,7 +441,8 @@ namespace ToolBoxCtrl
                                         // Any other result skips the entry silently.
                                         if (extractRet == 0)
                                         {
-                                            icon = Image.FromFile(strTempPath);
+                                            icon = Image.FromStream(new MemoryStream(File.ReadAllBytes(strTempPath)));
+                                            File.Delete(strTempPath);
                                             if (icon != null)
                                             {
                                                 curItem = new IconSelListItem(icon, Path.GetFileNameWithoutExtension(strFile), null);
@@ -469,7 +470,7 @@ namespace ToolBoxCtrl
                             // sorted pass.
                             foreach (string s in System.IO.Directory.GetFiles(strUserLibFolderPath, strExt))
                             {
-                                curItem = new IconSelListItem(Image.FromFile(s), Path.GetFileNameWithoutExtension(s), null);
+                                curItem = new IconSelListItem(Image.FromStream(new MemoryStream(File.ReadAllBytes(s))), Path.GetFileNameWithoutExtension(s), null);
                                 listItems.Add(curItem);
                             }
                         }
@@ -493,7 +494,8 @@ namespace ToolBoxCtrl
                         // Metafiles are fitted into 66x40 before being centred. Larger sizes are
                         // kept out because they corrupt when saved.
                         if (item2.Icon is Metafile)
-                            i = UtilsImage.FitImage(this.CreateGraphics(), item2.Icon, 66, 40, (item2.Icon is Metafile));            
+                            using (Graphics g = this.CreateGraphics())
+                                i = UtilsImage.FitImage(g, item2.Icon, 66, 40, (item2.Icon is Metafile));            
                         else
                             i = item2.Icon;
                         // Every item ends up as a 66x40 bitmap, which is the size the tile layout
@@ -611,7 +613,8 @@ namespace ToolBoxCtrl
 
                 // Names are drawn only in the wider 150-pixel tile mode.
                 if (m_bDisplayIconNames)
-                    e.Graphics.DrawString(e.Item.Text, new Font("Arial",(float)7),new SolidBrush(Color.Black), rect, sF);
+                    using (Font nameFont = new Font("Arial", (float)7))
+                        e.Graphics.DrawString(e.Item.Text, nameFont, Brushes.Black, rect, sF);
                 font.Dispose();
                 sF.Dispose();
             }
@@ -822,13 +825,14 @@ namespace ToolBoxCtrl
                         // "browse" selected.
                         if (dlg.ShowDialog() == DialogResult.OK)
                         {
-                            Image img = Image.FromFile(dlg.FileName);
+                            Image img = Image.FromStream(new MemoryStream(File.ReadAllBytes(dlg.FileName)));
                             FrmIconName iconNameForm = new FrmIconName();
                             iconNameForm.Title = "Importing Symbol";
                             iconNameForm.ShowDialog();
                             // The name comes from FrmIconName, whatever it returns once that
                             // dialog closes.
                             AcceptSelectedItemAndClose(new IconSelListItem(img, iconNameForm.IconName, null));
+                            img.Dispose();
                         }
                         else
                             m_comboLibrary.SelectedIndex = 0;
@@ -914,7 +918,8 @@ namespace ToolBoxCtrl
             // the control is minimised or collapsed.
             if(this.ClientSize.Width > 0)
                 if(this.ClientSize.Height > 0)
-                    pevent.Graphics.FillRectangle(new LinearGradientBrush(new Point(0, 0), new Point(this.ClientSize.Width, this.ClientSize.Height), Color.SeaShell, Color.Silver), this.ClientRectangle);
+                    using (LinearGradientBrush bgBrush = new LinearGradientBrush(new Point(0, 0), new Point(this.ClientSize.Width, this.ClientSize.Height), Color.SeaShell, Color.Silver))
+                        pevent.Graphics.FillRectangle(bgBrush, this.ClientRectangle);
         }
 
         protected override void Dispose(bool disposing)
