@@ -107,6 +107,7 @@ namespace ToolBoxCtrl
 			Bitmap bm = new Bitmap(m_parentControl.Width, m_parentControl.Height);
 			Graphics dc = Graphics.FromImage(bm);
 			DrawControl(dc, new Point(0, 0));
+			dc.Dispose();
 			// The data object is tagged with the "Bitmap" format name so other programs can paste
 			// it as an image.
 			Clipboard.SetDataObject(new DataObject("Bitmap", bm));
@@ -146,7 +147,7 @@ namespace ToolBoxCtrl
         {
             // Clears the control's full area at the surface origin, not at ptOffset, before
             // anything else is painted.
-            g.FillRectangle(new SolidBrush(Color.White), 0, 0, m_parentControl.Width, m_parentControl.Height);
+            g.FillRectangle(Brushes.White, 0, 0, m_parentControl.Width, m_parentControl.Height);
             if (m_parentControl is Form)
             {
                 //offset and draw all child controls
@@ -160,15 +161,16 @@ namespace ToolBoxCtrl
                 // height.
                 ptOffset.Offset(0, rectTitle.Height);
                 //draw the form
-                g.FillRectangle(new SolidBrush(m_parentControl.BackColor), ptOffset.X, ptOffset.Y, m_parentControl.Width, m_parentControl.Height);
+                using (SolidBrush brBack = new SolidBrush(m_parentControl.BackColor))
+                    g.FillRectangle(brBack, ptOffset.X, ptOffset.Y, m_parentControl.Width, m_parentControl.Height);
                 // Children are drawn from the shifted offset because their Left and Top are
                 // measured from the form's client area.
                 DrawControl(m_parentControl, ptOffset, g);
                 //draw the icon and text
                 Bitmap bm = Bitmap.FromHicon(f.Icon.Handle);
-                g.FillRectangle(new SolidBrush(SystemColors.ActiveCaption), rectTitle);
+                g.FillRectangle(SystemBrushes.ActiveCaption, rectTitle);
                 g.DrawImage(bm, rectTitle.X, rectTitle.Y, rectTitle.Height, rectTitle.Height);
-                g.DrawString(f.Text, f.Font, new SolidBrush(SystemColors.ActiveCaptionText), rectTitle.X + rectTitle.Height, rectTitle.Y + (rectTitle.Height / 2) - g.MeasureString(f.Text, f.Font).Height / 2);
+                g.DrawString(f.Text, f.Font, SystemBrushes.ActiveCaptionText, rectTitle.X + rectTitle.Height, rectTitle.Y + (rectTitle.Height / 2) - g.MeasureString(f.Text, f.Font).Height / 2);
                 //draw the window controls
                 Size sizeControlBox = new Size(16, 14);
                 // Caption buttons are 16 by 14 and laid out leftward from the right edge.
@@ -176,7 +178,7 @@ namespace ToolBoxCtrl
                 // caption row: with a 15-pixel caption, y = 15 + 7 - 7 - 15 = 0.
                 ControlPaint.DrawCaptionButton(g, ptOffset.X + f.Width - sizeControlBox.Width, ptOffset.Y + rectTitle.Height / 2 - sizeControlBox.Height / 2 - rectTitle.Height, sizeControlBox.Width, sizeControlBox.Height, CaptionButton.Close, ButtonState.Normal);
                 ControlPaint.DrawCaptionButton(g, ptOffset.X + f.Width - sizeControlBox.Width * 2 - 1, ptOffset.Y + rectTitle.Height / 2 - sizeControlBox.Height / 2 - rectTitle.Height, sizeControlBox.Width, sizeControlBox.Height, CaptionButton.Restore, ButtonState.Normal);
-                ControlPaint.DrawCaptionButton(g, ptOffset.X + f.Width - (sizeControlBox.Width * 3 - 1), ptOffset.Y + rectTitle.Height / 2 - sizeControlBox.Height / 2 - rectTitle.Height, sizeControlBox.Width, sizeControlBox.Height, CaptionButton.Minimize, ButtonState.Normal);
+                ControlPaint.DrawCaptionButton(g, ptOffset.X + f.Width - sizeControlBox.Width * 3 - 2, ptOffset.Y + rectTitle.Height / 2 - sizeControlBox.Height / 2 - rectTitle.Height, sizeControlBox.Width, sizeControlBox.Height, CaptionButton.Minimize, ButtonState.Normal);
                 //draw the outline
                 g.DrawRectangle(Pens.Black, ptOffset.X, ptOffset.Y - rectTitle.Height, m_parentControl.Width, m_parentControl.Height + rectTitle.Height);
             }
@@ -282,7 +284,8 @@ namespace ToolBoxCtrl
         private void DrawRichTextBox(RichTextBox rtb, Point ptTopLeft, Graphics dc)
         {
             StringFormat sf = null;
-            dc.FillRectangle(new SolidBrush(rtb.BackColor), ptTopLeft.X, ptTopLeft.Y, rtb.Width, rtb.Height);
+            using (SolidBrush brBack = new SolidBrush(rtb.BackColor))
+                dc.FillRectangle(brBack, ptTopLeft.X, ptTopLeft.Y, rtb.Width, rtb.Height);
             // The typographic format drops GDI+'s extra padding; with ellipsis trimming, text that
             // does not fit the control's rectangle ends in an ellipsis.
             sf = (StringFormat)(StringFormat.GenericTypographic).Clone();
@@ -291,7 +294,8 @@ namespace ToolBoxCtrl
             Rectangle rect = new Rectangle(ptTopLeft, rtb.Size);
             // Only the plain Text is drawn, in the control's single Font and ForeColor, so rich
             // formatting is not reproduced.
-            dc.DrawString(rtb.Text, rtb.Font, new SolidBrush(rtb.ForeColor), rect, sf);
+            using (SolidBrush brText = new SolidBrush(rtb.ForeColor))
+                dc.DrawString(rtb.Text, rtb.Font, brText, rect, sf);
         }
 
         /// <summary>
@@ -303,7 +307,8 @@ namespace ToolBoxCtrl
         private void DrawGroupBox(GroupBox grp, Point p, Graphics g)
         {
             //do the text and the label
-            g.FillRectangle(new SolidBrush(grp.BackColor), p.X, p.Y, grp.Width, grp.Height);
+            using (SolidBrush brBack = new SolidBrush(grp.BackColor))
+                g.FillRectangle(brBack, p.X, p.Y, grp.Width, grp.Height);
             // The frame's top edge runs through the middle of the caption text, so half the
             // measured text height gives its y.
             int nTextHeight = (int)g.MeasureString(grp.Text, grp.Font).Height;
@@ -325,10 +330,13 @@ namespace ToolBoxCtrl
             ap[5].X = p.X + (int)g.MeasureString(grp.Text, grp.Font).Width + 10 + 2;
             if (ap[5].X < p.X) ap[5].X = p.X;
             ap[5].Y = p.Y + nTextHeight / 2;
-            g.DrawLines(new Pen(new SolidBrush(grp.ForeColor), 1), ap);
+            using (SolidBrush brLine = new SolidBrush(grp.ForeColor))
+            using (Pen penLine = new Pen(brLine, 1))
+                g.DrawLines(penLine, ap);
             // Caption text starts 12 pixels in, 2 past where the line stops, so it sits inside the
             // gap.
-            g.DrawString(grp.Text, grp.Font, new SolidBrush(grp.ForeColor), p.X + 10 + 2, p.Y, new StringFormat());
+            using (SolidBrush brText = new SolidBrush(grp.ForeColor))
+                g.DrawString(grp.Text, grp.Font, brText, p.X + 10 + 2, p.Y, new StringFormat());
         }
 
         /// <summary>
@@ -345,11 +353,13 @@ namespace ToolBoxCtrl
             ControlPaint.DrawBorder(g, new Rectangle(p.X, p.Y, txt.Width, txt.Height), SystemColors.Control, nBorder, ButtonBorderStyle.Inset, SystemColors.Control, nBorder, ButtonBorderStyle.Inset, SystemColors.Control, nBorder, ButtonBorderStyle.Inset, SystemColors.Control, nBorder, ButtonBorderStyle.Inset); ;
             // The interior is 4 pixels narrower and 5 pixels shorter than the control, leaving
             // room for the border.
-            g.FillRectangle(new SolidBrush(txt.BackColor), p.X + nBorder, p.Y + nBorder, txt.Width - 4, txt.Height - 5);
+            using (SolidBrush brBack = new SolidBrush(txt.BackColor))
+                g.FillRectangle(brBack, p.X + nBorder, p.Y + nBorder, txt.Width - 4, txt.Height - 5);
             // Text is drawn on one line from the left inner edge and centered vertically by
             // subtracting half its measured height from the middle; it is not clipped, so long
             // text runs past the box.
-            g.DrawString(txt.Text, txt.Font, new SolidBrush(txt.ForeColor), p.X + nBorder, p.Y + txt.Height / 2 - g.MeasureString(txt.Text, txt.Font).Height / 2);
+            using (SolidBrush brText = new SolidBrush(txt.ForeColor))
+                g.DrawString(txt.Text, txt.Font, brText, p.X + nBorder, p.Y + txt.Height / 2 - g.MeasureString(txt.Text, txt.Font).Height / 2);
         }
 
         /// <summary>
@@ -362,8 +372,10 @@ namespace ToolBoxCtrl
         {
             int nBorder = 2;
             ControlPaint.DrawBorder(g, new Rectangle(p.X, p.Y, cbo.Width, cbo.Height), SystemColors.Control, nBorder, ButtonBorderStyle.Inset, SystemColors.Control, nBorder, ButtonBorderStyle.Inset, SystemColors.Control, nBorder, ButtonBorderStyle.Inset, SystemColors.Control, nBorder, ButtonBorderStyle.Inset);
-            g.FillRectangle(new SolidBrush(cbo.BackColor), p.X + nBorder, p.Y + nBorder, cbo.Width - 4, cbo.Height - 4);
-            g.DrawString(cbo.Text, cbo.Font, new SolidBrush(cbo.ForeColor), p.X + nBorder, p.Y + cbo.Height / 2 - g.MeasureString(cbo.Text, cbo.Font).Height / 2);
+            using (SolidBrush brBack = new SolidBrush(cbo.BackColor))
+                g.FillRectangle(brBack, p.X + nBorder, p.Y + nBorder, cbo.Width - 4, cbo.Height - 4);
+            using (SolidBrush brText = new SolidBrush(cbo.ForeColor))
+                g.DrawString(cbo.Text, cbo.Font, brText, p.X + nBorder, p.Y + cbo.Height / 2 - g.MeasureString(cbo.Text, cbo.Font).Height / 2);
             // The drop-down button is 16 wide and 17 high, placed 2 pixels in from the right edge
             // and roughly centered: for a combo 21 pixels high, y = p.Y + 10 - 8 = p.Y + 2.
             ControlPaint.DrawComboButton(g, p.X + cbo.Width - 16 - nBorder, p.Y + cbo.Height / 2 - 8, 16, 17, ButtonState.Normal);
@@ -378,7 +390,8 @@ namespace ToolBoxCtrl
         private void DrawLabel(Label lbl, Point ptTopLeft, Graphics dc)
         {
             StringFormat sf = null;
-            dc.FillRectangle(new SolidBrush(lbl.BackColor), ptTopLeft.X, ptTopLeft.Y, lbl.Width, lbl.Height);
+            using (SolidBrush brBack = new SolidBrush(lbl.BackColor))
+                dc.FillRectangle(brBack, ptTopLeft.X, ptTopLeft.Y, lbl.Width, lbl.Height);
             // The typographic format avoids extra padding, and ellipsis trimming shortens text
             // that overflows the label's rectangle.
             sf = (StringFormat)(StringFormat.GenericTypographic).Clone();
@@ -411,7 +424,8 @@ namespace ToolBoxCtrl
                     }
             }
             Rectangle rect = new Rectangle(ptTopLeft, lbl.Size);
-            dc.DrawString(lbl.Text, lbl.Font, new SolidBrush(lbl.ForeColor), rect, sf);
+            using (SolidBrush brText = new SolidBrush(lbl.ForeColor))
+                dc.DrawString(lbl.Text, lbl.Font, brText, rect, sf);
         }
 
         /// <summary>
@@ -427,7 +441,8 @@ namespace ToolBoxCtrl
             ControlPaint.DrawButton(g, p.X, p.Y, btn.Width, btn.Height, ButtonState.Normal);
             // Text is centered on both axes by subtracting half its measured width and height from
             // the button's center.
-            g.DrawString(btn.Text, btn.Font, new SolidBrush(btn.ForeColor), p.X + btn.Width / 2 - g.MeasureString(btn.Text, btn.Font).Width / 2, p.Y + btn.Height / 2 - g.MeasureString(btn.Text, btn.Font).Height / 2);
+            using (SolidBrush brText = new SolidBrush(btn.ForeColor))
+                g.DrawString(btn.Text, btn.Font, brText, p.X + btn.Width / 2 - g.MeasureString(btn.Text, btn.Font).Width / 2, p.Y + btn.Height / 2 - g.MeasureString(btn.Text, btn.Font).Height / 2);
         }
 
         /// <summary>
@@ -443,7 +458,8 @@ namespace ToolBoxCtrl
             // + 14.
             Rectangle rectChk = new Rectangle(p.X, p.Y, 13, 13);
             ControlPaint.DrawCheckBox(g, p.X, p.Y + chk.Height / 2 - rectChk.Height / 2, rectChk.Width, rectChk.Height, chk.Checked ? ButtonState.Checked : ButtonState.Normal);
-            g.DrawString(chk.Text, chk.Font, new SolidBrush(chk.ForeColor), rectChk.Right + 1, p.Y + chk.Height / 2 - g.MeasureString(chk.Text, chk.Font).Height / 2);
+            using (SolidBrush brText = new SolidBrush(chk.ForeColor))
+                g.DrawString(chk.Text, chk.Font, brText, rectChk.Right + 1, p.Y + chk.Height / 2 - g.MeasureString(chk.Text, chk.Font).Height / 2);
         }
 
         /// <summary>
@@ -457,7 +473,8 @@ namespace ToolBoxCtrl
             // Same layout as the checkbox with a 12-pixel circle, so the text starts at p.X + 13.
             Rectangle rectRdo = new Rectangle(p.X, p.Y, 12, 12);
             ControlPaint.DrawRadioButton(g, p.X, p.Y + rdo.Height / 2 - rectRdo.Height / 2, rectRdo.Width, rectRdo.Height, rdo.Checked ? ButtonState.Checked : ButtonState.Normal);
-            g.DrawString(rdo.Text, rdo.Font, new SolidBrush(rdo.ForeColor), rectRdo.Right + 1, p.Y + rdo.Height / 2 - g.MeasureString(rdo.Text, rdo.Font).Height / 2);
+            using (SolidBrush brText = new SolidBrush(rdo.ForeColor))
+                g.DrawString(rdo.Text, rdo.Font, brText, rectRdo.Right + 1, p.Y + rdo.Height / 2 - g.MeasureString(rdo.Text, rdo.Font).Height / 2);
         }
 
         /// <summary>
@@ -494,7 +511,9 @@ namespace ToolBoxCtrl
             e.Graphics.PageUnit = GraphicsUnit.Inch;
             // The bitmap is stretched over the whole margin area, so its aspect ratio follows the
             // page rather than the control. HasMorePages is never set, so every job has one page.
-            e.Graphics.DrawImage(Image.FromHbitmap(bm.GetHbitmap()), XMarg, YMarg, XSize, YSize);
+            e.Graphics.DrawImage(bm, XMarg, YMarg, XSize, YSize);
+            dc.Dispose();
+            bm.Dispose();
         }
 
 
