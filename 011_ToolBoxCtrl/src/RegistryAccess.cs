@@ -96,7 +96,10 @@ namespace ToolBoxCtrl
             bool bOK = false;
             try
             {
-                m_rkAppSettings = Registry.CurrentUser.CreateSubKey(strKey);
+                RegistryKey rkNew = Registry.CurrentUser.CreateSubKey(strKey);
+                if (m_rkAppSettings != null)
+                    m_rkAppSettings.Close();
+                m_rkAppSettings = rkNew;
                 bOK = m_rkAppSettings != null;
             }
             catch (Exception ex)
@@ -131,14 +134,13 @@ namespace ToolBoxCtrl
         }
 
         /// <summary>
-        /// A null key gives null here, not objDefault; the default is returned only when the key
-        /// exists but lacks the value.
+        /// A null key gives objDefault here, as does a key that lacks the value.
         /// </summary>
         public object GetValue(RegistryKey key, string strValueName, object objDefault)
         {
             if (key == null)
             {
-                return (null);
+                return (objDefault);
             }
             return key.GetValue(strValueName, objDefault);
         }
