@@ -298,6 +298,7 @@ namespace ToolBoxCtrl
                         if (UtilsData.OpenConnection(strFileName, out dbConnection, false))
                         {
                             dbQuery = "SELECT [TabID] FROM ToolBoxTabs ORDER BY [TabName]";
+                            using (dbConnection)
                             using (dbCommand = new OleDbCommand(dbQuery, dbConnection))
                             {
                                 using (dbReader = dbCommand.ExecuteReader())
