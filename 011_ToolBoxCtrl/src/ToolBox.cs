@@ -1228,7 +1228,7 @@ namespace ToolBoxCtrl
 						m_document.SaveData();
 
 						// make a new tab
-						FrmTabNew frmTabNew = new FrmTabNew(m_document);
+						using (FrmTabNew frmTabNew = new FrmTabNew(m_document))
 						if (DialogResult.OK == frmTabNew.ShowDialog(this))
 						{
 							m_document.SaveData();
@@ -1295,7 +1295,7 @@ namespace ToolBoxCtrl
 			{
 				FireOnGotFocusEvent();
 
-				FrmProperties frmTabProperties = new FrmProperties(new ToolBoxProperties(this));
+				using (FrmProperties frmTabProperties = new FrmProperties(new ToolBoxProperties(this)))
 				frmTabProperties.ShowDialog();
 				m_document.SaveData();
 				Invalidate();
@@ -1399,6 +1399,7 @@ namespace ToolBoxCtrl
 				FrmTabNew dialogTabNew = new FrmTabNew(m_document, bFileSelectionMode);
 				if (DialogResult.OK == dialogTabNew.ShowDialog(this))
 				{
+					Cursor.Current = Cursors.WaitCursor;
 					newTab = dialogTabNew.NewTab;
 					if (newTab != null)
 					{
@@ -1415,6 +1416,8 @@ namespace ToolBoxCtrl
 						if (zipReader != null)
 						{
 							zipReader.Open(strZipPath);
+							try
+							{
 							if (0 == zipReader.GetFileList(out lstFilePaths))
 							{
 								foreach (string strFilePath in lstFilePaths)
@@ -1521,7 +1524,11 @@ namespace ToolBoxCtrl
 									}
 								}
 							}
-							zipReader.Close();
+							}
+							finally
+							{
+								zipReader.Close();
+							}
 						}
 						m_document.SaveData();
 						newTab.PopulateCategoryCombo(true, true, "");
@@ -1535,7 +1542,6 @@ namespace ToolBoxCtrl
 						}
 					}
 				}
-				Cursor.Current = Cursors.WaitCursor;
 			}
 			catch (Exception exc)
 			{
