@@ -400,7 +400,7 @@ namespace ToolBoxCtrl
 
 
                     // Get the tab and its items ffrom the document database.
-                    if ( !tab.LoadTab( true ) )
+                    if ( !tab.LoadTab( bLoadItems ) )
                         throw new Exception( "Failed to load tab." );
                 }
 
@@ -476,7 +476,8 @@ namespace ToolBoxCtrl
                     {
                         if ( tab.Dirty )
                         {
-                            tab.SynchronizeWithDatabase();
+                            if ( !tab.SynchronizeWithDatabase() )
+                                bRollBackTransaction = true;
                         }
                     }
 
@@ -486,12 +487,16 @@ namespace ToolBoxCtrl
                     {
                         oleDBtrans.Commit();
                     }
+                    else
+                    {
+                        oleDBtrans.Rollback();
+                    }
 
                     oleDBConn.Close();
                     oleDBConn.Dispose();
                     oleDBConn = null;
 
-                    bResult = true;
+                    bResult = !bRollBackTransaction;
                 }
             }
             catch ( Exception ex )
@@ -670,7 +675,7 @@ namespace ToolBoxCtrl
             try
             {
                 // If the tab is not displayed then set visible to true.
-                if ( bVisible != tab.TabDisplayedRef.ShowTab )
+                if ( bVisible != ( tab.TabDisplayedRef != null ? tab.TabDisplayedRef.ShowTab : m_listTabs.Contains( tab ) ) )
                 {
                     // Save Data before modifying view layout.
                     SaveData();
@@ -925,6 +930,7 @@ namespace ToolBoxCtrl
                 MessageBox.Show( ex.Message, ToolBox.ProductName );
             }
 
+            ofdOpenDialog.Dispose();
             return bResult;
         }
 
@@ -1065,6 +1071,10 @@ namespace ToolBoxCtrl
                                 throw;
                             }
                         }
+                    }
+                    else
+                    {
+                        throw new Exception( String.Format( "Unable to open or create database '{0}'.", strDestDBPath ) );
                     }
 
                     // Do not delete unused types in this case as sometimes the types may be used by tabs named differently, so the risk is that
