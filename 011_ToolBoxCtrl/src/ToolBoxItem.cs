@@ -2067,6 +2067,7 @@ namespace ToolBoxCtrl
                         byte[] bytes = listBytes.ToArray();
 
                         icon = UtilsImage.ConvertByteArrayToImage(bytes);
+                        bRet = true;
 
                     }
                 }
@@ -2378,8 +2379,21 @@ namespace ToolBoxCtrl
                 }
 
                 // Both cursors are built together from the embedded cursor resources.
-                m_cursorCopy = new Cursor(new MemoryStream(Resources.CopyCursor));
-                m_cursorMove = new Cursor(new MemoryStream(Resources.MoveCursor));
+                if (null == m_cursorCopy)
+                {
+                    using (MemoryStream ms = new MemoryStream(Resources.CopyCursor))
+                        m_cursorCopy = new Cursor(ms);
+                }
+                if (null == m_cursorMove)
+                {
+                    using (MemoryStream ms = new MemoryStream(Resources.MoveCursor))
+                        m_cursorMove = new Cursor(ms);
+                }
+
+                if (DragDropEffects.Copy == effects)
+                    cursor = m_cursorCopy;
+                else if (DragDropEffects.Move == effects)
+                    cursor = m_cursorMove;
             }
             finally
             {
@@ -2398,7 +2412,7 @@ namespace ToolBoxCtrl
             {
                 // The Icon setter inside this dialog path runs while the reentrancy flag set by
                 // SetIcon is still active, so a rescaled image is not checked again.
-                FrmScaleImage dlg = new FrmScaleImage(this.Icon);
+                using (FrmScaleImage dlg = new FrmScaleImage(this.Icon))
                 if (DialogResult.OK == dlg.ShowDialog())
                 {
                     Icon = dlg.NewImage;
