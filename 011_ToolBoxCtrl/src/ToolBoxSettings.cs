@@ -42,6 +42,9 @@ namespace ToolBoxCtrl
 
         private Dictionary<ID, byte[]> m_dictionary = new Dictionary<ID, byte[]>();
 
+        // Transaction used by RemoveData while SetData replaces a row; null otherwise.
+        private OleDbTransaction m_setTransaction = null;
+
         #endregion
 
 
@@ -118,6 +121,8 @@ namespace ToolBoxCtrl
                 // after success has no effect.
                 if (dbReader != null)
                     dbReader.Close();
+                if (dbCommand != null)
+                    dbCommand.Dispose();
             }
 
             return bRetVal;
@@ -132,24 +137,29 @@ namespace ToolBoxCtrl
         {
             bool bRetVal = true;
             OleDbCommand command = null;
+            OleDbTransaction dbTransaction = null;
+            byte[] oldData = null;
+            bool bHadOld = m_dictionary.TryGetValue(summaryID, out oldData);
 
             try
             {
+                dbTransaction = dbConnection.BeginTransaction();
+                m_setTransaction = dbTransaction;
+
                 // Delete first, then insert: the table holds one row per ID, so a repeated set
                 // replaces the old row instead of duplicating it. It also clears the cached entry,
                 // so the Add below cannot throw on an existing key.
                 RemoveData(dbConnection, summaryID);
 
                 // The cache is updated before the INSERT runs. If the insert throws, the
-                // dictionary keeps the new value while the database row is already gone, and the
-                // method returns false.
+                // transaction is rolled back, the cache is restored, and the method returns false.
                 m_dictionary.Add(summaryID, byteData);
 
-                // This command gets no transaction, unlike LoadFromDatabase. On a connection with
-                // a pending transaction, OLE DB requires one to be assigned.
+                // The delete and insert share one transaction, so both take effect or neither.
                 using (command = new OleDbCommand())
                 {
                     command.Connection = dbConnection;
+                    command.Transaction = dbTransaction;
                     command.CommandText = "INSERT INTO Settings (SettingID, SettingValue) VALUES (@SettingID, @SettingValue)";
                     command.Parameters.Add("@SettingID", OleDbType.SmallInt);
                     command.Parameters.Add("@SettingValue", OleDbType.Binary, 1024);
@@ -165,11 +175,32 @@ namespace ToolBoxCtrl
                     command.Parameters[1].Value = byteData;
                     command.ExecuteNonQuery();
                 }
+                dbTransaction.Commit();
             }
             catch (Exception excep)
             {
                 Trace.WriteLine("Problem at SettingsTable.SetData(" + summaryID.ToString() + ")\n" + excep.Message + excep.StackTrace);
                 bRetVal = false;
+                if (dbTransaction != null)
+                {
+                    try
+                    {
+                        dbTransaction.Rollback();
+                    }
+                    catch (Exception rollbackExcep)
+                    {
+                        Trace.WriteLine(rollbackExcep.Message + rollbackExcep.StackTrace);
+                    }
+                }
+                m_dictionary.Remove(summaryID);
+                if (bHadOld)
+                    m_dictionary[summaryID] = oldData;
+            }
+            finally
+            {
+                m_setTransaction = null;
+                if (dbTransaction != null)
+                    dbTransaction.Dispose();
             }
             return bRetVal;
         }
@@ -292,7 +323,7 @@ namespace ToolBoxCtrl
 
                 // The ID is an enum cast to int, so formatting it into the SQL yields only a
                 // number. "DELETE * FROM" is Jet/Access syntax.
-                using (dbCommand = new OleDbCommand(string.Format("DELETE * FROM Settings WHERE SettingID = {0}", (int)summaryID), dbConnection))
+                using (dbCommand = new OleDbCommand(string.Format("DELETE * FROM Settings WHERE SettingID = {0}", (int)summaryID), dbConnection, m_setTransaction))
                 {
                     dbCommand.ExecuteNonQuery();
                 } 
