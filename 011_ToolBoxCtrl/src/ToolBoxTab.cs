@@ -181,9 +181,10 @@ namespace ToolBoxCtrl
 
         protected override void Dispose( bool disposing )
         {
-            if( disposing && components != null )
+            if( disposing )
             {
-                components.Dispose();
+                if (null != components)
+                    components.Dispose();
                 if (null != m_cursorMove)
                 {
                     m_cursorMove.Dispose();
@@ -464,13 +465,15 @@ namespace ToolBoxCtrl
                 if (null != itemInsertRelative)
                 {
                     // If the relative item is not in the list, IndexOf gives -1. With
-                    // bInsertBefore that skips the insert. With insert-after it becomes 0, and the
-                    // item goes first.
+                    // bInsertBefore the item goes back to its old place, or is skipped if it was not
+                    // in the list. With insert-after it becomes 0, and the item goes first.
                     nInsertPos = m_listItems.IndexOf(itemInsertRelative);
 
                     // If they want to insert AFTER this item, then add one (will go onto the end if at the end anyway)
                     if (false == bInsertBefore)
                         nInsertPos++;
+                    else if (-1 == nInsertPos)
+                        nInsertPos = nCurrentPos;
                 }
                 else
                 {
@@ -1527,7 +1530,7 @@ namespace ToolBoxCtrl
                                             // An item that is stale but unchanged is not removed
                                             // from listProcessedItems. Its ID is therefore still
                                             // in that list at the end, and the newer database row
-                                            // is read back in as an extra item.
+                                            // is read back in to replace the dropped local copy.
                                             if (false == bItemInvalidB || bItemHasChanged)
                                             {
                                                 // Mark it as having been processed, so that we don't try and delete it again at the end of this process
@@ -1559,6 +1562,8 @@ namespace ToolBoxCtrl
                                                     item.UpdateGuidOriginal = item.UpdateGuid;
                                                 }
                                             }
+                                            else
+                                                listInvalidItems.Add(item);
                                         }
 
                                         // In read-only mode nothing is deleted. The deleted list
@@ -1700,12 +1705,14 @@ namespace ToolBoxCtrl
                     int nHeight = m_ctlTitle.Height;
                     int nWidth = m_ctlTitle.Width;
                     bmp = new Bitmap(nWidth, nHeight);
-                    Graphics g = Graphics.FromImage(bmp);
-                    PrintControl.PaintControlToGraphics(m_ctlTitle, g);
-                    ControlPaint.DrawFocusRectangle(g, new Rectangle(0, 0, nWidth, nHeight));
-                    // The negative offset places the arrow image partly outside the bitmap, so
-                    // only part of it shows on the snapshot.
-                    Cursors.Arrow.Draw(g, new Rectangle(-9, -10, 5, nHeight));
+                    using (Graphics g = Graphics.FromImage(bmp))
+                    {
+                        PrintControl.PaintControlToGraphics(m_ctlTitle, g);
+                        ControlPaint.DrawFocusRectangle(g, new Rectangle(0, 0, nWidth, nHeight));
+                        // The negative offset places the arrow image partly outside the bitmap, so
+                        // only part of it shows on the snapshot.
+                        Cursors.Arrow.Draw(g, new Rectangle(-9, -10, 5, nHeight));
+                    }
                     m_cursorMove = Win32.CreateCursor(bmp, 0, 0);
                 }
             }

@@ -119,5 +119,24 @@ namespace ToolBoxCtrl.Tests
 			Assert.True(bFound);
 			Assert.Equal(strXML, strResult);
 		}
+
+		[Fact]
+		public void ItemMovedBeforeItselfOrAMissingItemStaysInPlace()
+		{
+			ToolBoxTab tab = new ToolBoxTab(null, null);
+			// Kept loading, so that renumbering the items does not rewrite their (absent) payloads
+			ToolBoxItem pump = new ToolBoxItem { Loading = true, ItemOrder = 1 };
+			ToolBoxItem valve = new ToolBoxItem { Loading = true, ItemOrder = 2 };
+			tab.ItemList.Add(pump);
+			tab.ItemList.Add(valve);
+
+			DialogDriver.Run(() =>
+			{
+				tab.MoveItemWithinTab(valve, valve, true, false);
+				tab.MoveItemWithinTab(pump, new ToolBoxItem(), true, false);
+			});
+
+			Assert.Equal(new[] { pump, valve }, tab.ItemList);
+		}
 	}
 }
