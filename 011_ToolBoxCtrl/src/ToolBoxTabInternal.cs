@@ -133,7 +133,7 @@ namespace ToolBoxCtrl
 		{
 			try
 			{
-				this.AutoScrollPosition	= new Point( 0, this.AutoScrollPosition.Y + nDelta );
+				this.AutoScrollPosition	= new Point( 0, -this.AutoScrollPosition.Y + nDelta );
 				this.Invalidate();
 			}
 			catch( System.Exception ex ) 
@@ -236,7 +236,10 @@ namespace ToolBoxCtrl
 					// tab.
 					if( m_owner.Selected && item.Selected )
 					{
-						dc.FillRectangle( new SolidBrush( aDrag ), item.Bounds );
+						using( SolidBrush brDrag = new SolidBrush( aDrag ) )
+						{
+							dc.FillRectangle( brDrag, item.Bounds );
+						}
 						ControlPaint.DrawFocusRectangle( dc, item.Bounds );
 					}
 					if( item == m_itemDragHover )
@@ -302,19 +305,24 @@ namespace ToolBoxCtrl
 					// Draw description
 					if( ToolBox.ItemViewType.eIconsOnly != ivt )
 					{
-						dc.DrawString( item.Description, font, new SolidBrush( Color.Black ), item.TitleTextBounds, sf );
+						dc.DrawString( item.Description, font, Brushes.Black, item.TitleTextBounds, sf );
 					}
 				}
 
 				// Catalogue not found
 				if( m_owner.DatabaseNotFound )
 				{
+					font.Dispose();
+					sf.Dispose();
 					font	= new Font( "Arial", 10.0f, FontStyle.Bold );
 					sf		= new StringFormat();
 					sf.Trimming			= StringTrimming.EllipsisWord;
 					sf.LineAlignment	= StringAlignment.Center;
-					dc.DrawString( "Cannot locate database " + m_owner.DatabasePath, font, new SolidBrush( Color.Black ), this.ClientRectangle, sf );
+					dc.DrawString( "Cannot locate database " + m_owner.DatabasePath, font, Brushes.Black, this.ClientRectangle, sf );
 				}
+
+				font.Dispose();
+				sf.Dispose();
 
 				// Pass to the base class
 				base.OnPaint( e );
@@ -807,7 +815,7 @@ namespace ToolBoxCtrl
 				{
 					// Find items in pass 0
 					itemList	= new List<ToolBoxItem>();
-					foreach( ToolBoxItem item in m_owner.ItemList )
+					foreach( ToolBoxItem item in m_owner.DisplayedItemList )
 					{
 						// Find items in same row
 						if( nPass == 0 )
@@ -1254,6 +1262,7 @@ namespace ToolBoxCtrl
 												itemNew.Description	= frm.IconName;
 												itemNew.Name		= frm.IconName;
 											}
+											frm.Dispose();
 										}
 									}
 								}
@@ -1269,7 +1278,7 @@ namespace ToolBoxCtrl
 					}
 					else if( dataObject.GetDataPresent( DataFormats.Bitmap ) )
 					{
-						Image	image	= Clipboard.GetImage();
+						Image	image	= dataObject.GetData( DataFormats.Bitmap ) as Image;
 						if( image != null )
 						{
 							itemDrop	= HitTest( ptDrop );
@@ -1391,16 +1400,16 @@ namespace ToolBoxCtrl
 				//
 				bool	bClearFilter= false;
 				string	strFilter	= m_owner.GetCategoryFilter();
-				// The prompt is offered only for outside items, and only when their category
-				// differs case-sensitively from an active filter, since otherwise the new item
-				// would be hidden at once.
+				// The prompt is offered only for outside items, and only when an active filter
+				// would hide the new item at once.
 				if( strFilter.Length > 0 & bDropFilter )
 				{
 					// A catagory filter is in use
 					// Give the user the option to remove the filter string
 					if( itemNew != null )
 					{
-						if( string.Compare( itemNew.Category, strFilter ) != 0 )
+						bool bShownAsNoCategory	= 0 == string.Compare( "!<=!!!NOCATEGORYFILTER!!!}}#", strFilter ) && string.IsNullOrEmpty( itemNew.Category );
+						if( !bShownAsNoCategory && string.Compare( itemNew.Category, strFilter, true ) != 0 )
 						{
 							string msg	= "";
 							if( string.IsNullOrEmpty( itemNew.Category ) )
@@ -1545,6 +1554,7 @@ namespace ToolBoxCtrl
                     FrmItemProperties frm	= new FrmItemProperties(m_owner.ItemSelected, m_owner.ReadOnly);
 
                     frm.ShowDialog();
+                    frm.Dispose();
 
                     SaveData();
 
@@ -1677,7 +1687,7 @@ namespace ToolBoxCtrl
 			try
 			{
 				// Delete follows the same confirmed path as the menu entry.
-				if( e.KeyCode == Keys.Delete )
+				if( e.KeyCode == Keys.Delete && m_owner != null && !m_owner.ReadOnly )
 				{
 					OnDeleteItem();
 				}
@@ -1798,6 +1808,7 @@ namespace ToolBoxCtrl
 								}
 							}
 						}
+						sfd.Dispose();
 					}
 				}
 			}
@@ -1843,6 +1854,7 @@ namespace ToolBoxCtrl
                             OnTabSelected();
                         }
                     }
+                    frm.Dispose();
                 }
             }
             catch (System.Exception ex)
