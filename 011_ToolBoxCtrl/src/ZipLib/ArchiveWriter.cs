@@ -31,12 +31,11 @@ namespace ZipLib
     {}
 
     /// <summary>
-    /// The finalizer runs Close so an archive that was never closed still gets its central
-    /// directory written.
+    /// The finalizer does not touch the streams, which may already be finalized; callers must
+    /// call Close so the central directory gets written.
     /// </summary>
     ~ArchiveWriter()
     {
-      Close();
     }
 
     /// <summary>
@@ -86,18 +85,23 @@ namespace ZipLib
     {
       try
       {
-        if(m_zipStream != null)
+        try
         {
-		  // Finish writes the central directory; without it the archive cannot be read.
-		  m_zipStream.Finish();
-		  m_zipStream.Close();
-		  m_zipStream = null;
-		}
-
-        if(m_zipFileStream != null)
+          if(m_zipStream != null)
+          {
+		    // Finish writes the central directory; without it the archive cannot be read.
+		    m_zipStream.Finish();
+		    m_zipStream.Close();
+		    m_zipStream = null;
+		  }
+        }
+        finally
         {
-          m_zipFileStream.Close();
-          m_zipFileStream = null;
+          if(m_zipFileStream != null)
+          {
+            m_zipFileStream.Close();
+            m_zipFileStream = null;
+          }
         }
       }
       catch(Exception ex)
@@ -120,12 +124,20 @@ namespace ZipLib
         // Open the file and read it into the buffer
         System.IO.FileStream fs = System.IO.File.Open(strPathToFile,
           System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read);
-        long lSize = fs.Length;
-        // The whole file is loaded into memory, so file size is bounded by what one byte array can
-        // hold.
-        byte[] abBuff = new byte[lSize];
-        fs.Read(abBuff, 0, abBuff.Length);
-        fs.Close();
+        long lSize;
+        byte[] abBuff;
+        try
+        {
+          lSize = fs.Length;
+          // The whole file is loaded into memory, so file size is bounded by what one byte array can
+          // hold.
+          abBuff = new byte[lSize];
+          fs.Read(abBuff, 0, abBuff.Length);
+        }
+        finally
+        {
+          fs.Close();
+        }
 
         // Add the file to the zip archive
 		ZipEntry ze = new ZipEntry(strName);
