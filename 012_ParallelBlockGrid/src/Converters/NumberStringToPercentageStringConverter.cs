@@ -103,13 +103,18 @@ namespace ParallelBlockGrid.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            float f = 0;
+            double f = 0;
             // Null becomes an empty string, which fails to parse and throws.
             string val = value != null ? value.ToString() : String.Empty;
-            // Only "%" is stripped, so text still carrying a volume/time suffix does not parse.
-            val = val.Replace("%", "");
+            // The "%" sign and any volume/time suffix after the number are stripped.
+            val = val.Replace("%", "").Trim();
+            int nSuffix = val.IndexOf(' ');
+            if (-1 != nSuffix)
+            {
+                val = val.Substring(0, nSuffix);
+            }
             // Parsing uses the current culture, not the culture argument.
-            if (!float.TryParse(val, out f))
+            if (!double.TryParse(val, out f))
             {
                 f = 0;
                 // The thrown message is what the user sees on invalid input.
@@ -121,7 +126,7 @@ namespace ParallelBlockGrid.Converters
                 return (double) f;
             }
 
-            return f;
+            return (float) f;
         }
     }
 }
