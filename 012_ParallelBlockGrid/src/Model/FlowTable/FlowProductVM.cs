@@ -195,8 +195,8 @@ namespace ParallelBlockGrid.Model.FlowTable
       // public methods
         public void LoadFromXML(XmlNode nodeTable, bool bIsUpdate = false)
         {
-            // Any exception is written to trace and swallowed, so fields and lists read before the
-            // failure keep their new values while the rest keep their old ones.
+            // Any exception is written to trace and passed on to the caller; fields and lists read
+            // before the failure keep their new values while the rest keep their old ones.
             try
             {
                 int tableID = 0;
@@ -247,6 +247,7 @@ namespace ParallelBlockGrid.Model.FlowTable
             catch (System.Exception exc)
             {
                 System.Diagnostics.Trace.WriteLine(exc.Message + exc.StackTrace);
+                throw;
             }
         }
 
