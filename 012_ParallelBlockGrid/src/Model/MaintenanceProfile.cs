@@ -133,7 +133,7 @@ namespace ParallelBlockGrid.Model
         // Serialization - see TaggedObject.cs as well
 
         /// <summary>
-        /// Overriden so the description is read from the inner text
+        /// Overriden so the description is read from the Description attribute
         /// of the MaintenanceProfile node.
         /// </summary>
         /// <param name="node"></param>
@@ -143,9 +143,10 @@ namespace ParallelBlockGrid.Model
             {
                 base.LoadFromXML(node);
 
-                // Reads the description from the node's inner text, while SaveToXML writes it to
-                // the Description attribute.
-                this.m_strDescription = node.InnerText;
+                // Reads the description from the Description attribute written by SaveToXML,
+                // falling back to the node's inner text when the attribute is absent.
+                XmlAttribute attrDesc = node.Attributes[MaintenanceProfile.DESCDATA_MAINTENANCEPROFILE_DESCRIPTION];
+                this.m_strDescription = (null != attrDesc) ? attrDesc.Value : node.InnerText;
             }
             catch (Exception e)
             {
@@ -225,8 +226,12 @@ namespace ParallelBlockGrid.Model
             if (null != otherProfile)
             {
                 // Order is None first, then Create/Edit..., then real profiles by Description. Two
-                // None entries still give -1 both ways, so their relative order is not stable.
-                if (this.EntryTypeProp == EntryType.eNoneEntry)
+                // entries of the same placeholder kind compare equal.
+                if (this.EntryTypeProp == otherProfile.EntryTypeProp && this.EntryTypeProp != EntryType.eMaintenanceProfile)
+                {
+                    return 0;
+                }
+                else if (this.EntryTypeProp == EntryType.eNoneEntry)
                 {
                     return -1;
                 }
