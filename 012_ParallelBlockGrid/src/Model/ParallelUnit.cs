@@ -730,7 +730,7 @@ namespace ParallelBlockGrid.Model
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.Message + ex.StackTrace);
-                MessageBox.Show(ex.Message, ParallelBlockGridCtrl.ProductName);
+                throw;
             }
             finally
             {
@@ -811,7 +811,7 @@ namespace ParallelBlockGrid.Model
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.Message + ex.StackTrace);
-                MessageBox.Show(ex.Message, ParallelBlockGridCtrl.ProductName);
+                throw;
             }
         }
 
