@@ -136,7 +136,7 @@ namespace ParallelBlockGrid.Model
             {
                 _bLoadingFromXML = true;
 
-                // Each date part defaults to 1, so a node with no date attributes loads as
+                // Year, month and day default to 1 and the hour to 0, so a node with no date attributes loads as
                 // midnight of 1 January of year 1.
                 int nYear = 0;
                 int nMonth = 0;
@@ -145,7 +145,7 @@ namespace ParallelBlockGrid.Model
                 XMLUtils.GetAttributeValue(nodeTransient, DESCDATA_YEAR, ref nYear, 1);
                 XMLUtils.GetAttributeValue(nodeTransient, DESCDATA_MONTH, ref nMonth, 1);
                 XMLUtils.GetAttributeValue(nodeTransient, DESCDATA_DAY, ref nDay, 1);
-                XMLUtils.GetAttributeValue(nodeTransient, DESCDATA_HOUR, ref nHour, 1);
+                XMLUtils.GetAttributeValue(nodeTransient, DESCDATA_HOUR, ref nHour, 0);
                 // Out-of-range parts, such as month 13 or hour 24, make the constructor throw; the
                 // catch reports it and the status and value are then left unread.
                 _dtDate = new DateTime(nYear, nMonth, nDay, nHour, 0, 0);
