@@ -275,7 +275,10 @@ namespace ParallelBlockGrid.Model
         public TransientRow AddNewTransientRow()
         {
             TransientRow newRow = InitializeNewTransientRow();
-            Add(newRow);
+            if (newRow != null)
+            {
+                Add(newRow);
+            }
             return newRow;
         }
         public void PostCommandToCommandSource(uint cmdID)
