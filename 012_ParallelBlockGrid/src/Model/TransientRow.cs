@@ -273,7 +273,10 @@ namespace ParallelBlockGrid.Model
             double parallelCapPer = 0;
 
             //Determine how much 1 Percent is when block is at its capacity
-            parallelCapPer = 100 / (_block.VolumetricCapacity);
+            if (0.0 != _block.VolumetricCapacity)
+            {
+                parallelCapPer = 100 / (_block.VolumetricCapacity);
+            }
 
             var getAllActive = (from u in this.ParallelUnits
                                 where (int)(ParallelUnit.UnitModeType.eActive) == u.ModeTypeInt
