@@ -290,8 +290,8 @@ namespace ParallelBlockGrid.Model
                     phaseFlow = this._unit.Block.PhaseFlowTable;
                 }
 
-                // _unit is dereferenced here without the null check used above.
-                DateTime? dateOut = _unit.PhaseOutTime;
+                // _unit may be null for cells built with the default constructor.
+                DateTime? dateOut = (null != this._unit) ? (DateTime?)this._unit.PhaseOutTime : null;
 
                 if ( 0 != this.Rate && null != phaseFlow )
                 {
