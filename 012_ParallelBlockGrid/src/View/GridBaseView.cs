@@ -73,7 +73,7 @@ namespace ParallelBlockGrid.View
                                     {
                                         StringPasteValidate(cvh, validatingPastePhase, bRequiredField, ref errorsFound);
                                     }
-                                    else if (typeof(DateTime) == targetFieldType)
+                                    else if (typeof(DateTime) == targetFieldType || typeof(Nullable<DateTime>) == targetFieldType)
                                     {
                                         DatePasteValidate(cvh, validatingPastePhase, bRequiredField, ref errorsFound);
                                     }
