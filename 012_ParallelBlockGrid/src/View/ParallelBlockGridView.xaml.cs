@@ -67,6 +67,8 @@ public partial class ParallelBlockGridView : GridBaseView {
     /// </summary>
     private Infragistics.Windows.DataPresenter.XamDataGrid _dataPresenter;
 
+    private static bool s_bCheckEditorHandlerRegistered;
+
     /// <summary>
     /// Typed access to the DataContext. The getter yields null when the context is not a
     /// ParallelBlockGridViewModel, and the setter replaces the context, which raises
@@ -111,7 +113,10 @@ get {
         // Registers a class-level handler for every check editor's value change, so checkbox cells
         // commit as soon as they are toggled. Because it is registered per class, it also fires
         // for check editors outside this grid.
-        System.Windows.EventManager.RegisterClassHandler(typeof(Infragistics.Windows.Editors.XamCheckEditor), Infragistics.Windows.Editors.ValueEditor.ValueChangedEvent, new System.Windows.RoutedPropertyChangedEventHandler<object>(OnCheckBoxValueChanged));
+        if (!s_bCheckEditorHandlerRegistered) {
+            s_bCheckEditorHandlerRegistered = true;
+            System.Windows.EventManager.RegisterClassHandler(typeof(Infragistics.Windows.Editors.XamCheckEditor), Infragistics.Windows.Editors.ValueEditor.ValueChangedEvent, new System.Windows.RoutedPropertyChangedEventHandler<object>(OnCheckBoxValueChanged));
+        }
         this._dataPresenter = this._grid;
         this._grid.Grouped += new System.EventHandler<Infragistics.Windows.DataPresenter.Events.GroupedEventArgs>(m_grid_Grouped);
         this._grid.Sorted += new System.EventHandler<Infragistics.Windows.DataPresenter.Events.SortedEventArgs>(m_grid_Sorted);
@@ -140,6 +145,7 @@ get {
         Infragistics.Windows.Editors.ComboBoxItemsProvider cbip = (_grid.Resources["cbipModeTypes"] as Infragistics.Windows.Editors.ComboBoxItemsProvider);
         if (cbip != null) {
             cbip.Items.Clear();
+            if (ViewModel != null)
             foreach (string strMode in ViewModel.UnitModes) {
                 cbip.Items.Add(new Infragistics.Windows.Editors.ComboBoxDataItem(strMode, strMode));
             }
@@ -147,6 +153,7 @@ get {
         cbip = (_grid.Resources["cbipRateFormats"] as Infragistics.Windows.Editors.ComboBoxItemsProvider);
         if (cbip != null) {
             cbip.Items.Clear();
+            if (ViewModel != null)
             foreach (string strRateFormat in ViewModel.RateFormats) {
                 cbip.Items.Add(new Infragistics.Windows.Editors.ComboBoxDataItem(strRateFormat, strRateFormat));
             }
