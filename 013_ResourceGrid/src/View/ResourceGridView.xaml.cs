@@ -579,12 +579,17 @@ namespace ResourceGrid.View
                     // 900 with a find window 400 wide gives xdif 400, halfxdif 200 and Left 300.
                     // Top is worked out the same way. If GetWindowRect fails, the default startup
                     // location is kept.
-                    int xdif = LargeRC.Right - LargeRC.Left - (int)m_winFind.Width;
+                    // The rectangle is in device pixels, so it is converted to device-independent
+                    // units first.
+                    Matrix mtxFromDevice = PresentationSource.FromVisual(this)?.CompositionTarget?.TransformFromDevice ?? Matrix.Identity;
+                    Point ptTopLeft = mtxFromDevice.Transform(new Point(LargeRC.Left, LargeRC.Top));
+                    Point ptBottomRight = mtxFromDevice.Transform(new Point(LargeRC.Right, LargeRC.Bottom));
+                    int xdif = (int)(ptBottomRight.X - ptTopLeft.X) - (int)m_winFind.Width;
                     int halfxdif = xdif / 2;
-                    int ydif = LargeRC.Bottom - LargeRC.Top - (int)m_winFind.Height;
+                    int ydif = (int)(ptBottomRight.Y - ptTopLeft.Y) - (int)m_winFind.Height;
                     int halfydif = ydif / 2;
-                    m_winFind.Left = LargeRC.Left + halfxdif;
-                    m_winFind.Top = LargeRC.Top + halfydif;
+                    m_winFind.Left = ptTopLeft.X + halfxdif;
+                    m_winFind.Top = ptTopLeft.Y + halfydif;
                 }
                 m_winFind.Show();
             }
@@ -809,7 +814,7 @@ namespace ResourceGrid.View
                     (sender as CellValuePresenter)?.StartEditMode();
                     if (cvp.Editor is XamCheckEditor)
                     {
-                        bool bValue = (bool)cvp.Value;
+                        bool bValue = cvp.Value != null && (bool)cvp.Value;
                         bValue = !bValue;
                         cvp.Value = bValue;
                     }
