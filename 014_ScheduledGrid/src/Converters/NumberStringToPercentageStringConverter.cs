@@ -47,10 +47,10 @@ namespace ScheduledGrid.Converters
             }
             else
             {
-                // A double target gets a widened double; any other target type receives the float
-                // as is.
+                // A double target gets the text parsed again at double precision; any other target
+                // type receives the float as is.
                 if (targetType == typeof(double))
-                    return (double)number;
+                    return double.Parse(strOper);
                 else
                     return number;
             }
