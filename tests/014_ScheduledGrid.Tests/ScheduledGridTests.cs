@@ -6,6 +6,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml;
 using ScheduledGrid.Model;
 using Xunit;
 
@@ -30,6 +31,48 @@ namespace ScheduledGrid.Tests
             ScheduledActivity activity = viewModel.Single(a => 103 == a.Tag);
             Assert.Equal(new DateTime(2024, 9, 1, 1, 0, 0), activity.StartDate);
             Assert.Equal(501, Assert.Single(activity.Triggers.Triggers).Tag);
+        }
+
+        [Fact]
+        public void PlaceholderEntriesCompareEqualToTheirOwnKind()
+        {
+            IComparable[] placeholders =
+            {
+                new MaintenanceProfile { EntryTypeProp = MaintenanceProfile.EntryType.eNoneEntry },
+                new MaintenanceProfile { EntryTypeProp = MaintenanceProfile.EntryType.eCreateEntry },
+                new DistributionTable { EntryTypeProp = DistributionTable.EntryType.eNoneEntry },
+                new Category { EntryTypeProp = Category.EntryType.eNoneEntry },
+                new Category { EntryTypeProp = Category.EntryType.eCreateEntry },
+                new ActivityReferenceCode { EntryTypeProp = ActivityReferenceCode.EntryType.eNoneEntry },
+                new ActivityReferenceCode { EntryTypeProp = ActivityReferenceCode.EntryType.eCreateEntry },
+            };
+            foreach (IComparable placeholder in placeholders)
+            {
+                Assert.Equal(0, placeholder.CompareTo(placeholder));
+            }
+        }
+
+        [Fact]
+        public void SavedTablesAndProfilesLoadBackWithTheirDescription()
+        {
+            DistributionTable table = new DistributionTable();
+            table.SetDescription("Overhaul durations");
+            DistributionTable tableLoaded = new DistributionTable();
+            tableLoaded.LoadFromXML(Root(table.SaveToXML()));
+            Assert.Equal("Overhaul durations", tableLoaded.Description);
+
+            MaintenanceProfile profile = new MaintenanceProfile();
+            profile.SetDescription("Day shift crew");
+            MaintenanceProfile profileLoaded = new MaintenanceProfile();
+            profileLoaded.LoadFromXML(Root(profile.SaveToXML()));
+            Assert.Equal("Day shift crew", profileLoaded.Description);
+        }
+
+        private static XmlNode Root(string strXml)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(strXml);
+            return doc.DocumentElement;
         }
     }
 }

@@ -76,9 +76,10 @@ namespace ScheduledGrid.Model
 			try
 			{
 				base.LoadFromXML(node);
-				// The description is taken from the inner text here, but SaveToXML writes it as an
-				// attribute instead.
-				m_strDescription	= node.InnerText;
+				// The description is read from the attribute that SaveToXML writes, falling back to
+				// the inner text when the attribute is absent.
+				XmlAttribute descAttr = node.Attributes?[DESCDATA_DISTRIBUTIONTABLE_DESCRIPTION];
+				m_strDescription	= descAttr != null ? descAttr.Value : node.InnerText;
                 int nKind = -1;
                 // When the attribute is absent, nKind stays -1 and the kind becomes eUnknown. Any
                 // other integer is cast without a range check.
@@ -147,7 +148,7 @@ namespace ScheduledGrid.Model
 			{
 				// Plop them at the front
 				if (EntryTypeProp == EntryType.eNoneEntry)
-					return -1;
+					return other.EntryTypeProp == EntryType.eNoneEntry ? 0 : -1;
 				// A None entry sorts before every real table; real tables sort by description.
 				if (other.EntryTypeProp == EntryType.eNoneEntry)
 					return 1;
