@@ -116,9 +116,10 @@ namespace ScheduledGrid.Model
             try
             {
                 base.LoadFromXML(node);
-                // On load the description comes from the element's inner text, but on save it is
-                // written to a "Description" attribute. The two forms differ.
-                m_strDescription = node.InnerText;
+                // The description is read from the attribute that SaveToXML writes, falling back to
+                // the inner text when the attribute is absent.
+                XmlAttribute descAttr = node.Attributes?[DESCDATA_MAINTENANCEPROFILE_DESCRIPTION];
+                m_strDescription = descAttr != null ? descAttr.Value : node.InnerText;
             }
             catch (System.Exception ex)
             {
@@ -196,7 +197,7 @@ namespace ScheduledGrid.Model
                 // For example, None, Create/Edit..., "Brakes" and "Wheels" sort in that order.
                 if (EntryTypeProp == EntryType.eNoneEntry)
                 {
-                    return -1;
+                    return code.EntryTypeProp == EntryType.eNoneEntry ? 0 : -1;
                 }
                 else if (code.EntryTypeProp == EntryType.eNoneEntry)
                 {
@@ -204,7 +205,7 @@ namespace ScheduledGrid.Model
                 }
                 else if (EntryTypeProp == EntryType.eCreateEntry)
                 {
-                    return -1;
+                    return code.EntryTypeProp == EntryType.eCreateEntry ? 0 : -1;
                 }
                 else if (code.EntryTypeProp == EntryType.eCreateEntry)
                 {
