@@ -450,9 +450,9 @@ namespace ScheduledGrid.Model
 		{
 			try {
 				base.LoadFromXML(node);
-				// This throws if no maintenance profile is linked. The exception is caught and
-				// shown below.
-				m_strMaintenanceProfile = m_maintenanceProfile.Description;
+				// When no maintenance profile is linked, the name is left empty.
+				// Other exceptions are caught and shown below.
+				m_strMaintenanceProfile = (null != m_maintenanceProfile) ? m_maintenanceProfile.Description : "";
 			} catch (Exception theException) {
 				Trace.WriteLine(theException.Message + theException.StackTrace);
 				MessageBox.Show(theException.Message, ScheduledGridCtrl.ProductName);
@@ -522,8 +522,8 @@ namespace ScheduledGrid.Model
 			string strError = "";
 
 			if (DescriptionProperty == strColumnName){
-				if (m_strDescription.Length > kDefaultDescriptionLength) {
-					strError = "Description cannot be longer than " + kDefaultDescriptionLength + " characters";
+				if (m_strDescription.Length > DescriptionMaxLength) {
+					strError = "Description cannot be longer than " + DescriptionMaxLength + " characters";
 				}
 			} else if (ActivityTypeProperty == strColumnName) {
 				if (HierTypeConstants.kHIERTYPE_INVALID == ScheduledGridViewModel.GetHierTypeFromActivityType(m_strActivityType)) {
@@ -1123,14 +1123,12 @@ namespace ScheduledGrid.Model
 					// hours.
 					nHour = 1;
 				}
-				string strNewDateText = dtNewStart.ToString("d MMMM yyyy HH:mm:00");
+				string strNewDateText = new DateTime(nYear, nMonth, nDay, nHour, 0, 0).ToString("d MMMM yyyy HH:mm:00");
 				string strMessageBoxText = string.Format("You have changed the activity frequency.  Do you want the activity start time to be adjusted to {0} ?", strNewDateText);
 
 				if (System.Windows.Forms.DialogResult.Yes == System.Windows.Forms.MessageBox.Show(strMessageBoxText, "Adjust start time", System.Windows.Forms.MessageBoxButtons.YesNo)) {
-					// The prompt text shows the computed hour and :00 minutes. The stored date
-					// uses nHour, which can differ for years, weeks and days, and always has
-					// minute 1.
-					StartDate = new DateTime(nYear, nMonth, nDay, nHour, 1, 0);
+					// The stored date matches the prompt text: it uses nHour and :00 minutes.
+					StartDate = new DateTime(nYear, nMonth, nDay, nHour, 0, 0);
 				}
 			} catch (Exception theException) {
 				Trace.WriteLine(theException.Message + theException.StackTrace);
