@@ -25,8 +25,8 @@ namespace ScheduledGrid.Model
         {
             m_viewModel = viewModel;
             m_scheduledActivity = scheduledActivity;
-            // The activity hears every change to the initial list; a collection assigned later
-            // through the Triggers setter is not subscribed.
+            // The activity hears every change to the list; the Triggers setter moves this
+            // subscription to a collection assigned later.
             m_listTriggers.CollectionChanged += scheduledActivity.Triggers_CollectionChanged;
         }
 
@@ -41,7 +41,11 @@ namespace ScheduledGrid.Model
             }
             set
             {
+                if (m_listTriggers != null)
+                    m_listTriggers.CollectionChanged -= m_scheduledActivity.Triggers_CollectionChanged;
                 m_listTriggers = value;
+                if (m_listTriggers != null)
+                    m_listTriggers.CollectionChanged += m_scheduledActivity.Triggers_CollectionChanged;
             }
         }
 
