@@ -147,17 +147,18 @@ namespace ScheduledGrid.Model
                 // callers only reach this with a known type.
                 switch (m_triggerType)
                 {
-                    case TriggerType.eConditional: uri = new Uri("/ScheduledGridCtrl;component/res/add.png", UriKind.Relative);
+                    case TriggerType.eConditional: uri = new Uri("/ScheduledGridCtrl;component/res/type_ce.bmp", UriKind.Relative);
                                                     break;
                     case TriggerType.eSubnetworkOpening: uri = new Uri("/ScheduledGridCtrl;component/res/type_subnet.bmp", UriKind.Relative);   break;
                     case TriggerType.ePlannedRenewalInit: uri = new Uri("/ScheduledGridCtrl;component/res/type_pr_init.bmp", UriKind.Relative); break;
                     case TriggerType.ePlannedRenewalAffected: uri = new Uri("/ScheduledGridCtrl;component/res/type_pr_aff.bmp", UriKind.Relative);  break;                 
                 }
-                // The stream is disposed right after decoding, which System.Drawing normally
-                // expects to stay open for the image's lifetime; the cached image outlives it.
+                // The stream is disposed right after decoding; the cached image is a copy that no
+                // longer depends on it.
                 using (Stream strm = System.Windows.Application.GetResourceStream(uri).Stream)
+                using (System.Drawing.Image imgDecoded = System.Drawing.Image.FromStream(strm))
                 {
-                    img = System.Drawing.Image.FromStream(strm);
+                    img = new System.Drawing.Bitmap(imgDecoded);
                 }
                 s_dictTypeImages[m_triggerType] = img;      //缓存
             }
