@@ -75,7 +75,10 @@ namespace ScheduledGrid
             bool bRet = false;
             try
             {
-                m_rkAppSettings = Registry.CurrentUser.CreateSubKey(strKey);
+                RegistryKey rkNew = Registry.CurrentUser.CreateSubKey(strKey);
+                if (m_rkAppSettings != null)
+                    m_rkAppSettings.Close();
+                m_rkAppSettings = rkNew;
                 bRet = m_rkAppSettings != null;
             }
             catch (Exception ex)
@@ -107,13 +110,12 @@ namespace ScheduledGrid
                 return key.GetValue(strValueName);
         }
         /// <summary>
-        /// A null key yields null here, not objDefault, so callers must still handle null even when
-        /// they pass a default.
+        /// A null key yields objDefault here, as does a missing value.
         /// </summary>
         public Object GetValue(RegistryKey key, string strValueName, Object objDefault)
         {
             if (key == null)
-                return null;
+                return objDefault;
             else
                 return key.GetValue(strValueName, objDefault);
         }
