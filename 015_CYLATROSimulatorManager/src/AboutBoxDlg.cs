@@ -230,6 +230,7 @@ namespace CYLATRO.SimulatorManager
 			// corner of the client area, and a new brush is built on every repaint.
 			System.Drawing.Drawing2D.LinearGradientBrush brush = new System.Drawing.Drawing2D.LinearGradientBrush(this.ClientRectangle, Color.White, Color.Silver, System.Drawing.Drawing2D.LinearGradientMode.ForwardDiagonal);
 			e.Graphics.FillRectangle(brush, this.ClientRectangle);
+			brush.Dispose();
 		}
 	}
 }
