@@ -149,17 +149,17 @@ namespace CYLATRO.SimulatorManager
 					if (null != activeFlowSection)
 					{
 						PrepareFlowSection(ref activeFlowSection);
-						// Near the start of a section (under 25% in), the next section is also
-						// prepared, and near the end (over 75%) the prior one is; the id-based
-						// version below pairs them the other way round.
-						if (Utils.PercentageIntoRange(activeFlowSection.FirstTime, activeFlowSection.LastTime, time) < 0.25f)
+						// Near the end of a section (over 75% in), the next section is also
+						// prepared, and near the start (under 25%) the prior one is, as in the
+						// id-based version below.
+						if (Utils.PercentageIntoRange(activeFlowSection.FirstTime, activeFlowSection.LastTime, time) > 0.75f)
 						{
 							if (null != nextFlowSection)
 							{
 								PrepareFlowSection(ref nextFlowSection);
 							}
 						}
-						else if (Utils.PercentageIntoRange(activeFlowSection.FirstTime, activeFlowSection.LastTime, time) > 0.75f)
+						else if (Utils.PercentageIntoRange(activeFlowSection.FirstTime, activeFlowSection.LastTime, time) < 0.25f)
 						{
 							if (null != priorFlowSection)
 							{
@@ -174,14 +174,14 @@ namespace CYLATRO.SimulatorManager
 					if (null != activeEventSection)
 					{
 						PrepareEventSection(ref activeEventSection);
-						if (Utils.PercentageIntoRange(activeEventSection.FirstTime, activeEventSection.LastTime, time) < 0.25f)
+						if (Utils.PercentageIntoRange(activeEventSection.FirstTime, activeEventSection.LastTime, time) > 0.75f)
 						{
 							if (null != nextEventSection)
 							{
 								PrepareEventSection(ref nextEventSection);
 							}
 						}
-						else if (Utils.PercentageIntoRange(activeEventSection.FirstTime, activeEventSection.LastTime, time) > 0.75f)
+						else if (Utils.PercentageIntoRange(activeEventSection.FirstTime, activeEventSection.LastTime, time) < 0.25f)
 						{
 							if (null != priorEventSection)
 							{
@@ -379,16 +379,16 @@ namespace CYLATRO.SimulatorManager
 				// stays as it was.
 				if (null != (foundEvent = cycleData.GetActiveEvents(this.currentEvent, this.activeEvents)))
 				{
-					this.currentTime = foundEvent.GetEventTime(eventId);
+					this.currentTime = foundEvent.GetEventTime(this.currentEvent);
 				}
 				else if (this.activeEvents.Count > 0)
 				{
-					this.currentTime = activeEvents[0].GetEventTime(eventId);
+					this.currentTime = activeEvents[0].GetEventTime(this.currentEvent);
 				}
 				else
 				{
 					float	foundTime;
-					if ((foundTime = this.cycleData.GetFlowTimeAtEvent(eventId)) >= 0f)
+					if ((foundTime = this.cycleData.GetFlowTimeAtEvent(this.currentEvent)) >= 0f)
 					{
 						this.currentTime = foundTime;
 					}
@@ -441,8 +441,9 @@ namespace CYLATRO.SimulatorManager
 				this.totalNumberOfEvents = this.cycleData.CountEvents();
 			}
 
-			// Changing the cycle does not refresh the time, the event or the active sets; they
-			// still describe the previous cycle until one of them is set again.
+			// The time, the event and the active sets are refreshed against the new cycle.
+			this.OnTimeChanged(this.currentTime, true);
+
 			if (CycleChanged != null)
 			{
 				CycleChanged(this, this.currentCycle);

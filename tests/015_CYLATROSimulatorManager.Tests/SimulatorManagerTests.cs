@@ -104,6 +104,32 @@ namespace SimulatorManager.Tests
         }
 
         [Fact]
+        public void AnimationPlayback_SwitchingCycleOrPassingTheLastEvent_KeepsTimeAndActiveEventsInStep()
+        {
+            ResultsManager manager = new ResultsManager();
+            manager.HierTypeCollection.Add(new DocHierTypeCollectionItem { Tag = 201, TagParent = 1, TypeID = HierTypeConstants.kHIERTYPE_UFMOD, Reference = "12", Description = "Seal leak" });
+            foreach (string strLine in File.ReadLines(s_strSample).Where(l => l.StartsWith("  96:") || l.StartsWith(" 701:")))
+            {
+                Assert.True(manager.InterpretSimulatorDataLine(strLine), strLine);
+            }
+            manager.AnimationData[2] = new AnimationCycle(2);
+
+            AnimationManager animation = new AnimationManager(manager);
+            animation.CurrentTime = 2.7f;
+            Assert.Single(animation.ActiveEvents);
+            animation.Cycle = 2;
+            Assert.Empty(animation.ActiveEvents);
+            animation.Cycle = 1;
+            Assert.Single(animation.ActiveEvents);
+
+            // An id past the last one is clamped to it (the repair's stop), and the time follows.
+            animation.MaximumId = 3;
+            animation.CurrentEvent = 99;
+            Assert.Equal(3, animation.CurrentEvent);
+            Assert.Equal(2.9f, animation.CurrentTime);
+        }
+
+        [Fact]
         public void BufferAverageVolumeLines_ReachTheAveragesReaderOfTheBufferStatisticsInterpreter()
         {
             ResultsManager manager = new ResultsManager();
