@@ -86,9 +86,9 @@ namespace CYLATRO.SimulatorManager
 			if (m_nCount == m_nCapacity)
 			{
 				// Capacity doubles when full, for example 16, 32, 64, giving amortized
-				// constant-time appends; a capacity of 0 after TrimToSize on an empty list stays 0
-				// and the write below then throws.
-				m_nCapacity = m_nCapacity * 2;
+				// constant-time appends; a capacity of 0 after TrimToSize on an empty list starts
+				// again from the initial capacity.
+				m_nCapacity = (m_nCapacity == 0) ? kINITIALCAPACITY : m_nCapacity * 2;
 				m_strArray = (string[]) ArrayUtils.Resize(m_strArray,m_nCapacity);
 			}
 			
@@ -150,7 +150,7 @@ namespace CYLATRO.SimulatorManager
 
 		public void TrimToSize()
 		{
-			// This can set capacity to 0, after which Add doubles 0 and cannot grow.
+			// This can set capacity to 0, after which Add starts again from the initial capacity.
 			SetCapacity(m_nCount);
 		}
 
@@ -385,7 +385,7 @@ namespace CYLATRO.SimulatorManager
 		{
 			if (m_nCount == m_nCapacity)
 			{
-				m_nCapacity = m_nCapacity * 2;
+				m_nCapacity = (m_nCapacity == 0) ? kINITIALCAPACITY : m_nCapacity * 2;
 				m_bArray = (bool[]) ArrayUtils.Resize(m_bArray,m_nCapacity);
 			}
 			
@@ -668,7 +668,7 @@ namespace CYLATRO.SimulatorManager
 		{
 			if (m_nCount == m_nCapacity)
 			{
-				m_nCapacity = m_nCapacity * 2;
+				m_nCapacity = (m_nCapacity == 0) ? kINITIALCAPACITY : m_nCapacity * 2;
 				m_nArray = (short[]) ArrayUtils.Resize(m_nArray,m_nCapacity);
 			}
 			

@@ -162,6 +162,35 @@ namespace SimulatorManager.Tests
         }
 
         [Fact]
+        public void TypedLists_TrimmedWhileEmpty_GrowAgain_AndARangedSearchReachesTheLastItem()
+        {
+            StringArrayList strings = new StringArrayList();
+            BoolArrayList flags = new BoolArrayList();
+            ShortArrayList shorts = new ShortArrayList();
+            AnimationEventArrayList events = new AnimationEventArrayList();
+            FlowPointArrayList points = new FlowPointArrayList();
+            strings.TrimToSize();
+            flags.TrimToSize();
+            shorts.TrimToSize();
+            events.TrimToSize();
+            points.TrimToSize();
+
+            strings.Add("a");
+            flags.Add(true);
+            shorts.Add(7);
+            AnimationEvent first = new AnimationEvent(), last = new AnimationEvent();
+            events.Add(first);
+            events.Add(last);
+            points.Add(new FlowPoint(1, 2f, 3f));
+
+            Assert.Equal("a", strings[0]);
+            Assert.True(flags[0]);
+            Assert.Equal(7, shorts[0]);
+            Assert.Equal(3f, points[0].Flow);
+            Assert.Equal(1, events.IndexOf(last, 0, 2));
+        }
+
+        [Fact]
         public void Start_WithoutConvert_TheTrayProgramKeepsRunning()
         {
             using (Process process = StartExe(""))
