@@ -146,6 +146,28 @@ namespace SimulatorManager.Tests
         }
 
         [Fact]
+        public void AnimationCycle_SectionAddedAgainAndSectionsInsideARange_AreStoredOnceAndFound()
+        {
+            AnimationCycle cycle = new AnimationCycle(1);
+            FlowSection flows = new FlowSection { FirstTime = 2f, LastTime = 3f };
+            EventSection events = new EventSection { FirstTime = 2f, LastTime = 3f, HasIncompleteItems = true };
+            cycle.AddFlowSection(flows);
+            cycle.AddFlowSection(flows);
+            cycle.AddEventSection(events);
+            cycle.AddEventSection(events);
+            Assert.Single(cycle.Flows);
+            Assert.Single(cycle.Events);
+
+            // The range 1..4 holds the whole section, and the event still open from time 2.
+            flows.Add(101);
+            flows.Get(101).AddFlow(new FlowPoint(1, 2.5f, 40f));
+            FlowPointArrayList points = new FlowPointArrayList();
+            cycle.GetFlowPoints(101, 1f, 4f, int.MaxValue, points);
+            Assert.Contains(points.Cast<FlowPoint>(), p => p.Time == 2.5f && p.Flow == 40f);
+            Assert.True(events.IsActivePossible(1f, 4f));
+        }
+
+        [Fact]
         public void Convert_WritesLegacyResultsSkippingIgnoredStreams_ThenStopsAtTheDatabaseConnection()
         {
             string strDatabase = Path.Combine(m_strDir, "SamplePlatform.mdb");

@@ -111,9 +111,8 @@ namespace CYLATRO.Animation
         {
             // IndexOf uses object equality, so only the same instance is replaced in place.
             int location = flowSections.IndexOf(section);
-            // A match at index 0 gives location 0, which fails this test, so that section is
-            // inserted again after itself instead of replaced.
-            if (location > 0)
+            // A match at any index, including 0, is replaced in place.
+            if (location >= 0)
             {
                 flowSections[location] = section;
             }
@@ -252,9 +251,10 @@ namespace CYLATRO.Animation
         {
             foreach (FlowSection section in this.flowSections)
             {
-                // Only the range's end points are tested, so a section lying wholly inside
-                // startTime..endTime is skipped.
-                if (section.CoversTime(startTime) || section.CoversTime(endTime))
+                // A section is used when it covers either end of the range or lies wholly inside
+                // startTime..endTime.
+                if (section.CoversTime(startTime) || section.CoversTime(endTime)
+                    || ((startTime <= section.FirstTime) && (section.LastTime <= endTime)))
                 {
                     section.GetFlowPoints(branchTag, startTime, endTime, maxId, flows);
                 }
@@ -317,8 +317,8 @@ namespace CYLATRO.Animation
         public int AddEventSection(EventSection section)
         {
             int location = eventSections.IndexOf(section);
-            // As with flows, a section found at index 0 is inserted again rather than replaced.
-            if (location > 0)
+            // As with flows, a section already in the list is replaced in place.
+            if (location >= 0)
             {
                 eventSections[location] = section;
             }
