@@ -246,8 +246,8 @@ namespace CYLATRO.Animation
             if (m_nCount == m_nCapacity)
             {
                 // Doubling keeps appends amortised constant, e.g. 16, 32, 64. A capacity of 0
-                // after TrimToSize on an empty list stays 0 when doubled.
-                m_nCapacity *= 2;
+                // after TrimToSize on an empty list restarts at the initial capacity.
+                m_nCapacity = (m_nCapacity == 0) ? kINITIALCAPACITY : m_nCapacity * 2;
                 m_typeArray = (AnimationEvent[])CYLATRO.SimulatorManager.ArrayUtils.Resize(m_typeArray, m_nCapacity);
             }
             // Copy item to array.
@@ -425,11 +425,11 @@ namespace CYLATRO.Animation
 
             // Search for value.
             int nMaxIndex = nStartIndex + nSearchCount;
-            // The end is capped at count minus 1 and the loop uses <, so the last element of the
-            // list is never examined by this overload.
-            if (nMaxIndex > (m_nCount - 1))
+            // The end is capped at count and the loop uses <, so the search stops at the last
+            // element of the list.
+            if (nMaxIndex > m_nCount)
             {
-                nMaxIndex = (m_nCount - 1);
+                nMaxIndex = m_nCount;
             }
             for( int nIndex = nStartIndex; nIndex < nMaxIndex; nIndex++)
             {
