@@ -155,7 +155,7 @@ namespace CYLATRO.Animation
             {
                 // Open events may run past any recorded completion, so only the lower bound is
                 // tested.
-                return (startTime >= FirstTime);
+                return (endTime >= FirstTime);
             }
             // LastCompleteTime is exclusive here, matching an event's exclusive stop time.
             return ((startTime < LastCompleteTime) && (endTime >= FirstTime));
