@@ -406,7 +406,7 @@ namespace CYLATRO.Animation
 			{
 				// Doubles the capacity, for example 16 to 32, so adding n items costs amortized
 				// constant time each.
-				m_nCapacity *= 2;
+				m_nCapacity = (m_nCapacity == 0) ? kINITIALCAPACITY : m_nCapacity * 2;
 				//resize and copy content into the new resized array
 				m_typeArray = (FlowPoint[])ArrayUtils.Resize(m_typeArray, m_nCapacity);
 			}
@@ -879,6 +879,7 @@ namespace CYLATRO.Animation
 				if (MainForm.GetTraceSwitch().TraceInfo)
 					Trace.WriteLine(e.Message + e.StackTrace);
 				MessageBox.Show(e.Message, Application.ProductName);
+				throw;
 			}
 		}
 
