@@ -80,6 +80,13 @@ namespace CYLATRO.SimulatorManager
                     System.Diagnostics.Trace.WriteLine(e.Message + e.StackTrace);
                 }
             }
+            finally
+            {
+                if (dbCommand != null)
+                {
+                    dbCommand.Dispose();
+                }
+            }
         }
     }
 }
