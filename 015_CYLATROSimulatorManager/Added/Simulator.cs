@@ -185,7 +185,7 @@ namespace CYLATRO.SimulatorManager
 		/// Converts a JRF: every line goes to the legacy text results (unless bLegacyOutput is
 		/// off) and to the interpreters that write the results database. The database is the
 		/// working copy strTempFilepath when one is given, copied to strDestFilepath at the end.
-		/// Streams listed in ignoreStreams are skipped. False when the database could not be made.
+		/// Streams listed in ignoreStreams are skipped. False when the database could not be made or completed.
 		/// </summary>
 		public bool GenerateResultsFromJRFFile(string strJRFPath, string strDestFilepath, string strTempFilepath, bool bLegacyOutput, ICollection<int> ignoreStreams)
 		{
@@ -225,7 +225,15 @@ namespace CYLATRO.SimulatorManager
 				}
 				if (bDatabaseOpen)
 				{
-					manager.SimulatorFinishedCleanUp();
+					try
+					{
+						manager.SimulatorFinishedCleanUp();
+					}
+					catch (Exception e)
+					{
+						m_form.ReportMessage(e.Message);
+						bDatabaseOpen = false;
+					}
 				}
 			}
 			if (bDatabaseOpen && strWorkingPath != strDestFilepath)

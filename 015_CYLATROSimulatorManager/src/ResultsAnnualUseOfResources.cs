@@ -375,6 +375,7 @@ namespace CYLATRO.SimulatorManager {
                 if ( MainForm.GetTraceSwitch().TraceError ) {
                     Trace.WriteLine( ex.Message + ex.StackTrace );
                 }
+                throw;
             }
         }
     }
