@@ -101,10 +101,10 @@ namespace CYLATRO.SimulatorManager
                     int nColonPos = strDescription.IndexOf(":");
                     if (nColonPos != -1)
                     {
-                        // The reference ends one character before the colon, and the description
-                        // starts right after it, untrimmed: "PUMP1 : Main pump" gives "PUMP1" and
+                        // The reference is the text before the colon without trailing blanks, and the
+                        // description starts right after it, untrimmed: "PUMP1 : Main pump" gives "PUMP1" and
                         // " Main pump".
-                        strReference = strDescription.Substring(0, nColonPos - 1);
+                        strReference = strDescription.Substring(0, nColonPos).TrimEnd();
                         strDescription = strDescription.Substring(nColonPos + 1);
                     }
 
