@@ -29,7 +29,7 @@ namespace CYLATRO.SimulatorManager
     private Dictionary<string, int>    m_dictTankNameToTankID = new Dictionary<string, int>();
     /// <summary>
     /// Keyed by tank id text plus name, so the same blend name in two tanks gets two ids; e.g. tank
-    /// 3 and "Oil" gives key "3Oil".
+    /// 3 and "Oil" gives key "3|Oil".
     /// </summary>
     private Dictionary<string, short>  m_dictBlendNameToBlendID = new Dictionary<string, short>();
 
@@ -40,6 +40,9 @@ namespace CYLATRO.SimulatorManager
     
     public override void Dispose()
     {
+      if (m_dbTankDataCommand != null) m_dbTankDataCommand.Dispose();
+      if (m_dbBlendImpCommand != null) m_dbBlendImpCommand.Dispose();
+      if (m_dbBlendImpDataCommand != null) m_dbBlendImpDataCommand.Dispose();
       base.Dispose();
     }
     protected override void PrepareDBCommand()
@@ -209,7 +212,7 @@ namespace CYLATRO.SimulatorManager
                 List<string> impFields = Utils.ExtractDelimitedStringsList(strField, ',');
                 fValue = Utils.FastParseFloat(impFields[0]);
                 strName = impFields[1];
-                string strTempN = string.Format("{0}{1}", nTankID.ToString(), strName);
+                string strTempN = string.Format("{0}|{1}", nTankID.ToString(), strName);
                 if (m_dictBlendNameToBlendID.ContainsKey(strTempN))
                 {
                   nBlendID = m_dictBlendNameToBlendID[strTempN];
