@@ -32,7 +32,7 @@ namespace CYLATRO.SimulatorManager
 		Dictionary<string, int> m_dictTankNameToTankID = new Dictionary<string, int>();
 		/// <summary>
 		/// Keyed on tank ID plus component name, so a component with the same name in two tanks
-		/// gets two IDs. For example, tank 3 and "A" give the key "3A".
+		/// gets two IDs. For example, tank 3 and "A" give the key "3|A".
 		/// </summary>
 		Dictionary<string, short> m_dictBlendNameToBlendID = new Dictionary<string, short>();
 
@@ -43,6 +43,21 @@ namespace CYLATRO.SimulatorManager
 
 		public override void Dispose()
 		{
+			if (m_dbTankDataCommand != null)
+			{
+				m_dbTankDataCommand.Dispose();
+				m_dbTankDataCommand = null;
+			}
+			if (m_dbBlendImpCommand != null)
+			{
+				m_dbBlendImpCommand.Dispose();
+				m_dbBlendImpCommand = null;
+			}
+			if (m_dbBlendImpDataCommand != null)
+			{
+				m_dbBlendImpDataCommand.Dispose();
+				m_dbBlendImpDataCommand = null;
+			}
 			base.Dispose();
 		}
 
@@ -228,7 +243,7 @@ namespace CYLATRO.SimulatorManager
 									sBlendImp = lstNums[1];
 								}
 
-								string sKey = string.Format("{0}{1}", nTankID.ToString(), sBlendImp);
+								string sKey = string.Format("{0}|{1}", nTankID.ToString(), sBlendImp);
 
 								if (m_dictBlendNameToBlendID.ContainsKey(sKey))
 								{
