@@ -619,6 +619,8 @@ namespace CYLATRO.SimulatorManager
                         {
                             m_Volumes.Add(new ResultsBufferStatisticsVolumeEntryArray());
                             m_maxVolumes.Add(new ResultsBufferStatisticsVolumeEntryArray());
+                            m_newTopOutArray.Add(true);
+                            m_newBottomOutArray.Add(true);
                         }
                     }
                     else if (Utils.ExtractData(strLine, "Tank Units", ":", false, ref strTmp))
