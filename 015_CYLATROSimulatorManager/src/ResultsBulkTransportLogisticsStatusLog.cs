@@ -296,7 +296,7 @@ namespace CYLATRO.SimulatorManager
                 if (firstIndex == -1)
                     break;
                 // new iteration over smaller portion
-                firstIndex = temp.LastIndexOf("{", firstIndex - 1);
+                firstIndex = firstIndex > 0 ? temp.LastIndexOf("{", firstIndex - 1) : -1;
             }
             int lastIndex = temp.LastIndexOf("}");
 
