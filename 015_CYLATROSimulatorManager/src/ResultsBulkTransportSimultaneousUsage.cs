@@ -24,6 +24,11 @@ namespace CYLATRO.SimulatorManager
         }
         public override void Dispose()
         {
+            if (m_dbDataCommand != null)
+            {
+                m_dbDataCommand.Dispose();
+                m_dbDataCommand = null;
+            }
             base.Dispose();
         }
         #endregion
@@ -36,10 +41,6 @@ namespace CYLATRO.SimulatorManager
                 " ([BTTag], [BTRef]) VALUES (@BTTag, @BTRef);";
             m_dbCommand.Parameters.Add("@BTTag", OleDbType.Integer);
             m_dbCommand.Parameters.Add("@BTRef", OleDbType.Integer);            
-            // These two extra parameters are not used by the summary INSERT text, which only has
-            // BTTag and BTRef.
-            m_dbCommand.Parameters.Add("@NrInUse", OleDbType.Single);
-            m_dbCommand.Parameters.Add("@TimeInUse", OleDbType.Single);            
             m_dbCommand.Prepare();
             m_dbDataCommand = new OleDbCommand();
             m_dbDataCommand.Connection = m_Manager.DBConnection;
