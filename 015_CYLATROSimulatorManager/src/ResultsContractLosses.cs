@@ -409,6 +409,8 @@ namespace CYLATRO.SimulatorManager
                                     m_dbCommand.Parameters[7].Value = numContractsMerged;
                                     m_dbCommand.ExecuteNonQuery();
                                 }
+                                ++nFreqOfLossesID;
+                                m_dictFrequencyOfLossesID[nodeID] = nFreqOfLossesID;
                             }
                         }
                     }
