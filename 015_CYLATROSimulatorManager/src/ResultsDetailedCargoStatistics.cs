@@ -54,6 +54,10 @@ namespace CYLATRO.SimulatorManager
 		/// </summary>
 		public override void Dispose()
 		{
+			if (m_dbShuttlesCommand != null)
+				m_dbShuttlesCommand.Dispose();
+			if (m_dbCustomersCommand != null)
+				m_dbCustomersCommand.Dispose();
 			base.Dispose();
 		}
 
