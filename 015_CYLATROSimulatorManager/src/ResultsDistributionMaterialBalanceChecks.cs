@@ -41,6 +41,11 @@ namespace CYLATRO.SimulatorManager
         /// </summary>
         public override void Dispose()
         {
+            if (m_dbDataCommand != null)
+            {
+                m_dbDataCommand.Dispose();
+                m_dbDataCommand = null;
+            }
             base.Dispose();
         }
 
@@ -97,6 +102,7 @@ namespace CYLATRO.SimulatorManager
                 {
                     System.Diagnostics.Trace.WriteLine(e.Message + e.StackTrace);
                 }
+                throw;
             }
         }
 
