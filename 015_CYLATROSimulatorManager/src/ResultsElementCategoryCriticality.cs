@@ -142,7 +142,7 @@ namespace CYLATRO.SimulatorManager
 				dbCreateCommand.ExecuteNonQuery();
 
 				// If ExecuteNonQuery throws, for example because the table already exists from an
-				// earlier run, this disposal is skipped and the error is only traced.
+				// earlier run, the error is only traced and the command is disposed in finally.
 				if (dbCreateCommand != null)
 				{
 					dbCreateCommand.Dispose();
@@ -153,6 +153,14 @@ namespace CYLATRO.SimulatorManager
 			{
 				if (MainForm.GetTraceSwitch().TraceError)
 					System.Diagnostics.Trace.WriteLine(exc.Message + exc.StackTrace);
+			}
+			finally
+			{
+				if (dbCreateCommand != null)
+				{
+					dbCreateCommand.Dispose();
+					dbCreateCommand = null;
+				}
 			}
 		}
 
@@ -239,6 +247,8 @@ namespace CYLATRO.SimulatorManager
 					m_dbCommand.Parameters[3].Value = resItem.AbsoluteLossMean;
 					m_dbCommand.Parameters[4].Value = resItem.MTBF;
 					m_dbCommand.ExecuteNonQuery();
+
+					m_dataArray.Add(resItem);
 				}
 			}
 			catch (Exception exc)
