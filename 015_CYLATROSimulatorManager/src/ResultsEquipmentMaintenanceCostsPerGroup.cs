@@ -79,7 +79,7 @@ namespace CYLATRO.SimulatorManager
                         if (i == 0)
                         {
                             int targtag_dot_pos = 0;
-                            String strGroupNameFull = "";
+                            String strGroupNameFull = strValue;
                             String strGroupName = "";
 
                             // Keeps the text before the last ':'; a later ';' match below
@@ -94,21 +94,18 @@ namespace CYLATRO.SimulatorManager
                             {
                                 strGroupNameFull = strValue.Substring(0, targtag_dot_pos);
                             }
-                            // If the trimmed name still holds a ';', the substring starts at that
-                            // ';' and includes it, and the tag lookup below is not run, so the tag
-                            // stays 0 and the description stays empty.
+                            // If the trimmed name still holds a ';', the name is the text after
+                            // that ';' and the tag lookup below still runs.
                             targtag_dot_pos = strGroupNameFull.LastIndexOf(';');
                             if (targtag_dot_pos != -1)
                             {
-                                strGroupName = strGroupNameFull.Substring(targtag_dot_pos);
+                                strGroupName = strGroupNameFull.Substring(targtag_dot_pos + 1);
                             }
                             else
                             {
-                                // The '.' position is taken from the full field but used to index
-                                // strGroupNameFull. For example, "A.B" gives position 1 while
-                                // strGroupNameFull is empty, so Substring throws and the line
-                                // returns false.
-                                targtag_dot_pos = strValue.LastIndexOf('.');
+                                // The '.' position is taken from strGroupNameFull, which holds the
+                                // whole field when it has no ':' or ';'.
+                                targtag_dot_pos = strGroupNameFull.LastIndexOf('.');
                                 if (targtag_dot_pos != -1)
                                 {
                                     strGroupName = strGroupNameFull.Substring(targtag_dot_pos + 1);
@@ -117,6 +114,7 @@ namespace CYLATRO.SimulatorManager
                                 {
                                     strGroupName = strValue;
                                 }
+                            }
                                 // A failed lookup stores tag 0 and uses the raw field text as the
                                 // description.
                                 if (RetrieveTagFromReference(strGroupName, Syvenor.HierTypeConstants.kHIERTYPE_GROUP, ref ntag, true))
@@ -136,7 +134,6 @@ namespace CYLATRO.SimulatorManager
                                 }
 
 
-                            }
                         }
 
                         else if (i == 1)
