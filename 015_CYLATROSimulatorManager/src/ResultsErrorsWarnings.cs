@@ -250,15 +250,15 @@ namespace CYLATRO.SimulatorManager
                                 if (-1 == identifier.IndexOf("PU"))
                                 {
                                     arrSeekTypes = GetSeekTypesForID(identifier);
-                                    // If the reference is not found, the description is cleared,
-                                    // but the tag keeps its value from the previous reference, or
-                                    // 0 on the first.
+                                    // If the reference is not found, the description is cleared
+                                    // and the tag is 0.
                                     if (RetrieveTagFromReference(strTemp, arrSeekTypes, ref tag))
                                     {
                                         GetItemDescription(tag, ref strDescription);
                                     }
                                     else
                                     {
+                                        tag = 0;
                                         strDescription = "";
                                     }
                                 }
@@ -271,6 +271,8 @@ namespace CYLATRO.SimulatorManager
 
                                     var tagParent = 0;
                                     ArrayList tagArr = new ArrayList();
+                                    tag = 0;
+                                    strDescription = "";
 
                                     // Instance names can repeat across blocks, so the unit is
                                     // chosen as the one whose parent is the named block.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -220,6 +221,30 @@ namespace SimulatorManager.Tests
                 Assert.False(process.WaitForExit(5000));
                 process.Kill();
             }
+        }
+
+        class ErrorsWarningsProbe : ResultsErrorsWarnings
+        {
+            public string Parse(string strLine, out List<int> tags)
+            {
+                string strFormatted;
+                ParseErrorWarningString(strLine, out strFormatted, out tags);
+                return strFormatted;
+            }
+        }
+
+        [Fact]
+        public void ErrorReference_ThatCannotBeResolved_TakesNeitherTagNorDescriptionOfTheOneBefore()
+        {
+            ResultsManager manager = new ResultsManager();
+            manager.HierTypeCollection.Add(new DocHierTypeCollectionItem { Tag = 201, TagParent = 1, TypeID = HierTypeConstants.kHIERTYPE_UFMOD, Reference = "12", Description = "Seal leak" });
+            ErrorsWarningsProbe probe = new ErrorsWarningsProbe { Manager = manager };
+            List<int> tags;
+
+            Assert.Equal("'Seal leak' stopped '' at 3", probe.Parse("<EV 12> stopped <PU 4,U1> at 3", out tags));
+            Assert.Equal(new[] { 201, 0 }, tags);
+            Assert.Equal("'Seal leak' stopped '' at 3", probe.Parse("<EV 12> stopped <BB 99> at 3", out tags));
+            Assert.Equal(new[] { 201, 0 }, tags);
         }
 
         [Fact]
