@@ -236,6 +236,14 @@ namespace CYLATRO.SimulatorManager
                     Trace.WriteLine(ex.Message + ex.StackTrace);
                 }
             }
+            finally
+            {
+                if (command != null)
+                {
+                    command.Dispose();
+                    command = null;
+                }
+            }
         }
 
         /// <summary>
