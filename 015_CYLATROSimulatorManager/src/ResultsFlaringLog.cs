@@ -64,6 +64,11 @@ namespace CYLATRO.SimulatorManager
 
         public override void Dispose()
         {
+            if (m_dbDataCommand != null)
+            {
+                m_dbDataCommand.Dispose();
+                m_dbDataCommand = null;
+            }
             base.Dispose();
         }
 
@@ -181,10 +186,9 @@ namespace CYLATRO.SimulatorManager
                                 // Empty cells leave the previous state in place.
                                 if (state != "")
                                 {
-                                    // The test uses the flare id but the Add uses the column key;
-                                    // when the two differ, a second new state for the column makes
-                                    // Add throw.
-                                    if (!m_dictStateHist.ContainsKey(id))
+                                    // The state history is keyed by column, for both the test and
+                                    // the Add.
+                                    if (!m_dictStateHist.ContainsKey(index - 1))
                                     {
                                         node.Time = time;
                                         node.State = state;
