@@ -609,7 +609,7 @@ namespace CYLATRO.SimulatorManager
 									float fTemp = list[i];
 
 									// calculate the percentage for this loop
-									float f1 = (float)Math.Abs((double)(fPrevVolume - nStartIndex));
+									float f1 = (float)Math.Abs((double)(fPrevVolume - (nDirection > 0 ? nStartIndex + 1 : nStartIndex)));
 									float fPercentage = f1 / fDeltaVolume;
 
 									fTemp += (fDuration * fPercentage);
@@ -620,7 +620,7 @@ namespace CYLATRO.SimulatorManager
 									float fTemp = list[i];
 
 									// calculate the percentage for this loop
-									float f1 = (float)Math.Abs((double)(fCurrentVolume - nEndIndex));
+									float f1 = (float)Math.Abs((double)(fCurrentVolume - (nDirection < 0 ? nEndIndex + 1 : nEndIndex)));
 									float fPercentage = f1 / fDeltaVolume;
 
 									fTemp += (fDuration * fPercentage);
