@@ -124,9 +124,15 @@ namespace CYLATRO.SimulatorManager {
                 }
                 else if (Utils.ExtractData(strLine, "PHASE", " ", false, ref strRetVal))
                 {
-                    // The phase number changes here, but the totals are not cleared. A total
-                    // missing from the next phase block keeps the value read in the previous one.
+                    // The phase number changes here and the totals are cleared. A total
+                    // missing from the next phase block is written as DBNull.
                     m_nPhase = Utils.FastParseInt(strRetVal);
+                    m_fTotalImports = null;
+                    m_fTotalExports = null;
+                    m_fBufferVolChanges = null;
+                    m_fUnallocatedStreams = null;
+                    m_fDisposalVolumes = null;
+                    m_fUtilityFeeds = null;
                     m_bIsPhaseSet = true;  
                 }
                 else
