@@ -77,7 +77,7 @@ namespace CYLATRO.SimulatorManager
                         if (i == 0)
                         {
                             int targtag_dot_pos = 0;
-                            String strGroupNameFull = "";
+                            String strGroupNameFull = strValue;
                             String strGroupName = "";
 
                             targtag_dot_pos = strValue.LastIndexOf(':');
@@ -95,20 +95,17 @@ namespace CYLATRO.SimulatorManager
                                 strGroupNameFull = strValue.Substring(0, strValue.Length - strValue.Substring(targtag_dot_pos).Length);
                             }
 
-                            // A ';' remaining in the prefix means the substring keeps the ';' and
-                            // no tag lookup happens, so the row gets tag 0 and an empty
-                            // description.
+                            // A ';' remaining in the prefix means the name is the text after that
+                            // ';'.
                             targtag_dot_pos = strGroupNameFull.LastIndexOf(';');
                             if (targtag_dot_pos != -1)
                             {
-                                strGroupName = strGroupNameFull.Substring(targtag_dot_pos);
+                                strGroupName = strGroupNameFull.Substring(targtag_dot_pos + 1);
                             }
                             else
                             {
-                                // The '.' index comes from strValue but is applied to
-                                // strGroupNameFull, which can be shorter or empty; an out of range
-                                // index throws and the line is rejected.
-                                targtag_dot_pos = strValue.LastIndexOf('.');
+                                // The name is the text after the last '.' in strGroupNameFull.
+                                targtag_dot_pos = strGroupNameFull.LastIndexOf('.');
                                 if (targtag_dot_pos != -1)
                                 {
                                     strGroupName = strGroupNameFull.Substring(targtag_dot_pos + 1);
@@ -117,6 +114,7 @@ namespace CYLATRO.SimulatorManager
                                 {
                                     strGroupName = strValue;
                                 }
+                            }
                                 // On success the description comes from the tag lookup and falls
                                 // back to the raw field text; on failure the tag is 0.
                                 if (RetrieveTagFromReference(strGroupName, Syvenor.HierTypeConstants.kHIERTYPE_GROUP, ref ntag, true))
@@ -136,7 +134,6 @@ namespace CYLATRO.SimulatorManager
                                 }
 
 
-                            }
                         }
                         else if (i == 1)
                         {
