@@ -108,6 +108,11 @@ namespace CYLATRO.SimulatorManager
         /// </summary>
         public override void Dispose()
         {
+            if (m_dbDataCommand != null)
+            {
+                m_dbDataCommand.Dispose();
+                m_dbDataCommand = null;
+            }
             base.Dispose();
         }
 
@@ -319,9 +324,8 @@ namespace CYLATRO.SimulatorManager
                         // written: header 0 gets interval 3 with 10.5 and 1.2, and header 1 gets
                         // interval 3 with 8.0 and 0.9.
                         sal = Utils.ExtractDelimitedStrings(strLine, '|', false, true);
-                        // The parsed interval is narrowed through short before it is stored as an
-                        // int.
-                        int wInt = (short)Utils.FastParseInt(sal[1]);
+                        // The parsed interval is kept as a full int to match the Integer column.
+                        int wInt = Utils.FastParseInt(sal[1]);
 
                         int nNodeIndex = 0;
                         for (int i = 2; i < sal.Count; i += 2)
