@@ -80,7 +80,7 @@ namespace CYLATRO.SimulatorManager
 				}
 				else // extract data
 				{
-					if (strLine.IndexOf ("Total |") == -1)
+					if (strLine.IndexOf ("Total |") == -1 && strLine.Trim ().Length > 0)
 					{
 						// get rid of new lines
 						strLine = strLine.Trim ();
