@@ -90,7 +90,7 @@ namespace CYLATRO.SimulatorManager
                         if (i == 0)
                         {
                             int targtag_dot_pos = 0;
-                            String strGroupNameFull = "";
+                            String strGroupNameFull = strValue;
                             String strGroupName = "";
 
                             targtag_dot_pos = strValue.LastIndexOf(':');
@@ -106,19 +106,17 @@ namespace CYLATRO.SimulatorManager
                                 strGroupNameFull = strValue.Substring(0, strValue.Length - strValue.Substring(targtag_dot_pos).Length);
                             }
 
-                            // When a ';' remains in the prefix, the name keeps its leading ';' and
-                            // the tag lookup is skipped, leaving tag 0 and an empty description.
+                            // When a ';' remains in the prefix, the name is taken after the last ';'.
                             targtag_dot_pos = strGroupNameFull.LastIndexOf(';');
                             if (targtag_dot_pos != -1)
                             {
-                                strGroupName = strGroupNameFull.Substring(targtag_dot_pos);
+                                strGroupName = strGroupNameFull.Substring(targtag_dot_pos + 1);
                             }
                             else
                             {
-                                // The '.' position is measured in strValue but used on
-                                // strGroupNameFull; if that is out of range, Substring throws and
-                                // the line is rejected.
-                                targtag_dot_pos = strValue.LastIndexOf('.');
+                                // The '.' position is measured in strGroupNameFull, the string it
+                                // is applied to.
+                                targtag_dot_pos = strGroupNameFull.LastIndexOf('.');
                                 if (targtag_dot_pos != -1)
                                 {
                                     strGroupName = strGroupNameFull.Substring(targtag_dot_pos + 1);
@@ -127,6 +125,7 @@ namespace CYLATRO.SimulatorManager
                                 {
                                     strGroupName = strValue;
                                 }
+                            }
                                 // Unlike the other group streams, the name is trimmed before
                                 // lookup, so padding around the name does not stop the tag from
                                 // resolving.
@@ -147,7 +146,6 @@ namespace CYLATRO.SimulatorManager
                                 }
 
 
-                            }
                         }
                         else if (i == 1)
                         {
