@@ -42,6 +42,14 @@ namespace CYLATRO.SimulatorManager
 
     public override void Dispose()
     {
+      if (m_dbLogDetailsCommand != null)
+      {
+        m_dbLogDetailsCommand.Dispose();
+      }
+      if (m_dbLogNodeDataCommand != null)
+      {
+        m_dbLogNodeDataCommand.Dispose();
+      }
       base.Dispose();
     }
     protected override void PrepareDBCommand()
