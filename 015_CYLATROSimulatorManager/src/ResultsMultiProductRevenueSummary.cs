@@ -39,6 +39,11 @@ namespace CYLATRO.SimulatorManager
 
 		public override void Dispose()
 		{
+			if (m_dbItemCommand != null)
+			{
+				m_dbItemCommand.Dispose();
+				m_dbItemCommand = null;
+			}
 			base.Dispose();
 		}
 
