@@ -299,7 +299,11 @@ namespace CYLATRO.SimulatorManager
                             if (Properties.Settings.Default.WriteDataToBlob > 0)
                             {
                                 // Write contributor tag.
-                                RetrieveTagFromReference(nContributorID, componentTypes, ref nContributorTag, false);
+                                if (!RetrieveTagFromReference(nContributorID, componentTypes, ref nContributorTag, false))
+                                {
+                                    nContributorTag = 0;
+                                    strContributorNotFoundErrors += string.Format("Couldn't locate tag for ID {0}.\n", nContributorID.ToString());
+                                }
                                 Utils.WriteToStream(m_streamContributors, nContributorTag);
                             }
                             else if (RetrieveTagFromReference(nContributorID, componentTypes, ref nContributorTag, false))
