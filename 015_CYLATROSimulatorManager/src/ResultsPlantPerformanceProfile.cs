@@ -30,6 +30,11 @@ namespace CYLATRO.SimulatorManager
 
         public override void Dispose()
         {
+            if (m_dbDataCommand != null)
+            {
+                m_dbDataCommand.Dispose();
+                m_dbDataCommand = null;
+            }
             base.Dispose();
         }
 
