@@ -222,11 +222,10 @@ namespace CYLATRO.SimulatorManager
 
                 if (m_dictHeaderActs != null)
                 {
-                    for (int i = 0; i < m_dictHeaderActs.Count; ++i)
+                    foreach (ResultsRateManagementOperationsLogNode node in m_dictHeaderActs.Values)
                     {
-                        // Keys are read as 1..Count, which assumes every column from 1 was mapped;
-                        // a missing key throws and the remaining columns are not written.
-                        dataToUpload = m_dictHeaderActs[(i + 1)];
+                        // Every mapped column is written, whichever data column index it has.
+                        dataToUpload = node;
 
                         m_dbCommand.Parameters[0].Value = dataToUpload.NodeTag;
                         m_dbCommand.Parameters[1].Value = dataToUpload.Action;
