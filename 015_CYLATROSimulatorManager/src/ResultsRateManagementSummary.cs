@@ -74,8 +74,8 @@ namespace CYLATRO.SimulatorManager
             strField = rgFields[nFieldIdx];
             if (nFieldIdx == 0)
             {
-              if(ExtractBracketedNodeTagAndRef(strField, out nTag, out nRef) == false)
-                continue;
+              if(ExtractBracketedNodeTagAndRef(strField, out nTag, out nRef) == false && nRef == 0)
+                return bRet;
             }
             else if (nFieldIdx == 1)
             {
