@@ -87,6 +87,11 @@ namespace CYLATRO.SimulatorManager
 
         public override void Dispose()
         {
+            if (m_dbDataCommand != null)
+            {
+                m_dbDataCommand.Dispose();
+                m_dbDataCommand = null;
+            }
             base.Dispose();
         }
 
@@ -281,10 +286,10 @@ namespace CYLATRO.SimulatorManager
                                 // left to right string array, with NAMES
 
                                 slData = Utils.ExtractDelimitedStrings(strLine, '|', false, true);
-                                for (int index = 2; index < slData.Count; index++) // Skip over the Header
+                                for (int index = 2; index < slData.Count && index - 2 < m_listHeaders.Count; index++) // Skip over the Header
                                 {
-                                    // A header line with more columns than the SubNet line throws
-                                    // ArgumentOutOfRangeException here.
+                                    // Columns beyond those given a header on the SubNet line are
+                                    // skipped.
                                     ResultsRevenueProfileHeader header = m_listHeaders[index - 2];
                                     if (header != null)
                                     {
@@ -303,7 +308,7 @@ namespace CYLATRO.SimulatorManager
                                 // left to right string array, with NAMES
 
                                 slData = Utils.ExtractDelimitedStrings(strLine, '|', false, true);
-                                for (int index = 2; index < slData.Count; index++) // Skip over the Header
+                                for (int index = 2; index < slData.Count && index - 2 < m_listHeaders.Count; index++) // Skip over the Header
                                 {
                                     ResultsRevenueProfileHeader header = m_listHeaders[index - 2];
                                     if (header != null)
@@ -325,7 +330,7 @@ namespace CYLATRO.SimulatorManager
                             {
                                 // left to right string array, with UNITS - much the same as the others.
                                 slData = Utils.ExtractDelimitedStrings(strLine, '|', false, true);
-                                for (int index = 2; index < slData.Count; index++) // Skip over the Header
+                                for (int index = 2; index < slData.Count && index - 2 < m_listHeaders.Count; index++) // Skip over the Header
                                 {
                                     ResultsRevenueProfileHeader header = m_listHeaders[index - 2];
                                     if (header != null)
@@ -372,7 +377,7 @@ namespace CYLATRO.SimulatorManager
 
                             //position time [mm] Oil Recvd [m3/d] Std Dev Oil Recvd [m3/d] Loss [CO2e T/d] etc
 
-                            int nPeramenter1 = (short)Utils.FastParseInt((string)slData[1]); // time or position
+                            int nPeramenter1 = Utils.FastParseInt((string)slData[1]); // time or position
 
                             int col = 0;
                             // Values come in groups of three per column starting at field 2, for
