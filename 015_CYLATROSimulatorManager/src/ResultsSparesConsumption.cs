@@ -83,9 +83,9 @@ namespace CYLATRO.SimulatorManager
 			m_dbCommand.Parameters.Add("@NumInStock", OleDbType.SmallInt);
 			m_dbCommand.Parameters.Add("@LeadTimeLow", OleDbType.Single);
 			m_dbCommand.Parameters.Add("@LeadTimeHigh", OleDbType.Single);
-			// This parameter is SmallInt while the value assigned to it is a float, so a
-			// fractional restock level is converted when the row is written.
-			m_dbCommand.Parameters.Add("@RestockLevel", OleDbType.SmallInt);
+			// This parameter is Single to match the float value assigned to it, so a
+			// fractional restock level is written as read.
+			m_dbCommand.Parameters.Add("@RestockLevel", OleDbType.Single);
 			m_dbCommand.Parameters.Add("@ReorderNumber", OleDbType.Single);
 			m_dbCommand.Parameters.Add("@TotalUsed", OleDbType.Single);
 			m_dbCommand.Parameters.Add("@NrRefurbished", OleDbType.Single);
