@@ -68,7 +68,7 @@ namespace CYLATRO.SimulatorManager
             string strData = "";
             StringArrayList aFields = null;
             int nTagNode = 0;
-            short nCycleNum = 0;
+            int nCycleNum = 0;
             float fFailTime, fRepairStartTime, fRepairEndTime;
             fFailTime = fRepairStartTime = fRepairEndTime = 0.0f;
             int nRefNode = 0;
@@ -130,9 +130,9 @@ namespace CYLATRO.SimulatorManager
                             // Cycle Num
                             case 0:
                                 {
-                                    // The cycle number is narrowed to short; a value above 32767
-                                    // wraps instead of failing.
-                                    nCycleNum = (short)Utils.FastParseInt(strData);
+                                    // The cycle number is kept as a full int to match the
+                                    // integer column.
+                                    nCycleNum = Utils.FastParseInt(strData);
                                     break;
                                 }
 
