@@ -98,6 +98,17 @@ namespace CYLATRO.SimulatorManager
 				m_stream.Close();
 				m_stream = null;
 			}
+
+			if (m_fileStreamStream39 != null)
+			{
+				m_fileStreamStream39.Close();
+				m_fileStreamStream39 = null;
+			}
+			if (!string.IsNullOrEmpty(m_strCycleDataDumpTempPath) && File.Exists(m_strCycleDataDumpTempPath))
+			{
+				File.Delete(m_strCycleDataDumpTempPath);
+				m_strCycleDataDumpTempPath = "";
+			}
 		}
 
 		public static OleDbCommand GetHeaderCommand(ResultsManager manager)
@@ -754,15 +765,21 @@ namespace CYLATRO.SimulatorManager
 						// reading.
 						m_fileStreamStream39.Close();
 						m_fileStreamStream39.Dispose();
-						using (StreamReader outputFile = new StreamReader(m_strCycleDataDumpTempPath))
+						try
 						{
-							string strLine = "";
-							while ((strLine = outputFile.ReadLine()) != null)
+							using (StreamReader outputFile = new StreamReader(m_strCycleDataDumpTempPath))
 							{
-								InterpretSFACycleLine(strLine);
-							}	
+								string strLine = "";
+								while ((strLine = outputFile.ReadLine()) != null)
+								{
+									InterpretSFACycleLine(strLine);
+								}	
+							}
 						}
-						Utils.DeleteFile(m_strCycleDataDumpTempPath);
+						finally
+						{
+							Utils.DeleteFile(m_strCycleDataDumpTempPath);
+						}
 					}
 					m_bSimulatorFinishedCleanUpProcessed = true;
 				}
