@@ -86,7 +86,7 @@ namespace CYLATRO.SimulatorManager
 				command.CommandText = sqlText;
 
 				// If the table already exists this throws, and the catch below only traces the
-				// error. The command is then not disposed.
+				// error. The command is then disposed in the finally block.
 				command.ExecuteNonQuery();
 
 				if (command != null)
@@ -101,6 +101,15 @@ namespace CYLATRO.SimulatorManager
 				if (MainForm.GetTraceSwitch().TraceError) 
 				{
 					Trace.WriteLine(ex.Message + ex.StackTrace);
+				}
+			}
+			finally
+			{
+				if (command != null)
+				{
+					// Dispose of ado objects
+					command.Dispose();
+					command = null;
 				}
 			}
 		}
