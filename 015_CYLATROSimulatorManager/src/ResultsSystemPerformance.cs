@@ -387,9 +387,8 @@ namespace CYLATRO.SimulatorManager
                                 }
                                 else if (m_nDataFormat == 7)
                                 {
-                                    // Layout 7: the value at field 5 goes into the Buffered gain
-                                    // column. RequiredEfficiency is never assigned, so it is
-                                    // always written as -1.
+                                    // Layout 7: the value at field 5 goes into the Required
+                                    // Efficiency column.
                                     switch (nFieldNum)
                                     {
                                         case 2:
@@ -410,7 +409,7 @@ namespace CYLATRO.SimulatorManager
                                         case 5:
                                             // Required Efficiency
                                             // ====================
-                                            fBufferedEfficiencyGain = Utils.FastParseFloat(strField);
+                                            fRequiredEfficiency = Utils.FastParseFloat(strField);
                                             break;
                                         case 6:
                                             // Losses
@@ -421,8 +420,8 @@ namespace CYLATRO.SimulatorManager
                                 }
                                 else if (m_nDataFormat == 8)
                                 {
-                                    // Layout 8: the value at field 5 goes into the Boosted gain
-                                    // column.
+                                    // Layout 8: the value at field 5 goes into the Required
+                                    // Efficiency column.
                                     switch (nFieldNum)
                                     {
                                         case 2:
@@ -443,7 +442,7 @@ namespace CYLATRO.SimulatorManager
                                         case 5:
                                             // Required Efficiency
                                             // ====================
-                                            fBoostedEfficiencyGain = Utils.FastParseFloat(strField);
+                                            fRequiredEfficiency = Utils.FastParseFloat(strField);
                                             break;
                                         case 6:
                                             // Losses
