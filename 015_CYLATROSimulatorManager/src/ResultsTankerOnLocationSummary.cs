@@ -63,7 +63,7 @@ namespace CYLATRO.SimulatorManager
             StringArrayList strFields = null;
             string strField = "";
             int nFieldNum;
-            byte nYear = 0;
+            short nYear = 0;
             float fValue = 0;
 
             try
@@ -111,7 +111,7 @@ namespace CYLATRO.SimulatorManager
                             if (nFieldNum == 0)
                             {
                                 // The year
-                                nYear = (byte)Utils.FastParseInt(strField);
+                                nYear = (short)Utils.FastParseInt(strField);
                             }
                             else
                             {
