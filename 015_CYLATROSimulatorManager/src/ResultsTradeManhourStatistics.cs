@@ -93,10 +93,9 @@ namespace CYLATRO.SimulatorManager
 
                 strLine = strLine.Trim();
 
-                // Once the footer has started, footer lines without "Note :" still come through
-                // here. They are parsed as trades (and may throw) and are also added to the
-                // footer.
-                if ((strLine.IndexOf("Nr. Off") == -1) && (strLine.IndexOf("Note :") == -1))
+                // Once the footer has started, later lines are not parsed as crews or trades and
+                // are only added to the footer.
+                if (!m_bFooterStarted && (strLine.IndexOf("Nr. Off") == -1) && (strLine.IndexOf("Note :") == -1))
                 {
                     strFields = Utils.ExtractDelimitedStrings(strLine, '|');
 
