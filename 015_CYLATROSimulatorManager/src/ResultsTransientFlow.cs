@@ -142,8 +142,7 @@ namespace CYLATRO.SimulatorManager
                     m_Manager.SummaryDataTable.InsertRecord(ResultsSummaryData.Key.eResultsTransientFlowHaveDeferredProcessing, (m_nFormat == 2));
                 }
 
-                // Summary lines also reach the insert below, with no fields parsed, so every value
-                // in that row is 0.
+                // Summary lines have no fields, so no row is inserted for them below.
                 for (int nFieldNum = 0; nFieldNum < nNumFields; nFieldNum++)
                 {
                     strField = strFields[nFieldNum];
@@ -206,7 +205,10 @@ namespace CYLATRO.SimulatorManager
                 m_dbCommand.Parameters[5].Value = fPotentialFlow;
                 m_dbCommand.Parameters[6].Value = nNumProducingSources;
                 m_dbCommand.Parameters[7].Value = fDeferredFlow;
-                m_dbCommand.ExecuteNonQuery();
+                if (nNumFields != 0)
+                {
+                    m_dbCommand.ExecuteNonQuery();
+                }
             }
             catch (Exception exc)
             {
