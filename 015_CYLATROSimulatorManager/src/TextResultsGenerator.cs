@@ -621,6 +621,9 @@ namespace CYLATRO.SimulatorManager
 				case SimStreams.Nums.eBufferFillReasons:
 					DumpResBufferFillReasons(sectionType, nStreamNum, strLine, nSimNo);
 					break;
+				case SimStreams.Nums.eRampingOperations:
+					DumpResWarnings(sectionType, nStreamNum, strLine, nSimNo);
+					break;
 				case SimStreams.Nums.eOpCostEstimates:
 					DumpResOpCostEstimates(sectionType, nStreamNum, strLine, nSimNo);
 					break;

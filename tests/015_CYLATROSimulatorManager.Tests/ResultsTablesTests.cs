@@ -46,6 +46,24 @@ namespace SimulatorManager.Tests
             Assert.Equal(2.5f, falling.Sum(), 3);
         }
 
+        [Fact]
+        public void LegacyTextResults_BulkTransportAndRampingSections_ReachTheResultsFileUnderTheirMarkers()
+        {
+            string strDatabase = Path.Combine(m_strDir, "Sections.mdb");
+            TextResultsGenerator generator = new TextResultsGenerator(null, strDatabase);
+            generator.OutputFilesCallback(SimStreams.Nums.eBulkTransportOperations, "     BULK TRANSPORT OPERATIONS STATISTICS", 1);
+            generator.OutputFilesCallback(SimStreams.Nums.eBulkTransportLoadStatistics, "     BULK TRANSPORT LOAD STATISTICS", 1);
+            generator.OutputFilesCallback(SimStreams.Nums.eRampingOperations, "     RAMPING OPERATIONS", 1);
+            generator.OutputFilesCallback(SimStreams.Nums.eRampingOperations, " SubNet 3 |     2 |  0.45", 1);
+            generator.Dispose();
+
+            string[] lines = File.ReadAllLines(Path.Combine(m_strDir, "Sections.r"));
+            Assert.Equal("GRP238", lines[Array.IndexOf(lines, "     BULK TRANSPORT OPERATIONS STATISTICS") - 1]);
+            Assert.Equal("GRP239", lines[Array.IndexOf(lines, "     BULK TRANSPORT LOAD STATISTICS") - 1]);
+            Assert.Contains("     RAMPING OPERATIONS", lines);
+            Assert.Contains(" SubNet 3 |     2 |  0.45", lines);
+        }
+
         class ToleranceComparer : IEqualityComparer<float>
         {
             public bool Equals(float x, float y) { return Math.Abs(x - y) < 1e-3f; }
