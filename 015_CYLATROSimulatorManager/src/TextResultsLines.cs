@@ -39,8 +39,8 @@ namespace CYLATRO.SimulatorManager
         };
         /// <summary>
         /// Header lines such as the one holding {0,-3} are themselves templates that receive units.
-        /// The row template then reuses indices 0 to 2 twice, so each of those arguments appears in
-        /// two columns. The TOTALS line is formatted separately with its own three arguments. The
+        /// The row template then takes nine arguments, {0} to {8}, one per column. The TOTALS line
+        /// is formatted separately with its own three arguments. The
         /// note entries already contain embedded \r\n breaks and indentation, so they are written
         /// as they stand.
         /// </summary>
@@ -51,7 +51,7 @@ namespace CYLATRO.SimulatorManager
         "      |       ELEMENT      |  relative  |     Nr. FAILURES      |   MTTF   |   MTTR   |    prodn. downtime",
         "   nr |    description     |   losses   |   mean   |    sigma   |   ({0,-3})  |   ({1,-3})  |   mean %  |  sigma %",
         " -----|--------------------|------------|----------|------------|----------|----------|-----------|----------",
-        "{0,-6}|{1}|{2,-10}  |{0,-10}| {1,-10} |{2,-10}|{3,-10}|{4,-10} |{5,-10}",
+        "{0,-6}|{1}|{2,-10}  |{3,-10}| {4,-10} |{5,-10}|{6,-10}|{7,-10} |{8,-10}",
         "-------------------------------------------------------------------------------------------------------------",
         "    TOTALS                  {0,-10}   {1,-10}              {2,-10}",
         "_____________________________________________________________________________________________________________\r\n",
@@ -894,9 +894,9 @@ namespace CYLATRO.SimulatorManager
         "| {0,7}  | {1,7}  | {2,9}  | {3,8} | {4,10}    |{5,8} |{6,8} | {7,10}   | {8,10}   |"
         };
         /// <summary>
-        /// Each statistic line is a separate template selected by position. Several lines reuse {0}
-        /// twice, for example "{0}  %  +/- {0,6} %", so the same value appears as the mean and
-        /// again after "+/-". The final entry is a strftime-style date pattern, not a composite
+        /// Each statistic line is a separate template selected by position. Several lines take a
+        /// mean {0} and a deviation {1}, for example "{0}  %  +/- {1,6} %", so the deviation
+        /// appears after "+/-". The final entry is a strftime-style date pattern, not a composite
         /// format.
         /// </summary>
         public static string[] GRP050Lines = new string[]{
@@ -905,10 +905,10 @@ namespace CYLATRO.SimulatorManager
         "     ------------------------------------------------------------",
         "     potential efficiency          :{0}  %",
         "     required efficiency           :{0,8}  %",
-        "     average efficiency            :{0}  %  +/- {0,6} %",
+        "     average efficiency            :{0}  %  +/- {1,6} %",
         "     average/required              :{0,8}  %",
-        "     availability of max capacity  :{0}  %  +/- {0,6} %",
-        "     total shutdown time           :{0}  %  +/- {0,6} %",
+        "     availability of max capacity  :{0}  %  +/- {1,6} %",
+        "     total shutdown time           :{0}  %  +/- {1,6} %",
         "     off-line shutdowns            :{0,8}  %",
         "     average + off-line shutdowns  :{0,8}  %",
         "     conversion to potential from absolute  x  {0,7}",
@@ -1725,7 +1725,7 @@ namespace CYLATRO.SimulatorManager
         /// 34.5".
         /// </summary>
         public static string[] GRP238Lines = new string[]{
-        "\r\nGRP338",
+        "\r\nGRP238",
         "     BULK TRANSPORT OPERATIONS STATISTICS",
         "     ====================================\r\n",
         "                       |SbN|Nr. in|Travl 2 Sup| Berthing  |  Loading  | Disembark.|Travl 2 Cus| Unloading |Que 2 Load |Que 2UnLoad|Xfer Suspnd|   Idle    | Check Use",
@@ -1737,7 +1737,7 @@ namespace CYLATRO.SimulatorManager
         /// The row takes twelve string arguments.
         /// </summary>
         public static string[] GRP239Lines = new string[]{
-        "\r\nGRP339",
+        "\r\nGRP239",
         "     BULK TRANSPORT LOAD STATISTICS",
         "     ==============================\r\n",
         " Customer/Supplier ref|SbN|      Product Ref     |Brn| Mode | Total  Loads | Nr. Part Loads|  Acc. Volume | Units |Nr. On Time | Nr. Delayed| Av. Delay (dys)",
@@ -1779,8 +1779,8 @@ namespace CYLATRO.SimulatorManager
         " %-41.41s|%4.4s | %-31.31s|%9.9s   |%9.9s   |%9.9s   |%9.9s   |%13.13s | %-6.6s|%10.10s               |%11.11s",
         };
         /// <summary>
-        /// The seventh field is %-41.1s, which left-pads to 41 characters but keeps only the first
-        /// character of its argument.
+        /// The seventh field is %-41.41s, which pads or truncates its argument to 41
+        /// characters.
         /// </summary>
         public static string[] GRP246Lines = new string[]{
         "\r\nGRP246",
@@ -1789,7 +1789,7 @@ namespace CYLATRO.SimulatorManager
         "                Tank Subnet               |Sbn|               Feed Subnet                |Sbn|               Distn Subnet               |Sbn|            Feed Stream to Tank           |            Feed Strm to Distn",
         "                                          | ID|                                          | ID|                                          | ID|                                          |",
         " -----------------------------------------|---|------------------------------------------|---|------------------------------------------|---|------------------------------------------|-------------------------------------------",
-        " %-41.41s|%3.3s| %-41.41s|%3.3s| %-41.41s|%3.3s| %-41.1s| %s"
+        " %-41.41s|%3.3s| %-41.41s|%3.3s| %-41.41s|%3.3s| %-41.41s| %s"
         };
         /// <summary>
         /// The row takes eleven string arguments.
