@@ -129,6 +129,7 @@ namespace CYLATRO.SimulatorManager
 
 				// Now always add the data
 				m_dictionary.Add(versionInfoItem.ComponentName, versionInfoItem);
+				m_dataArray.Add(versionInfoItem);
 
 				using(pCmd = new OleDbCommand())
 				{
@@ -179,9 +180,7 @@ namespace CYLATRO.SimulatorManager
 
 					// Create and set the new item
 					versionInfoItem = new VersionInfoItem(strFileName, fi.FileVersion, dt.ToString("dd MMM yyyy HH:mm:ss"));
-					SetData(versionInfoItem);
-
-					ret = true;
+					ret = SetData(versionInfoItem);
 				}
 			}
 			catch(Exception e)
