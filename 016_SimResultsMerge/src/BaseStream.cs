@@ -17,8 +17,8 @@ namespace SimResultsMerge
         /// </summary>
         protected int m_nIndexSimNumberPlusINITSC;
         /// <summary>
-        /// Counts "===========" lines seen across all batches; it is never reset, so after the
-        /// first batch the header state never turns on again.
+        /// Counts "===========" lines seen in the current header; a separator after the rows
+        /// starts the next batch's header again.
         /// </summary>
         protected int m_nCounter;
         protected SimStreams.Nums m_nStreamNum = SimStreams.Nums.eStreamprdump;
@@ -66,6 +66,12 @@ namespace SimResultsMerge
                     {
                         m_bNextLineWillBeHeader = false;
                     }
+                }
+                else if (strLine.Contains("==========="))
+                {
+                    // A separator after the rows is the first one of the next batch's header.
+                    m_nCounter = 1;
+                    m_bNextLineWillBeHeader = true;
                 }
                 else
                 {
