@@ -130,7 +130,7 @@ namespace SimResultsMerge
 					(strLine.IndexOf("BUFFER EFFICIENCY") != -1) ||
 					(strLine.IndexOf("============") != -1) ||
 					(strLine.IndexOf("Volume    |") != -1) ||
-					(strLine.IndexOf("Nr.|") != -1) ||
+					(strLine.IndexOf("Nr. |") != -1) ||
 					(strLine.IndexOf("------------") != -1) ||
 					(strLine == "")
 					)
