@@ -43,6 +43,17 @@ namespace SimResultsMerge
 
         public override void Dispose()
         {
+            foreach (int nCycle in m_dictTempFilePath.Keys)
+            {
+                if (m_dictCycleStreams.ContainsKey(nCycle))
+                {
+                    m_dictCycleStreams[nCycle].Dispose();
+                }
+                if (File.Exists(m_dictTempFilePath[nCycle]))
+                {
+                    Utils.DeleteFile(m_dictTempFilePath[nCycle]);
+                }
+            }
             base.Dispose();
         }
 
