@@ -283,7 +283,7 @@ namespace SimResultsMerge
 							// first row.
 							string strBTRef = ( 0 == i ) ? g.BTRef : "" ;
 							string strSbN = ( 0 == i ) ? g.SubnetNumber.ToString() : "" ;
-							swOutfile.WriteLine(" 340: {0,-40} |{1,4} |{2,8}    |   {3,8}  |{4,13} | {5,-6}     |{6,8}    |{7,8}    |{8,8}    |{9,8}"
+							swOutfile.WriteLine(" 340: {0,-40} |{1,4} |{2,8}    |   {3,8}  |{4,13} | {5,-6}|{6,8}    |{7,8}    |{8,8}    |{9,8}"
 											, strBTRef
 											, strSbN
 											, Utils.SafeString( theRecord.NrInGroup, 8 )
