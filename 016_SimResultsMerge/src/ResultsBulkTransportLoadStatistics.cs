@@ -318,8 +318,8 @@ namespace SimResultsMerge
 
 			try
 			{
-				// Unlike stream 338, the stream prefix is not removed here, so stored headers
-				// still carry it and the match strings are searched in the full line.
+				// Import.GetStreamNum has already removed the " 339:" prefix, so stored headers
+				// do not carry it and the match strings are searched in the rest of the line.
 				if (strLine.Equals("") || strLine.IndexOf("|SbN|") != -1 || strLine.IndexOf("============================") != -1 
 					|| strLine.IndexOf("BULK TRANSPORT LOAD STATISTICS") != -1 || strLine.IndexOf(" -----------------------------------------") != -1)
 				{
@@ -361,14 +361,14 @@ namespace SimResultsMerge
 							break;
 							case 3:
 								bulkTransportLoadstatsitems.iBrn = Utils.FastParseInt( strTempVal );
-								// The key is "subnet_branch", e.g. subnet 3 and branch 1 give
-								// "3_1". The customer/supplier, product and mode fields are not
-								// part of it, so two lines that differ only there share a key, and
-								// the later line replaces the earlier one on the initial pass.
-								extKey = bulkTransportLoadstatsitems.iSubnetworkID.ToString() + "_" + bulkTransportLoadstatsitems.iBrn.ToString();
+								// The key is "customer_subnet_product_branch_mode"; the mode is
+								// appended when field 4 is read, so lines that differ in any of
+								// these fields get their own key.
+								extKey = bulkTransportLoadstatsitems.strCustomerSupplierRef + "_" + bulkTransportLoadstatsitems.iSubnetworkID.ToString() + "_" + bulkTransportLoadstatsitems.strProductRef + "_" + bulkTransportLoadstatsitems.iBrn.ToString();
 							break;
 							case 4:
 								bulkTransportLoadstatsitems.strMode = strTempVal;
+								extKey += "_" + strTempVal;
 							break;
 							case 5:
 								// On merge passes the key must already exist from the initial
@@ -492,8 +492,8 @@ namespace SimResultsMerge
 				//Write all stream header (inc. any comment lines)
 				foreach(string strHeader in m_strListHeaders)
 				{
-					// Stored headers already carry the prefix, because ProcessLine keeps the whole
-					// line. The output line therefore holds the stream number twice.
+					// Stored headers do not carry the prefix, because Import removes it.
+					// The output line therefore holds the stream number once.
 					swOutfile.WriteLine(" 339:" + strHeader);
 				}
 
