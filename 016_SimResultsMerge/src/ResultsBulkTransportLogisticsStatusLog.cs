@@ -72,9 +72,9 @@ namespace SimResultsMerge
                     // Starting nLastRecordNoProcessed at Int32.MaxValue makes the first data line
                     // always look like a reset, so the first simulation's list is created before
                     // anything is added to it.
-                    if (nRecNo < nLastRecordNoProcessed)
+                    if (nRecNo <= nLastRecordNoProcessed)
                     {
-                        // A lower recno than the previous one means the the 'rec no.' has been reset, which implies that we have a new 
+                        // A recno not above the previous one means the the 'rec no.' has been reset, which implies that we have a new 
                         // simulation
                         m_nThisSimulationNumber++;
 
