@@ -26,6 +26,18 @@ namespace SimResultsMerge {
         }
 
         public override void Dispose() {
+            foreach (FileStream fs in m_dictCycleStreams.Values) {
+                if (fs != null) {
+                    fs.Dispose();
+                }
+            }
+            foreach (string strTempFile in m_dictTempFilePath.Values) {
+                if (File.Exists(strTempFile)) {
+                    Utils.DeleteFile(strTempFile);
+                }
+            }
+            m_dictCycleStreams.Clear();
+            m_dictTempFilePath.Clear();
             base.Dispose();
         }
 
