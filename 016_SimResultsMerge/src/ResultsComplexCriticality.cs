@@ -289,19 +289,18 @@ namespace SimResultsMerge
                     listTotals = Utils.ExtractDelimitedStringsFromWhiteSpace(listFields[0], true, true);  // split the first totals section into its integer components.
 
                     // The sigma must be combined before dMeanTotal is updated below, because it
-                    // needs the old mean. The weights here are fixed at 5 and 5, not the run
-                    // counts used for the per-ID rows.
+                    // needs the old mean. The weights are the run counts, as for the per-ID rows.
                     m_dictComplexCriticality[m_nCount].dSigmaTotal = MergeMethods.SigmaCalculation(
                            m_dictComplexCriticality[m_nCount].dMeanTotal,                  // original Mean Amount
                            Utils.FastParseDouble(listTotals[0]),                           // new Mean Amount
                            m_dictComplexCriticality[m_nCount].dSigmaTotal,                 // original Sigma Amount
                            Utils.FastParseDouble(listTotals[1]),                           // new Sigma Amount
-                           5,
-                           5);
+                           (nPreviousSimulationValue),
+                           (nCurrentSimulationValue));
 
-                    // The totals means are added together rather than averaged by run count.
-                    m_dictComplexCriticality[m_nCount].dMeanTotal += Utils.FastParseDouble(listTotals[0]);
-                    m_dictComplexCriticality[m_nCount].dAbsoluteMeanTotal += Utils.FastParseDouble(listTotals[2]);
+                    // The totals means are averaged by run count.
+                    m_dictComplexCriticality[m_nCount].dMeanTotal = MergeMethods.MeanCalculation(m_dictComplexCriticality[m_nCount].dMeanTotal, Utils.FastParseDouble(listTotals[0]), (nPreviousSimulationValue), (nCurrentSimulationValue));
+                    m_dictComplexCriticality[m_nCount].dAbsoluteMeanTotal = MergeMethods.MeanCalculation(m_dictComplexCriticality[m_nCount].dAbsoluteMeanTotal, Utils.FastParseDouble(listTotals[2]), (nPreviousSimulationValue), (nCurrentSimulationValue));
                 }
                 else
                 {
@@ -449,7 +448,7 @@ namespace SimResultsMerge
                                 m_bLoaded = false;
                             }
                             m_nIterationCounter++;
-                            MergeTheLine(strLine);
+                            bRetVal = MergeTheLine(strLine);
                             // After as many merge lines as the loaded file had, the index resets
                             // for the next file. This only works if every merged file has exactly
                             // the same number of lines.

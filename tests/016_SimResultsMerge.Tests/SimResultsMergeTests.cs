@@ -132,6 +132,34 @@ namespace SimResultsMerge.Tests
         }
 
         /// <summary>
+        /// The 110 TOTALS sigma of 10 runs (mean 1, sigma 2) and 15 runs (mean 2, sigma 0) is
+        /// weighted by the run counts: 1.36, not the 1.5 of equal weights.
+        /// </summary>
+        [Fact]
+        public void Section110_TotalsSigmaIsWeightedByRuns()
+        {
+            string strRun1 = Path.Combine(m_strDir, "crit1.jrf");
+            string strRun2 = Path.Combine(m_strDir, "crit2.jrf");
+            File.WriteAllLines(strRun1, File.ReadAllLines(s_strRun1).Concat(Criticality("1.000", "2.0")));
+            File.WriteAllLines(strRun2, File.ReadAllLines(s_strRun2).Concat(Criticality("2.000", "0.0")));
+
+            string strMerged = File.ReadAllText(Merge("crit", strRun1, strRun2));
+
+            Assert.Contains(" 110:    TOTALS                                                      1.6   1.4", strMerged);
+        }
+
+        static string[] Criticality(string strMean, string strSigma)
+        {
+            return new[]
+            {
+                " 110: CRITICALITY  DOWNTIME and FAILURE DATA for Plant",
+                " 110:  ID |DESCRIPTION                                  |Rel.loss|mean  |sigma | MTTF |   MTTR     | abs.mean   | abs.sigma",
+                " 110:   7 |WATER DRILLING                               |  0.50  |" + strMean + " |" + strSigma + " | 100.0|     5.0    | 0.000      | 0.000",
+                " 110: TOTALS    " + strMean + "  " + strSigma + "   0.0 | 0.000 | 0.000 | 0.000 |    0.000",
+            };
+        }
+
+        /// <summary>
         /// The form route: a third batch added by mistake is removed, then "Merge and Order" writes the
         /// merge to a new temporary .JRF file and closes the form.
         /// </summary>
