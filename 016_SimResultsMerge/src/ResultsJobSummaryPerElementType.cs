@@ -227,7 +227,7 @@ namespace SimResultsMerge
                         {
                             // During a merge, column names are not compared with the stored ones;
                             // matching is by position only.
-                            if (m_Resource.m_listResultsJobSummaryResourceCategory.Count < (m_nResourceColumnBaseIndex + n - 1))
+                            if (m_Resource.m_listResultsJobSummaryResourceCategory.Count < (m_nResourceColumnBaseIndex + n))
                             {
                                 throw new Exception(String.Format("Error in ResultsJobSummaryPerElementType::ProcessLine - In resource {0} item {1} was not found when Merging file!",
                                                                   m_strResourceKey, strItemName));
@@ -355,8 +355,6 @@ namespace SimResultsMerge
                     }
                 }
 
-                // Reset the resource-collection after every file
-                m_listResourcesEncounteredInCurrentFile = new List<string>();
             }
             catch (Exception ex)
             {
@@ -365,6 +363,11 @@ namespace SimResultsMerge
                 {
                     Trace.WriteLine(ex.Message + ex.StackTrace);
                 }
+            }
+            finally
+            {
+                // Reset the resource-collection after every file
+                m_listResourcesEncounteredInCurrentFile = new List<string>();
             }
 
         }
