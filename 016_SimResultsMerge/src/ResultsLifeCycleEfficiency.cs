@@ -166,8 +166,7 @@ namespace SimResultsMerge
 
                     foreach (int nSimulationNumber in m_dictLifeCycleEfficiency.Keys)
                     {
-                            // Only the first seven fields are copied; the last two columns are
-                            // always written as "0.".
+                            // All nine fields are copied in their parsed order.
                             swOutFile.WriteLine("  37:{0, 10} {1, 9} {2, 18} {3, 15} {4, 11} {5, 10} {6, 7} {7, 12} {8, 11}",
                                 m_dictLifeCycleEfficiency[nSimulationNumber][0],
                                 m_dictLifeCycleEfficiency[nSimulationNumber][1],
@@ -176,8 +175,8 @@ namespace SimResultsMerge
                                 m_dictLifeCycleEfficiency[nSimulationNumber][4],
                                 m_dictLifeCycleEfficiency[nSimulationNumber][5],
                                 m_dictLifeCycleEfficiency[nSimulationNumber][6],
-                                "0.",
-                                "0.");
+                                m_dictLifeCycleEfficiency[nSimulationNumber][7],
+                                m_dictLifeCycleEfficiency[nSimulationNumber][8]);
                     }
             }
 

@@ -132,6 +132,25 @@ namespace SimResultsMerge.Tests
         }
 
         /// <summary>
+        /// A 37 row keeps all nine fields, the last two included.
+        /// </summary>
+        [Fact]
+        public void Section37_KeepsTheLastTwoFields()
+        {
+            string strInput = Path.Combine(m_strDir, "lifecycle.jrf");
+            File.WriteAllLines(strInput, File.ReadAllLines(s_strRun1).Concat(new[]
+            {
+                "  37:     Individual life-cycle efficiencies",
+                "  37:     Sim. Nr.",
+                "  37:     95.50     96.00     1000.0     500.0     12.0     3.0     1     250.0     75.0",
+            }));
+
+            string strMerged = File.ReadAllText(Merge("lifecycle", strInput));
+
+            Assert.Contains("      1        250.0        75.0", strMerged);
+        }
+
+        /// <summary>
         /// The 110 TOTALS sigma of 10 runs (mean 1, sigma 2) and 15 runs (mean 2, sigma 0) is
         /// weighted by the run counts: 1.36, not the 1.5 of equal weights.
         /// </summary>
