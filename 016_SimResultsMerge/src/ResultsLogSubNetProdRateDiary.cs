@@ -57,6 +57,19 @@ namespace SimResultsMerge
         void
         Dispose()
         {
+            foreach (int nKey in m_dictTempFilePath.Keys)
+            {
+                if (m_dictCycleStreams.ContainsKey(nKey))
+                {
+                    m_dictCycleStreams[nKey].Dispose();
+                }
+                if (System.IO.File.Exists(m_dictTempFilePath[nKey]))
+                {
+                    Utils.DeleteFile(m_dictTempFilePath[nKey]);
+                }
+            }
+            m_dictCycleStreams.Clear();
+            m_dictTempFilePath.Clear();
             base.Dispose();
         }
         #endregion
