@@ -98,10 +98,10 @@ namespace CYLATRO.SimulatorManager
             }
             else if (nFieldIdx == 2)
             {
-              // If the tag/ref text does not parse, only the rest of this field is skipped; nTag
-              // and nRef are still inserted with whatever the out call left.
-              if(ExtractBracketedNodeTagAndRef(strField, out nTag, out nRef) == false)
-                continue;
+              // A row whose node field holds no bracketed reference is skipped; a reference
+              // whose tag is not found is stored with tag 0.
+              if(ExtractBracketedNodeTagAndRef(strField, out nTag, out nRef) == false && nRef == 0)
+                return bRet;
             }
             else if (nFieldIdx == 3)
             {
