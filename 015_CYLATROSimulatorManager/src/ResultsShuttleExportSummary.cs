@@ -79,7 +79,7 @@ namespace CYLATRO.SimulatorManager
             bool functionReturnValue = true;
             StringArrayList items = null;
             string strField = "";
-            byte nYear = 0;
+            short nYear = 0;
             float fLoads = 0;
             float fVolume = 0;
 
@@ -116,8 +116,8 @@ namespace CYLATRO.SimulatorManager
                         strField = items[i];
                         if (i == 0)
                         {
-                            // The year is cast to byte, so values above 255 wrap.
-                            nYear = (byte)Utils.FastParseInt(strField);
+                            // The year is kept as a short to match the SmallInt column.
+                            nYear = (short)Utils.FastParseInt(strField);
                         }
                         else
                         {
