@@ -176,10 +176,9 @@ namespace Syvenor.DocumentModel
             DistributionTable dist = obj as DistributionTable;
             if (dist != null)
             {
-                // A none entry sorts before any other table; if both are none entries this still
-                // returns -1.
+                // A none entry sorts before any other table; two none entries compare equal.
                 if (this.EntryTypeProp == EntryType.eNoneEntry)
-                    return -1;
+                    return dist.EntryTypeProp == EntryType.eNoneEntry ? 0 : -1;
                 if (dist.EntryTypeProp == EntryType.eNoneEntry)
                     return 1;
 
