@@ -230,6 +230,7 @@ namespace Syvenor.DocumentModel
                     if (value != _bElementDirectlyDisabled)
                     {
                         _bElementDirectlyDisabled = value;
+                        NotifyOfPropertyChange(() => ElementDirectlyDisabled);
                         NotifyOfPropertyChange(() => ElementEffectivelyDisabled);
                         NotifyOfPropertyChange(() => ElementAncestorEnabled);
                         NotifyOfPropertyChange(() => ActivityAncestorEnabled);
