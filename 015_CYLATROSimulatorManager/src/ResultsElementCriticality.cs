@@ -119,6 +119,14 @@ namespace CYLATRO.SimulatorManager
 				if (MainForm.GetTraceSwitch().TraceError)
 					System.Diagnostics.Trace.WriteLine(exc.Message + exc.StackTrace);
 			}
+			finally
+			{
+				if (dbCreateCommand != null)
+				{
+					dbCreateCommand.Dispose();
+					dbCreateCommand = null;
+				}
+			}
 		}
 
 		/// <summary>
