@@ -65,6 +65,11 @@ namespace  CYLATRO.SimulatorManager
         /// </summary>
         public override void Dispose()
         {
+            if (m_dbDataCommand != null)
+            {
+                m_dbDataCommand.Dispose();
+                m_dbDataCommand = null;
+            }
             base.Dispose();
         }
 
