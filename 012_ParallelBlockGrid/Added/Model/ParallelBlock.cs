@@ -257,8 +257,9 @@ namespace ParallelBlockGrid.Model
             }
             catch (Exception ex)
             {
+                // Passed on, so OnGridUpdated reports it and sends no partly written block.
                 Trace.WriteLine(ex.Message + ex.StackTrace);
-                MessageBox.Show(ex.Message, ParallelBlockGridCtrl.ProductName);
+                throw;
             }
         }
 
