@@ -23,13 +23,12 @@ namespace ResourceGrid
         }
 
         /// <summary>
-        /// A null key yields null here, not objDefault, so callers must still handle null even when
-        /// they pass a default.
+        /// A null key yields objDefault here, as does a missing value.
         /// </summary>
         public Object GetValue(String strValueName, Object objDefault)
         {
             if (m_rkAppSettings == null)
-                return null;
+                return objDefault;
             else
                 return m_rkAppSettings.GetValue(strValueName, objDefault);
         }
