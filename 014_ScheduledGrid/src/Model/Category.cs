@@ -88,14 +88,13 @@ namespace ScheduledGrid.Model
 			{
 				// Plop them at the front
 				if (EntryTypeProp == EntryType.eNoneEntry)
-					return -1;
+					return other.EntryTypeProp == EntryType.eNoneEntry ? 0 : -1;
 				// Placeholders sort ahead of real categories, "None" first, then "Create...". Two
-				// placeholders of the same kind both return -1, so their relative order is not
-				// consistent.
+				// placeholders of the same kind compare equal.
 				if (other.EntryTypeProp == EntryType.eNoneEntry)
 					return 1;
                 if (EntryTypeProp == EntryType.eCreateEntry)
-                    return -1;
+                    return other.EntryTypeProp == EntryType.eCreateEntry ? 0 : -1;
                 if (other.EntryTypeProp == EntryType.eCreateEntry)
                     return 1;
 
