@@ -200,7 +200,7 @@ namespace ScheduledGrid.Model
                 // order.
                 if (EntryTypeProp == EntryType.eNoneEntry)
                 {
-                    return -1;
+                    return code.EntryTypeProp == EntryType.eNoneEntry ? 0 : -1;
                 }
                 else if (code.EntryTypeProp == EntryType.eNoneEntry)
                 {
@@ -208,7 +208,7 @@ namespace ScheduledGrid.Model
                 }
                 else if (EntryTypeProp == EntryType.eCreateEntry)
                 {
-                    return -1;
+                    return code.EntryTypeProp == EntryType.eCreateEntry ? 0 : -1;
                 }
                 else if (code.EntryTypeProp == EntryType.eCreateEntry)
                 {
