@@ -82,10 +82,10 @@ namespace OBBEBEX.Shared {
         public override void LoadFromXML(XmlNode node) {
             try {
                 base.LoadFromXML(node);    // load xml/attributes from base class
-                // The description is read from the node's inner text, while SaveToXML writes it as
-                // a "Description" attribute, so a node written here loads back with the
-                // description from its text, not from that attribute.
-                this.m_strDescription = node.InnerText;
+                // The description is read from the "Description" attribute written by SaveToXML,
+                // falling back to the node's inner text when that attribute is absent.
+                XmlAttribute attrDesc = (node.Attributes != null) ? node.Attributes[DESCDATA_MAINTENANCEPROFILE_DESCRIPTION] : null;
+                this.m_strDescription = (attrDesc != null) ? attrDesc.Value : node.InnerText;
             } catch (Exception e) {
                 Trace.WriteLine(e.Message + e.StackTrace);
                 MessageBox.Show(e.Message, kstrProductName);
@@ -136,14 +136,13 @@ namespace OBBEBEX.Shared {
             MaintenanceProfile profile = obj as MaintenanceProfile;
             if (profile != null) {
                 // Sort order is the None row first, then the Create/Edit row, then real profiles
-                // by description. When both entries are the same special type the result is -1
-                // either way.
+                // by description. When both entries are the same special type the result is 0.
                 if (this.EntryTypeProp == EntryType.eNoneEntry) {
-                    return -1;
+                    return (profile.EntryTypeProp == EntryType.eNoneEntry) ? 0 : -1;
                 } else if (profile.EntryTypeProp == EntryType.eNoneEntry) {
                     return 1;
                 } else if (this.EntryTypeProp == EntryType.eCreateEntry) {
-                    return -1;
+                    return (profile.EntryTypeProp == EntryType.eCreateEntry) ? 0 : -1;
                 } else if (profile.EntryTypeProp == EntryType.eCreateEntry) {
                     return 1;
                 } else {
