@@ -116,19 +116,22 @@ namespace ResourceGrid.View
         }
 
         private XamDataGrid _dataPresenter;
-        /// <summary>
-        /// Wires handlers that XAML does not: a class handler for check box changes, the layout
-        /// events that save customizations, right-click hit testing and selection syncing.
-        /// </summary>
-        public ResourceGridView()
+        static ResourceGridView()
         {
-            InitializeComponent();
             // A class handler runs for every XamCheckEditor of the application, not just those in
-            // this grid.
+            // this grid, so it is registered once, not per view.
             EventManager.RegisterClassHandler(
                 typeof(XamCheckEditor),
                 ValueEditor.ValueChangedEvent,
                 new RoutedPropertyChangedEventHandler<object>(OnCheckBoxValueChanged));
+        }
+        /// <summary>
+        /// Wires handlers that XAML does not: the layout events that save customizations,
+        /// right-click hit testing and selection syncing.
+        /// </summary>
+        public ResourceGridView()
+        {
+            InitializeComponent();
             //Hook to the Grouped event on the DataPresenter
             _dataPresenter = m_grid;
             _dataPresenter.Grouped += 
