@@ -1428,6 +1428,7 @@ namespace ScheduledGrid.Model
 						m_bElementDirectlyDisabled = value;
 						UpdateParentElement();
 						OnNotifyPropertyChanged(ElementEffectivelyDisabledProperty, true);
+						OnNotifyPropertyChanged(ElementDirectlyDisabledProperty, false);
 						// If changing effective status of this element, it changes the ancestor status of the activities.
 						OnNotifyPropertyChanged(ElementAncestorEnabledProperty, false);
 						OnNotifyPropertyChanged(ActivityAncestorEnabledProperty, false);
@@ -2194,7 +2195,7 @@ namespace ScheduledGrid.Model
 				if (m_ownerCollection.CreateMaintenanceProfileRequest(this, ref newProfile)) {
 					MaintenanceProfileString = newProfile.Description;
 				} else {
-					MaintenanceProfileString = m_strOldMaintenanceProfile;
+					SetMaintenanceProfile(m_strOldMaintenanceProfile);
 				}
 			}
 		}
@@ -2228,6 +2229,7 @@ namespace ScheduledGrid.Model
 			get { return m_maintenanceProfile; }
 			set {
 				if (value != MaintenanceProfileProp) {
+					m_strOldMaintenanceProfile = m_strMaintenanceProfile;
 					m_maintenanceProfile = value;
 					OnNotifyPropertyChanged(MaintenanceProfileProperty, true);
 				}
