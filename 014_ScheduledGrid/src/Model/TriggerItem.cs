@@ -80,6 +80,9 @@ namespace ScheduledGrid.Model
                     m_triggerType = value;
                     OnNotifyPropertyChanged("TriggerTypeProp", true);
                     OnNotifyPropertyChanged("TriggerTypeIconUri", true);
+                    OnNotifyPropertyChanged("TriggerTypeIcon2", true);
+                    OnNotifyPropertyChanged("TriggerTypeDesc", true);
+                    OnNotifyPropertyChanged("TriggerTypeDescWithEnclosureInfo", true);
                 }
             }
         }
@@ -143,8 +146,7 @@ namespace ScheduledGrid.Model
             if (img == null)
             {
                 Uri uri = null;
-                // eUnknown and unlisted values leave uri null, and GetResourceStream then fails;
-                // callers only reach this with a known type.
+                // eUnknown and unlisted values leave uri null and yield no image.
                 switch (m_triggerType)
                 {
                     case TriggerType.eConditional: uri = new Uri("/ScheduledGridCtrl;component/res/type_ce.bmp", UriKind.Relative);
@@ -153,6 +155,8 @@ namespace ScheduledGrid.Model
                     case TriggerType.ePlannedRenewalInit: uri = new Uri("/ScheduledGridCtrl;component/res/type_pr_init.bmp", UriKind.Relative); break;
                     case TriggerType.ePlannedRenewalAffected: uri = new Uri("/ScheduledGridCtrl;component/res/type_pr_aff.bmp", UriKind.Relative);  break;                 
                 }
+                if (uri == null)
+                    return null;
                 // The stream is disposed right after decoding; the cached image is a copy that no
                 // longer depends on it.
                 using (Stream strm = System.Windows.Application.GetResourceStream(uri).Stream)
