@@ -66,7 +66,7 @@ namespace EquipmentGrid.Model
                 switch (m_triggerType)
                 {
                     case TriggerType.eConditional:
-                        uriResource = new Uri("/EquipmentGridCtrl;component/Resources/add.png", UriKind.Relative);
+                        uriResource = new Uri("/EquipmentGridCtrl;component/Resources/type_ce.bmp", UriKind.Relative);
                         break;
 
                     case TriggerType.eSubnetworkOpening:
