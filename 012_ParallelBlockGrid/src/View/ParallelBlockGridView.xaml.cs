@@ -624,10 +624,14 @@ get {
                 // Centring example: a parent rect from 100 to 900 wide with a 400 pixel window
                 // gives wChild 400 and Left 100 + 200 = 300; the top is found the same way from
                 // the heights. If the rectangle cannot be read, WPF places the window.
-                int wChild = rctParent.Right - rctParent.Left - (int)m_winFind.Width;
-                int hChild = rctParent.Bottom - rctParent.Top - (int)m_winFind.Height;
-                m_winFind.Left = rctParent.Left + (wChild / 2);
-                m_winFind.Top = rctParent.Top + (hChild / 2);
+                // The rectangle is in device pixels; convert it to device-independent units first.
+                var mtxFromDevice = System.Windows.PresentationSource.FromVisual(this)?.CompositionTarget?.TransformFromDevice ?? System.Windows.Media.Matrix.Identity;
+                var ptTopLeft = mtxFromDevice.Transform(new System.Windows.Point(rctParent.Left, rctParent.Top));
+                var ptBottomRight = mtxFromDevice.Transform(new System.Windows.Point(rctParent.Right, rctParent.Bottom));
+                int wChild = (int)(ptBottomRight.X - ptTopLeft.X) - (int)m_winFind.Width;
+                int hChild = (int)(ptBottomRight.Y - ptTopLeft.Y) - (int)m_winFind.Height;
+                m_winFind.Left = ptTopLeft.X + (wChild / 2);
+                m_winFind.Top = ptTopLeft.Y + (hChild / 2);
             }
             m_winFind.Show();
         } catch (System.Exception exc) {
@@ -787,7 +791,7 @@ get {
                 Infragistics.Windows.DataPresenter.CellValuePresenter cvp = sender as Infragistics.Windows.DataPresenter.CellValuePresenter;
                 _ = (sender as Infragistics.Windows.DataPresenter.CellValuePresenter).StartEditMode();
                 if (cvp.Editor is Infragistics.Windows.Editors.XamCheckEditor) {
-                    var isChecked = (bool)cvp.Value;
+                    var isChecked = cvp.Value != null && (bool)cvp.Value;
                     isChecked = !isChecked;
                     cvp.Value = isChecked;
                 }
