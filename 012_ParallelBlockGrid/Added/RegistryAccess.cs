@@ -26,13 +26,12 @@ namespace ParallelBlockGrid
         }
 
         /// <summary>
-        /// A missing key yields null here, not objDefault, so callers must still handle null even
-        /// when they pass a default.
+        /// A missing key yields objDefault here, as does a missing value.
         /// </summary>
         public Object GetValue(String strValueName, Object objDefault)
         {
             if (this.m_rkAppSettings == null)
-                return null;
+                return objDefault;
             else
                 return this.m_rkAppSettings.GetValue(strValueName, objDefault);
         }
