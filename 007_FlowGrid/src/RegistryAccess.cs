@@ -118,14 +118,13 @@ namespace FlowGrid
         }
 
         /// <summary>
-        /// A null key yields null, not objDefault, so callers cannot rely on getting the default
-        /// back.
+        /// A null key yields objDefault.
         /// </summary>
         public object GetValue(RegistryKey key, string strValueName, object objDefault)
         {
             if (key == null)
             {
-                return null;
+                return objDefault;
             }
             else
             {
