@@ -421,10 +421,14 @@ namespace ConditionalGrid.View {
                     rectOwner = default(Win32.RECT);
                     if (Win32.GetWindowRect(new HandleRef(this, hwndOwner), out rectOwner)) {
                         m_winFind.WindowStartupLocation = WindowStartupLocation.Manual;
-                        int nOffsetX = (rectOwner.Right - rectOwner.Left - (int)m_winFind.Width) / 2;
-                        int nOffsetY = (rectOwner.Bottom - rectOwner.Top - (int)m_winFind.Height) / 2;
-                        m_winFind.Left = rectOwner.Left + nOffsetX;
-                        m_winFind.Top = rectOwner.Top + nOffsetY;
+                        // The rectangle is in device pixels; convert it to device-independent units first.
+                        Matrix mtxFromDevice = PresentationSource.FromVisual(this)?.CompositionTarget?.TransformFromDevice ?? Matrix.Identity;
+                        Point ptTopLeft = mtxFromDevice.Transform(new Point(rectOwner.Left, rectOwner.Top));
+                        Point ptBottomRight = mtxFromDevice.Transform(new Point(rectOwner.Right, rectOwner.Bottom));
+                        int nOffsetX = ((int)(ptBottomRight.X - ptTopLeft.X) - (int)m_winFind.Width) / 2;
+                        int nOffsetY = ((int)(ptBottomRight.Y - ptTopLeft.Y) - (int)m_winFind.Height) / 2;
+                        m_winFind.Left = ptTopLeft.X + nOffsetX;
+                        m_winFind.Top = ptTopLeft.Y + nOffsetY;
                     }
                     m_winFind.Show();
                 }
@@ -535,7 +539,7 @@ namespace ConditionalGrid.View {
                     CellValuePresenter cvp = sender as CellValuePresenter;
                     (sender as CellValuePresenter).StartEditMode();
                     if (cvp.Editor is XamCheckEditor) {
-                        bool bValue = (bool)cvp.Value;
+                        bool bValue = cvp.Value != null && (bool)cvp.Value;
                         bValue = !bValue;
                         cvp.Value = bValue;
                     }
