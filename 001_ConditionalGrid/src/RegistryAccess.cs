@@ -113,14 +113,13 @@ namespace ConditionalGrid
         }
 
         /// <summary>
-        /// When there is no key this returns null rather than objDefault, so callers must handle
-        /// null as well.
+        /// When there is no key this returns objDefault.
         /// </summary>
         public object GetValue(RegistryKey key, string strValueName, object objDefault)
         {
             if (key == null)
             {
-                return null;
+                return objDefault;
             }
             else
             {
