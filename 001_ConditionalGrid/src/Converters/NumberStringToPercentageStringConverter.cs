@@ -38,7 +38,7 @@ namespace ConditionalGrid.Converters
 
         /// <summary>
         /// Strips every "%" and parses the rest as a float, so "12.5%" becomes 12.5; text that does
-        /// not parse throws, and the result is a double only when the target type asks for one.
+        /// not parse throws; a double target gets the text parsed again at double precision.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
@@ -54,7 +54,7 @@ namespace ConditionalGrid.Converters
             }
             
             if (targetType == typeof(double))
-                return (double)conversionResult;
+                return Double.Parse(sValue);
             else
                 return conversionResult;
         } 
