@@ -514,7 +514,7 @@ namespace DeliveryScheduleCtrl
             {
                 // Debug switch: when the registry value is 1, the raw incoming XML is written to a
                 // fixed file on disk, replacing any earlier dump. The default is 0.
-                if (1 == (int)LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", 0))
+                if (LocalUserRegistry != null && 1 == (int)LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", 0))
                 {
                     string strFilePath = @"c:\output.xml";
                     if (File.Exists(strFilePath))
