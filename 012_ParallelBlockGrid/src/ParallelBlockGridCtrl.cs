@@ -549,9 +549,8 @@ namespace ParallelBlockGrid
             try
             {
                 // A registry value of exactly 1 dumps the incoming XML to a fixed file, replacing
-                // any earlier dump. If the external siting was never initialised,
-                // LocalUserRegistry is null, this throws, and none of the grids are set up.
-                if (1 == (int)LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", 0))
+                // any earlier dump.
+                if (LocalUserRegistry != null && 1 == (int)LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", 0))
                 {
                     string strFilePath = @"c:\temp\ParallelBlockGrid.xml";
                     if (File.Exists(strFilePath))
