@@ -437,9 +437,8 @@ namespace ScheduledGrid
 			try
 			{
                 // Setting the registry value DebugDumpXMLDataToDisk to 1 writes the incoming XML
-                // to disk. This throws if InitializeExternalSiting has not run, because
-                // LocalUserRegistry is then null.
-                if (1 == (int)LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", (object)0))
+                // to disk.
+                if (LocalUserRegistry != null && 1 == (int)LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", (object)0))
                 {
                     string strTempFileName = "c:\\SchedGrid.xml";   // Debug only
                     if (File.Exists(strTempFileName))
@@ -513,7 +512,7 @@ namespace ScheduledGrid
         {
 			try
 			{
-                if (1 == (int)LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", (object)0))
+                if (LocalUserRegistry != null && 1 == (int)LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", (object)0))
                 {
                     string strTempFileName = "c:\\StaggerAlignUpdate.xml";   // Debug only
                     if (File.Exists(strTempFileName))
