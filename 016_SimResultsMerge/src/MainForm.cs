@@ -244,6 +244,14 @@ namespace SimResultsMerge
 								bWritten = true;
 							}
 						}
+						catch (DirectoryNotFoundException)
+						{
+							break;
+						}
+						catch (UnauthorizedAccessException)
+						{
+							break;
+						}
 						catch (Exception)
 						{
 						}
@@ -903,6 +911,14 @@ namespace SimResultsMerge
 				if (GetTraceSwitch().TraceError)
 				{
 					Trace.WriteLine(String.Format("{0}{1}", ex.Message, ex.StackTrace));
+				}
+			}
+			finally
+			{
+				// Releases the handlers' temporary files, also when the merge stopped before export.
+				foreach (BaseStream pStream in Global_sDictMainStreamStore.Values)
+				{
+					pStream.Dispose();
 				}
 			}
 		}//protected void DoMergeAndOrder(List<string> strPathList)
