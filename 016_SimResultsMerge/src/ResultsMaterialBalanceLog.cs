@@ -39,6 +39,11 @@ namespace SimResultsMerge
         /// </summary>
         public override void Dispose()
         {
+            if (null != m_fileTempStream)
+            {
+                m_fileTempStream.Dispose();
+            }
+            Utils.DeleteFile(m_strTempStorageFileName);
             base.Dispose();
         }
 
