@@ -220,6 +220,14 @@ namespace SimResultsMerge
         /// </summary>
         public override void Dispose()
         {
+            foreach (int nKey in m_dictTempFilePath.Keys)
+            {
+                if (m_dictCycleStreams.ContainsKey(nKey))
+                {
+                    m_dictCycleStreams[nKey].Dispose();
+                }
+                Utils.DeleteFile(m_dictTempFilePath[nKey]);
+            }
             base.Dispose();
         }
 
