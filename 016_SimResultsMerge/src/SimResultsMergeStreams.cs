@@ -78,6 +78,14 @@ namespace SimResultsMerge
         public override void Dispose()
         //	=================================================================================================================
         {
+            foreach (int nKey in m_dictTempFilePath.Keys)
+            {
+                if (m_dictCycleStreams.ContainsKey(nKey))
+                {
+                    m_dictCycleStreams[nKey].Dispose();
+                }
+                Utils.DeleteFile(m_dictTempFilePath[nKey]);
+            }
             base.Dispose();
         }//	End of Dispose()
 
@@ -696,6 +704,14 @@ namespace SimResultsMerge
         public override void Dispose()
         //	=================================================================================================================
         {
+            foreach (int nKey in m_dictTempFilePath.Keys)
+            {
+                if (m_dictCycleStreams.ContainsKey(nKey))
+                {
+                    m_dictCycleStreams[nKey].Dispose();
+                }
+                Utils.DeleteFile(m_dictTempFilePath[nKey]);
+            }
             base.Dispose();
         }//	End of Dispose()
 
