@@ -94,7 +94,7 @@ internal partial class Module1
         System.Windows.Forms.Control Control;
         Microsoft.VisualC.MFC.CWinFormsControlSite* pControlSite;
         pControlSite = (Microsoft.VisualC.MFC.CWinFormsControlSite*)((int)__this + 240);
-        Control = CWinFormsView_CControlSiteWrapper_get_m_eventHandler_1((CWinFormsView_CControlSiteWrapper*)pControlSite).m_pControl;
+        Control = CWinFormsView_CControlSiteWrapper_get_m_eventHandler_1((CWinFormsView_CControlSiteWrapper*)pControlSite)?.m_pControl;
         if (CWinFormsView_CControlSiteWrapper_get_m_eventHandler((CWinFormsView_CControlSiteWrapper*)pControlSite) == null || Control == null)
         {
             AfxThrowInvalidArgException();
