@@ -26,11 +26,11 @@ namespace ZipLib
 		{
 		}
 		/// <summary>
-		/// The finalizer calls Close, which is a no-op once the streams are null.
+		/// The finalizer does not touch the streams, which may already be finalized; callers must
+		/// call Close so the central directory gets written.
 		/// </summary>
 		~ArchiveWriter()
 		{
-			Close();
 		}
 		
 		/// <summary>
@@ -57,18 +57,23 @@ namespace ZipLib
 		{
 			try
 			{
-				if( null != m_zipStream )
+				try
 				{
-					// Finish writes the central directory; without it the archive cannot be read.
-					m_zipStream.Finish();
-					m_zipStream.Close();
-					m_zipStream = null;
+					if( null != m_zipStream )
+					{
+						// Finish writes the central directory; without it the archive cannot be read.
+						m_zipStream.Finish();
+						m_zipStream.Close();
+						m_zipStream = null;
+					}
 				}
-
-				if( null != m_zipFileStream )
+				finally
 				{
-					m_zipFileStream.Close();
-					m_zipFileStream = null;
+					if( null != m_zipFileStream )
+					{
+						m_zipFileStream.Close();
+						m_zipFileStream = null;
+					}
 				}
 			}
 			catch( Exception e )
@@ -89,12 +94,20 @@ namespace ZipLib
 											 FileAccess.Read, 
 											 FileShare.Read );
 
-				long lSize = fsIn.Length;
+				long lSize;
+				byte[] pData;
+				try
+				{
+					lSize = fsIn.Length;
 
-				// The whole file is read into memory, so the file size limits what can be added.
-				byte[] pData = new byte[lSize];
-				fsIn.Read( pData, 0, pData.Length );
-				fsIn.Close();
+					// The whole file is read into memory, so the file size limits what can be added.
+					pData = new byte[lSize];
+					fsIn.Read( pData, 0, pData.Length );
+				}
+				finally
+				{
+					fsIn.Close();
+				}
 
 				ZipEntry entry = new ZipEntry( strName );
 				// The zip date keeps only the write time; the full times and attributes go into
