@@ -32,13 +32,11 @@ namespace ZipLib
         }
 
         /// <summary>
-        /// Forces archive closure
+        /// Does not touch the streams, which may already be finalized; callers must call Close so
+        /// the central directory gets written.
         /// </summary>
         ~ArchiveWriter()
         {
-            // Runs on the finalizer thread; if Close was already called both streams are null and
-            // nothing happens.
-            Close();
         }
 
         /// <summary>
@@ -74,18 +72,23 @@ namespace ZipLib
         {
             try
             {
-                if (null != m_zipStream)
+                try
                 {
-                    // Finish writes the central directory; without it the archive cannot be read.
-                    m_zipStream.Finish();
-                    m_zipStream.Close();
-                    m_zipStream = null;
+                    if (null != m_zipStream)
+                    {
+                        // Finish writes the central directory; without it the archive cannot be read.
+                        m_zipStream.Finish();
+                        m_zipStream.Close();
+                        m_zipStream = null;
+                    }
                 }
-
-                if (null != m_zipFileStream)
+                finally
                 {
-                    m_zipFileStream.Close();
-                    m_zipFileStream = null;
+                    if (null != m_zipFileStream)
+                    {
+                        m_zipFileStream.Close();
+                        m_zipFileStream = null;
+                    }
                 }
             }
             catch (Exception excp)
