@@ -191,8 +191,8 @@ namespace SimResultsMerge
 		}
 
 		/// <summary>
-		/// Dispatches a line by mode; the boolean results of the Load and Merge helpers are not
-		/// passed on, so a bad line still yields true here.
+		/// Dispatches a line by mode; the boolean results of the Load and Merge helpers are
+		/// passed on, so a bad line yields false here.
 		/// </summary>
 		public override bool ProcessLine(string strLine, BaseStream.Mode mode)
 		{
@@ -204,12 +204,12 @@ namespace SimResultsMerge
 				if (mode == BaseStream.Mode.Load)
 				{
 					// Interpret the Line
-					InterpretTheLine(strLine);
+					bSuccessful = InterpretTheLine(strLine);
 				}
 				else if (mode == BaseStream.Mode.Merge)
 				{
 					// Merge With Previous Data Using Running Means
-					MergeTheLine(strLine);
+					bSuccessful = MergeTheLine(strLine);
 				}
 				else
 				{
