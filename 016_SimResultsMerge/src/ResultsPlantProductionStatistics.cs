@@ -102,7 +102,7 @@ namespace SimResultsMerge
         /// 
         /// 1) The line is split at the colon and the part after it is kept.
         /// 2) That part is split at the %; the part before the % is returned as the first entry.
-        /// 3) The part after the % is split at white space and its first entry is returned as the second entry.
+        /// 3) The part after the last | (or after the % when there is no |) is split at white space and its first entry is returned as the second entry.
         /// </summary>
         /// <param name="strLine"></param>
         /// <returns></returns>
@@ -113,7 +113,7 @@ namespace SimResultsMerge
 
             listEntries                                         = Utils.ExtractDelimitedStrings(listEntries[1], '%', true, true);
             strReturnArray[0]                                   = listEntries[0];
-            strReturnArray[1]                                   = Utils.ExtractDelimitedStringsFromWhiteSpace(listEntries[1], true, true)[0];
+            strReturnArray[1]                                   = Utils.ExtractDelimitedStringsFromWhiteSpace(listEntries[1].Substring(listEntries[1].LastIndexOf('|') + 1), true, true)[0];
 
             return strReturnArray;
         }
@@ -205,9 +205,8 @@ namespace SimResultsMerge
                         if(mode == Mode.Process)
                         {
                             // Index 0 is the percentage before '%' and index 1 is the first word
-                            // after it. With the sample "(+)sum of feeds : 1.28599E+07 % |
-                            // 2.69942E+06 | 111289.0 bbl", that first word is 2.69942E+06, not the
-                            // 111289.0 volume.
+                            // after the last '|'. With the sample "(+)sum of feeds : 1.28599E+07 % |
+                            // 2.69942E+06 | 111289.0 bbl", that word is the 111289.0 volume.
                             m_dictPlantProductionStatisticsSubnetItems[m_strUniqueSubnetNameKey].MassBalanceResults.dSumOfFeedsPercentage = Utils.FastParseDouble(strData[0]);      // 1.28599E+07
                             m_dictPlantProductionStatisticsSubnetItems[m_strUniqueSubnetNameKey].MassBalanceResults.dSumOfFeeds = Utils.FastParseDouble(strData[1]);                 // 111289.0
                         }
