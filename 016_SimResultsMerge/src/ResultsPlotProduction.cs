@@ -90,6 +90,13 @@ namespace SimResultsMerge
                         "1111:     1111.          Production Profile Data");
                 foreach (List<double> dListValues in m_listValues)
                 {
+                    // A row with fewer than four values, such as a blank line, is written with the
+                    // values it has, so every row keeps its place for a later positional merge.
+                    if (dListValues.Count < 4)
+                    {
+                        swOutfile.WriteLine("1111:" + string.Concat(dListValues.Select((d, i) => string.Format("{0, 10}", Utils.SafeString(d, 10, i == 1 ? "F5" : "F3")))));
+                        continue;
+                    }
                     // Export expects at least four columns per row. The second column is written
                     // with five decimals and the others with three.
                     swOutfile.WriteLine(
