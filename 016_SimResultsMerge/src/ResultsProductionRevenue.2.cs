@@ -417,10 +417,12 @@ namespace SimResultsMerge {
                         swOutfile.WriteLine(BarFour1x);
 
                         foreach (int nSubnetID in m_dictFlowAnalysis[nUniqueBranchId].m_sdRevenueAnalysis.Keys) {
-                            // The single-column block applies no NaN substitution, and its field
-                            // widths are 17 rather than 18.
+                            // The single-column block's field widths are 17 rather than 18.
                             strMean2 = Utils.FormatWithScientificNotation(Utils.SafeString(m_dictFlowAnalysis[nUniqueBranchId].m_sdRevenueAnalysis[nSubnetID].dMeanValue, 6, "E5"));
                             strStandardDeviation2 = Utils.SafeString(m_dictFlowAnalysis[nUniqueBranchId].m_sdRevenueAnalysis[nSubnetID].dStandardDeviation, 6, "F2");
+                            if (strStandardDeviation2 == "NaN") {
+                                strStandardDeviation2 = "0.00";
+                            }
                             strLoss2 = Utils.FormatWithScientificNotation(Utils.SafeString(m_dictFlowAnalysis[nUniqueBranchId].m_sdRevenueAnalysis[nSubnetID].dLoss, 6, "E5"));
 
                             swOutfile.WriteLine(
