@@ -68,8 +68,8 @@ namespace SimResultsMerge
 				if (listFields.Count != 8)
 					CustomExceptions.ThrowInvalidNumberOfFieldsException(8, (int)m_nStreamNum, strLine);
 
-				// A row with an empty first field keeps the previous key, so in Merge mode its
-				// numbers are averaged into the last named group.
+				// A row with an empty first field has no key of its own, so in Merge mode it is
+				// rejected rather than averaged into the last named group.
 				if (listFields[0] != "")
 				{
 					m_iNrKey++;
@@ -81,6 +81,8 @@ namespace SimResultsMerge
 					if ((mode == Mode.Merge) && !m_dictResultsResourceUtilizationItem.ContainsKey(m_strStreamNrKey))
         			    throw new Exception(string.Format("Error in ResultsResourceUtilizationSummary::ProcessLine - The primary key '{0}' doesn't exist in the main dictionary.", m_strStreamNrKey));
 				}
+				else if (mode == Mode.Merge)
+					throw new Exception(string.Format("Error in ResultsResourceUtilizationSummary::ProcessLine - Received a row without a group after key '{0}' when merging!", m_strStreamNrKey));
 
 				if (mode == Mode.Initial)
 					RRUItem = new ResultsResourceUtilizationItem();
