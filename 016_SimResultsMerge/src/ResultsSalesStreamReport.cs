@@ -183,10 +183,13 @@ namespace SimResultsMerge
 					//     0         1     2         3
 					// Volume Swell : 47,967.205  kt/y
 					strListOfFields = Utils.ExtractDelimitedStrings(strLine, ':', true, true);
-					// The value is split on '.', which drops its fraction: "47,967.205  kt/y"
-					// leaves "47,967" to be parsed, and the units come from the part after the
-					// dot.
-					strListOfSalesStreamFields = Utils.ExtractDelimitedStrings(strListOfFields[1], '.', true, false);
+					// The value is split from its units at the first blank: "47,967.205  kt/y"
+					// gives "47967.205" to be parsed (thousands separators removed), and the
+					// units come from the part after the blank.
+					string strSwellValue = strListOfFields[1].Trim();
+					int nUnitsStart = strSwellValue.IndexOfAny(new char[] { ' ', '\t' });
+					if (nUnitsStart < 0) nUnitsStart = strSwellValue.Length;
+					strListOfSalesStreamFields = new List<string> { strSwellValue.Substring(0, nUnitsStart).Replace(",", ""), strSwellValue.Substring(nUnitsStart).Trim() };
 					if (mode == Mode.Load)
 					{
 						// The label is rebuilt with fixed padding, so its original spacing is not
