@@ -3,6 +3,7 @@ namespace SimResultsMerge
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;
+    using System.Globalization;
     using System.IO;
     using System.Text;
 
@@ -122,11 +123,12 @@ namespace SimResultsMerge
                     m_nStartYear = Utils.FastParseInt(strHolder[0]);
                     m_strStartYearPrecedingData = strTempList[0];
 
-                    foreach (string str in strHolder)
+                    for (Int32 nTokenIndex = 0; nTokenIndex < strHolder.Count; nTokenIndex++)
                     {
-                        // Tokens equal to the year are skipped as well, so a later token with the
-                        // same text as the year is left out of the rebuilt text.
-                        if (str != strHolder[0] && str != "")
+                        string str = strHolder[nTokenIndex];
+                        // Only the first token (the year itself) is skipped, so later tokens with
+                        // the same text as the year are kept in the rebuilt text.
+                        if (nTokenIndex != 0 && str != "")
                         {
                             sbTemp.Append(" ");
                             sbTemp.Append(str);
@@ -309,9 +311,9 @@ namespace SimResultsMerge
                     strStreamNum = strTempList[1];
                     strTempList = Utils.ExtractDelimitedStrings(strStreamNum, "years", false, true);
 
-                    // float.TryParse uses the current culture, so a decimal separator that differs
-                    // from the file's can fail and throw.
-                    if (false == float.TryParse(strTempList[0], out fSystemLife))
+                    // The value is parsed with the invariant culture to match the file's
+                    // decimal separator.
+                    if (false == float.TryParse(strTempList[0], NumberStyles.Float, CultureInfo.InvariantCulture, out fSystemLife))
                     {
                         throw new Exception(string.Format("GetStreamNum failed as it was unable to obtian an int from the SystemLife information from line '{0}'.", strLine));
                     }
@@ -518,13 +520,13 @@ namespace SimResultsMerge
             {
                 if (mode == Mode.Interpret)
                 {
-                    InterpretTheLine(strLine);
+                    bSuccess = InterpretTheLine(strLine);
                 }
                 else
                 {
                     if (mode == Mode.Merge)
                     {
-                        MergeTheLine(strLine);
+                        bSuccess = MergeTheLine(strLine);
                     }
                     else
                     {
