@@ -261,9 +261,9 @@ namespace SimResultsMerge
 					// at the moment
 					strCapacity = Utils.FormatWithScientificNotation(Utils.SafeString(m_dictResultsStartUpTankActivityItem[nKey].dCapacity, 6, "E4"));
 					strInitial = Utils.FormatWithScientificNotation(Utils.SafeString(m_dictResultsStartUpTankActivityItem[nKey].dInitialLevel, 6, "E4"));
-					strInflow = Utils.SafeString(m_dictResultsStartUpTankActivityItem[nKey].dInflowPerDay, 6, "F1");
-					strOutflow = Utils.SafeString(m_dictResultsStartUpTankActivityItem[nKey].dOutflowPerDay, 6, "F1");
-					strDrawdown = Utils.SafeString(m_dictResultsStartUpTankActivityItem[nKey].dDrawdownPerDay, 6, "F1");
+					strInflow = Utils.SafeString(m_dictResultsStartUpTankActivityItem[nKey].dInflowPerDay, 6, "F4");
+					strOutflow = Utils.SafeString(m_dictResultsStartUpTankActivityItem[nKey].dOutflowPerDay, 6, "F4");
+					strDrawdown = Utils.SafeString(m_dictResultsStartUpTankActivityItem[nKey].dDrawdownPerDay, 6, "F4");
 					strPercent = Utils.SafeString(m_dictResultsStartUpTankActivityItem[nKey].dNormalPercentageUtilisation, 6, "F2");
 					// A time of exactly zero is written as blank, which is why the line is trimmed
 					// at the end.
