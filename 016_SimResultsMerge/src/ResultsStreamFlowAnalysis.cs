@@ -134,7 +134,7 @@ namespace SimResultsMerge
                     {
                         // A row needs at least an interval and one mean/st.dev/loss triple;
                         // shorter lines, such as blanks, are ignored.
-                        if (items.Count < 3)
+                        if (items.Count < 4)
                         {
                             break;
                         }
