@@ -219,7 +219,14 @@ namespace SimResultsMerge
                                     if (mode == Mode.Load)
                                         currentNewItem.dMinimumDurationDays = Utils.FastParseDouble(strField);
                                     else
-                                        m_dictVariableRateSubnetStatistics[strKeyField].dMinimumDurationDays = Math.Min(m_dictVariableRateSubnetStatistics[strKeyField].dMinimumDurationDays, Utils.FastParseDouble(strField));
+                                    {
+                                        // A zero minimum means the run had no losses, so it does not take part.
+                                        double dMinValue = Utils.FastParseDouble(strField);
+                                        if (m_dictVariableRateSubnetStatistics[strKeyField].dMinimumDurationDays == 0.0)
+                                            m_dictVariableRateSubnetStatistics[strKeyField].dMinimumDurationDays = dMinValue;
+                                        else if (dMinValue != 0.0)
+                                            m_dictVariableRateSubnetStatistics[strKeyField].dMinimumDurationDays = Math.Min(m_dictVariableRateSubnetStatistics[strKeyField].dMinimumDurationDays, dMinValue);
+                                    }
                                     break;
                                 case 9:
                                     if (mode == Mode.Load)
