@@ -789,7 +789,7 @@ internal static partial class Module1
     }
 
     public static unsafe ATL.CStringW* CSchedElement_GetTimeForActivity(CSchedElement* pThis) {
-        return (ATL.CStringW*)((byte*)pThis + 324);
+        return (ATL.CStringW*)((byte*)pThis + 320);
     }
 
     /// <summary>
