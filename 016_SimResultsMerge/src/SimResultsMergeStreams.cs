@@ -1076,6 +1076,7 @@ namespace SimResultsMerge
             }
             catch (Exception e)
             {
+                MainForm.WriteBatchManagerLogMessage(e);
                 if (MainForm.GetTraceSwitch().TraceError) Trace.WriteLine(e.Message + e.StackTrace);
             }
 
