@@ -193,8 +193,8 @@ namespace SimResultsMerge
         protected List<string> m_listHeaders = new List<string>();
 
         /// <summary>
-        /// Only the first header block is treated as headers. The flag turns off at the first
-        /// dashed line and is never set back.
+        /// Only the first header block of each file is treated as headers. The flag turns off at
+        /// the first dashed line and is set again after each file.
         /// </summary>
         protected bool lIsHeader = true;
 
@@ -229,6 +229,16 @@ namespace SimResultsMerge
                 Utils.DeleteFile(m_dictTempFilePath[nKey]);
             }
             base.Dispose();
+        }
+
+        // ---------------------------------------------------------------------------
+
+        /// <summary>
+        /// Each file starts with its own header block.
+        /// </summary>
+        public override void PerfomPostFileLoadOperations(int nFileNum, int nStoredSimulationRuns, int nThisSimulationRuns)
+        {
+            lIsHeader = true;
         }
 
         // ---------------------------------------------------------------------------
@@ -545,8 +555,12 @@ namespace SimResultsMerge
                         m_strListOfHeaders.Add(strLine);
                     }
 
-                    // Reset the record index if we detect a new header in the middle of a file
-                    m_nRecordIndex = 0;
+                    // Reset the record index if we detect a new header in the middle of a file;
+                    // a blank line only separates groups of rows
+                    if (!String.IsNullOrWhiteSpace(strLine))
+                    {
+                        m_nRecordIndex = 0;
+                    }
 
                     return lStatus;
                 }
