@@ -179,6 +179,87 @@ namespace SimResultsMerge.Tests
         }
 
         /// <summary>
+        /// A later file's rows merge into their own records: a 130 row with an empty group field
+        /// is left out as in the first file, and a blank line between 360 groups does not send
+        /// the following rows back to the first record.
+        /// </summary>
+        [Fact]
+        public void Sections130And360_LaterRowsMergeIntoTheirOwnRecords()
+        {
+            string strRun1 = Path.Combine(m_strDir, "rows1.jrf");
+            string strRun2 = Path.Combine(m_strDir, "rows2.jrf");
+            File.WriteAllLines(strRun1, File.ReadAllLines(s_strRun1).Concat(Rows("5.000E-01", "1.0000", "3.0000")));
+            File.WriteAllLines(strRun2, File.ReadAllLines(s_strRun2).Concat(Rows("7.000E-01", "5.0000", "7.0000")));
+
+            string strMerged = File.ReadAllText(Merge("rows", strRun1, strRun2));
+
+            Assert.Contains("|  Permanent  | 6.200E-01 |  3.0 |   4.0 | Platform A", strMerged);      // (0.5*10 + 0.7*15) / 25
+            Assert.Contains(" 360: SRUFEED -  sr.SRU reaction furnace      |    increase feed.| > 131.%  |      3.40 ", strMerged);
+            Assert.Contains(" 360: H2PLANT -  ht. Hydrogen Plant           |    decrease feed.| >  91.%  |      5.40 ", strMerged);
+        }
+
+        static string[] Rows(string strUsage, string strOccasions1, string strOccasions2)
+        {
+            return new[]
+            {
+                " 130:   Resource                            |group| mob. range  | type        | usage     | mob. | rep. | location",
+                " 130:   Crane                               |   2.|  1.00   4.00|  Permanent  | " + strUsage + " |  3.0 |  4.0 | Platform A",
+                " 130:                                       |   2.|  1.00   4.00|  Permanent  | 9.000E-01 |  9.0 |  9.0 | Platform A",
+                " 360:  RATE MANAGEMENT SUMMARY",
+                " 360:  SubNetwork Reference                | Action      |Trigger values   | Nr. Occasions | Residence",
+                " 360:  ---------------------------------- |------------------|-----------------|---------------|-------------",
+                " 360: SRUFEED -  sr.SRU reaction furnace  | increase feed.   |   > 131.012     |    " + strOccasions1 + " |     80.00",
+                " 360:",
+                " 360: H2PLANT -  ht. Hydrogen Plant       | decrease feed.   |   > 91.4878%    |    " + strOccasions2 + " |     84.00",
+            };
+        }
+
+        /// <summary>
+        /// A 337 minimum duration left blank by a run without losses does not hide the minimum of
+        /// a later run.
+        /// </summary>
+        [Fact]
+        public void Section337_MinimumDurationOfARunWithoutLossesIsSkipped()
+        {
+            string strRun1 = Path.Combine(m_strDir, "vrs1.jrf");
+            string strRun2 = Path.Combine(m_strDir, "vrs2.jrf");
+            File.WriteAllLines(strRun1, File.ReadAllLines(s_strRun1).Concat(new[] { VariableRateRow("0.000", "", "", "") }));
+            File.WriteAllLines(strRun2, File.ReadAllLines(s_strRun2).Concat(new[] { VariableRateRow("1.000", "2.500", "3.000", "4.000") }));
+
+            string strMerged = File.ReadAllText(Merge("vrs", strRun1, strRun2));
+
+            Assert.Contains("|       0.600 |       1.000 |   2.500 |   3.000 |   4.000", strMerged);
+        }
+
+        static string VariableRateRow(string strFrequency, string strMin, string strAverage, string strMax)
+        {
+            return string.Format(" 337:   SUB1 - variable subnet   |  1.00000E+05 |  9.00000E+04 |  1.00000E+04 |m3     |       2.000 |       {0} |       1.000 |{1,8} |{2,8} |{3,8}", strFrequency, strMin, strAverage, strMax);
+        }
+
+        /// <summary>
+        /// The 359 title and column header lines of a later file are headers, not rows that fail.
+        /// </summary>
+        [Fact]
+        public void Section359_HeadersOfALaterFileAreNotReportedAsFailed()
+        {
+            string strRun1 = Path.Combine(m_strDir, "diary1.jrf");
+            string strRun2 = Path.Combine(m_strDir, "diary2.jrf");
+            string[] diary =
+            {
+                " 359: SubNetwork Rate Management Operations Diary",
+                " 359: --------|-----------|--------|------",
+                " 359:       1 |   0.2500  |   12   | 350.0",
+            };
+            File.WriteAllLines(strRun1, File.ReadAllLines(s_strRun1).Concat(diary));
+            File.WriteAllLines(strRun2, File.ReadAllLines(s_strRun2).Concat(diary));
+
+            string strMerged = File.ReadAllText(Merge("diary", strRun1, strRun2));
+
+            Assert.Contains(" 359:      11|   0.2500  |   12   | 350.0", strMerged);
+            Assert.DoesNotContain("Exception", BatchLog("diary"));
+        }
+
+        /// <summary>
         /// The form route: a third batch added by mistake is removed, then "Merge and Order" writes the
         /// merge to a new temporary .JRF file and closes the form.
         /// </summary>
