@@ -431,7 +431,7 @@ namespace SimResultsMerge
                 {
                     case BaseStream.Mode.Load:
                         {
-                            InterpretTheLine(strLine);
+                            bRetVal = InterpretTheLine(strLine);
                             // Counts every line of the loaded file. The merge pass uses this count
                             // to tell when one merged file has been fully consumed.
                             m_nMaxIterationsRequired++;
