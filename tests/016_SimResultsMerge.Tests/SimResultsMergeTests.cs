@@ -260,6 +260,65 @@ namespace SimResultsMerge.Tests
         }
 
         /// <summary>
+        /// The header keeps a START YEAR text that repeats the year, and a SYSTEM LIFE read where
+        /// the decimal mark is a comma (mono takes the culture from LC_ALL).
+        /// </summary>
+        [Fact]
+        public void Section96_KeepsRepeatedStartYearAndSystemLife_UnderCommaCulture()
+        {
+            string strInput = Path.Combine(m_strDir, "header.jrf");
+            File.WriteAllText(strInput, File.ReadAllText(s_strRun1).Replace("START YEAR      : 2020 |", "START YEAR      : 2020 EOL Y~ 2020 |"));
+            string strOldLcAll = Environment.GetEnvironmentVariable("LC_ALL");
+            Environment.SetEnvironmentVariable("LC_ALL", "fr_FR.UTF-8");
+            string strMerged;
+            try
+            {
+                strMerged = File.ReadAllText(Merge("header", strInput, s_strRun2));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("LC_ALL", strOldLcAll);
+            }
+
+            Assert.Contains("| START YEAR      : 2020 EOL Y~ 2020 |", strMerged);
+            Assert.Contains("| SYSTEM LIFE     : 20.0 years |", strMerged);
+        }
+
+        /// <summary>
+        /// Run-weighted 256 mass balance volume (taken after the last '|'), 324 tank rates kept to
+        /// four decimals, and 1111 rows after a blank row (kept as a blank row).
+        /// </summary>
+        [Fact]
+        public void Merge_KeepsMassBalanceVolumeTankRatesAndProfileRows()
+        {
+            string strRun1 = Path.Combine(m_strDir, "plant1.jrf");
+            string strRun2 = Path.Combine(m_strDir, "plant2.jrf");
+            File.WriteAllLines(strRun1, File.ReadAllLines(s_strRun1).Concat(Plant("100000.0", ".0250", "0.96000")));
+            File.WriteAllLines(strRun2, File.ReadAllLines(s_strRun2).Concat(Plant("200000.0", ".0350", "0.98000")));
+
+            List<string> merged = File.ReadAllLines(Merge("plant", strRun1, strRun2)).ToList();
+
+            Assert.Contains(merged, l => l.Contains("(+)sum of feeds   : 12859900.000 %    1.6000E+05 Bbl"));  // (1e5*10 + 2e5*15) / 25
+            Assert.Contains(merged, l => l.StartsWith(" 324: Tank A") && l.Contains("|     0.0310 |     0.0120 |"));
+            int nBlank = merged.IndexOf("1111:");
+            Assert.Equal("1111:     1.000   0.97200   110.000   210.000", merged[nBlank + 1]);
+        }
+
+        static string[] Plant(string strFeeds, string strInflow, string strProfile)
+        {
+            return new[]
+            {
+                " 256: SubNet : CDU = 190000.0bpd                                  Capacity :   190000.0 bpd",
+                " 256:                   Stream ref.           |   Type   |  Factor  |    Bbl      |    by   % |    bbl",
+                " 256:     (+)sum of feeds   :  1.28599E+07   %   | 2.69942E+06 |\t" + strFeeds + " \tbbl",
+                " 324: Tank A                        |  3|Kerrobert       | Base|        30.00   | m3|         5.00|       " + strInflow + " |       .0120 |     .0030   |     .0| .0",
+                "1111:     1111.          Production Profile Data",
+                "1111:",
+                "1111:     1.000   " + strProfile + "   110.000   210.000",
+            };
+        }
+
+        /// <summary>
         /// The form route: a third batch added by mistake is removed, then "Merge and Order" writes the
         /// merge to a new temporary .JRF file and closes the form.
         /// </summary>
