@@ -43,17 +43,7 @@ namespace SimResultsMerge
 
         public override void Dispose()
         {
-            foreach (int nCycle in m_dictTempFilePath.Keys)
-            {
-                if (m_dictCycleStreams.ContainsKey(nCycle))
-                {
-                    m_dictCycleStreams[nCycle].Dispose();
-                }
-                if (File.Exists(m_dictTempFilePath[nCycle]))
-                {
-                    Utils.DeleteFile(m_dictTempFilePath[nCycle]);
-                }
-            }
+            ReleaseTempFiles(m_dictCycleStreams, m_dictTempFilePath);
             base.Dispose();
         }
 

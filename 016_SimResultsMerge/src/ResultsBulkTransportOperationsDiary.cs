@@ -26,18 +26,7 @@ namespace SimResultsMerge {
         }
 
         public override void Dispose() {
-            foreach (FileStream fs in m_dictCycleStreams.Values) {
-                if (fs != null) {
-                    fs.Dispose();
-                }
-            }
-            foreach (string strTempFile in m_dictTempFilePath.Values) {
-                if (File.Exists(strTempFile)) {
-                    Utils.DeleteFile(strTempFile);
-                }
-            }
-            m_dictCycleStreams.Clear();
-            m_dictTempFilePath.Clear();
+            ReleaseTempFiles(m_dictCycleStreams, m_dictTempFilePath);
             base.Dispose();
         }
 

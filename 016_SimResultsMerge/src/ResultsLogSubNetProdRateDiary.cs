@@ -57,19 +57,7 @@ namespace SimResultsMerge
         void
         Dispose()
         {
-            foreach (int nKey in m_dictTempFilePath.Keys)
-            {
-                if (m_dictCycleStreams.ContainsKey(nKey))
-                {
-                    m_dictCycleStreams[nKey].Dispose();
-                }
-                if (System.IO.File.Exists(m_dictTempFilePath[nKey]))
-                {
-                    Utils.DeleteFile(m_dictTempFilePath[nKey]);
-                }
-            }
-            m_dictCycleStreams.Clear();
-            m_dictTempFilePath.Clear();
+            ReleaseTempFiles(m_dictCycleStreams, m_dictTempFilePath);
             base.Dispose();
         }
         #endregion

@@ -27,14 +27,7 @@ namespace SimResultsMerge
     }
     public override void Dispose()
     {
-      foreach (int nKey in m_dictTempFilePath.Keys)
-      {
-        if (m_dictCycleStreams.ContainsKey(nKey))
-        {
-          m_dictCycleStreams[nKey].Dispose();
-        }
-        Utils.DeleteFile(m_dictTempFilePath[nKey]);
-      }
+      ReleaseTempFiles(m_dictCycleStreams, m_dictTempFilePath);
       base.Dispose();
     }
     /// <summary>

@@ -60,6 +60,27 @@ namespace SimResultsMerge
 
         protected bool m_bIsStreamUsed;
 
+        /// <summary>
+        /// Closes a section's temporary file streams and deletes their files, also when the merge
+        /// stopped before or during Export.
+        /// </summary>
+        protected static void ReleaseTempFiles(IDictionary<int, FileStream> dictCycleStreams, IDictionary<int, string> dictTempFilePath)
+        {
+            foreach (FileStream fs in dictCycleStreams.Values)
+            {
+                if (null != fs)
+                {
+                    fs.Dispose();
+                }
+            }
+            foreach (string strPath in dictTempFilePath.Values)
+            {
+                Utils.DeleteFile(strPath);
+            }
+            dictCycleStreams.Clear();
+            dictTempFilePath.Clear();
+        }
+
         #endregion
     }
 
@@ -78,14 +99,7 @@ namespace SimResultsMerge
         public override void Dispose()
         //	=================================================================================================================
         {
-            foreach (int nKey in m_dictTempFilePath.Keys)
-            {
-                if (m_dictCycleStreams.ContainsKey(nKey))
-                {
-                    m_dictCycleStreams[nKey].Dispose();
-                }
-                Utils.DeleteFile(m_dictTempFilePath[nKey]);
-            }
+            ReleaseTempFiles(m_dictCycleStreams, m_dictTempFilePath);
             base.Dispose();
         }//	End of Dispose()
 
@@ -704,14 +718,7 @@ namespace SimResultsMerge
         public override void Dispose()
         //	=================================================================================================================
         {
-            foreach (int nKey in m_dictTempFilePath.Keys)
-            {
-                if (m_dictCycleStreams.ContainsKey(nKey))
-                {
-                    m_dictCycleStreams[nKey].Dispose();
-                }
-                Utils.DeleteFile(m_dictTempFilePath[nKey]);
-            }
+            ReleaseTempFiles(m_dictCycleStreams, m_dictTempFilePath);
             base.Dispose();
         }//	End of Dispose()
 
