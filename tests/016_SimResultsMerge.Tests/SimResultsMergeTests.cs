@@ -54,6 +54,18 @@ namespace SimResultsMerge.Tests
             return strDest;
         }
 
+        /// <summary>
+        /// Merges run1.jrf and run2.jrf, each with the given lines added at its end.
+        /// </summary>
+        string MergeWithSamples(string strName, IEnumerable<string> linesRun1, IEnumerable<string> linesRun2)
+        {
+            string strRun1 = Path.Combine(m_strDir, strName + "1.jrf");
+            string strRun2 = Path.Combine(m_strDir, strName + "2.jrf");
+            File.WriteAllLines(strRun1, File.ReadAllLines(s_strRun1).Concat(linesRun1));
+            File.WriteAllLines(strRun2, File.ReadAllLines(s_strRun2).Concat(linesRun2));
+            return Merge(strName, strRun1, strRun2);
+        }
+
         string BatchLog(string strName)
         {
             return File.ReadAllText(Path.Combine(m_strDir, strName + ".log"), new UnicodeEncoding(false, false));
@@ -157,12 +169,7 @@ namespace SimResultsMerge.Tests
         [Fact]
         public void Section110_TotalsSigmaIsWeightedByRuns()
         {
-            string strRun1 = Path.Combine(m_strDir, "crit1.jrf");
-            string strRun2 = Path.Combine(m_strDir, "crit2.jrf");
-            File.WriteAllLines(strRun1, File.ReadAllLines(s_strRun1).Concat(Criticality("1.000", "2.0")));
-            File.WriteAllLines(strRun2, File.ReadAllLines(s_strRun2).Concat(Criticality("2.000", "0.0")));
-
-            string strMerged = File.ReadAllText(Merge("crit", strRun1, strRun2));
+            string strMerged = File.ReadAllText(MergeWithSamples("crit", Criticality("1.000", "2.0"), Criticality("2.000", "0.0")));
 
             Assert.Contains(" 110:    TOTALS                                                      1.6   1.4", strMerged);
         }
@@ -186,12 +193,7 @@ namespace SimResultsMerge.Tests
         [Fact]
         public void Sections130And360_LaterRowsMergeIntoTheirOwnRecords()
         {
-            string strRun1 = Path.Combine(m_strDir, "rows1.jrf");
-            string strRun2 = Path.Combine(m_strDir, "rows2.jrf");
-            File.WriteAllLines(strRun1, File.ReadAllLines(s_strRun1).Concat(Rows("5.000E-01", "1.0000", "3.0000")));
-            File.WriteAllLines(strRun2, File.ReadAllLines(s_strRun2).Concat(Rows("7.000E-01", "5.0000", "7.0000")));
-
-            string strMerged = File.ReadAllText(Merge("rows", strRun1, strRun2));
+            string strMerged = File.ReadAllText(MergeWithSamples("rows", Rows("5.000E-01", "1.0000", "3.0000"), Rows("7.000E-01", "5.0000", "7.0000")));
 
             Assert.Contains("|  Permanent  | 6.200E-01 |  3.0 |   4.0 | Platform A", strMerged);      // (0.5*10 + 0.7*15) / 25
             Assert.Contains(" 360: SRUFEED -  sr.SRU reaction furnace      |    increase feed.| > 131.%  |      3.40 ", strMerged);
@@ -221,12 +223,7 @@ namespace SimResultsMerge.Tests
         [Fact]
         public void Section337_MinimumDurationOfARunWithoutLossesIsSkipped()
         {
-            string strRun1 = Path.Combine(m_strDir, "vrs1.jrf");
-            string strRun2 = Path.Combine(m_strDir, "vrs2.jrf");
-            File.WriteAllLines(strRun1, File.ReadAllLines(s_strRun1).Concat(new[] { VariableRateRow("0.000", "", "", "") }));
-            File.WriteAllLines(strRun2, File.ReadAllLines(s_strRun2).Concat(new[] { VariableRateRow("1.000", "2.500", "3.000", "4.000") }));
-
-            string strMerged = File.ReadAllText(Merge("vrs", strRun1, strRun2));
+            string strMerged = File.ReadAllText(MergeWithSamples("vrs", new[] { VariableRateRow("0.000", "", "", "") }, new[] { VariableRateRow("1.000", "2.500", "3.000", "4.000") }));
 
             Assert.Contains("|       0.600 |       1.000 |   2.500 |   3.000 |   4.000", strMerged);
         }
@@ -242,18 +239,14 @@ namespace SimResultsMerge.Tests
         [Fact]
         public void Section359_HeadersOfALaterFileAreNotReportedAsFailed()
         {
-            string strRun1 = Path.Combine(m_strDir, "diary1.jrf");
-            string strRun2 = Path.Combine(m_strDir, "diary2.jrf");
             string[] diary =
             {
                 " 359: SubNetwork Rate Management Operations Diary",
                 " 359: --------|-----------|--------|------",
                 " 359:       1 |   0.2500  |   12   | 350.0",
             };
-            File.WriteAllLines(strRun1, File.ReadAllLines(s_strRun1).Concat(diary));
-            File.WriteAllLines(strRun2, File.ReadAllLines(s_strRun2).Concat(diary));
 
-            string strMerged = File.ReadAllText(Merge("diary", strRun1, strRun2));
+            string strMerged = File.ReadAllText(MergeWithSamples("diary", diary, diary));
 
             Assert.Contains(" 359:      11|   0.2500  |   12   | 350.0", strMerged);
             Assert.DoesNotContain("Exception", BatchLog("diary"));
@@ -291,12 +284,7 @@ namespace SimResultsMerge.Tests
         [Fact]
         public void Merge_KeepsMassBalanceVolumeTankRatesAndProfileRows()
         {
-            string strRun1 = Path.Combine(m_strDir, "plant1.jrf");
-            string strRun2 = Path.Combine(m_strDir, "plant2.jrf");
-            File.WriteAllLines(strRun1, File.ReadAllLines(s_strRun1).Concat(Plant("100000.0", ".0250", "0.96000")));
-            File.WriteAllLines(strRun2, File.ReadAllLines(s_strRun2).Concat(Plant("200000.0", ".0350", "0.98000")));
-
-            List<string> merged = File.ReadAllLines(Merge("plant", strRun1, strRun2)).ToList();
+            List<string> merged = File.ReadAllLines(MergeWithSamples("plant", Plant("100000.0", ".0250", "0.96000"), Plant("200000.0", ".0350", "0.98000"))).ToList();
 
             Assert.Contains(merged, l => l.Contains("(+)sum of feeds   : 12859900.000 %    1.6000E+05 Bbl"));  // (1e5*10 + 2e5*15) / 25
             Assert.Contains(merged, l => l.StartsWith(" 324: Tank A") && l.Contains("|     0.0310 |     0.0120 |"));
