@@ -17,13 +17,13 @@ internal partial class Module1
     /// <summary>Activates or deactivates the Picture Cards</summary>
     /// <param name="o">The CModelViewManager instance.</param>
     /// <param name="bActivate">[in] If TRUE, activates the Picture Cards view. Otherwise it deactivates it.</param>
-    internal static unsafe void ded(CModelViewManager* o, int bActivate)
+    internal static unsafe void CModelViewManager_OnActivateSAView(CModelViewManager* o, int bActivate)
     {
         // The view pointer is read from offset 44 of the manager. A zero value means the view does
         // not exist yet, so the request is dropped silently.
         uint pView = (uint)(*(int*)((nint)o + 44 /*0x2C*/));
         if (pView != 0)
-            Module1.dgw(pView, bActivate);
+            Module1.CScheduledGridView_OnActivateFrame(pView, bActivate);
     }
 
     #endregion
@@ -35,23 +35,23 @@ internal partial class Module1
     /// <param name="o">The CModelViewManager instance.</param>
     /// <param name="pRoot">[in] The root hierarchical object whose descendants are to be displayed.</param>
     /// <param name="tagSelectCE">[in] The name of the descendant to be highlighted, if not found the top-level descendant will be highlighted instead.</param>
-    internal static unsafe void dee(CModelViewManager* o, CHierObject* pRoot, uint tagSelectCE)
+    internal static unsafe void CModelViewManager_SelectInCETreeView(CModelViewManager* o, CHierObject* pRoot, uint tagSelectCE)
     {
         // The update is skipped silently when either the view or the root is null. Nothing is
         // cleared, so the list keeps its previous contents.
         uint pView = (uint)(*(int*)((nint)o + 56 /*0x38*/));
         if (pView != 0 && (void*)pRoot != null)
-            Module1.cut(pView, pRoot, tagSelectCE);
+            Module1.CETreeView_OnSelectedObject(pView, pRoot, tagSelectCE);
     }
 
     /// <summary>Activates or deactivates the Ordered Work Areas</summary>
     /// <param name="o">The CModelViewManager instance.</param>
     /// <param name="bActivate">[in] If TRUE, activates the list view. Otherwise it deactivates it.</param>
-    internal static unsafe void def(CModelViewManager* o, int bActivate)
+    internal static unsafe void CModelViewManager_OnActivateCEView(CModelViewManager* o, int bActivate)
     {
         uint pView = (uint)(*(int*)((nint)o + 56));
         if (pView != 0)
-            Module1.cuo(pView, bActivate);
+            Module1.CETreeView_OnActivateFrame(pView, bActivate);
     }
 
     #endregion
@@ -63,22 +63,22 @@ internal partial class Module1
     /// <param name="o">The CModelViewManager instance.</param>
     /// <param name="pRoot">[in] The root hierarchical object whose descendants are to be displayed.</param>
     /// <param name="tagSelectCE">[in] The name of the descendant to be highlighted, if not found the top-level descendant will be highlighted instead.</param>
-    internal static unsafe void deg(CModelViewManager* o, CHierObject* pRoot, uint tagSelectCE)
+    internal static unsafe void CModelViewManager_SelectInPFTreeView(CModelViewManager* o, CHierObject* pRoot, uint tagSelectCE)
     {
-        // Same null rule as dee, using the view at offset 60.
+        // Same null rule as CModelViewManager_SelectInCETreeView, using the view at offset 60.
         uint pView = (uint)(*(int*)((nint)o + 60 /*0x3C*/));
         if (pView != 0 && (void*)pRoot != null)
-            Module1.cqu(pView, pRoot, tagSelectCE);
+            Module1.PFTreeView_OnSelectedObject(pView, pRoot, tagSelectCE);
     }
 
     /// <summary>Activates or deactivates the Active Cards</summary>
     /// <param name="o">The CModelViewManager instance.</param>
     /// <param name="bActivate">[in] If TRUE, activates the Active Cards. Otherwise it deactivates it.</param>
-    internal static unsafe void deh(CModelViewManager* o, int bActivate)
+    internal static unsafe void CModelViewManager_OnActivatePFView(CModelViewManager* o, int bActivate)
     {
         uint pView = (uint)(*(int*)((nint)o + 60));
         if (pView != 0)
-            Module1.cql(pView, bActivate);
+            Module1.PFTreeView_OnActivateFrame(pView, bActivate);
     }
 
     #endregion
@@ -90,29 +90,29 @@ internal partial class Module1
     /// <param name="o">The CModelViewManager instance.</param>
     /// <param name="pRoot">[in] The root hierarchical object whose descendants are to be displayed.</param>
     /// <param name="tagSelectResource">[in] The name of the descendant to be highlighted, if not found the top-level descendant will be highlighted instead.</param>
-    internal static unsafe void dei(CModelViewManager* o, CHierObject* pRoot, uint tagSelectResource)
+    internal static unsafe void CModelViewManager_SelectInResourceTreeView(CModelViewManager* o, CHierObject* pRoot, uint tagSelectResource)
     {
-        // Same null rule as dee, using the view at offset 64.
+        // Same null rule as CModelViewManager_SelectInCETreeView, using the view at offset 64.
         uint pView = (uint)(*(int*)((nint)o + 64 /*0x40*/));
         if (pView != 0 && (void*)pRoot != null)
-            Module1.cte(pView, pRoot, tagSelectResource);
+            Module1.ResourceTreeView_OnSelectedObject(pView, pRoot, tagSelectResource);
     }
 
     /// <summary>Activates or deactivates the Resource Work Areas.</summary>
     /// <param name="o">The CModelViewManager instance.</param>
     /// <param name="bActivate">[in] If TRUE, activates the Resource Work Areas view. Otherwise it deactivates it.</param>
-    internal static unsafe void dej(CModelViewManager* o, int bActivate)
+    internal static unsafe void CModelViewManager_OnActivateResourceView(CModelViewManager* o, int bActivate)
     {
         uint pView = (uint)(*(int*)((nint)o + 64));
         if (pView != 0)
-            Module1.csz(pView, bActivate);
+            Module1.ResourceTreeView_OnActivateFrame(pView, bActivate);
     }
 
     #endregion
 
     #region Results Viewer Gateway (from CResultsViewerView.cpp)
 
-    internal static unsafe void dek(CModelViewManager* o)
+    internal static unsafe void CModelViewManager_RefreshFlowView(CModelViewManager* o)
     {
         // The view at offset 48 is separate from the currently displayed Results Viewer view at
         // offset 52, which the methods below use.
@@ -123,19 +123,19 @@ internal partial class Module1
 
     /// <summary>Activates or deactivates the Results Viewer</summary>
     /// <param name="bActivate">[in] If TRUE, activates the Results Viewer. Otherwise it deactivates it.</param>
-    internal static unsafe void del(CModelViewManager* o, int bActivate)
+    internal static unsafe void CModelViewManager_OnActivateFlowView(CModelViewManager* o, int bActivate)
     {
         uint pView = (uint)(*(int*)((nint)o + 48));
         if (pView != 0)
-            Module1.dbx(pView, bActivate);
+            Module1.CFlowGridView_OnActivateFrame(pView, bActivate);
     }
 
     /// <summary>Sets the viewType of the currently displayed Results Viewer view.</summary>
     /// <param name="o">The CModelViewManager instance.</param>
     /// <param name="viewType">The requested view type.</param>
-    internal static unsafe void den(CModelViewManager* o, CDocFrame.ViewType viewType)
+    internal static unsafe void CModelViewManager_SelectInDeliveryScheduleView(CModelViewManager* o, CDocFrame.ViewType viewType)
     {
-        // Offset 52 holds the currently displayed view. der zeroes it, after which these calls do
+        // Offset 52 holds the currently displayed view. CModelViewManager_RemoveDeliveryScheduleView zeroes it, after which these calls do
         // nothing.
         uint pView = (uint)(*(int*)((nint)o + 52 /*0x34*/));
         if (pView != 0)
@@ -144,7 +144,7 @@ internal partial class Module1
 
     /// <summary>Publishes the format of the currently displayed Results Viewer view to an external request.</summary>
     /// <param name="o">The CModelViewManager instance.</param>
-    internal static unsafe void dep(CModelViewManager* o)
+    internal static unsafe void CModelViewManager_UpdateSettingsForDeliveryScheduleView(CModelViewManager* o)
     {
         uint pView = (uint)(*(int*)((nint)o + 52));
         if (pView != 0)
@@ -153,17 +153,17 @@ internal partial class Module1
 
     /// <summary>Publishes the currently displayed Results Viewer view as an Excel spreadsheet.</summary>
     /// <param name="o">The CModelViewManager instance.</param>
-    internal static unsafe void deq(CModelViewManager* o)
+    internal static unsafe void CModelViewManager_RefreshSettingsInDeliveryScheduleView(CModelViewManager* o)
     {
-        // Same offset-52 rule as den. The raw pointer is passed on without a cast.
+        // Same offset-52 rule as CModelViewManager_SelectInDeliveryScheduleView. The raw pointer is passed on without a cast.
         uint ptr = (uint)(*(int*)((nint)o + 52));
         if (ptr != 0)
-            Module1.dfn(ptr);
+            Module1.CResultsViewerView_RefreshSettings(ptr);
     }
 
     /// <summary>Deletes the report Results Viewer view from the CMainFrame view notification collection.</summary>
     /// <param name="o">The CModelViewManager instance.</param>
-    internal static unsafe void der(CModelViewManager* o)
+    internal static unsafe void CModelViewManager_RemoveDeliveryScheduleView(CModelViewManager* o)
     {
         *(int*)((nint)o + 52) = 0;
     }
@@ -171,7 +171,7 @@ internal partial class Module1
     /// <summary>Determines whether the Results Viewer view should be displayed in calendar format.</summary>
     /// <param name="o">The CModelViewManager instance.</param>
     /// <param name="bDisplayCalendarFormat">Whether or not the Results Viewer should be displayed in calendar format.</param>
-    internal static unsafe void det(CModelViewManager* o, int bDisplayCalendarFormat)
+    internal static unsafe void CModelViewManager_SetDeliveryScheduleDisplayFormat(CModelViewManager* o, int bDisplayCalendarFormat)
     {
         uint ptr = (uint)(*(int*)((nint)o + 52));
         if (ptr != 0)

@@ -863,7 +863,7 @@ using Microsoft.VisualC.MFC;
         }
 
         /// <summary>Finds the tree and physical views for the new view type.</summary>
-        internal static unsafe int ddw(CModelViewManager* pThis, CView** pTree, CView** pView, int nViewType)
+        internal static unsafe int CModelViewManager_GetResultsViewer(CModelViewManager* pThis, CView** pTree, CView** pView, int nViewType)
         {
             *(int*)pTree = *(int*)((nint)pThis + 20);
             // Every type uses the tree at offset 20; only the detail view changes. Types 8 and 9
@@ -896,7 +896,7 @@ using Microsoft.VisualC.MFC;
             {
                 *(int*)pView = *(int*)((nint)pThis + 60);
             }
-            else if (1 == nViewType && edw(GetTheApp()) != 0)
+            else if (1 == nViewType && CProjTaroApp_IsMasterProject(GetTheApp()) != 0)
             {
                 *(int*)pView = *(int*)((nint)pThis + 48);
             }
@@ -909,7 +909,7 @@ using Microsoft.VisualC.MFC;
             return (*(int*)pTree != 0 && *(int*)pView != 0) ? 1 : 0;
         }
 
-        internal static unsafe int ddx(CModelViewManager* pThis, CView** pTree, CView** pView, int nViewType)
+        internal static unsafe int CModelViewManager_GetNetworkOverview(CModelViewManager* pThis, CView** pTree, CView** pView, int nViewType)
         {
             *(int*)pTree = *(int*)((nint)pThis + 16);
             // This manager's second tree, at offset 16, is used here. Type 5 takes the view at 32
@@ -929,7 +929,7 @@ using Microsoft.VisualC.MFC;
             return (*(int*)pTree != 0 && *(int*)pView != 0) ? 1 : 0;
         }
 
-        internal static unsafe int ddy(CModelViewManager* pThis, CView** pTree, CView** pView)
+        internal static unsafe int CModelViewManager_GetResourceTreeView(CModelViewManager* pThis, CView** pTree, CView** pView)
         {
             *(int*)pTree = *(int*)((nint)pThis + 20);
             int nSelectionView = *(int*)((nint)pThis + 28);
@@ -939,36 +939,36 @@ using Microsoft.VisualC.MFC;
             return (*(int*)pTree != 0 && nSelectionView != 0) ? 1 : 0;
         }
 
-        internal static unsafe void ddz(CModelViewManager* pThis)
+        internal static unsafe void CModelViewManager_Update_Global(CModelViewManager* pThis)
         {
             // Does nothing when no grid view is stored at offset 36.
             uint pGridView = (uint)(*(int*)((nint)pThis + 36));
             if (0u != pGridView)
             {
-                cwr(pGridView);
+                RefreshView(pGridView);
             }
         }
 
-        internal static unsafe void dea(CModelViewManager* pThis, CHierObject* pRoot, uint tagSelectFM)
+        internal static unsafe void CModelViewManager_SelectInFMTreeView(CModelViewManager* pThis, CHierObject* pRoot, uint tagSelectFM)
         {
             uint pGridView = (uint)(*(int*)((nint)pThis + 40));
             // Skipped when either the grid view at 40 or the root is missing.
             if (0u != pGridView && pRoot != null)
             {
-                cyn(pGridView, pRoot, tagSelectFM);
+                FMTreeView_OnSelectedObject(pGridView, pRoot, tagSelectFM);
             }
         }
 
-        internal static unsafe void deb(CModelViewManager* pThis, int bActivate)
+        internal static unsafe void CModelViewManager_OnActivateFMView(CModelViewManager* pThis, int bActivate)
         {
             uint pGridView = (uint)(*(int*)((nint)pThis + 40));
             if (0u != pGridView)
             {
-                cyh(pGridView, bActivate);
+                FMTreeView_OnActivateFrame(pGridView, bActivate);
             }
         }
 
-        internal static unsafe void dec(CModelViewManager* pThis, CModelViewManager.ModelViewType viewType, CHierObject* pRoot, uint tagSelectSA)
+        internal static unsafe void CModelViewManager_SelectInSATreeView(CModelViewManager* pThis, CModelViewManager.ModelViewType viewType, CHierObject* pRoot, uint tagSelectSA)
         {
             CScheduledGridView.ViewType viewType2 = (CScheduledGridView.ViewType)0;
             // Model view type 9 maps to scheduled view type 1; every other model view type shows
@@ -981,7 +981,7 @@ using Microsoft.VisualC.MFC;
             // Skipped when the scheduled grid view at 44 or the root is missing.
             if (0u != schGridView && pRoot != null)
             {
-                dhc(schGridView, viewType2, pRoot, tagSelectSA);
+                CScheduledGridView_OnSelectedObject(schGridView, viewType2, pRoot, tagSelectSA);
             }
         }
     }
