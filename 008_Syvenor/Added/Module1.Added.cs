@@ -18,7 +18,7 @@ internal partial class Module1
     // The managed part of each hosted control's set-up, as cwo is the delivery schedule view's: the
     // control is read from where the native object keeps it, and its events are hooked to the proxy
     // of the object's delegate map. A WPF view's element is made by its Create (dnb) and held at
-    // +376. The delegate map is a view's last member (cwo's at +260 of 268 bytes, dff's at +268 of
+    // +376. The delegate map is a view's last member (cwo's at +260 of 268 bytes, CResultsViewerView_OnInitialUpdate's at +268 of
     // 276), so each view's map below is at its size (the CreateObject's @new) less 8.
 
     /// <summary>The managed part of the equipment grid view's initial update.</summary>

@@ -139,7 +139,7 @@ internal partial class Module1
         // nothing.
         uint pView = (uint)(*(int*)((nint)o + 52 /*0x34*/));
         if (pView != 0)
-            Module1.dfi((CResultsViewerView*)pView, viewType);
+            Module1.CResultsViewerView_RefreshView((CResultsViewerView*)pView, viewType);
     }
 
     /// <summary>Publishes the format of the currently displayed Results Viewer view to an external request.</summary>
@@ -148,7 +148,7 @@ internal partial class Module1
     {
         uint pView = (uint)(*(int*)((nint)o + 52));
         if (pView != 0)
-            Module1.dfl((CResultsViewerView*)pView);
+            Module1.CResultsViewerView_PublishUpload((CResultsViewerView*)pView);
     }
 
     /// <summary>Publishes the currently displayed Results Viewer view as an Excel spreadsheet.</summary>
@@ -175,7 +175,7 @@ internal partial class Module1
     {
         uint ptr = (uint)(*(int*)((nint)o + 52));
         if (ptr != 0)
-            Module1.dfk((CResultsViewerView*)ptr, bDisplayCalendarFormat);
+            Module1.CResultsViewerView_SetDisplayCalendarFormat((CResultsViewerView*)ptr, bDisplayCalendarFormat);
     }
 
     #endregion
@@ -200,7 +200,7 @@ internal partial class Module1
     #region Dynamic creation
 
     /// <returns>An object of a compatible type.</returns>
-    internal static unsafe CObject* dev()
+    internal static unsafe CObject* CResultsViewerView_CreateObject()
     {
         // The 276-byte block is from the native allocator. If the constructor throws, flag stays
         // false and the unwind helper destroys and frees it, so nothing leaks. A null allocation
@@ -210,7 +210,7 @@ internal partial class Module1
         bool flag = false;
         try
         {
-            results = obj != null ? Module1.dez(obj) : (CResultsViewerView*)null;
+            results = obj != null ? Module1.CResultsViewerView_Construct(obj) : (CResultsViewerView*)null;
             flag = true;
         }
         finally
@@ -226,7 +226,7 @@ internal partial class Module1
     #region IDD
 
     /// <returns>CRuntimeClass</returns>
-    internal static unsafe CRuntimeClass* dew()
+    internal static unsafe CRuntimeClass* CResultsViewerView_GetThisClass()
     {
         return Module1.ebc();
     }
@@ -235,21 +235,21 @@ internal partial class Module1
 
     #region DDX
 
-    internal static unsafe void dfc(CResultsViewerView* o, CDataExchange* pDX)
+    internal static unsafe void CResultsViewerView_DoDataExchange(CResultsViewerView* o, CDataExchange* pDX)
     {
     }
     #endregion
 
     #region CView
 
-    internal static unsafe AFX_MSGMAP* dfd(CResultsViewerView* o)
+    internal static unsafe AFX_MSGMAP* CResultsViewerView_GetMessageMap(CResultsViewerView* o)
     {
-        return Module1.dfe();
+        return Module1.CResultsViewerView_GetThisMessageMap();
     }
 
-    internal static unsafe void dff(CResultsViewerView* o)
+    internal static unsafe void CResultsViewerView_OnInitialUpdate(CResultsViewerView* o)
     {
-        Module1.ebd((CWinFormsView*)o);
+        Module1.CWinFormsView_OnInitialUpdate((CWinFormsView*)o);
         CWinFormsControlSite* site = (CWinFormsControlSite*)(*(int*)((nint)o + 236));
         Control control = null;
         if (site != null)
@@ -258,15 +258,15 @@ internal partial class Module1
         // it alive. If the site is null, the slot's target becomes null and the controller setup
         // below is skipped.
         CResultsViewerView* o1 = (CResultsViewerView*)((nint)o + 260);
-        Module1.dfu((lk*)o1, (CYLATRO.ResultsViewer.ViewCollection)(object)control);
-        if (Module1.dfv((lk*)o1) != null)
+        Module1.ViewCollectionPtr_Assign((lk*)o1, (CYLATRO.ResultsViewer.ViewCollection)(object)control);
+        if (Module1.ViewCollectionPtr_op_implicit((lk*)o1) != null)
         {
             CResultsViewerView* obj1 = (CResultsViewerView*)((nint)o + 264);
             // The controller is built only when a view collection is present. It is then held in
             // the handle slot at offset 264, and every later call through ckd at that offset
-            // relies on it. dfi, dfk and dfl are called without a null check, so they need this
+            // relies on it. CResultsViewerView_RefreshView, CResultsViewerView_SetDisplayCalendarFormat and CResultsViewerView_PublishUpload are called without a null check, so they need this
             // step to have run first.
-            Module1.AutoGcRootReset((msclr.AutoController*)obj1, new Controller(Module1.dfv((lk*)o1), (MainForm)null));
+            Module1.AutoGcRootReset((msclr.AutoController*)obj1, new Controller(Module1.ViewCollectionPtr_op_implicit((lk*)o1), (MainForm)null));
             Controller controller = Module1.ControllerRoot_Get((io*)obj1);
             IntPtr intPtr = (IntPtr)(*(int*)((nint)o + 32));
             // The controller needs the view's native window handle (offset 32) before any
@@ -274,36 +274,36 @@ internal partial class Module1
             controller.Win32Hwnd = intPtr;
             Controller mcppHandle = Module1.ControllerRoot_Get((io*)obj1);
             *(int*)((nint)o + 252) = mcppHandle.IsDisplayingCalendarFormat() ? 1 : 0;
-            // The initial view is set with false as the second argument, while dfi passes true for
+            // The initial view is set with false as the second argument, while CResultsViewerView_RefreshView passes true for
             // later changes.
             Module1.ControllerRoot_Get((io*)obj1).SetDisplayedView((Controller.ViewType)0, false);
             Controller controller1 = Module1.ControllerRoot_Get((io*)obj1);
-            // The same delegate proxy object, created lazily by dfx, is used for both events. Both
+            // The same delegate proxy object, created lazily by OnResultsViewerRequestEventHandler, is used for both events. Both
             // handlers therefore call back into this same native view.
             CResultsViewerView* delegateProxyType1 = (CResultsViewerView*)((nint)o + 268);
             
             // Wire PaneHeaderTextUpdatedEvent
-            controller1.PaneHeaderTextUpdatedEvent += new Controller.PaneHeaderTextUpdatedEventHandler(Module1.dfx((im*)delegateProxyType1, o).OnPaneHeaderTextUpdated);
+            controller1.PaneHeaderTextUpdatedEvent += new Controller.PaneHeaderTextUpdatedEventHandler(Module1.OnResultsViewerRequestEventHandler((im*)delegateProxyType1, o).OnPaneHeaderTextUpdated);
             
             // Wire ResultsViewerRequestEvent
-            Module1.ControllerRoot_Get((io*)obj1).ResultsViewerRequestEvent += new Controller.ResultsViewerRequestEventHandler(Module1.dfx((im*)delegateProxyType1, o).OnResultsViewerRequest);
+            Module1.ControllerRoot_Get((io*)obj1).ResultsViewerRequestEvent += new Controller.ResultsViewerRequestEventHandler(Module1.OnResultsViewerRequestEventHandler((im*)delegateProxyType1, o).OnResultsViewerRequest);
             
             *(int*)((nint)o + 256) = 1;
             // The flag at offset 256 is set only after both events are wired. A message is then
             // posted to the window handle at offset 116, so it is handled later on that window's
             // thread and not inside this call.
-            Module1.drv(*(int*)((nint)o + 116), 0U, 1071U, 0);
+            Module1.CDocument_UpdateAllViews(*(int*)((nint)o + 116), 0U, 1071U, 0);
         }
     }
 
     /// <summary>Processes windows messages before they are dispatched.</summary>
     /// <returns>Nonzero if the message was translated and should not be dispatched; 0 if the message was not translated and should be dispatched.</returns>
-    internal static unsafe int dfg(CResultsViewerView* o, tagMSG* pMsg)
+    internal static unsafe int CResultsViewerView_PreTranslateMessage(CResultsViewerView* o, tagMSG* pMsg)
     {
-        return Module1.ebe((CWinFormsView*)o, pMsg);
+        return Module1.CWinFormsView_PreTranslateMessage((CWinFormsView*)o, pMsg);
     }
 
-    internal static unsafe void dfh(CResultsViewerView* o, CView* pSender, int lHint, CObject* pHint)
+    internal static unsafe void CResultsViewerView_OnUpdate(CResultsViewerView* o, CView* pSender, int lHint, CObject* pHint)
     {
     }
     #endregion
@@ -311,7 +311,7 @@ internal partial class Module1
     #region CResultsViewerView
 
     /// <summary>Sets the displayed view.</summary>
-    internal static unsafe void dfi(CResultsViewerView* o, CDocFrame.ViewType viewType)
+    internal static unsafe void CResultsViewerView_RefreshView(CResultsViewerView* o, CDocFrame.ViewType viewType)
     {
         // View types other than 7, 8 and 9 fall back to controller view 0, the same as type 7.
         Controller.ViewType mcppHandle = (Controller.ViewType)0;
@@ -327,13 +327,13 @@ internal partial class Module1
                 mcppHandle = (Controller.ViewType)2;
                 break;
         }
-        // This needs the controller created in dff. It is not checked for null here.
+        // This needs the controller created in CResultsViewerView_OnInitialUpdate. It is not checked for null here.
         Module1.ControllerRoot_Get((io*)((nint)o + 264)).SetDisplayedView(mcppHandle, true);
     }
 
     /// <summary>Sets whether CResultsViewerView view should be displayed in calendar format.</summary>
     /// <param name="bDisplayCalendarFormat">Whether or not CResultsViewerView view should be displayed in calendar format.</param>
-    internal static unsafe void dfk(CResultsViewerView* o, int bDisplayCalendarFormat)
+    internal static unsafe void CResultsViewerView_SetDisplayCalendarFormat(CResultsViewerView* o, int bDisplayCalendarFormat)
     {
         *(int*)((nint)o + 252) = bDisplayCalendarFormat;
         int num;
@@ -350,7 +350,7 @@ internal partial class Module1
     }
 
     /// <summary>Publishes the format of the currently displayed view to an external request.</summary>
-    internal static unsafe void dfl(CResultsViewerView* o)
+    internal static unsafe void CResultsViewerView_PublishUpload(CResultsViewerView* o)
     {
         Module1.ControllerRoot_Get((io*)((nint)o + 264)).OnFilePublish();
     }
@@ -359,10 +359,10 @@ internal partial class Module1
     #region managed_element
     [System.Security.SecuritySafeCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe lk* dfs(lk* o)
+    internal static unsafe lk* ViewCollectionPtr_Constructor(lk* o)
     {
-        // A handle to null is allocated so that the slot always holds a valid GCHandle. dfu and
-        // dfv can then set or read the target without allocating. dft must be called exactly once
+        // A handle to null is allocated so that the slot always holds a valid GCHandle. ViewCollectionPtr_Assign and
+        // ViewCollectionPtr_op_implicit can then set or read the target without allocating. ViewCollectionPtr_Destructor must be called exactly once
         // to free it.
         IntPtr gcroot = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
         *(int*)o = (int)gcroot;
@@ -371,9 +371,9 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void dft(lk* o)
+    internal static unsafe void ViewCollectionPtr_Destructor(lk* o)
     {
-        // After Free the slot is zeroed. Any later read through dfv or dfu would then cast a zero
+        // After Free the slot is zeroed. Any later read through ViewCollectionPtr_op_implicit or ViewCollectionPtr_Assign would then cast a zero
         // IntPtr to GCHandle, which throws.
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -383,7 +383,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe lk* dfu(lk* o, CYLATRO.ResultsViewer.ViewCollection val)
+    internal static unsafe lk* ViewCollectionPtr_Assign(lk* o, CYLATRO.ResultsViewer.ViewCollection val)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -395,7 +395,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe CYLATRO.ResultsViewer.ViewCollection dfv(lk* o)
+    internal static unsafe CYLATRO.ResultsViewer.ViewCollection ViewCollectionPtr_op_implicit(lk* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -404,23 +404,23 @@ internal partial class Module1
     #endregion
 
     #region delegate_map
-    internal static unsafe CResultsViewerView.delegate_proxy_type dfx(im* o, CResultsViewerView* pNativeTarget)
+    internal static unsafe CResultsViewerView.delegate_proxy_type OnResultsViewerRequestEventHandler(im* o, CResultsViewerView* pNativeTarget)
     {
         // The handle slot sits 4 bytes into the delegate map. The proxy is created on first use
         // and then reused, so repeated calls give the same proxy for the first native target. A
         // different pNativeTarget passed later is ignored.
         im* pThis = (im*)((nint)o + 4);
-        if (dgc((je*)pThis) == null)
-            dgb((je*)pThis, new CResultsViewerView.delegate_proxy_type(pNativeTarget));
-        return dgc((je*)pThis);
+        if (OnResultsViewerRequestEventHandler_op_implicit((je*)pThis) == null)
+            OnResultsViewerRequestEventHandler_Assign((je*)pThis, new CResultsViewerView.delegate_proxy_type(pNativeTarget));
+        return OnResultsViewerRequestEventHandler_op_implicit((je*)pThis);
     }
 
     [System.Security.SecuritySafeCritical]
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe je* dfz(je* o)
+    internal static unsafe je* OnResultsViewerRequestEventHandler_Constructor(je* o)
     {
-        // Same allocate-null-handle rule as dfs: this must run before dgb or dgc, and dga frees
+        // Same allocate-null-handle rule as ViewCollectionPtr_Constructor: this must run before OnResultsViewerRequestEventHandler_Assign or OnResultsViewerRequestEventHandler_op_implicit, and OnResultsViewerRequestEventHandler_Destructor frees
         // the handle exactly once.
         IntPtr gcroot = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
         *(int*)o = (int)gcroot;
@@ -429,7 +429,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void dga(je* o)
+    internal static unsafe void OnResultsViewerRequestEventHandler_Destructor(je* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -439,7 +439,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe je* dgb(je* o, CResultsViewerView.delegate_proxy_type val)
+    internal static unsafe je* OnResultsViewerRequestEventHandler_Assign(je* o, CResultsViewerView.delegate_proxy_type val)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -449,7 +449,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe CResultsViewerView.delegate_proxy_type dgc(je* o)
+    internal static unsafe CResultsViewerView.delegate_proxy_type OnResultsViewerRequestEventHandler_op_implicit(je* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -458,7 +458,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe CResultsViewerView.delegate_proxy_type dgd(je* o)
+    internal static unsafe CResultsViewerView.delegate_proxy_type op_MemberSelection(je* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -471,7 +471,7 @@ internal partial class Module1
     /// <returns>An object of a compatible type.</returns>
     internal static unsafe CObject* dgm()
     {
-        // Same creation pattern as dev, with a 420-byte block.
+        // Same creation pattern as CResultsViewerView_CreateObject, with a 420-byte block.
         CScheduledGridView* obj = (CScheduledGridView*)Module1.@new(420U);
         CScheduledGridView* piNewScheduledGridView;
         bool flag = false;
@@ -527,7 +527,7 @@ internal partial class Module1
     #region delegate_map
     internal static unsafe CScheduledGridView.delegate_proxy_type dhv(li* o, CScheduledGridView* pNativeTarget)
     {
-        // Same lazy, single-proxy rule as dfx, with the slot 4 bytes into the map.
+        // Same lazy, single-proxy rule as OnResultsViewerRequestEventHandler, with the slot 4 bytes into the map.
         li* pThis = (li*)((nint)o + 4);
         if (dia((lj*)pThis) == null)
             dhz((lj*)pThis, new CScheduledGridView.delegate_proxy_type(pNativeTarget));
@@ -847,7 +847,7 @@ internal partial class Module1
     /// <returns>An object of a compatible type.</returns>
     internal static unsafe CObject* dkj()
     {
-        // Same creation pattern as dev, with an 872-byte block.
+        // Same creation pattern as CResultsViewerView_CreateObject, with an 872-byte block.
         CToolBoxDialogBar* obj = (CToolBoxDialogBar*)Module1.@new(872U);
         CToolBoxDialogBar* dlgbarNewCustomControlGroup;
         bool flag = false;
@@ -899,7 +899,7 @@ internal partial class Module1
     #region delegate_map
     internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type dky(ln* o, CManagedComponentToolboxProxy* pNativeTarget)
     {
-        // Same lazy, single-proxy rule as dfx.
+        // Same lazy, single-proxy rule as OnResultsViewerRequestEventHandler.
         ln* pThis = (ln*)((nint)o + 4);
         if (dld((lo*)pThis) == null)
             dlc((lo*)pThis, new CManagedComponentToolboxProxy.delegate_proxy_type(pNativeTarget));
@@ -1024,7 +1024,7 @@ internal partial class Module1
     #region delegate_map
     internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type dmh(lt* o, CIconSelectionPanelProxy* pNativeTarget)
     {
-        // Same lazy, single-proxy rule as dfx.
+        // Same lazy, single-proxy rule as OnResultsViewerRequestEventHandler.
         lt* pThis = (lt*)((nint)o + 4);
         if (dmm((lu*)pThis) == null)
             dml((lu*)pThis, new CIconSelectionPanelProxy.delegate_proxy_type(pNativeTarget));
@@ -1085,7 +1085,7 @@ internal partial class Module1
     /// <returns>An object of a compatible type.</returns>
     internal static unsafe CObject* dms()
     {
-        // Same creation pattern as dev, with a 396-byte block and a null creation context.
+        // Same creation pattern as CResultsViewerView_CreateObject, with a 396-byte block and a null creation context.
         CWPFView* obj = (CWPFView*)Module1.@new(396U);
         CWPFView* cwpfviewNewCustomControlGroup;
         bool flag = false;

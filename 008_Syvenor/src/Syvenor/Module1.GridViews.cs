@@ -306,7 +306,7 @@ using Microsoft.VisualC.MFC;
         {
             // The base view runs its initial update first, so the control site is ready before the
             // grid is looked up.
-            ebd((CWinFormsView*)pThis);
+            CWinFormsView_OnInitialUpdate((CWinFormsView*)pThis);
             // The site pointer is read from 236 bytes into the view. A null site leaves the grid
             // unset, and no events are hooked.
             CWinFormsControlSite* pContext = (CWinFormsControlSite*)*(int*)((nint)pThis + 236);
@@ -333,7 +333,7 @@ using Microsoft.VisualC.MFC;
 
         internal static unsafe int cwp(CDeliveryScheduleView* pThis, tagMSG* pMsg)
         {
-            return ebe((CWinFormsView*)pThis, pMsg);
+            return CWinFormsView_PreTranslateMessage((CWinFormsView*)pThis, pMsg);
         }
 
         internal static unsafe void cwq(CDeliveryScheduleView* pThis, CView* pSender, int lHint, CObject* pHint)

@@ -88,8 +88,8 @@ internal unsafe partial class Module1
     [DllImport(NativeModule)] internal static extern void CFlowGridView_OnActivateFrame(uint p1, int p2);
     [DllImport(NativeModule)] internal static extern void dcc(CFlowGridView* p1, bool p2);
     [DllImport(NativeModule)] internal static extern void dcg(CFlowGridView* p1, int p2);
-    [DllImport(NativeModule)] internal static extern CResultsViewerView* dez(CResultsViewerView* p1);
-    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* dfe();
+    [DllImport(NativeModule)] internal static extern CResultsViewerView* CResultsViewerView_Construct(CResultsViewerView* p1);
+    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* CResultsViewerView_GetThisMessageMap();
     [DllImport(NativeModule)] internal static extern void CResultsViewerView_RefreshSettings(uint p1);
     [DllImport(NativeModule)] internal static extern CScheduledGridView* dgq(CScheduledGridView* p1);
     [DllImport(NativeModule)] internal static extern AFX_MSGMAP* dgu();
@@ -111,7 +111,7 @@ internal unsafe partial class Module1
     [DllImport(NativeModule)] internal static extern HBRUSH__* drp(CWnd* p1, CDC* p2, CWnd* p3, uint p4);
     [DllImport(NativeModule)] internal static extern void drs(CWnd* p1);
     [DllImport(NativeModule)] internal static extern void drt(CWnd* p1);
-    [DllImport(NativeModule)] internal static extern void drv(int p1, uint p2, uint p3, int p4);
+    [DllImport(NativeModule)] internal static extern void CDocument_UpdateAllViews(int p1, uint p2, uint p3, int p4);
     [DllImport(NativeModule)] internal static extern void dsb(CListBox* p1);
     [DllImport(NativeModule)] internal static extern void dst(CStringArray* p1, int p2, ATL.aw* p3);
     [DllImport(NativeModule)] internal static extern void dsy(CDWordArray* p1, int p2, uint p3);
@@ -134,8 +134,8 @@ internal unsafe partial class Module1
     [DllImport(NativeModule)] internal static extern bool eak(CTagArray* p1, uint p2);
     [DllImport(NativeModule)] internal static extern void eal(CTagArray* p1, uint p2);
     [DllImport(NativeModule)] internal static extern CRuntimeClass* ebc();
-    [DllImport(NativeModule)] internal static extern void ebd(Microsoft.VisualC.MFC.CWinFormsView* p1);
-    [DllImport(NativeModule)] internal static extern int ebe(Microsoft.VisualC.MFC.CWinFormsView* p1, tagMSG* p2);
+    [DllImport(NativeModule)] internal static extern void CWinFormsView_OnInitialUpdate(Microsoft.VisualC.MFC.CWinFormsView* p1);
+    [DllImport(NativeModule)] internal static extern int CWinFormsView_PreTranslateMessage(Microsoft.VisualC.MFC.CWinFormsView* p1, tagMSG* p2);
     [DllImport(NativeModule)] internal static extern bool ecw(CTransientTime* p1, CTransientTime* p2);
     [DllImport(NativeModule)] internal static extern int CProjTaroApp_IsMasterProject(CWinApp* p1);
     [DllImport(NativeModule)] internal static extern int eey(CDockablePane* p1, tagMSG* p2);
