@@ -12,11 +12,11 @@ using msclr.delegate_map.@internal;
 
 internal partial class Module1
 {
-    #region Picture Cards Gateway (from Strategy Presenter)
+    #region Scheduled Grid (SA) View Gateway
 
-    /// <summary>Activates or deactivates the Picture Cards</summary>
+    /// <summary>Activates or deactivates the scheduled grid (SA) view</summary>
     /// <param name="o">The CModelViewManager instance.</param>
-    /// <param name="bActivate">[in] If TRUE, activates the Picture Cards view. Otherwise it deactivates it.</param>
+    /// <param name="bActivate">[in] If TRUE, activates the scheduled grid view. Otherwise it deactivates it.</param>
     internal static unsafe void CModelViewManager_OnActivateSAView(CModelViewManager* o, int bActivate)
     {
         // The view pointer is read from offset 44 of the manager. A zero value means the view does
@@ -29,9 +29,9 @@ internal partial class Module1
     #endregion
 
 
-    #region Ordered Work Areas Gateway (from Hierarchy ListView)
+    #region CE Tree View Gateway
 
-    /// <summary>Updates the list of ordered work areas, starting with the root at pRoot.</summary>
+    /// <summary>Updates the CE tree view, starting with the root at pRoot.</summary>
     /// <param name="o">The CModelViewManager instance.</param>
     /// <param name="pRoot">[in] The root hierarchical object whose descendants are to be displayed.</param>
     /// <param name="tagSelectCE">[in] The name of the descendant to be highlighted, if not found the top-level descendant will be highlighted instead.</param>
@@ -44,9 +44,9 @@ internal partial class Module1
             Module1.CETreeView_OnSelectedObject(pView, pRoot, tagSelectCE);
     }
 
-    /// <summary>Activates or deactivates the Ordered Work Areas</summary>
+    /// <summary>Activates or deactivates the CE tree view</summary>
     /// <param name="o">The CModelViewManager instance.</param>
-    /// <param name="bActivate">[in] If TRUE, activates the list view. Otherwise it deactivates it.</param>
+    /// <param name="bActivate">[in] If TRUE, activates the CE tree view. Otherwise it deactivates it.</param>
     internal static unsafe void CModelViewManager_OnActivateCEView(CModelViewManager* o, int bActivate)
     {
         uint pView = (uint)(*(int*)((nint)o + 56));
@@ -57,9 +57,9 @@ internal partial class Module1
     #endregion
 
 
-    #region Active Cards Gateway (from Hierarchy ListView)
+    #region PF Tree View Gateway
 
-    /// <summary>Updates the Active Cards list, starting with the root at pRoot.</summary>
+    /// <summary>Updates the PF tree view, starting with the root at pRoot.</summary>
     /// <param name="o">The CModelViewManager instance.</param>
     /// <param name="pRoot">[in] The root hierarchical object whose descendants are to be displayed.</param>
     /// <param name="tagSelectCE">[in] The name of the descendant to be highlighted, if not found the top-level descendant will be highlighted instead.</param>
@@ -71,9 +71,9 @@ internal partial class Module1
             Module1.PFTreeView_OnSelectedObject(pView, pRoot, tagSelectCE);
     }
 
-    /// <summary>Activates or deactivates the Active Cards</summary>
+    /// <summary>Activates or deactivates the PF tree view</summary>
     /// <param name="o">The CModelViewManager instance.</param>
-    /// <param name="bActivate">[in] If TRUE, activates the Active Cards. Otherwise it deactivates it.</param>
+    /// <param name="bActivate">[in] If TRUE, activates the PF tree view. Otherwise it deactivates it.</param>
     internal static unsafe void CModelViewManager_OnActivatePFView(CModelViewManager* o, int bActivate)
     {
         uint pView = (uint)(*(int*)((nint)o + 60));
@@ -110,19 +110,19 @@ internal partial class Module1
 
     #endregion
 
-    #region Results Viewer Gateway (from CResultsViewerView.cpp)
+    #region Flow View and Results Viewer Gateway
 
     internal static unsafe void CModelViewManager_RefreshFlowView(CModelViewManager* o)
     {
-        // The view at offset 48 is separate from the currently displayed Results Viewer view at
+        // The flow view at offset 48 is separate from the currently displayed Results Viewer view at
         // offset 52, which the methods below use.
         uint pView = (uint)(*(int*)((nint)o + 48 /*0x30*/));
         if (pView != 0)
             Module1.dcj((CFlowGridView*)pView);
     }
 
-    /// <summary>Activates or deactivates the Results Viewer</summary>
-    /// <param name="bActivate">[in] If TRUE, activates the Results Viewer. Otherwise it deactivates it.</param>
+    /// <summary>Activates or deactivates the flow view</summary>
+    /// <param name="bActivate">[in] If TRUE, activates the flow view. Otherwise it deactivates it.</param>
     internal static unsafe void CModelViewManager_OnActivateFlowView(CModelViewManager* o, int bActivate)
     {
         uint pView = (uint)(*(int*)((nint)o + 48));
@@ -151,7 +151,7 @@ internal partial class Module1
             Module1.CResultsViewerView_PublishUpload((CResultsViewerView*)pView);
     }
 
-    /// <summary>Publishes the currently displayed Results Viewer view as an Excel spreadsheet.</summary>
+    /// <summary>Refreshes the settings of the currently displayed Results Viewer view.</summary>
     /// <param name="o">The CModelViewManager instance.</param>
     internal static unsafe void CModelViewManager_RefreshSettingsInDeliveryScheduleView(CModelViewManager* o)
     {
@@ -289,9 +289,8 @@ internal partial class Module1
             Module1.ControllerRoot_Get((io*)obj1).ResultsViewerRequestEvent += new Controller.ResultsViewerRequestEventHandler(Module1.OnResultsViewerRequestEventHandler((im*)delegateProxyType1, o).OnResultsViewerRequest);
             
             *(int*)((nint)o + 256) = 1;
-            // The flag at offset 256 is set only after both events are wired. A message is then
-            // posted to the window handle at offset 116, so it is handled later on that window's
-            // thread and not inside this call.
+            // The flag at offset 256 is set only after both events are wired. The view's document
+            // (offset 116) then tells all its views to update, with hint 1071.
             Module1.CDocument_UpdateAllViews(*(int*)((nint)o + 116), 0U, 1071U, 0);
         }
     }
