@@ -15,10 +15,10 @@ internal partial class Module1
         return (FrameworkElement)handle.Target;
     }
 
-    // The managed part of each hosted control's set-up, as cwo is the delivery schedule view's: the
+    // The managed part of each hosted control's set-up, as CDeliveryScheduleView_OnInitialUpdate is the delivery schedule view's: the
     // control is read from where the native object keeps it, and its events are hooked to the proxy
     // of the object's delegate map. A WPF view's element is made by its Create (dnb) and held at
-    // +376. The delegate map is a view's last member (cwo's at +260 of 268 bytes, CResultsViewerView_OnInitialUpdate's at +268 of
+    // +376. The delegate map is a view's last member (CDeliveryScheduleView_OnInitialUpdate's at +260 of 268 bytes, CResultsViewerView_OnInitialUpdate's at +268 of
     // 276), so each view's map below is at its size (the CreateObject's @new) less 8.
 
     /// <summary>The managed part of the equipment grid view's initial update.</summary>
@@ -28,8 +28,8 @@ internal partial class Module1
         if (null != pGrid)
         {
             msclr.delegate_map.@internal.kg* pMap = (msclr.delegate_map.@internal.kg*)((nint)pThis + 408);
-            pGrid.GridUpdatedEvent += new EquipmentGrid.EquipmentGridCtrl.GridUpdatedEventHandler(czm(pMap, pThis).OnGridUpdated);
-            pGrid.GridRequestEvent += new EquipmentGrid.EquipmentGridCtrl.GridRequestEventHandler(czm(pMap, pThis).OnGridRequest);
+            pGrid.GridUpdatedEvent += new EquipmentGrid.EquipmentGridCtrl.GridUpdatedEventHandler(CEquipmentGridView_get_MarshalToManaged(pMap, pThis).OnGridUpdated);
+            pGrid.GridRequestEvent += new EquipmentGrid.EquipmentGridCtrl.GridRequestEventHandler(CEquipmentGridView_get_MarshalToManaged(pMap, pThis).OnGridRequest);
         }
     }
 
@@ -40,8 +40,8 @@ internal partial class Module1
         if (null != pGrid)
         {
             msclr.delegate_map.@internal.ld* pMap = (msclr.delegate_map.@internal.ld*)((nint)pThis + 504);
-            pGrid.GridUpdatedEvent += new FlowGrid.FlowGridCtrl.GridUpdatedEventHandler(dcw(pMap, pThis).OnGridUpdated);
-            pGrid.GridRequestEvent += new FlowGrid.FlowGridCtrl.GridRequestEventHandler(dcw(pMap, pThis).OnGridRequest);
+            pGrid.GridUpdatedEvent += new FlowGrid.FlowGridCtrl.GridUpdatedEventHandler(OnSelectedTableChangedEventHandler(pMap, pThis).OnGridUpdated);
+            pGrid.GridRequestEvent += new FlowGrid.FlowGridCtrl.GridRequestEventHandler(OnSelectedTableChangedEventHandler(pMap, pThis).OnGridRequest);
         }
     }
 
@@ -52,9 +52,9 @@ internal partial class Module1
         if (null != pGrid)
         {
             li* pMap = (li*)((nint)pThis + 412);
-            pGrid.GridUpdatedEvent += new ScheduledGrid.ScheduledGridCtrl.GridUpdatedEventHandler(dhv(pMap, pThis).OnGridUpdated);
-            pGrid.GridRequestEvent += new ScheduledGrid.ScheduledGridCtrl.GridRequestEventHandler(dhv(pMap, pThis).OnGridRequest);
-            pGrid.SelectedActivityChanged += new ScheduledGrid.ScheduledGridCtrl.SelectedActivityChangedEventHandler(dhv(pMap, pThis).OnSelectedActivityChanged);
+            pGrid.GridUpdatedEvent += new ScheduledGrid.ScheduledGridCtrl.GridUpdatedEventHandler(OnSelectedActivityChangedEventHandler(pMap, pThis).OnGridUpdated);
+            pGrid.GridRequestEvent += new ScheduledGrid.ScheduledGridCtrl.GridRequestEventHandler(OnSelectedActivityChangedEventHandler(pMap, pThis).OnGridRequest);
+            pGrid.SelectedActivityChanged += new ScheduledGrid.ScheduledGridCtrl.SelectedActivityChangedEventHandler(OnSelectedActivityChangedEventHandler(pMap, pThis).OnSelectedActivityChanged);
         }
     }
 
@@ -77,8 +77,8 @@ internal partial class Module1
         if (null != pGrid)
         {
             msclr.delegate_map.@internal.ju* pMap = (msclr.delegate_map.@internal.ju*)((nint)pThis + 408);
-            pGrid.GridUpdatedEvent += new ResourceGrid.ResourceGridCtrl.GridUpdatedEventHandler(ctm(pMap, pThis).OnGridUpdated);
-            pGrid.GridRequestEvent += new ResourceGrid.ResourceGridCtrl.GridRequestEventHandler(ctm(pMap, pThis).OnGridRequest);
+            pGrid.GridUpdatedEvent += new ResourceGrid.ResourceGridCtrl.GridUpdatedEventHandler(CResourceGridView_get_MarshalToManaged(pMap, pThis).OnGridUpdated);
+            pGrid.GridRequestEvent += new ResourceGrid.ResourceGridCtrl.GridRequestEventHandler(CResourceGridView_get_MarshalToManaged(pMap, pThis).OnGridRequest);
         }
     }
 
@@ -89,8 +89,8 @@ internal partial class Module1
         if (null != pGrid)
         {
             msclr.delegate_map.@internal.jy* pMap = (msclr.delegate_map.@internal.jy*)((nint)pThis + 412);
-            pGrid.GridUpdatedEvent += new ConditionalGrid.ConditionalGridCtrl.GridUpdatedEventHandler(cvr(pMap, pThis).OnGridUpdated);
-            pGrid.GridRequestEvent += new ConditionalGrid.ConditionalGridCtrl.GridRequestEventHandler(cvr(pMap, pThis).OnGridRequest);
+            pGrid.GridUpdatedEvent += new ConditionalGrid.ConditionalGridCtrl.GridUpdatedEventHandler(CConditionalGridView_get_MarshalToManaged(pMap, pThis).OnGridUpdated);
+            pGrid.GridRequestEvent += new ConditionalGrid.ConditionalGridCtrl.GridRequestEventHandler(CConditionalGridView_get_MarshalToManaged(pMap, pThis).OnGridRequest);
         }
     }
 
@@ -104,7 +104,7 @@ internal partial class Module1
         ToolBoxCtrl.ToolBox pToolBox = null;
         if (pSite != null)
         {
-            pToolBox = (ToolBoxCtrl.ToolBox)cwa(pSite);
+            pToolBox = (ToolBoxCtrl.ToolBox)CWinFormsControlSite_get_WinformsControl(pSite);
         }
         if (null != pToolBox)
         {
@@ -123,7 +123,7 @@ internal partial class Module1
         ToolBoxCtrl.IconSelectionControl pPanel = null;
         if (pSite != null)
         {
-            pPanel = (ToolBoxCtrl.IconSelectionControl)cwa(pSite);
+            pPanel = (ToolBoxCtrl.IconSelectionControl)CWinFormsControlSite_get_WinformsControl(pSite);
         }
         if (null != pPanel)
         {

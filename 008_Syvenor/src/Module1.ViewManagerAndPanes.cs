@@ -118,7 +118,7 @@ internal partial class Module1
         // offset 52, which the methods below use.
         uint pView = (uint)(*(int*)((nint)o + 48 /*0x30*/));
         if (pView != 0)
-            Module1.dcj((CFlowGridView*)pView);
+            Module1.ShowNetworkInfo((CFlowGridView*)pView);
     }
 
     /// <summary>Activates or deactivates the flow view</summary>
@@ -253,7 +253,7 @@ internal partial class Module1
         CWinFormsControlSite* site = (CWinFormsControlSite*)(*(int*)((nint)o + 236));
         Control control = null;
         if (site != null)
-            control = Module1.cwa(site);
+            control = Module1.CWinFormsControlSite_get_WinformsControl(site);
         // The control is stored through a GCHandle slot at offset 260, so the native object keeps
         // it alive. If the site is null, the slot's target becomes null and the controller setup
         // below is skipped.
@@ -468,7 +468,7 @@ internal partial class Module1
     #region Dynamic creation
 
     /// <returns>An object of a compatible type.</returns>
-    internal static unsafe CObject* dgm()
+    internal static unsafe CObject* ScheduledGridView_CreateObject()
     {
         // Same creation pattern as CResultsViewerView_CreateObject, with a 420-byte block.
         CScheduledGridView* obj = (CScheduledGridView*)Module1.@new(420U);
@@ -476,7 +476,7 @@ internal partial class Module1
         bool flag = false;
         try
         {
-            piNewScheduledGridView = obj != null ? Module1.dgq(obj) : (CScheduledGridView*)null;
+            piNewScheduledGridView = obj != null ? Module1.CScheduledGridView_Construct(obj) : (CScheduledGridView*)null;
             flag = true;
         }
         finally
@@ -490,23 +490,23 @@ internal partial class Module1
     #region IDD
 
     /// <returns>CRuntimeClass</returns>
-    internal static unsafe CRuntimeClass* dgn()
+    internal static unsafe CRuntimeClass* ScheduledGridView_GetThisClass()
     {
-        return Module1.dmu();
+        return Module1.GetViewRuntimeClass();
     }
     #endregion
 
     #region CDXAppForm
 
-    internal static unsafe AFX_MSGMAP* dgt(CScheduledGridView* o)
+    internal static unsafe AFX_MSGMAP* ScheduledGridView_GetMessageMap(CScheduledGridView* o)
     {
-        return Module1.dgu();
+        return Module1.CScheduledGridView_GetThisMessageMap();
     }
     #endregion
 
     #region CAppForm
 
-    internal static unsafe uint dhs(CScheduledGridView* o)
+    internal static unsafe uint CScheduledGridView_GetCtrlType(CScheduledGridView* o)
     {
         // A value of 0 at offset 396 gives 10 and 1 gives 11. Any other value also gives 10.
         uint num = 10;
@@ -524,19 +524,19 @@ internal partial class Module1
     #endregion
 
     #region delegate_map
-    internal static unsafe CScheduledGridView.delegate_proxy_type dhv(li* o, CScheduledGridView* pNativeTarget)
+    internal static unsafe CScheduledGridView.delegate_proxy_type OnSelectedActivityChangedEventHandler(li* o, CScheduledGridView* pNativeTarget)
     {
         // Same lazy, single-proxy rule as OnResultsViewerRequestEventHandler, with the slot 4 bytes into the map.
         li* pThis = (li*)((nint)o + 4);
-        if (dia((lj*)pThis) == null)
-            dhz((lj*)pThis, new CScheduledGridView.delegate_proxy_type(pNativeTarget));
-        return dia((lj*)pThis);
+        if (OnSelectedActivityChangedEventHandler_op_implicit((lj*)pThis) == null)
+            OnSelectedActivityChangedEventHandler_Assign((lj*)pThis, new CScheduledGridView.delegate_proxy_type(pNativeTarget));
+        return OnSelectedActivityChangedEventHandler_op_implicit((lj*)pThis);
     }
 
     [System.Security.SecuritySafeCritical]
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe lj* dhx(lj* o)
+    internal static unsafe lj* OnSelectedActivityChangedEventHandler_Constructor(lj* o)
     {
         IntPtr gcroot = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
         *(int*)o = (int)gcroot;
@@ -545,7 +545,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void dhy(lj* o)
+    internal static unsafe void OnSelectedActivityChangedEventHandler_Destructor(lj* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -555,7 +555,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe lj* dhz(lj* o, CScheduledGridView.delegate_proxy_type val)
+    internal static unsafe lj* OnSelectedActivityChangedEventHandler_Assign(lj* o, CScheduledGridView.delegate_proxy_type val)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -565,7 +565,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe CScheduledGridView.delegate_proxy_type dia(lj* o)
+    internal static unsafe CScheduledGridView.delegate_proxy_type OnSelectedActivityChangedEventHandler_op_implicit(lj* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -577,7 +577,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe CScheduledGridView.delegate_proxy_type dib(lj* o)
+    internal static unsafe CScheduledGridView.delegate_proxy_type op_MemberSelection(lj* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;

@@ -54,8 +54,8 @@ namespace NativeHostSide
             CDeliveryScheduleView* pView = (CDeliveryScheduleView*)NewNative(268);
             kb* pGrid = (kb*)((byte*)pView + 256);
             msclr.delegate_map.@internal.kc* pMap = (msclr.delegate_map.@internal.kc*)((byte*)pView + 260);
-            Module1.cwz(pGrid);
-            Module1.cxh((kd*)((byte*)pView + 264));
+            Module1.CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_init(pGrid);
+            Module1.CDeliveryScheduleView_proxy_map_t_init_m_pNativeProxy((kd*)((byte*)pView + 264));
 
             // The MFC view creates the control and sites it in its window; the site keeps MFC's
             // events helper, which holds the control, in a handle at +240.
@@ -68,14 +68,14 @@ namespace NativeHostSide
             GCHandle helper = GCHandle.Alloc(new CWinFormsEventsHelper { m_pControl = ctrl });
             *(int*)((byte*)pSite + 240) = GCHandle.ToIntPtr(helper).ToInt32();
 
-            // OnInitialUpdate (Module1.cwo) first runs MFC's own (native, absent here), then its
+            // OnInitialUpdate (Module1.CDeliveryScheduleView_OnInitialUpdate) first runs MFC's own (native, absent here), then its
             // own pieces, in its order: the control from the site, kept at +256, and, when there,
             // its events hooked to the view's proxy.
-            Module1.cxb(pGrid, (DSCtrl)Module1.cwa(pSite));
-            if (null != Module1.cxc(pGrid))
+            Module1.CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_set_Control(pGrid, (DSCtrl)Module1.CWinFormsControlSite_get_WinformsControl(pSite));
+            if (null != Module1.CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_get_Control(pGrid))
             {
-                Module1.cxd(pGrid).ScheduleUpdatedEvent += new DSCtrl.ScheduleUpdatedEventHandler(Module1.cxf(pMap, pView).OnScheduleUpdated);
-                Module1.cxd(pGrid).UpdateCargoAcceptancePolicyEvent += new DSCtrl.UpdateCargoAcceptancePolicyEventHandler(Module1.cxf(pMap, pView).OnUpdateCargoAcceptancePolicy);
+                Module1.CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_get_Control_1(pGrid).ScheduleUpdatedEvent += new DSCtrl.ScheduleUpdatedEventHandler(Module1.CDeliveryScheduleView_get_MarshalToManaged(pMap, pView).OnScheduleUpdated);
+                Module1.CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_get_Control_1(pGrid).UpdateCargoAcceptancePolicyEvent += new DSCtrl.UpdateCargoAcceptancePolicyEventHandler(Module1.CDeliveryScheduleView_get_MarshalToManaged(pMap, pView).OnUpdateCargoAcceptancePolicy);
             }
 
             // The view hands the control its data; the control then reports the schedule and a new
@@ -89,7 +89,7 @@ namespace NativeHostSide
             }
 
             // The view's destructor detaches the proxy before the native object goes.
-            CDeliveryScheduleView.delegate_proxy_type proxy = Module1.cxf(pMap, pView);
+            CDeliveryScheduleView.delegate_proxy_type proxy = Module1.CDeliveryScheduleView_get_MarshalToManaged(pMap, pView);
             proxy.detach();
             try
             {
@@ -100,8 +100,8 @@ namespace NativeHostSide
             {
                 Console.WriteLine("   after detach the proxy refuses: {0}", ex.ParamName.Split('(')[0].Trim());
             }
-            Module1.cxi((kd*)((byte*)pView + 264));
-            Module1.cxa(pGrid);
+            Module1.CDeliveryScheduleView_proxy_map_t_reset_m_pNativeProxy((kd*)((byte*)pView + 264));
+            Module1.CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_reset(pGrid);
             helper.Free();
             window.Close();
             Marshal.FreeHGlobal((IntPtr)pSite);

@@ -36,9 +36,9 @@ namespace Syvenor.Tests
         {
             CDeliveryScheduleView* pView = (CDeliveryScheduleView*)NewNative(268);
             msclr.delegate_map.@internal.kc* pMap = (msclr.delegate_map.@internal.kc*)((byte*)pView + 260);
-            Module1.cxh((kd*)((byte*)pView + 264));
-            CDeliveryScheduleView.delegate_proxy_type proxy = Module1.cxf(pMap, pView);
-            Assert.Same(proxy, Module1.cxf(pMap, pView));
+            Module1.CDeliveryScheduleView_proxy_map_t_init_m_pNativeProxy((kd*)((byte*)pView + 264));
+            CDeliveryScheduleView.delegate_proxy_type proxy = Module1.CDeliveryScheduleView_get_MarshalToManaged(pMap, pView);
+            Assert.Same(proxy, Module1.CDeliveryScheduleView_get_MarshalToManaged(pMap, pView));
 
             DSCtrl ctrl = new DSCtrl();
             ctrl.UpdateCargoAcceptancePolicyEvent += new DSCtrl.UpdateCargoAcceptancePolicyEventHandler(proxy.OnUpdateCargoAcceptancePolicy);
@@ -54,7 +54,7 @@ namespace Syvenor.Tests
             proxy.detach();
             Assert.Throws<ArgumentNullException>(() => proxy.OnScheduleUpdated(ctrl, new DSCtrl.ScheduleUpdatedEventArgs("<x/>")));
             Assert.Single(NativeSinkLog.Calls);
-            Module1.cxi((kd*)((byte*)pView + 264));
+            Module1.CDeliveryScheduleView_proxy_map_t_reset_m_pNativeProxy((kd*)((byte*)pView + 264));
             Marshal.FreeHGlobal((IntPtr)pView);
         }
 

@@ -7,7 +7,7 @@ using Microsoft.VisualC.MFC;
 
     internal partial class Module1
     {
-        internal static unsafe CObject* csp()
+        internal static unsafe CObject* CResourceGridView_CreateObject()
         {
             // Allocation and construction are split so that a throwing constructor still releases
             // the 416 bytes. A null allocation skips construction and returns null.
@@ -18,13 +18,13 @@ using Microsoft.VisualC.MFC;
             {
                 if (pMemory != null)
                 {
-                    pResult = cst(pMemory);
+                    pResult = CResourceGridView_Construct(pMemory);
                 }
                 constructed = true;
             }
             finally
             {
-                // constructed stays false only when cst threw. The unwind call then destroys and
+                // constructed stays false only when CResourceGridView_Construct threw. The unwind call then destroys and
                 // frees the raw block before the exception goes on.
                 if (!constructed)
                 {
@@ -34,37 +34,37 @@ using Microsoft.VisualC.MFC;
             return (CObject*)pResult;
         }
 
-        internal static unsafe CRuntimeClass* csq()
+        internal static unsafe CRuntimeClass* CResourceGridView_GetThisClass()
         {
-            return dmu();
+            return GetViewRuntimeClass();
         }
 
-        internal static unsafe AFX_MSGMAP* csw(CResourceGridView* pThis)
+        internal static unsafe AFX_MSGMAP* CResourceGridView_GetMessageMap(CResourceGridView* pThis)
         {
-            return csx();
+            return CResourceGridView_GetThisMessageMap();
         }
 
-        internal static unsafe uint ctj(CResourceGridView* pThis)
+        internal static unsafe uint CResourceGridView_GetCtrlType(CResourceGridView* pThis)
         {
             return 19u;
         }
 
-        internal static unsafe CResourceGridView.delegate_proxy_type ctm(msclr.delegate_map.@internal.ju* pThis, CResourceGridView* pNativeTarget)
+        internal static unsafe CResourceGridView.delegate_proxy_type CResourceGridView_get_MarshalToManaged(msclr.delegate_map.@internal.ju* pThis, CResourceGridView* pNativeTarget)
         {
             // The GC handle for the proxy sits 4 bytes into the map.
             msclr.delegate_map.@internal.ju* pHandle = (msclr.delegate_map.@internal.ju*)((nint)pThis + 4);
             // The proxy is created on first use and then reused, so every event hooked to this
             // view goes through one managed object. The handle keeps that object alive.
-            if (ctr((jv*)pHandle) == null)
+            if (CResourceGridView_proxy_map_t_get_m_pNativeProxy((jv*)pHandle) == null)
             {
-                ctq((jv*)pHandle, new CResourceGridView.delegate_proxy_type(pNativeTarget));
+                CResourceGridView_proxy_map_t_set_m_pNativeProxy((jv*)pHandle, new CResourceGridView.delegate_proxy_type(pNativeTarget));
             }
-            return ctr((jv*)pHandle);
+            return CResourceGridView_proxy_map_t_get_m_pNativeProxy((jv*)pHandle);
         }
 
         [DebuggerStepThrough]
         [SecuritySafeCritical]
-        internal static unsafe jv* cto(jv* pHandle)
+        internal static unsafe jv* CResourceGridView_proxy_map_t_init_m_pNativeProxy(jv* pHandle)
         {
             // The handle starts with no target and is stored as a 32-bit value in the native
             // field. Every reader here casts that field back into a GCHandle.
@@ -76,7 +76,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Release tracking reference used for CORE delegate map.</summary>
         [SecurityCritical]
         [DebuggerStepThrough]
-        internal static unsafe void ctp(jv* pHandle)
+        internal static unsafe void CResourceGridView_proxy_map_t_reset_m_pNativeProxy(jv* pHandle)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             // After Free, the field is zeroed so the stale handle value cannot be turned back into
@@ -88,7 +88,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Store a CSP in the delegate map so that it does not get garbage collected.</summary>
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe jv* ctq(jv* pHandle, CResourceGridView.delegate_proxy_type target)
+        internal static unsafe jv* CResourceGridView_proxy_map_t_set_m_pNativeProxy(jv* pHandle, CResourceGridView.delegate_proxy_type target)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             handle.Target = target;
@@ -96,14 +96,14 @@ using Microsoft.VisualC.MFC;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CResourceGridView.delegate_proxy_type ctr(jv* pHandle)
+        internal static unsafe CResourceGridView.delegate_proxy_type CResourceGridView_proxy_map_t_get_m_pNativeProxy(jv* pHandle)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             return (CResourceGridView.delegate_proxy_type)handle.Target;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CResourceGridView.delegate_proxy_type cts(jv* pHandle)
+        internal static unsafe CResourceGridView.delegate_proxy_type CResourceGridView_proxy_map_t_get_m_pNativeProxy_1(jv* pHandle)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             return (CResourceGridView.delegate_proxy_type)handle.Target;
@@ -129,10 +129,10 @@ using Microsoft.VisualC.MFC;
             eal((CTagArray*)((nint)pThis + 12), tag);
         }
 
-        internal static unsafe CObject* cue()
+        internal static unsafe CObject* CConditionalGridView_CreateObject()
         {
             // Same guarded construction as the resource grid view, with a 420 byte block. The
-            // memory is freed if cui throws.
+            // memory is freed if CConditionalGridView_Construct throws.
             CConditionalGridView* pMemory = (CConditionalGridView*)@new(420u);
             bool constructed = false;
             CConditionalGridView* pResult = null;
@@ -140,7 +140,7 @@ using Microsoft.VisualC.MFC;
             {
                 if (pMemory != null)
                 {
-                    pResult = cui(pMemory);
+                    pResult = CConditionalGridView_Construct(pMemory);
                 }
                 constructed = true;
             }
@@ -154,14 +154,14 @@ using Microsoft.VisualC.MFC;
             return (CObject*)pResult;
         }
 
-        internal static unsafe CRuntimeClass* cuf()
+        internal static unsafe CRuntimeClass* CConditionalGridView_GetThisClass()
         {
-            return dmu();
+            return GetViewRuntimeClass();
         }
 
-        internal static unsafe AFX_MSGMAP* cul(CConditionalGridView* pThis)
+        internal static unsafe AFX_MSGMAP* CConditionalGridView_GetMessageMap(CConditionalGridView* pThis)
         {
-            return cum();
+            return CConditionalGridView_GetThisMessageMap();
         }
 
         internal static unsafe void* cuu(CDistributionDisplay* pThis, uint flags)
@@ -176,34 +176,34 @@ using Microsoft.VisualC.MFC;
 
         internal static unsafe void cvd(CTriggerSetArray* pThis)
         {
-            dzp((CObArray*)pThis);
+            CObArray_RemoveAll((CObArray*)pThis);
         }
 
         internal static unsafe void cvf(jx* pThis)
         {
-            dzp((CObArray*)pThis);
+            CObArray_RemoveAll((CObArray*)pThis);
         }
 
-        internal static unsafe uint cvo(CConditionalGridView* pThis)
+        internal static unsafe uint CConditionalGridView_GetCtrlType(CConditionalGridView* pThis)
         {
             return 17u;
         }
 
-        internal static unsafe CConditionalGridView.delegate_proxy_type cvr(msclr.delegate_map.@internal.jy* pThis, CConditionalGridView* pNativeTarget)
+        internal static unsafe CConditionalGridView.delegate_proxy_type CConditionalGridView_get_MarshalToManaged(msclr.delegate_map.@internal.jy* pThis, CConditionalGridView* pNativeTarget)
         {
             // The proxy is created once per view, 4 bytes into the map, and kept alive by the
             // handle.
             msclr.delegate_map.@internal.jy* pHandle = (msclr.delegate_map.@internal.jy*)((nint)pThis + 4);
-            if (cvw((jz*)pHandle) == null)
+            if (CConditionalGridView_proxy_map_t_get_m_pNativeProxy((jz*)pHandle) == null)
             {
-                cvv((jz*)pHandle, new CConditionalGridView.delegate_proxy_type(pNativeTarget));
+                CConditionalGridView_proxy_map_t_set_m_pNativeProxy((jz*)pHandle, new CConditionalGridView.delegate_proxy_type(pNativeTarget));
             }
-            return cvw((jz*)pHandle);
+            return CConditionalGridView_proxy_map_t_get_m_pNativeProxy((jz*)pHandle);
         }
 
         [SecuritySafeCritical]
         [DebuggerStepThrough]
-        internal static unsafe jz* cvt(jz* pHandle)
+        internal static unsafe jz* CConditionalGridView_proxy_map_t_init_m_pNativeProxy(jz* pHandle)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
             *(int*)pHandle = handle.ToInt32();
@@ -213,7 +213,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Release tracking reference used for CORE delegate map.</summary>
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe void cvu(jz* pHandle)
+        internal static unsafe void CConditionalGridView_proxy_map_t_reset_m_pNativeProxy(jz* pHandle)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             handle.Free();
@@ -223,7 +223,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Store a CSP in the delegate map so that it does not get garbage collected.</summary>
         [SecurityCritical]
         [DebuggerStepThrough]
-        internal static unsafe jz* cvv(jz* pHandle, CConditionalGridView.delegate_proxy_type target)
+        internal static unsafe jz* CConditionalGridView_proxy_map_t_set_m_pNativeProxy(jz* pHandle, CConditionalGridView.delegate_proxy_type target)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             handle.Target = target;
@@ -231,32 +231,32 @@ using Microsoft.VisualC.MFC;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CConditionalGridView.delegate_proxy_type cvw(jz* pHandle)
+        internal static unsafe CConditionalGridView.delegate_proxy_type CConditionalGridView_proxy_map_t_get_m_pNativeProxy(jz* pHandle)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             return (CConditionalGridView.delegate_proxy_type)handle.Target;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CConditionalGridView.delegate_proxy_type cvx(jz* pHandle)
+        internal static unsafe CConditionalGridView.delegate_proxy_type CConditionalGridView_proxy_map_t_get_m_pNativeProxy_1(jz* pHandle)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             return (CConditionalGridView.delegate_proxy_type)handle.Target;
         }
 
-        internal static unsafe void cvz(CWinFormsView* pThis, CDC* pDC)
+        internal static unsafe void CWinFormsView_WeOnDraw(CWinFormsView* pThis, CDC* pDC)
         {
         }
 
         /// <summary>Get the hosted Windows Forms control.</summary>
-        internal static unsafe Control cwa(CWinFormsControlSite* pThis)
+        internal static unsafe Control CWinFormsControlSite_get_WinformsControl(CWinFormsControlSite* pThis)
         {
             // The control site lives 240 bytes into the view.
             CWinFormsControlSite* pSite = (CWinFormsControlSite*)((nint)pThis + 240);
-            Control pResult = cwv((ik*)pSite)?.m_pControl;
+            Control pResult = CWinFormsView_CControlSiteWrapper_get_m_eventHandler_1((ik*)pSite)?.m_pControl;
             // Throws rather than returning null when either the events helper or its control is
             // missing, so callers always get a live control.
-            if (cwu((ik*)pSite) == null || pResult == null)
+            if (CWinFormsView_CControlSiteWrapper_get_m_eventHandler((ik*)pSite) == null || pResult == null)
             {
                 AfxThrowInvalidArgException();
             }
@@ -268,9 +268,9 @@ using Microsoft.VisualC.MFC;
             drt((CWnd*)pThis);
         }
 
-        internal static unsafe CObject* cwf()
+        internal static unsafe CObject* CDeliveryScheduleView_CreateObject()
         {
-            // Same guarded construction with a 268 byte block. The memory is freed if cwj throws,
+            // Same guarded construction with a 268 byte block. The memory is freed if CDeliveryScheduleView_CDeliveryScheduleView throws,
             // and null allocation gives a null result.
             CDeliveryScheduleView* pMemory = (CDeliveryScheduleView*)@new(268u);
             bool constructed = false;
@@ -279,7 +279,7 @@ using Microsoft.VisualC.MFC;
             {
                 if (pMemory != null)
                 {
-                    pResult = cwj(pMemory);
+                    pResult = CDeliveryScheduleView_CDeliveryScheduleView(pMemory);
                 }
                 constructed = true;
             }
@@ -293,16 +293,16 @@ using Microsoft.VisualC.MFC;
             return (CObject*)pResult;
         }
 
-        internal static unsafe CRuntimeClass* cwg()
+        internal static unsafe CRuntimeClass* CDeliveryScheduleView_GetThisClass()
         {
             return ebc();
         }
 
-        internal static unsafe void cwm(CDeliveryScheduleView* pThis, CDataExchange* pDX)
+        internal static unsafe void CDeliveryScheduleView_DoDataExchange(CDeliveryScheduleView* pThis, CDataExchange* pDX)
         {
         }
 
-        internal static unsafe void cwo(CDeliveryScheduleView* pThis)
+        internal static unsafe void CDeliveryScheduleView_OnInitialUpdate(CDeliveryScheduleView* pThis)
         {
             // The base view runs its initial update first, so the control site is ready before the
             // grid is looked up.
@@ -313,43 +313,43 @@ using Microsoft.VisualC.MFC;
             Control pDSGrid = null;
             if (pContext != null)
             {
-                pDSGrid = cwa(pContext);
+                pDSGrid = CWinFormsControlSite_get_WinformsControl(pContext);
             }
             kb* pGrid = (kb*)((nint)pThis + 256);
             // The hosted control is kept in a GC handle at offset 256. If the control is not a
             // DeliveryScheduleCtrl, this cast throws.
-            cxb(pGrid, (DeliveryScheduleCtrl.DeliveryScheduleCtrl)(object)pDSGrid);
-            // Handlers are attached only when a grid was found. Each call to cwo adds another pair
+            CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_set_Control(pGrid, (DeliveryScheduleCtrl.DeliveryScheduleCtrl)(object)pDSGrid);
+            // Handlers are attached only when a grid was found. Each call to CDeliveryScheduleView_OnInitialUpdate adds another pair
             // of subscriptions.
-            if (null != (object)cxc(pGrid))
+            if (null != (object)CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_get_Control(pGrid))
             {
                 msclr.delegate_map.@internal.kc* pNativeTarget = (msclr.delegate_map.@internal.kc*)((nint)pThis + 260);
                 // Both events go to the single lazily created proxy for this view, stored 260
                 // bytes in.
-                cxd(pGrid).ScheduleUpdatedEvent += new DeliveryScheduleCtrl.DeliveryScheduleCtrl.ScheduleUpdatedEventHandler(cxf(pNativeTarget, pThis).OnScheduleUpdated);
-                cxd(pGrid).UpdateCargoAcceptancePolicyEvent += new DeliveryScheduleCtrl.DeliveryScheduleCtrl.UpdateCargoAcceptancePolicyEventHandler(cxf(pNativeTarget, pThis).OnUpdateCargoAcceptancePolicy);
+                CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_get_Control_1(pGrid).ScheduleUpdatedEvent += new DeliveryScheduleCtrl.DeliveryScheduleCtrl.ScheduleUpdatedEventHandler(CDeliveryScheduleView_get_MarshalToManaged(pNativeTarget, pThis).OnScheduleUpdated);
+                CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_get_Control_1(pGrid).UpdateCargoAcceptancePolicyEvent += new DeliveryScheduleCtrl.DeliveryScheduleCtrl.UpdateCargoAcceptancePolicyEventHandler(CDeliveryScheduleView_get_MarshalToManaged(pNativeTarget, pThis).OnUpdateCargoAcceptancePolicy);
             }
         }
 
-        internal static unsafe int cwp(CDeliveryScheduleView* pThis, tagMSG* pMsg)
+        internal static unsafe int CDeliveryScheduleView_PreTranslateMessage(CDeliveryScheduleView* pThis, tagMSG* pMsg)
         {
             return CWinFormsView_PreTranslateMessage((CWinFormsView*)pThis, pMsg);
         }
 
-        internal static unsafe void cwq(CDeliveryScheduleView* pThis, CView* pSender, int lHint, CObject* pHint)
+        internal static unsafe void CDeliveryScheduleView_OnUpdate(CDeliveryScheduleView* pThis, CView* pSender, int lHint, CObject* pHint)
         {
         }
 
         /// <summary>Get the events helper given the view field's address</summary>
         [SecuritySafeCritical]
-        internal static unsafe CWinFormsEventsHelper cwu(ik* o)
+        internal static unsafe CWinFormsEventsHelper CWinFormsView_CControlSiteWrapper_get_m_eventHandler(ik* o)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)o);
             return (CWinFormsEventsHelper)t.Target;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CWinFormsEventsHelper cwv(ik* o)
+        internal static unsafe CWinFormsEventsHelper CWinFormsView_CControlSiteWrapper_get_m_eventHandler_1(ik* o)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)o);
             return (CWinFormsEventsHelper)t.Target;
@@ -385,7 +385,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Create a tracked reference to DeliveryScheduleCtrl grid</summary>
         [DebuggerStepThrough]
         [SecuritySafeCritical]
-        internal static unsafe kb* cwz(kb* o)
+        internal static unsafe kb* CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_init(kb* o)
         {
             IntPtr p = (IntPtr)GCHandle.Alloc(null);
             *(int*)o = p.ToInt32();
@@ -395,7 +395,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Release the tracking referene to DeliveryScheduleCtrl grid</summary>
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe void cxa(kb* o)
+        internal static unsafe void CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_reset(kb* o)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)o);
             t.Free();
@@ -405,7 +405,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Store the pointer to DeliveryScheduleCtrl grid in a GCroot member field.</summary>
         [SecurityCritical]
         [DebuggerStepThrough]
-        internal static unsafe kb* cxb(kb* o, DeliveryScheduleCtrl.DeliveryScheduleCtrl t)
+        internal static unsafe kb* CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_set_Control(kb* o, DeliveryScheduleCtrl.DeliveryScheduleCtrl t)
         {
             GCHandle al = (GCHandle)new IntPtr(*(int*)o);
             al.Target = t;
@@ -414,34 +414,34 @@ using Microsoft.VisualC.MFC;
 
         /// <summary>Get the DeliveryScheduleCtrl grid given the view's field address</summary>
         [SecuritySafeCritical]
-        internal static unsafe DeliveryScheduleCtrl.DeliveryScheduleCtrl cxc(kb* o)
+        internal static unsafe DeliveryScheduleCtrl.DeliveryScheduleCtrl CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_get_Control(kb* o)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)o);
             return (DeliveryScheduleCtrl.DeliveryScheduleCtrl)t.Target;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe DeliveryScheduleCtrl.DeliveryScheduleCtrl cxd(kb* o)
+        internal static unsafe DeliveryScheduleCtrl.DeliveryScheduleCtrl CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_get_Control_1(kb* o)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)o);
             return (DeliveryScheduleCtrl.DeliveryScheduleCtrl)t.Target;
         }
 
-        internal static unsafe CDeliveryScheduleView.delegate_proxy_type cxf(msclr.delegate_map.@internal.kc* o, CDeliveryScheduleView* pNativeTarget)
+        internal static unsafe CDeliveryScheduleView.delegate_proxy_type CDeliveryScheduleView_get_MarshalToManaged(msclr.delegate_map.@internal.kc* o, CDeliveryScheduleView* pNativeTarget)
         {
             msclr.delegate_map.@internal.kc* p = (msclr.delegate_map.@internal.kc*)((nint)o + 4);
             // The proxy is built on first request and then cached in the handle, which also keeps
             // it from being collected.
-            if (cxk((kd*)p) == null)
+            if (CDeliveryScheduleView_proxy_map_t_get_m_pNativeProxy((kd*)p) == null)
             {
-                cxj((kd*)p, new CDeliveryScheduleView.delegate_proxy_type(pNativeTarget));
+                CDeliveryScheduleView_proxy_map_t_set_m_pNativeProxy((kd*)p, new CDeliveryScheduleView.delegate_proxy_type(pNativeTarget));
             }
-            return cxk((kd*)p);
+            return CDeliveryScheduleView_proxy_map_t_get_m_pNativeProxy((kd*)p);
         }
 
         [SecuritySafeCritical]
         [DebuggerStepThrough]
-        internal static unsafe kd* cxh(kd* o)
+        internal static unsafe kd* CDeliveryScheduleView_proxy_map_t_init_m_pNativeProxy(kd* o)
         {
             IntPtr p = (IntPtr)GCHandle.Alloc(null);
             *(int*)o = p.ToInt32();
@@ -451,7 +451,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Release tracking reference used for CORE delegate map.</summary>
         [SecurityCritical]
         [DebuggerStepThrough]
-        internal static unsafe void cxi(kd* o)
+        internal static unsafe void CDeliveryScheduleView_proxy_map_t_reset_m_pNativeProxy(kd* o)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)o);
             t.Free();
@@ -461,7 +461,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Store a CSP in the delegate map so that it does not get garbage collected.</summary>
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe kd* cxj(kd* o, CDeliveryScheduleView.delegate_proxy_type t)
+        internal static unsafe kd* CDeliveryScheduleView_proxy_map_t_set_m_pNativeProxy(kd* o, CDeliveryScheduleView.delegate_proxy_type t)
         {
             GCHandle al = (GCHandle)new IntPtr(*(int*)o);
             al.Target = t;
@@ -469,22 +469,22 @@ using Microsoft.VisualC.MFC;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CDeliveryScheduleView.delegate_proxy_type cxk(kd* o)
+        internal static unsafe CDeliveryScheduleView.delegate_proxy_type CDeliveryScheduleView_proxy_map_t_get_m_pNativeProxy(kd* o)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)o);
             return (CDeliveryScheduleView.delegate_proxy_type)t.Target;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CDeliveryScheduleView.delegate_proxy_type cxl(kd* o)
+        internal static unsafe CDeliveryScheduleView.delegate_proxy_type CDeliveryScheduleView_proxy_map_t_get_m_pNativeProxy_1(kd* o)
         {
             GCHandle pTarget = (GCHandle)new IntPtr(*(int*)o);
             return (CDeliveryScheduleView.delegate_proxy_type)pTarget.Target;
         }
 
-        internal static unsafe CObject* cxx()
+        internal static unsafe CObject* CEquipmentGridView_CreateObject()
         {
-            // Same guarded construction with a 416 byte block. The memory is freed if cyb throws.
+            // Same guarded construction with a 416 byte block. The memory is freed if CEquipmentGridView_CEquipmentGridView throws.
             CEquipmentGridView* pMemory = (CEquipmentGridView*)@new(416u);
             bool constructed = false;
             CEquipmentGridView* pResult = null;
@@ -492,7 +492,7 @@ using Microsoft.VisualC.MFC;
             {
                 if (pMemory != null)
                 {
-                    pResult = cyb(pMemory);
+                    pResult = CEquipmentGridView_CEquipmentGridView(pMemory);
                 }
                 constructed = true;
             }
@@ -506,40 +506,40 @@ using Microsoft.VisualC.MFC;
             return (CObject*)pResult;
         }
 
-        internal static unsafe CRuntimeClass* cxy()
+        internal static unsafe CRuntimeClass* CEquipmentGridView_GetThisClass()
         {
-            return dmu();
+            return GetViewRuntimeClass();
         }
 
-        internal static unsafe AFX_MSGMAP* cye(CEquipmentGridView* pThis)
+        internal static unsafe AFX_MSGMAP* CEquipmentGridView_GetMessageMap(CEquipmentGridView* pThis)
         {
-            return cyf();
+            return CEquipmentGridView_GetThisMessageMap();
         }
 
-        internal static unsafe void cyo(kf* pThis)
+        internal static unsafe void CArrayOfHierListViewOptions_RemoveAll(kf* pThis)
         {
-            dzp((CObArray*)pThis);
+            CObArray_RemoveAll((CObArray*)pThis);
         }
 
-        internal static unsafe uint czj(CEquipmentGridView* pThis)
+        internal static unsafe uint CEquipmentGridView_GetCtrlType(CEquipmentGridView* pThis)
         {
             return 9u;
         }
 
-        internal static unsafe CEquipmentGridView.delegate_proxy_type czm(msclr.delegate_map.@internal.kg* pThis, CEquipmentGridView* pNativeTarget)
+        internal static unsafe CEquipmentGridView.delegate_proxy_type CEquipmentGridView_get_MarshalToManaged(msclr.delegate_map.@internal.kg* pThis, CEquipmentGridView* pNativeTarget)
         {
             msclr.delegate_map.@internal.kg* pHandle = (msclr.delegate_map.@internal.kg*)((nint)pThis + 4);
             // The proxy is created once per equipment grid view and kept alive through the handle.
-            if (czr((kh*)pHandle) == null)
+            if (CEquipmentGridView_proxy_map_t_get_m_pNativeProxy((kh*)pHandle) == null)
             {
-                czq((kh*)pHandle, new CEquipmentGridView.delegate_proxy_type(pNativeTarget));
+                CEquipmentGridView_proxy_map_t_set_m_pNativeProxy((kh*)pHandle, new CEquipmentGridView.delegate_proxy_type(pNativeTarget));
             }
-            return czr((kh*)pHandle);
+            return CEquipmentGridView_proxy_map_t_get_m_pNativeProxy((kh*)pHandle);
         }
 
         [DebuggerStepThrough]
         [SecuritySafeCritical]
-        internal static unsafe kh* czo(kh* pHandle)
+        internal static unsafe kh* CEquipmentGridView_proxy_map_t_init_m_pNativeProxy(kh* pHandle)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
             *(int*)pHandle = handle.ToInt32();
@@ -549,7 +549,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Release tracking reference used for CORE delegate map.</summary>
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe void czp(kh* pHandle)
+        internal static unsafe void CEquipmentGridView_proxy_map_t_reset_m_pNativeProxy(kh* pHandle)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             handle.Free();
@@ -559,7 +559,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Store a CSP in the delegate map so that it does not get garbage collected.</summary>
         [SecurityCritical]
         [DebuggerStepThrough]
-        internal static unsafe kh* czq(kh* pHandle, CEquipmentGridView.delegate_proxy_type t)
+        internal static unsafe kh* CEquipmentGridView_proxy_map_t_set_m_pNativeProxy(kh* pHandle, CEquipmentGridView.delegate_proxy_type t)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             handle.Target = t;
@@ -567,14 +567,14 @@ using Microsoft.VisualC.MFC;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CEquipmentGridView.delegate_proxy_type czr(kh* o)
+        internal static unsafe CEquipmentGridView.delegate_proxy_type CEquipmentGridView_proxy_map_t_get_m_pNativeProxy(kh* o)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)o);
             return (CEquipmentGridView.delegate_proxy_type)t.Target;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CEquipmentGridView.delegate_proxy_type czs(kh* o)
+        internal static unsafe CEquipmentGridView.delegate_proxy_type CEquipmentGridView_proxy_map_t_get_m_pNativeProxy_1(kh* o)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)o);
             return (CEquipmentGridView.delegate_proxy_type)t.Target;
@@ -741,9 +741,9 @@ using Microsoft.VisualC.MFC;
         }
 
         /// <summary>Create CFlowGridView object.</summary>
-        internal static unsafe CObject* dbl()
+        internal static unsafe CObject* CFlowGridView_CreateObject()
         {
-            // Same guarded construction with a 512 byte block. The memory is freed if dbp throws.
+            // Same guarded construction with a 512 byte block. The memory is freed if CFlowGridView_Construct throws.
             CFlowGridView* pMemory = (CFlowGridView*)@new(512u);
             bool constructed = false;
             CFlowGridView* pResult = null;
@@ -751,7 +751,7 @@ using Microsoft.VisualC.MFC;
             {
                 if (pMemory != null)
                 {
-                    pResult = dbp(pMemory);
+                    pResult = CFlowGridView_Construct(pMemory);
                 }
                 constructed = true;
             }
@@ -765,48 +765,48 @@ using Microsoft.VisualC.MFC;
             return (CObject*)pResult;
         }
 
-        internal static unsafe CRuntimeClass* dbm()
+        internal static unsafe CRuntimeClass* CFlowGridView_GetThisClass()
         {
-            return dmu();
+            return GetViewRuntimeClass();
         }
 
-        internal static unsafe AFX_MSGMAP* dbs(CFlowGridView* pThis)
+        internal static unsafe AFX_MSGMAP* CFlowGridView_GetMessageMap(CFlowGridView* pThis)
         {
-            return dbt();
+            return CFlowGridView_GetThisMessageMap();
         }
 
-        internal static unsafe int dcf(CFlowGridView* pThis, uint wParam, int lParam)
+        internal static unsafe int CFlowGridView_OnManageModels(CFlowGridView* pThis, uint wParam, int lParam)
         {
-            // The message parameters are ignored; dcg is always called with -1, and the handler
+            // The message parameters are ignored; CFlowGridView_OnManageSolver is always called with -1, and the handler
             // reports 0.
-            dcg(pThis, -1);
+            CFlowGridView_OnManageSolver(pThis, -1);
             return 0;
         }
 
-        internal static unsafe void dcj(CFlowGridView* pThis)
+        internal static unsafe void ShowNetworkInfo(CFlowGridView* pThis)
         {
-            dcc(pThis, false);
+            CFlowGridView_DisplayNetworkInfo(pThis, false);
         }
 
-        internal static unsafe uint dco(CFlowGridView* pThis)
+        internal static unsafe uint CFlowGridView_GetCtrlType(CFlowGridView* pThis)
         {
             return 13u;
         }
 
-        internal static unsafe CFlowGridView.delegate_proxy_type dcw(msclr.delegate_map.@internal.ld* pThis, CFlowGridView* pNativeTarget)
+        internal static unsafe CFlowGridView.delegate_proxy_type OnSelectedTableChangedEventHandler(msclr.delegate_map.@internal.ld* pThis, CFlowGridView* pNativeTarget)
         {
             msclr.delegate_map.@internal.ld* pHandle = (msclr.delegate_map.@internal.ld*)((nint)pThis + 4);
             // The proxy is created once per flow grid view and kept alive through the handle.
-            if (ddb((le*)pHandle) == null)
+            if (OnSelectedTableChangedEventHandler_op_implicit((le*)pHandle) == null)
             {
-                dda((le*)pHandle, new CFlowGridView.delegate_proxy_type(pNativeTarget));
+                OnSelectedTableChangedEventHandler_Assign((le*)pHandle, new CFlowGridView.delegate_proxy_type(pNativeTarget));
             }
-            return ddb((le*)pHandle);
+            return OnSelectedTableChangedEventHandler_op_implicit((le*)pHandle);
         }
 
         [SecuritySafeCritical]
         [DebuggerStepThrough]
-        internal static unsafe le* dcy(le* pHandle)
+        internal static unsafe le* OnSelectedTableChangedEventHandler_Constructor(le* pHandle)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
             *(int*)pHandle = handle.ToInt32();
@@ -816,7 +816,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Release tracking reference used for CORE delegate map.</summary>
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe void dcz(le* pHandle)
+        internal static unsafe void OnSelectedTableChangedEventHandler_Destructor(le* pHandle)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             handle.Free();
@@ -826,7 +826,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Store a CSP in the delegate map so that it does not get garbage collected.</summary>
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe le* dda(le* pHandle, CFlowGridView.delegate_proxy_type t)
+        internal static unsafe le* OnSelectedTableChangedEventHandler_Assign(le* pHandle, CFlowGridView.delegate_proxy_type t)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             handle.Target = t;
@@ -834,14 +834,14 @@ using Microsoft.VisualC.MFC;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CFlowGridView.delegate_proxy_type ddb(le* pHandle)
+        internal static unsafe CFlowGridView.delegate_proxy_type OnSelectedTableChangedEventHandler_op_implicit(le* pHandle)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)pHandle);
             return (CFlowGridView.delegate_proxy_type)t.Target;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CFlowGridView.delegate_proxy_type ddc(le* pHandle)
+        internal static unsafe CFlowGridView.delegate_proxy_type op_MemberSelection(le* pHandle)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)pHandle);
             return (CFlowGridView.delegate_proxy_type)t.Target;
