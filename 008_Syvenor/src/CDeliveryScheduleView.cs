@@ -34,7 +34,7 @@ internal unsafe struct CDeliveryScheduleView
             // pointer even if detach runs in between.
             var pNativeTarget = m_p_native_target;
             if (pNativeTarget == null) throw new System.ArgumentNullException("Delegate call failed: Native sink was not attached or has already detached from the managed proxy (m_p_native_target == NULL). Hint: see if native sink was destructed or not constructed properly");
-            Module1.cws(pNativeTarget, arg0, arg1);
+            Module1.CDeliveryScheduleView_OnScheduleUpdated(pNativeTarget, arg0, arg1);
         }
         public void OnUpdateCargoAcceptancePolicy(System.Object arg0, ref DeliveryScheduleCtrl.DeliveryScheduleCtrl.UpdateCargoAcceptancePolicyEventArgs arg1)
         {
@@ -42,7 +42,7 @@ internal unsafe struct CDeliveryScheduleView
             if (pNativeTarget == null) throw new System.ArgumentNullException("Delegate call failed: Native sink was not attached or has already detached from the managed proxy (m_p_native_target == NULL). Hint: see if native sink was destructed or not constructed properly");
             // The event args are passed by ref, so changes made on the native side reach the
             // control that raised the event.
-            Module1.cwt(pNativeTarget, arg0, ref arg1);
+            Module1.CDeliveryScheduleView_OnUpdateCargoAcceptancePolicy(pNativeTarget, arg0, ref arg1);
         }
     }
 }

@@ -33,13 +33,13 @@ internal unsafe struct CFlowGridView
             // Copies the field to a local so the null check and the call use the same pointer.
             var pNativeTarget = m_p_native_target;
             if (pNativeTarget == null) throw new System.ArgumentNullException("Delegate call failed: Native sink was not attached or has already detached from the managed proxy (m_p_native_target == NULL). Hint: see if native sink was destructed or not constructed properly");
-            Module1.dcm(pNativeTarget, arg0, arg1);
+            Module1.CFlowGridView_OnGridUpdated(pNativeTarget, arg0, arg1);
         }
         public void OnGridRequest(System.Object arg0, FlowGrid.FlowGridCtrl.GridRequestEventArgs arg1)
         {
             var pNativeTarget = m_p_native_target;
             if (pNativeTarget == null) throw new System.ArgumentNullException("Delegate call failed: Native sink was not attached or has already detached from the managed proxy (m_p_native_target == NULL). Hint: see if native sink was destructed or not constructed properly");
-            Module1.dcr(pNativeTarget, arg0, arg1);
+            Module1.CFlowGridView_OnGridRequest(pNativeTarget, arg0, arg1);
         }
     }
 }

@@ -43,13 +43,13 @@ internal unsafe struct CScheduledGridView
             // Copies the field to a local so the null check and the call use the same pointer.
             var pNativeTarget = m_p_native_target;
             if (pNativeTarget == null) throw new System.ArgumentNullException("Delegate call failed: Native sink was not attached or has already detached from the managed proxy (m_p_native_target == NULL). Hint: see if native sink was destructed or not constructed properly");
-            Module1.dhg(pNativeTarget, arg0, arg1);
+            Module1.CScheduledGridView_OnGridUpdated(pNativeTarget, arg0, arg1);
         }
         public void OnGridRequest(System.Object arg0, ScheduledGrid.ScheduledGridCtrl.GridRequestEventArgs arg1)
         {
             var pNativeTarget = m_p_native_target;
             if (pNativeTarget == null) throw new System.ArgumentNullException("Delegate call failed: Native sink was not attached or has already detached from the managed proxy (m_p_native_target == NULL). Hint: see if native sink was destructed or not constructed properly");
-            Module1.dhh(pNativeTarget, arg0, arg1);
+            Module1.CScheduledGridView_OnGridRequest(pNativeTarget, arg0, arg1);
         }
         public void OnSelectedActivityChanged(System.Object arg0, ScheduledGrid.ScheduledGridCtrl.SelectedActivityChangedEventArgs arg1)
         {

@@ -1,5 +1,6 @@
 // Stand-in for the native views' event handlers: the managed proxies hand each control event to a
-// handler of the native view (Module1.cws, cwt, cyt, cyu, dcm, dcr, dhg, dhh, eet ...). The native
+// handler of the native view (Module1.CDeliveryScheduleView_OnScheduleUpdated,
+// CEquipmentGridView_OnGridUpdated, CFlowGridView_OnGridRequest, eet ...). The native
 // program is absent, so those handlers (Module1/Sinks.cs) only record here what reached them.
 using System;
 using System.Collections.Generic;
@@ -11,7 +12,7 @@ namespace NativeHost
     /// </summary>
     public class NativeSinkCall
     {
-        /// <summary>Name of the native handler, e.g. "cws".</summary>
+        /// <summary>Name of the native handler, e.g. "CDeliveryScheduleView_OnScheduleUpdated".</summary>
         public string m_strSink;
         /// <summary>The native view (or the value the proxy read from it).</summary>
         public IntPtr m_pView;

@@ -46,7 +46,7 @@ namespace Syvenor.Tests
             ctrl.OnUpdateCargoAcceptancePolicy(new DeliveryScheduleCtrl.CargoAcceptancePolicy(), DSCtrl.UpdateCargoAcceptancePolicyEventArgs.ActionType.eDeleting);
 
             NativeSinkCall call = Assert.Single(NativeSinkLog.Calls);
-            Assert.Equal("cwt", call.m_strSink);
+            Assert.Equal("CDeliveryScheduleView_OnUpdateCargoAcceptancePolicy", call.m_strSink);
             Assert.Equal((IntPtr)pView, call.m_pView);
             Assert.Same(ctrl, call.m_args[0]);
             Assert.Equal(DSCtrl.UpdateCargoAcceptancePolicyEventArgs.ActionType.eDeleting, ((DSCtrl.UpdateCargoAcceptancePolicyEventArgs)call.m_args[1]).Action);

@@ -7,44 +7,44 @@ using NativeHost;
 
 internal unsafe partial class Module1
 {
-    internal static void cws(CDeliveryScheduleView* pThis, object sender, DeliveryScheduleCtrl.DeliveryScheduleCtrl.ScheduleUpdatedEventArgs e)
+    internal static void CDeliveryScheduleView_OnScheduleUpdated(CDeliveryScheduleView* pThis, object sender, DeliveryScheduleCtrl.DeliveryScheduleCtrl.ScheduleUpdatedEventArgs e)
     {
-        NativeSinkLog.Record("cws", (IntPtr)pThis, sender, e);
+        NativeSinkLog.Record("CDeliveryScheduleView_OnScheduleUpdated", (IntPtr)pThis, sender, e);
     }
 
-    internal static void cwt(CDeliveryScheduleView* pThis, object sender, ref DeliveryScheduleCtrl.DeliveryScheduleCtrl.UpdateCargoAcceptancePolicyEventArgs e)
+    internal static void CDeliveryScheduleView_OnUpdateCargoAcceptancePolicy(CDeliveryScheduleView* pThis, object sender, ref DeliveryScheduleCtrl.DeliveryScheduleCtrl.UpdateCargoAcceptancePolicyEventArgs e)
     {
-        NativeSinkLog.Record("cwt", (IntPtr)pThis, sender, e);
+        NativeSinkLog.Record("CDeliveryScheduleView_OnUpdateCargoAcceptancePolicy", (IntPtr)pThis, sender, e);
     }
 
-    internal static void cyt(CEquipmentGridView* pThis, object sender, EquipmentGrid.EquipmentGridCtrl.GridUpdatedEventArgs e)
+    internal static void CEquipmentGridView_OnGridUpdated(CEquipmentGridView* pThis, object sender, EquipmentGrid.EquipmentGridCtrl.GridUpdatedEventArgs e)
     {
-        NativeSinkLog.Record("cyt", (IntPtr)pThis, sender, e);
+        NativeSinkLog.Record("CEquipmentGridView_OnGridUpdated", (IntPtr)pThis, sender, e);
     }
 
-    internal static void cyu(CEquipmentGridView* pThis, object sender, EquipmentGrid.EquipmentGridCtrl.GridRequestEventArgs e)
+    internal static void CEquipmentGridView_OnGridRequest(CEquipmentGridView* pThis, object sender, EquipmentGrid.EquipmentGridCtrl.GridRequestEventArgs e)
     {
-        NativeSinkLog.Record("cyu", (IntPtr)pThis, sender, e);
+        NativeSinkLog.Record("CEquipmentGridView_OnGridRequest", (IntPtr)pThis, sender, e);
     }
 
-    internal static void dcm(CFlowGridView* pThis, object sender, FlowGrid.FlowGridCtrl.GridUpdatedEventArgs e)
+    internal static void CFlowGridView_OnGridUpdated(CFlowGridView* pThis, object sender, FlowGrid.FlowGridCtrl.GridUpdatedEventArgs e)
     {
-        NativeSinkLog.Record("dcm", (IntPtr)pThis, sender, e);
+        NativeSinkLog.Record("CFlowGridView_OnGridUpdated", (IntPtr)pThis, sender, e);
     }
 
-    internal static void dcr(CFlowGridView* pThis, object sender, FlowGrid.FlowGridCtrl.GridRequestEventArgs e)
+    internal static void CFlowGridView_OnGridRequest(CFlowGridView* pThis, object sender, FlowGrid.FlowGridCtrl.GridRequestEventArgs e)
     {
-        NativeSinkLog.Record("dcr", (IntPtr)pThis, sender, e);
+        NativeSinkLog.Record("CFlowGridView_OnGridRequest", (IntPtr)pThis, sender, e);
     }
 
-    internal static void dhg(CScheduledGridView* pThis, object sender, ScheduledGrid.ScheduledGridCtrl.GridUpdatedEventArgs e)
+    internal static void CScheduledGridView_OnGridUpdated(CScheduledGridView* pThis, object sender, ScheduledGrid.ScheduledGridCtrl.GridUpdatedEventArgs e)
     {
-        NativeSinkLog.Record("dhg", (IntPtr)pThis, sender, e);
+        NativeSinkLog.Record("CScheduledGridView_OnGridUpdated", (IntPtr)pThis, sender, e);
     }
 
-    internal static void dhh(CScheduledGridView* pThis, object sender, ScheduledGrid.ScheduledGridCtrl.GridRequestEventArgs e)
+    internal static void CScheduledGridView_OnGridRequest(CScheduledGridView* pThis, object sender, ScheduledGrid.ScheduledGridCtrl.GridRequestEventArgs e)
     {
-        NativeSinkLog.Record("dhh", (IntPtr)pThis, sender, e);
+        NativeSinkLog.Record("CScheduledGridView_OnGridRequest", (IntPtr)pThis, sender, e);
     }
 
     /// <summary>Receives the value the toolbox proxy reads at offset 8 of its native object.</summary>
