@@ -3,7 +3,7 @@ using Microsoft.VisualC.MFC;
 
 /// <summary>
 /// The command source a CWPFView hands to a hosted WPF element that is an ICommandTarget (see
-/// Module1.dnb). The element registers a handler per MFC command id; a posted command runs the
+/// Module1.CWPFView_Create). The element registers a handler per MFC command id; a posted command runs the
 /// handler registered for its id, and the update handlers are kept for the view's command UI.
 /// </summary>
 internal class CWPFCommandSource : ICommandSource

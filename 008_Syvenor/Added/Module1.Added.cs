@@ -6,10 +6,10 @@ using System.Windows;
 internal partial class Module1
 {
     /// <summary>
-    /// Gets the WPF element held in a CWPFView's handle slot (offset 376); dnn stores it, dnm frees it.
+    /// Gets the WPF element held in a CWPFView's handle slot (offset 376); FrameworkElementRoot_Assign stores it, FrameworkElementRoot_Destruct frees it.
     /// </summary>
     [SecuritySafeCritical]
-    internal static unsafe FrameworkElement crg(jo* o)
+    internal static unsafe FrameworkElement FrameworkElementRoot_Get(jo* o)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)o);
         return (FrameworkElement)handle.Target;
@@ -17,14 +17,14 @@ internal partial class Module1
 
     // The managed part of each hosted control's set-up, as CDeliveryScheduleView_OnInitialUpdate is the delivery schedule view's: the
     // control is read from where the native object keeps it, and its events are hooked to the proxy
-    // of the object's delegate map. A WPF view's element is made by its Create (dnb) and held at
+    // of the object's delegate map. A WPF view's element is made by its Create (CWPFView_Create) and held at
     // +376. The delegate map is a view's last member (CDeliveryScheduleView_OnInitialUpdate's at +260 of 268 bytes, CResultsViewerView_OnInitialUpdate's at +268 of
     // 276), so each view's map below is at its size (the CreateObject's @new) less 8.
 
     /// <summary>The managed part of the equipment grid view's initial update.</summary>
     internal static unsafe void CEquipmentGridView_OnInitialUpdate(CEquipmentGridView* pThis)
     {
-        EquipmentGrid.EquipmentGridCtrl pGrid = (EquipmentGrid.EquipmentGridCtrl)crg((jo*)((nint)pThis + 376));
+        EquipmentGrid.EquipmentGridCtrl pGrid = (EquipmentGrid.EquipmentGridCtrl)FrameworkElementRoot_Get((jo*)((nint)pThis + 376));
         if (null != pGrid)
         {
             msclr.delegate_map.@internal.kg* pMap = (msclr.delegate_map.@internal.kg*)((nint)pThis + 408);
@@ -36,7 +36,7 @@ internal partial class Module1
     /// <summary>The managed part of the flow grid view's initial update.</summary>
     internal static unsafe void CFlowGridView_OnInitialUpdate(CFlowGridView* pThis)
     {
-        FlowGrid.FlowGridCtrl pGrid = (FlowGrid.FlowGridCtrl)crg((jo*)((nint)pThis + 376));
+        FlowGrid.FlowGridCtrl pGrid = (FlowGrid.FlowGridCtrl)FrameworkElementRoot_Get((jo*)((nint)pThis + 376));
         if (null != pGrid)
         {
             msclr.delegate_map.@internal.ld* pMap = (msclr.delegate_map.@internal.ld*)((nint)pThis + 504);
@@ -48,7 +48,7 @@ internal partial class Module1
     /// <summary>The managed part of the scheduled grid view's initial update.</summary>
     internal static unsafe void CScheduledGridView_OnInitialUpdate(CScheduledGridView* pThis)
     {
-        ScheduledGrid.ScheduledGridCtrl pGrid = (ScheduledGrid.ScheduledGridCtrl)crg((jo*)((nint)pThis + 376));
+        ScheduledGrid.ScheduledGridCtrl pGrid = (ScheduledGrid.ScheduledGridCtrl)FrameworkElementRoot_Get((jo*)((nint)pThis + 376));
         if (null != pGrid)
         {
             li* pMap = (li*)((nint)pThis + 412);
@@ -61,7 +61,7 @@ internal partial class Module1
     /// <summary>The managed part of the parallel block grid view's initial update.</summary>
     internal static unsafe void CParallelBlockGridView_OnInitialUpdate(CParallelBlockGridView* pThis)
     {
-        ParallelBlockGrid.ParallelBlockGridCtrl pGrid = (ParallelBlockGrid.ParallelBlockGridCtrl)crg((jo*)((nint)pThis + 376));
+        ParallelBlockGrid.ParallelBlockGridCtrl pGrid = (ParallelBlockGrid.ParallelBlockGridCtrl)FrameworkElementRoot_Get((jo*)((nint)pThis + 376));
         if (null != pGrid)
         {
             msclr.delegate_map.@internal.ParallelBlockGridViewProxyFactory* pMap = (msclr.delegate_map.@internal.ParallelBlockGridViewProxyFactory*)((nint)pThis + 408);
@@ -73,7 +73,7 @@ internal partial class Module1
     /// <summary>The managed part of the resource grid view's initial update.</summary>
     internal static unsafe void CResourceGridView_OnInitialUpdate(CResourceGridView* pThis)
     {
-        ResourceGrid.ResourceGridCtrl pGrid = (ResourceGrid.ResourceGridCtrl)crg((jo*)((nint)pThis + 376));
+        ResourceGrid.ResourceGridCtrl pGrid = (ResourceGrid.ResourceGridCtrl)FrameworkElementRoot_Get((jo*)((nint)pThis + 376));
         if (null != pGrid)
         {
             msclr.delegate_map.@internal.ju* pMap = (msclr.delegate_map.@internal.ju*)((nint)pThis + 408);
@@ -85,7 +85,7 @@ internal partial class Module1
     /// <summary>The managed part of the conditional grid view's initial update.</summary>
     internal static unsafe void CConditionalGridView_OnInitialUpdate(CConditionalGridView* pThis)
     {
-        ConditionalGrid.ConditionalGridCtrl pGrid = (ConditionalGrid.ConditionalGridCtrl)crg((jo*)((nint)pThis + 376));
+        ConditionalGrid.ConditionalGridCtrl pGrid = (ConditionalGrid.ConditionalGridCtrl)FrameworkElementRoot_Get((jo*)((nint)pThis + 376));
         if (null != pGrid)
         {
             msclr.delegate_map.@internal.jy* pMap = (msclr.delegate_map.@internal.jy*)((nint)pThis + 412);
@@ -109,7 +109,7 @@ internal partial class Module1
         if (null != pToolBox)
         {
             ln* pMap = (ln*)((nint)pThis + 120);
-            pToolBox.CustomGotFocusEvent += new ToolBoxCtrl.ToolBox.CustomGotFocusEventHandler(dky(pMap, pThis).OnGotFocus);
+            pToolBox.CustomGotFocusEvent += new ToolBoxCtrl.ToolBox.CustomGotFocusEventHandler(CManagedComponentToolboxProxy_get_MarshalToManaged(pMap, pThis).OnGotFocus);
         }
     }
 
@@ -127,7 +127,7 @@ internal partial class Module1
         }
         if (null != pPanel)
         {
-            pPanel.CancelClickedEvent += new ToolBoxCtrl.IconSelectionControl.CancelClickedEventHandler(dmh(pMap, pThis).OnCancelClicked);
+            pPanel.CancelClickedEvent += new ToolBoxCtrl.IconSelectionControl.CancelClickedEventHandler(CIconSelectionPanelProxy_get_MarshalToManaged(pMap, pThis).OnCancelClicked);
         }
     }
 }

@@ -188,7 +188,7 @@ internal partial class Module1
     /// <param name="wParam">(in) Specifies additional message-specific information.</param>
     /// <param name="lParam">(in) Specifies additional message-specific information.</param>
     /// <returns>TRUE if the function succeeds, or FALSE if it fails. (from Windows documentation).</returns>
-    internal static unsafe int deu(CWnd* o, uint message, uint wParam, int lParam)
+    internal static unsafe int CWnd_PostMessage_Global(CWnd* o, uint message, uint wParam, int lParam)
     {
         // The window handle is read from offset 32 of the CWnd. The message is only queued, so the
         // caller must not depend on it being handled before this returns.
@@ -844,7 +844,7 @@ internal partial class Module1
     #region Dynamic creation
 
     /// <returns>An object of a compatible type.</returns>
-    internal static unsafe CObject* dkj()
+    internal static unsafe CObject* CToolBoxDialogBar_CreateObject()
     {
         // Same creation pattern as CResultsViewerView_CreateObject, with an 872-byte block.
         CToolBoxDialogBar* obj = (CToolBoxDialogBar*)Module1.@new(872U);
@@ -852,7 +852,7 @@ internal partial class Module1
         bool flag = false;
         try
         {
-            dlgbarNewCustomControlGroup = obj != null ? Module1.dkm(obj) : (CToolBoxDialogBar*)null;
+            dlgbarNewCustomControlGroup = obj != null ? Module1.CToolBoxDialogBar_Construct(obj) : (CToolBoxDialogBar*)null;
             flag = true;
         }
         finally
@@ -867,7 +867,7 @@ internal partial class Module1
     #region IDD
 
     /// <returns>CRuntimeClass</returns>
-    internal static unsafe CRuntimeClass* dkk()
+    internal static unsafe CRuntimeClass* CToolBoxDialogBar_GetThisClass()
     {
         return Module1.efa();
     }
@@ -875,40 +875,40 @@ internal partial class Module1
 
     #region DDX
 
-    internal static unsafe void dkp(CToolBoxDialogBar* o, CDataExchange* pDX)
+    internal static unsafe void CToolBoxDialogBar_DoDataExchange(CToolBoxDialogBar* o, CDataExchange* pDX)
     {
     }
     #endregion
 
     #region CDialogBar
 
-    internal static unsafe AFX_MSGMAP* dkq(CToolBoxDialogBar* o)
+    internal static unsafe AFX_MSGMAP* CToolBoxDialogBar_GetMessageMap(CToolBoxDialogBar* o)
     {
-        return Module1.dkr();
+        return Module1.CToolBoxDialogBar_GetThisMessageMap();
     }
 
-    internal static unsafe int dkv(CToolBoxDialogBar* o, tagMSG* pMsg)
+    internal static unsafe int CToolBoxDialogBar_PreTranslateMessage(CToolBoxDialogBar* o, tagMSG* pMsg)
     {
         // This one key-down message is reported as translated, so it is never dispatched to the
         // bar. Every other message goes through the dockable pane's pre-translation.
-        return pMsg->message == 256U && pMsg->wParam == 46U ? 1 : Module1.eey((CDockablePane*)o, pMsg);
+        return pMsg->message == 256U && pMsg->wParam == 46U ? 1 : Module1.CDockablePane_PreTranslateMessage((CDockablePane*)o, pMsg);
     }
     #endregion
 
     #region delegate_map
-    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type dky(ln* o, CManagedComponentToolboxProxy* pNativeTarget)
+    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type CManagedComponentToolboxProxy_get_MarshalToManaged(ln* o, CManagedComponentToolboxProxy* pNativeTarget)
     {
         // Same lazy, single-proxy rule as OnResultsViewerRequestEventHandler.
         ln* pThis = (ln*)((nint)o + 4);
-        if (dld((lo*)pThis) == null)
-            dlc((lo*)pThis, new CManagedComponentToolboxProxy.delegate_proxy_type(pNativeTarget));
-        return dld((lo*)pThis);
+        if (CManagedComponentToolboxProxy_proxy_map_t_get_m_pNativeProxy((lo*)pThis) == null)
+            CManagedComponentToolboxProxy_proxy_map_t_set_m_pNativeProxy((lo*)pThis, new CManagedComponentToolboxProxy.delegate_proxy_type(pNativeTarget));
+        return CManagedComponentToolboxProxy_proxy_map_t_get_m_pNativeProxy((lo*)pThis);
     }
 
     [System.Security.SecuritySafeCritical]
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe lo* dla(lo* o)
+    internal static unsafe lo* CManagedComponentToolboxProxy_proxy_map_t_init_m_pNativeProxy(lo* o)
     {
         IntPtr gcroot = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
         *(int*)o = (int)gcroot;
@@ -917,7 +917,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void dlb(lo* o)
+    internal static unsafe void CManagedComponentToolboxProxy_proxy_map_t_reset_m_pNativeProxy(lo* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -927,7 +927,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe lo* dlc(lo* o, CManagedComponentToolboxProxy.delegate_proxy_type val)
+    internal static unsafe lo* CManagedComponentToolboxProxy_proxy_map_t_set_m_pNativeProxy(lo* o, CManagedComponentToolboxProxy.delegate_proxy_type val)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -937,7 +937,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type dld(lo* o)
+    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type CManagedComponentToolboxProxy_proxy_map_t_get_m_pNativeProxy(lo* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -946,7 +946,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type dle(lo* o)
+    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type CManagedComponentToolboxProxy_proxy_map_t_get_m_pNativeProxy_1(lo* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -956,7 +956,7 @@ internal partial class Module1
 
     #region CStringArray
 
-    internal static unsafe aw* dlj(CStringArray* o, int nIndex)
+    internal static unsafe aw* CStringArray_GetAt(CStringArray* o, int nIndex)
     {
         // The index is checked against the count at offset 8. Elements are 4 bytes each from the
         // data pointer at offset 4, so for example index 3 is at data + 12. An out-of-range index
@@ -977,7 +977,7 @@ internal partial class Module1
         Module1.drs((CWnd*)o);
     }
 
-    internal static unsafe int dll(CWnd* o, uint dwTime, uint dwFlags)
+    internal static unsafe int CWnd_AnimateWindow(CWnd* o, uint dwTime, uint dwFlags)
     {
         // The return value is nonzero on success, as AnimateWindow gives it.
         return Module1.AnimateWindow(*(int*)((nint)o + 32), dwTime, dwFlags);
@@ -995,7 +995,7 @@ internal partial class Module1
     #region IDD
 
     /// <returns>CRuntimeClass</returns>
-    internal static unsafe CRuntimeClass* dlr()
+    internal static unsafe CRuntimeClass* CToolBoxIconSelectionPanel_GetThisClass()
     {
         return Module1.dtd();
     }
@@ -1003,16 +1003,16 @@ internal partial class Module1
 
     #region DDX
 
-    internal static unsafe void dlw(CToolBoxIconSelectionPanel* o, CDataExchange* pDX)
+    internal static unsafe void CToolBoxIconSelectionPanel_DoDataExchange(CToolBoxIconSelectionPanel* o, CDataExchange* pDX)
     {
     }
     #endregion
 
     #region CFormView
 
-    internal static unsafe AFX_MSGMAP* dlx(CToolBoxIconSelectionPanel* o)
+    internal static unsafe AFX_MSGMAP* CToolBoxIconSelectionPanel_GetMessageMap(CToolBoxIconSelectionPanel* o)
     {
-        return Module1.dly();
+        return Module1.CToolBoxIconSelectionPanel_GetThisMessageMap();
     }
 
     internal static unsafe void dma(CToolBoxIconSelectionPanel* o)
@@ -1021,19 +1021,19 @@ internal partial class Module1
     #endregion
 
     #region delegate_map
-    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type dmh(lt* o, CIconSelectionPanelProxy* pNativeTarget)
+    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type CIconSelectionPanelProxy_get_MarshalToManaged(lt* o, CIconSelectionPanelProxy* pNativeTarget)
     {
         // Same lazy, single-proxy rule as OnResultsViewerRequestEventHandler.
         lt* pThis = (lt*)((nint)o + 4);
-        if (dmm((lu*)pThis) == null)
-            dml((lu*)pThis, new CIconSelectionPanelProxy.delegate_proxy_type(pNativeTarget));
-        return dmm((lu*)pThis);
+        if (CIconSelectionPanelProxy_proxy_map_t_get_m_pNativeProxy((lu*)pThis) == null)
+            CIconSelectionPanelProxy_proxy_map_t_set_m_pNativeProxy((lu*)pThis, new CIconSelectionPanelProxy.delegate_proxy_type(pNativeTarget));
+        return CIconSelectionPanelProxy_proxy_map_t_get_m_pNativeProxy((lu*)pThis);
     }
 
     [System.Security.SecuritySafeCritical]
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe lu* dmj(lu* o)
+    internal static unsafe lu* CIconSelectionPanelProxy_proxy_map_t_init_m_pNativeProxy(lu* o)
     {
         IntPtr gcroot = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
         *(int*)o = (int)gcroot;
@@ -1042,7 +1042,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void dmk(lu* o)
+    internal static unsafe void CIconSelectionPanelProxy_proxy_map_t_reset_m_pNativeProxy(lu* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -1052,7 +1052,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe lu* dml(lu* o, CIconSelectionPanelProxy.delegate_proxy_type val)
+    internal static unsafe lu* CIconSelectionPanelProxy_proxy_map_t_set_m_pNativeProxy(lu* o, CIconSelectionPanelProxy.delegate_proxy_type val)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -1062,7 +1062,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type dmm(lu* o)
+    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type CIconSelectionPanelProxy_proxy_map_t_get_m_pNativeProxy(lu* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -1071,7 +1071,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type dmn(lu* o)
+    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type CIconSelectionPanelProxy_proxy_map_t_get_m_pNativeProxy_1(lu* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -1082,7 +1082,7 @@ internal partial class Module1
     #region Dynamic creation
 
     /// <returns>An object of a compatible type.</returns>
-    internal static unsafe CObject* dms()
+    internal static unsafe CObject* CWPFView_CreateObject()
     {
         // Same creation pattern as CResultsViewerView_CreateObject, with a 396-byte block and a null creation context.
         CWPFView* obj = (CWPFView*)Module1.@new(396U);
@@ -1090,7 +1090,7 @@ internal partial class Module1
         bool flag = false;
         try
         {
-            cwpfviewNewCustomControlGroup = obj != null ? Module1.dmw(obj, (CCreateContext*)null) : (CWPFView*)null;
+            cwpfviewNewCustomControlGroup = obj != null ? Module1.CWPFView_Construct(obj, (CCreateContext*)null) : (CWPFView*)null;
             flag = true;
         }
         finally
@@ -1105,7 +1105,7 @@ internal partial class Module1
     #region IDD
 
     /// <returns>CRuntimeClass</returns>
-    internal static unsafe CRuntimeClass* dmt()
+    internal static unsafe CRuntimeClass* CWPFView_GetThisClass()
     {
         return Module1.efr();
     }
@@ -1113,39 +1113,39 @@ internal partial class Module1
 
     #region CWPFView
 
-    internal static unsafe AFX_MSGMAP* dmz(CWPFView* o)
+    internal static unsafe AFX_MSGMAP* CWPFView_GetMessageMap(CWPFView* o)
     {
-        return Module1.dna();
+        return Module1.CWPFView_GetThisMessageMap();
     }
 
-    internal static unsafe int dnb(CWPFView* o, char* lpszClassName, char* lpszWindowName, uint dwStyle, tagRECT* rect, CWnd* pParentWnd, uint nID, CCreateContext* pContext)
+    internal static unsafe int CWPFView_Create(CWPFView* o, char* lpszClassName, char* lpszWindowName, uint dwStyle, tagRECT* rect, CWnd* pParentWnd, uint nID, CCreateContext* pContext)
     {
-        int num1 = Module1.efo((CWnd*)o, lpszClassName, lpszWindowName, dwStyle, rect, pParentWnd, nID, pContext);
+        int num1 = Module1.CWnd_Create((CWnd*)o, lpszClassName, lpszWindowName, dwStyle, rect, pParentWnd, nID, pContext);
         // The WPF element is built from the Type held in the handle slot at offset 380, using its
-        // public parameterless constructor. That Type must be set through dni before creation, or
+        // public parameterless constructor. That Type must be set through TypeRoot_Assign before creation, or
         // Activator.CreateInstance throws on a null type.
-        Module1.dnn((jo*)((nint)o + 376), (FrameworkElement)Activator.CreateInstance(Module1.dnj((il*)((nint)o + 380))));
-        ICommandTarget commandTarget = (object)Module1.crg((jo*)((nint)o + 376)) as ICommandTarget;
+        Module1.FrameworkElementRoot_Assign((jo*)((nint)o + 376), (FrameworkElement)Activator.CreateInstance(Module1.TypeRoot_Get((il*)((nint)o + 380))));
+        ICommandTarget commandTarget = (object)Module1.FrameworkElementRoot_Get((jo*)((nint)o + 376)) as ICommandTarget;
         if (commandTarget != null)
         {
             CWPFCommandSource source = new CWPFCommandSource();
             // The command source is held through the handle at offset 384, so it stays alive as
             // long as the view does. It is stored before Initialize so it is already rooted when
             // the target starts using it.
-            Module1.dnk((ht*)((nint)o + 384), (object)source);
+            Module1.ObjectRoot_Assign((ht*)((nint)o + 384), (object)source);
             commandTarget.Initialize((ICommandSource)source);
         }
         int num2;
         // Creation counts as successful only when the native window creation succeeded and the
         // managed element was stored. Either failure returns 0.
-        if (num1 != 0 && Module1.crg((jo*)((nint)o + 376)) != null)
+        if (num1 != 0 && Module1.FrameworkElementRoot_Get((jo*)((nint)o + 376)) != null)
             num2 = 1;
         else
             num2 = 0;
         return num2;
     }
 
-    internal static unsafe int dnd(CWPFView* o, tagMSG* pMsg)
+    internal static unsafe int CWPFView_PreTranslateMessage(CWPFView* o, tagMSG* pMsg)
     {
         // Only this one key-down message is copied to the window handle at offset 392, with its
         // lParam passed through. After that it still goes through normal pre-translation below, so
@@ -1155,7 +1155,7 @@ internal partial class Module1
         return Module1.efp((CWnd*)o, pMsg);
     }
 
-    internal static unsafe int dng(CWPFView* o, CDC* pDC)
+    internal static unsafe int CWPFView_OnEraseBkgnd(CWPFView* o, CDC* pDC)
     {
         return 1;
     }
@@ -1165,7 +1165,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe il* dni(il* o, Type val)
+    internal static unsafe il* TypeRoot_Assign(il* o, Type val)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -1175,7 +1175,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe Type dnj(il* o)
+    internal static unsafe Type TypeRoot_Get(il* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -1187,7 +1187,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe ht* dnk(ht* o, object val)
+    internal static unsafe ht* ObjectRoot_Assign(ht* o, object val)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -1197,7 +1197,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe object dnl(ht* o)
+    internal static unsafe object ObjectRoot_Get(ht* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -1209,7 +1209,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void dnm(jo* o)
+    internal static unsafe void FrameworkElementRoot_Destruct(jo* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -1219,7 +1219,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe jo* dnn(jo* o, FrameworkElement val)
+    internal static unsafe jo* FrameworkElementRoot_Assign(jo* o, FrameworkElement val)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -1232,7 +1232,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void dno(lw* o)
+    internal static unsafe void HwndSourceRoot_Destruct(lw* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -1242,7 +1242,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe lw* dnp(lw* o, HwndSource val)
+    internal static unsafe lw* HwndSourceRoot_Assign(lw* o, HwndSource val)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;

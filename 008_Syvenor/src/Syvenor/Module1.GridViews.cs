@@ -357,7 +357,7 @@ using Microsoft.VisualC.MFC;
 
         [SecurityCritical]
         [DebuggerStepThrough]
-        internal static unsafe void cww(il* o)
+        internal static unsafe void TypeRoot_Destruct(il* o)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)o);
             t.Free();
@@ -366,7 +366,7 @@ using Microsoft.VisualC.MFC;
 
         [DebuggerStepThrough]
         [SecuritySafeCritical]
-        internal static unsafe ht* cwx(ht* o)
+        internal static unsafe ht* ObjectRoot_Construct(ht* o)
         {
             IntPtr p = (IntPtr)GCHandle.Alloc(null);
             *(int*)o = p.ToInt32();
@@ -375,7 +375,7 @@ using Microsoft.VisualC.MFC;
 
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe void cwy(ht* o)
+        internal static unsafe void ObjectRoot_Destruct(ht* o)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)o);
             t.Free();

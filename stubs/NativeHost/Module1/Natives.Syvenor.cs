@@ -95,12 +95,12 @@ internal unsafe partial class Module1
     [DllImport(NativeModule)] internal static extern AFX_MSGMAP* CScheduledGridView_GetThisMessageMap();
     [DllImport(NativeModule)] internal static extern void CScheduledGridView_OnActivateFrame(uint p1, int p2);
     [DllImport(NativeModule)] internal static extern void CScheduledGridView_OnSelectedObject(uint p1, CScheduledGridView.ViewType p2, CHierObject* p3, uint p4);
-    [DllImport(NativeModule)] internal static extern CToolBoxDialogBar* dkm(CToolBoxDialogBar* p1);
-    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* dkr();
-    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* dly();
+    [DllImport(NativeModule)] internal static extern CToolBoxDialogBar* CToolBoxDialogBar_Construct(CToolBoxDialogBar* p1);
+    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* CToolBoxDialogBar_GetThisMessageMap();
+    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* CToolBoxIconSelectionPanel_GetThisMessageMap();
     [DllImport(NativeModule)] internal static extern CRuntimeClass* GetViewRuntimeClass();
-    [DllImport(NativeModule)] internal static extern CWPFView* dmw(CWPFView* p1, CCreateContext* p2);
-    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* dna();
+    [DllImport(NativeModule)] internal static extern CWPFView* CWPFView_Construct(CWPFView* p1, CCreateContext* p2);
+    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* CWPFView_GetThisMessageMap();
     [DllImport(NativeModule)] internal static extern void dqe(ATL.aw* p1);
     [DllImport(NativeModule)] internal static extern uint dqw(CArchive* p1, void* p2, uint p3);
     [DllImport(NativeModule)] internal static extern void dqx(CArchive* p1, void* p2, uint p3);
@@ -138,9 +138,9 @@ internal unsafe partial class Module1
     [DllImport(NativeModule)] internal static extern int CWinFormsView_PreTranslateMessage(Microsoft.VisualC.MFC.CWinFormsView* p1, tagMSG* p2);
     [DllImport(NativeModule)] internal static extern bool ecw(CTransientTime* p1, CTransientTime* p2);
     [DllImport(NativeModule)] internal static extern int CProjTaroApp_IsMasterProject(CWinApp* p1);
-    [DllImport(NativeModule)] internal static extern int eey(CDockablePane* p1, tagMSG* p2);
+    [DllImport(NativeModule)] internal static extern int CDockablePane_PreTranslateMessage(CDockablePane* p1, tagMSG* p2);
     [DllImport(NativeModule)] internal static extern CRuntimeClass* efa();
-    [DllImport(NativeModule)] internal static extern int efo(CWnd* p1, char* p2, char* p3, uint p4, tagRECT* p5, CWnd* p6, uint p7, CCreateContext* p8);
+    [DllImport(NativeModule)] internal static extern int CWnd_Create(CWnd* p1, char* p2, char* p3, uint p4, tagRECT* p5, CWnd* p6, uint p7, CCreateContext* p8);
     [DllImport(NativeModule)] internal static extern int efp(CWnd* p1, tagMSG* p2);
     [DllImport(NativeModule)] internal static extern CRuntimeClass* efr();
 }
