@@ -164,9 +164,9 @@ using Microsoft.VisualC.MFC;
             return CConditionalGridView_GetThisMessageMap();
         }
 
-        internal static unsafe void* cuu(CDistributionDisplay* pThis, uint flags)
+        internal static unsafe void* CDistributionDisplay_DeletingDestructor(CDistributionDisplay* pThis, uint flags)
         {
-            eaf(pThis);
+            CDistributionDisplay_Destruct(pThis);
             if ((flags & 1u) != 0u)
             {
                 delete((void*)pThis);
@@ -174,7 +174,7 @@ using Microsoft.VisualC.MFC;
             return (void*)pThis;
         }
 
-        internal static unsafe void cvd(CTriggerSetArray* pThis)
+        internal static unsafe void CTriggerSetArray_RemoveAll(CTriggerSetArray* pThis)
         {
             CObArray_RemoveAll((CObArray*)pThis);
         }
@@ -581,7 +581,7 @@ using Microsoft.VisualC.MFC;
         }
 
         /// <summary>Serialize an array of CCondElement</summary>
-        internal static unsafe void daj(CArchive* ar, CCondElement** pElements, int nCount)
+        internal static unsafe void CAGCondElementTagMap_Serialize(CArchive* ar, CCondElement** pElements, int nCount)
         {
             // A null array is accepted only when nCount is zero. With zero entries nothing is read
             // or written.
@@ -603,7 +603,7 @@ using Microsoft.VisualC.MFC;
                     uint nThisTime = nCountTmp >= 536870911u ? 536870911u : nCountTmp;
                     // The pointer values themselves are stored at 4 bytes each, not the objects
                     // they point to.
-                    dqx(ar, (void*)ppElements, nThisTime * 4u);
+                    CArchive_WriteHuge(ar, (void*)ppElements, nThisTime * 4u);
                     nCountTmp -= nThisTime;
                     ppElements = (CCondElement**)((int)(nThisTime * 4u) + (nint)ppElements);
                 }
@@ -616,7 +616,7 @@ using Microsoft.VisualC.MFC;
                     uint nBytesThisTime = nThisTime * 4u;
                     // A short read means the archive ended before the whole array was filled, so
                     // it is reported as an archive exception.
-                    if (dqw(ar, (void*)ppElements, nBytesThisTime) != nBytesThisTime)
+                    if (CArchive_ReadHuge(ar, (void*)ppElements, nBytesThisTime) != nBytesThisTime)
                     {
                         AfxThrowArchiveException(3, 0);
                         return;
@@ -628,7 +628,7 @@ using Microsoft.VisualC.MFC;
         }
 
         /// <summary>Serialize an array of CTagMaps.</summary>
-        internal static unsafe void dak(CArchive* ar, CTagMap** pElements, int nCount)
+        internal static unsafe void CAGTagMapTagMap_Serialize(CArchive* ar, CTagMap** pElements, int nCount)
         {
             // A null array is accepted only when nCount is zero.
             if (nCount != 0 && pElements == null)
@@ -644,7 +644,7 @@ using Microsoft.VisualC.MFC;
                     // Same chunking as the CCondElement case: at most 536870911 pointers of 4
                     // bytes per call, so the byte count stays within 32 bits.
                     uint nThisTime = nCountTmp >= 536870911u ? 536870911u : nCountTmp;
-                    dqx(ar, (void*)ppElements, nThisTime * 4u);
+                    CArchive_WriteHuge(ar, (void*)ppElements, nThisTime * 4u);
                     nCountTmp -= nThisTime;
                     ppElements = (CTagMap**)((int)(nThisTime * 4u) + (nint)ppElements);
                 }
@@ -657,7 +657,7 @@ using Microsoft.VisualC.MFC;
                     uint nBytesThisTime = nThisTime * 4u;
                     // Stops with an archive exception as soon as fewer bytes come back than were
                     // asked for.
-                    if (dqw(ar, (void*)ppElements, nBytesThisTime) != nBytesThisTime)
+                    if (CArchive_ReadHuge(ar, (void*)ppElements, nBytesThisTime) != nBytesThisTime)
                     {
                         AfxThrowArchiveException(3, 0);
                         return;
@@ -669,7 +669,7 @@ using Microsoft.VisualC.MFC;
         }
 
         /// <summary>Serialize an array of CPlannedRenewalItem</summary>
-        internal static unsafe void dam(CArchive* ar, CPlannedRenewalItem** pElements, int nCount)
+        internal static unsafe void CAGPlannedRenewalItemTagMap_Serialize(CArchive* ar, CPlannedRenewalItem** pElements, int nCount)
         {
             // A null array is accepted only when nCount is zero.
             if (nCount != 0 && pElements == null)
@@ -685,7 +685,7 @@ using Microsoft.VisualC.MFC;
                     // Same chunking as the other pointer arrays: at most 536870911 entries per
                     // call, so nThisTime * 4 cannot overflow.
                     uint nThisTime = nCountTmp >= 536870911u ? 536870911u : nCountTmp;
-                    dqx(ar, (void*)ppElements, nThisTime * 4u);
+                    CArchive_WriteHuge(ar, (void*)ppElements, nThisTime * 4u);
                     nCountTmp -= nThisTime;
                     ppElements = (CPlannedRenewalItem**)((int)(nThisTime * 4u) + (nint)ppElements);
                 }
@@ -698,7 +698,7 @@ using Microsoft.VisualC.MFC;
                     uint nBytesThisTime = nThisTime * 4u;
                     // Stops with an archive exception when the archive yields fewer bytes than
                     // requested.
-                    if (dqw(ar, (void*)ppElements, nBytesThisTime) != nBytesThisTime)
+                    if (CArchive_ReadHuge(ar, (void*)ppElements, nBytesThisTime) != nBytesThisTime)
                     {
                         AfxThrowArchiveException(3, 0);
                         return;
@@ -710,7 +710,7 @@ using Microsoft.VisualC.MFC;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static unsafe bool dax(ATL.COleDateTime* pThis, ATL.COleDateTime* date)
+        internal static unsafe bool COleDateTime_operator_eq(ATL.COleDateTime* pThis, ATL.COleDateTime* date)
         {
             int nStatus = *(int*)((nint)pThis + 8);
             // Differing statuses are never equal, whatever the stored day values are.
@@ -734,10 +734,10 @@ using Microsoft.VisualC.MFC;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static unsafe bool dbd(CTransientTime* pThis, CTransientTime* t)
+        internal static unsafe bool CTransientTime_operator_ne(CTransientTime* pThis, CTransientTime* t)
         {
-            // The result is simply the negation of ecw for the same pair.
-            return !ecw(pThis, t);
+            // The result is simply the negation of CTransientTime_operator_eq for the same pair.
+            return !CTransientTime_operator_eq(pThis, t);
         }
 
         /// <summary>Create CFlowGridView object.</summary>
@@ -847,18 +847,18 @@ using Microsoft.VisualC.MFC;
             return (CFlowGridView.delegate_proxy_type)t.Target;
         }
 
-        internal static unsafe void ddf(cp* pThis, cp.CAssoc* pAssoc)
+        internal static unsafe void CStringKeyMap_FreeAssoc(cp* pThis, cp.CAssoc* pAssoc)
         {
             // The entry is cleared first, then pushed onto the free list at offset 16 through its
             // link field at offset 8. The count at offset 12 is then decreased.
-            dqe((ATL.aw*)pAssoc);
+            CString_Destruct((ATL.aw*)pAssoc);
             *(int*)((nint)pAssoc + 8) = *(int*)((nint)pThis + 16);
             *(int*)((nint)pThis + 16) = (int)pAssoc;
             *(int*)((nint)pThis + 12) = *(int*)((nint)pThis + 12) - 1;
-            // When the last entry is released, cse is called on the whole map.
+            // When the last entry is released, CStringKeyMap_RemoveAll is called on the whole map.
             if (*(int*)((nint)pThis + 12) == 0)
             {
-                cse(pThis);
+                CStringKeyMap_RemoveAll(pThis);
             }
         }
 

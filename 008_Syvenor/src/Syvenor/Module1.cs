@@ -169,7 +169,7 @@ internal unsafe partial class Module1
             while (remaining > 0u)
             {
                 uint chunk = remaining >= MaxChunk ? MaxChunk : remaining;
-                dqx(ar, cursor, chunk * 4u);
+                CArchive_WriteHuge(ar, cursor, chunk * 4u);
                 remaining -= chunk;
                 cursor += chunk * 4u;
             }
@@ -184,7 +184,7 @@ internal unsafe partial class Module1
                 // A short read means the archive ended before all elements arrived; this throws
                 // endOfFile, and the return after it is reached only if the throw hands control
                 // back.
-                if (dqw(ar, cursor, bytes) != bytes)
+                if (CArchive_ReadHuge(ar, cursor, bytes) != bytes)
                 {
                     // CArchiveException::endOfFile
                     AfxThrowArchiveException(3, null);
@@ -215,7 +215,7 @@ internal unsafe partial class Module1
             while (remaining > 0u)
             {
                 uint chunk = remaining >= MaxChunk ? MaxChunk : remaining;
-                dqx(ar, cursor, chunk * 4u);
+                CArchive_WriteHuge(ar, cursor, chunk * 4u);
                 remaining -= chunk;
                 cursor += chunk * 4u;
             }
@@ -229,7 +229,7 @@ internal unsafe partial class Module1
 
                 // Stops on the first short read with endOfFile rather than leaving part of the
                 // array filled.
-                if (dqw(ar, cursor, bytes) != bytes)
+                if (CArchive_ReadHuge(ar, cursor, bytes) != bytes)
                 {
                     // CArchiveException::endOfFile
                     AfxThrowArchiveException(3, null);
@@ -244,7 +244,7 @@ internal unsafe partial class Module1
 
     internal static unsafe void tagStringValuePair_Destruct(tagStringValuePair* pair)
     {
-        dqe((ATL.aw*)pair);
+        CString_Destruct((ATL.aw*)pair);
     }
 
     internal static unsafe int CompareBySortValue(void* arg1, void* arg2)

@@ -68,7 +68,7 @@ internal unsafe partial class Module1
     [DllImport(NativeModule)] internal static extern void chu(cv* p1, int p2, int p3);
     [DllImport(NativeModule)] internal static extern void PFTreeView_OnActivateFrame(uint p1, int p2);
     [DllImport(NativeModule)] internal static extern void PFTreeView_OnSelectedObject(uint p1, CHierObject* p2, uint p3);
-    [DllImport(NativeModule)] internal static extern void cse(cp* p1);
+    [DllImport(NativeModule)] internal static extern void CStringKeyMap_RemoveAll(cp* p1);
     [DllImport(NativeModule)] internal static extern CResourceGridView* CResourceGridView_Construct(CResourceGridView* p1);
     [DllImport(NativeModule)] internal static extern AFX_MSGMAP* CResourceGridView_GetThisMessageMap();
     [DllImport(NativeModule)] internal static extern void ResourceTreeView_OnActivateFrame(uint p1, int p2);
@@ -101,9 +101,9 @@ internal unsafe partial class Module1
     [DllImport(NativeModule)] internal static extern CRuntimeClass* GetViewRuntimeClass();
     [DllImport(NativeModule)] internal static extern CWPFView* CWPFView_Construct(CWPFView* p1, CCreateContext* p2);
     [DllImport(NativeModule)] internal static extern AFX_MSGMAP* CWPFView_GetThisMessageMap();
-    [DllImport(NativeModule)] internal static extern void dqe(ATL.aw* p1);
-    [DllImport(NativeModule)] internal static extern uint dqw(CArchive* p1, void* p2, uint p3);
-    [DllImport(NativeModule)] internal static extern void dqx(CArchive* p1, void* p2, uint p3);
+    [DllImport(NativeModule)] internal static extern void CString_Destruct(ATL.aw* p1);
+    [DllImport(NativeModule)] internal static extern uint CArchive_ReadHuge(CArchive* p1, void* p2, uint p3);
+    [DllImport(NativeModule)] internal static extern void CArchive_WriteHuge(CArchive* p1, void* p2, uint p3);
     [DllImport(NativeModule)] internal static extern uint dra(CArchive* p1);
     [DllImport(NativeModule)] internal static extern void drb(CArchive* p1, uint p2);
     [DllImport(NativeModule)] internal static extern uint drd(CWnd* p1);
@@ -130,13 +130,13 @@ internal unsafe partial class Module1
     [DllImport(NativeModule)] internal static extern void dwc(CWinApp* p1);
     [DllImport(NativeModule)] internal static extern uint dzl(CDescriptiveDataAttribute* p1);
     [DllImport(NativeModule)] internal static extern void CObArray_RemoveAll(CObArray* p1);
-    [DllImport(NativeModule)] internal static extern void eaf(CDistributionDisplay* p1);
+    [DllImport(NativeModule)] internal static extern void CDistributionDisplay_Destruct(CDistributionDisplay* p1);
     [DllImport(NativeModule)] internal static extern bool eak(CTagArray* p1, uint p2);
     [DllImport(NativeModule)] internal static extern void eal(CTagArray* p1, uint p2);
     [DllImport(NativeModule)] internal static extern CRuntimeClass* ebc();
     [DllImport(NativeModule)] internal static extern void CWinFormsView_OnInitialUpdate(Microsoft.VisualC.MFC.CWinFormsView* p1);
     [DllImport(NativeModule)] internal static extern int CWinFormsView_PreTranslateMessage(Microsoft.VisualC.MFC.CWinFormsView* p1, tagMSG* p2);
-    [DllImport(NativeModule)] internal static extern bool ecw(CTransientTime* p1, CTransientTime* p2);
+    [DllImport(NativeModule)] internal static extern bool CTransientTime_operator_eq(CTransientTime* p1, CTransientTime* p2);
     [DllImport(NativeModule)] internal static extern int CProjTaroApp_IsMasterProject(CWinApp* p1);
     [DllImport(NativeModule)] internal static extern int CDockablePane_PreTranslateMessage(CDockablePane* p1, tagMSG* p2);
     [DllImport(NativeModule)] internal static extern CRuntimeClass* efa();
