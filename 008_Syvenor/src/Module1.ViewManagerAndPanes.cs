@@ -971,10 +971,10 @@ internal partial class Module1
 
     #region CWnd
 
-    internal static unsafe void dlk(CWnd* o, uint nType, int cx, int cy)
+    internal static unsafe void CWnd_OnSize(CWnd* o, uint nType, int cx, int cy)
     {
         // The size arguments are ignored, and only the default handling is forwarded.
-        Module1.drs((CWnd*)o);
+        Module1.CWnd_Default((CWnd*)o);
     }
 
     internal static unsafe int CWnd_AnimateWindow(CWnd* o, uint dwTime, uint dwFlags)

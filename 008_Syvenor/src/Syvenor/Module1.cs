@@ -276,7 +276,7 @@ internal unsafe partial class Module1
 
     internal static unsafe void CWnd_OnSizing(CWnd* wnd, uint nSide, tagRECT* lpRect)
     {
-        drs(wnd);
+        CWnd_Default(wnd);
     }
 
     internal static unsafe int CListBox_SetItemData(CListBox* listBox, int nIndex, uint dwItemData)
@@ -287,12 +287,12 @@ internal unsafe partial class Module1
 
     internal static unsafe void CCheckListBox_Destruct(CCheckListBox* listBox)
     {
-        dsb((CListBox*)listBox);
+        CListBox_Destruct((CListBox*)listBox);
     }
 
     internal static unsafe CWaitCursor* CWaitCursor_Construct(CWaitCursor* cursor)
     {
-        dwc(AfxGetApp());
+        CWinApp_BeginWaitCursor(AfxGetApp());
         return cursor;
     }
 
@@ -305,7 +305,7 @@ internal unsafe partial class Module1
     {
         // VT_EMPTY
         *(short*)variant = 0;
-        dup(variant, lpszSrc);
+        COleVariant_Assign(variant, lpszSrc);
         return variant;
     }
 
@@ -313,7 +313,7 @@ internal unsafe partial class Module1
     {
         // VT_EMPTY
         *(short*)variant = 0;
-        dup(variant, strSrc);
+        COleVariant_Assign(variant, strSrc);
         return variant;
     }
 
@@ -401,7 +401,7 @@ internal unsafe partial class Module1
 
     internal static unsafe void CHelpEnabledDlg_Destruct(CHelpEnabledDlg* dlg)
     {
-        dtp((CAnchorDlg*)dlg);
+        CAnchorDlg_Destruct((CAnchorDlg*)dlg);
     }
 
     #endregion
@@ -416,7 +416,7 @@ internal unsafe partial class Module1
 
     internal static unsafe void CAnimationControlPanel_II_DoDataExchange(CAnimationControlPanel_II* panel, CDataExchange* pDX)
     {
-        duo((CHelpEnabledDlg*)panel, pDX);
+        CHelpEnabledDlg_DoDataExchange((CHelpEnabledDlg*)panel, pDX);
         // Each control ID is bound to the member control at the given offset; the offsets must
         // match the panel's layout.
         DDX_Control(pDX, 3092, (CWnd*)((byte*)panel + 1928));
@@ -467,7 +467,7 @@ internal unsafe partial class Module1
 
     internal static unsafe void CAnimationControlPanel_II_OnSize(CAnimationControlPanel_II* panel, uint nType, int cx, int cy)
     {
-        dtr((CAnchorDlg*)panel, nType, cx, cy);
+        CAnchorDlg_OnSize((CAnchorDlg*)panel, nType, cx, cy);
         cez(panel);
 
         // Repaints the whole client area with erase, since anchored controls have moved.
@@ -489,7 +489,7 @@ internal unsafe partial class Module1
         }
 
         // CTLCOLOR_BTN, for controls whose ID is not a multiple of 16
-        if (nCtlColor == 3u && (drd(pWnd) & 15u) != 0u)
+        if (nCtlColor == 3u && (CWnd_GetStyle(pWnd) & 15u) != 0u)
         {
             duc(pDC, 1);
 
@@ -497,7 +497,7 @@ internal unsafe partial class Module1
         }
 
         // Use the base handler, so the dialog's other children keep their own colours
-        return drp((CWnd*)panel, pDC, pWnd, nCtlColor);
+        return CWnd_OnCtlColor((CWnd*)panel, pDC, pWnd, nCtlColor);
     }
 
     internal static unsafe int CAnimationControlPanel_II_PreTranslateMessage(CAnimationControlPanel_II* panel, tagMSG* pMsg)
@@ -512,7 +512,7 @@ internal unsafe partial class Module1
             SendMessageW(toolTips, 1031u, 0u, (int)pMsg);
         }
 
-        return dti((CDialog*)panel, pMsg);
+        return CDialog_PreTranslateMessage((CDialog*)panel, pMsg);
     }
 
     internal static unsafe CRuntimeClass* CAnimationControlPanel_II_GetThisClass()
@@ -568,18 +568,18 @@ internal unsafe partial class Module1
         int bEnableOthers = 1 == nPanel ? 1 : 0;
 
         // Enable or disable the scenarios list
-        drl((CWnd*)((byte*)panel + 568), bEnableScenarios);
+        CWnd_EnableWindow((CWnd*)((byte*)panel + 568), bEnableScenarios);
 
         // Enable or disable the other lists
-        drl((CWnd*)((byte*)panel + 204), bEnableOthers);
-        drl((CWnd*)((byte*)panel + 328), bEnableOthers);
-        drl((CWnd*)((byte*)panel + 684), bEnableOthers);
-        drl((CWnd*)((byte*)panel + 800), bEnableOthers);
-        drl((CWnd*)((byte*)panel + 916), bEnableOthers);
-        drl((CWnd*)((byte*)panel + 1032), bEnableOthers);
-        drl((CWnd*)((byte*)panel + 1264), bEnableOthers);
-        drl((CWnd*)((byte*)panel + 1380), bEnableOthers);
-        drl((CWnd*)((byte*)panel + 1148), bEnableOthers);
+        CWnd_EnableWindow((CWnd*)((byte*)panel + 204), bEnableOthers);
+        CWnd_EnableWindow((CWnd*)((byte*)panel + 328), bEnableOthers);
+        CWnd_EnableWindow((CWnd*)((byte*)panel + 684), bEnableOthers);
+        CWnd_EnableWindow((CWnd*)((byte*)panel + 800), bEnableOthers);
+        CWnd_EnableWindow((CWnd*)((byte*)panel + 916), bEnableOthers);
+        CWnd_EnableWindow((CWnd*)((byte*)panel + 1032), bEnableOthers);
+        CWnd_EnableWindow((CWnd*)((byte*)panel + 1264), bEnableOthers);
+        CWnd_EnableWindow((CWnd*)((byte*)panel + 1380), bEnableOthers);
+        CWnd_EnableWindow((CWnd*)((byte*)panel + 1148), bEnableOthers);
 
         // Refreshes the scenarios view only when the first subpanel becomes current.
         if (0 != bEnableScenarios) cga(panel);
@@ -587,7 +587,7 @@ internal unsafe partial class Module1
 
     internal static unsafe void CAnimationSummaryPanel_DoDataExchange(CAnimationSummaryPanel* panel, CDataExchange* pDX)
     {
-        duo((CHelpEnabledDlg*)panel, pDX);
+        CHelpEnabledDlg_DoDataExchange((CHelpEnabledDlg*)panel, pDX);
         DDX_Control(pDX, 3126, (CWnd*)((byte*)panel + 204));
         DDX_Control(pDX, 3127, (CWnd*)((byte*)panel + 328));
         DDX_Control(pDX, 1863, (CWnd*)((byte*)panel + 568));
@@ -624,7 +624,7 @@ internal unsafe partial class Module1
         // LB_GETCOUNT
         for (int index = 0; index < SendMessageW(*(HWND__**)((byte*)panel + 236), 395u, 0u, 0); index++)
         {
-            dvr(listBox, index, 1);
+            CCheckListBox_SetCheck(listBox, index, 1);
         }
     }
 
@@ -635,7 +635,7 @@ internal unsafe partial class Module1
         // LB_GETCOUNT
         for (int index = 0; index < SendMessageW(*(HWND__**)((byte*)panel + 236), 395u, 0u, 0); index++)
         {
-            dvr(listBox, index, 0);
+            CCheckListBox_SetCheck(listBox, index, 0);
         }
     }
 
@@ -646,7 +646,7 @@ internal unsafe partial class Module1
         // LB_GETCOUNT
         for (int index = 0; index < SendMessageW(*(HWND__**)((byte*)panel + 360), 395u, 0u, 0); index++)
         {
-            dvr(listBox, index, 1);
+            CCheckListBox_SetCheck(listBox, index, 1);
         }
     }
 
@@ -657,7 +657,7 @@ internal unsafe partial class Module1
         // LB_GETCOUNT
         for (int index = 0; index < SendMessageW(*(HWND__**)((byte*)panel + 360), 395u, 0u, 0); index++)
         {
-            dvr(listBox, index, 0);
+            CCheckListBox_SetCheck(listBox, index, 0);
         }
     }
 
@@ -670,7 +670,7 @@ internal unsafe partial class Module1
 
     internal static unsafe void CAnimationSummaryPanel_OnSize(CAnimationSummaryPanel* panel, uint nType, int cx, int cy)
     {
-        dtr((CAnchorDlg*)panel, nType, cx, cy);
+        CAnchorDlg_OnSize((CAnchorDlg*)panel, nType, cx, cy);
         dui((CWndAnchorCollection*)((byte*)panel + 184), 0);
 
         // Repaints without erasing the background, unlike the control panel's resize.
