@@ -6,7 +6,8 @@ using System.Windows;
 internal partial class Module1
 {
     /// <summary>
-    /// Gets the WPF element held in a CWPFView's handle slot (offset 376); FrameworkElementRoot_Assign stores it, FrameworkElementRoot_Destruct frees it.
+    /// Gets the WPF element held in a CWPFView's handle slot (offset 376);
+    /// FrameworkElementRoot_Assign stores it, FrameworkElementRoot_Destruct frees it.
     /// </summary>
     [SecuritySafeCritical]
     internal static unsafe FrameworkElement FrameworkElementRoot_Get(jo* o)
@@ -15,11 +16,13 @@ internal partial class Module1
         return (FrameworkElement)handle.Target;
     }
 
-    // The managed part of each hosted control's set-up, as CDeliveryScheduleView_OnInitialUpdate is the delivery schedule view's: the
-    // control is read from where the native object keeps it, and its events are hooked to the proxy
-    // of the object's delegate map. A WPF view's element is made by its Create (CWPFView_Create) and held at
-    // +376. The delegate map is a view's last member (CDeliveryScheduleView_OnInitialUpdate's at +260 of 268 bytes, CResultsViewerView_OnInitialUpdate's at +268 of
-    // 276), so each view's map below is at its size (the CreateObject's @new) less 8.
+    // The managed part of each hosted control's set-up, as CDeliveryScheduleView_OnInitialUpdate is
+    // the delivery schedule view's: the control is read from where the native object keeps it, and
+    // its events are hooked to the proxy of the object's delegate map. A WPF view's element is made
+    // by its Create (CWPFView_Create) and held at +376. The delegate map is a view's last member
+    // (CDeliveryScheduleView_OnInitialUpdate's at +260 of 268 bytes,
+    // CResultsViewerView_OnInitialUpdate's at +268 of 276), so each view's map below is at its size
+    // (the CreateObject's @new) less 8.
 
     /// <summary>The managed part of the equipment grid view's initial update.</summary>
     internal static unsafe void CEquipmentGridView_OnInitialUpdate(CEquipmentGridView* pThis)

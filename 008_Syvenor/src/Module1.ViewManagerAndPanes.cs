@@ -135,8 +135,8 @@ internal partial class Module1
     /// <param name="viewType">The requested view type.</param>
     internal static unsafe void CModelViewManager_SelectInDeliveryScheduleView(CModelViewManager* o, CDocFrame.ViewType viewType)
     {
-        // Offset 52 holds the currently displayed view. CModelViewManager_RemoveDeliveryScheduleView zeroes it, after which these calls do
-        // nothing.
+        // Offset 52 holds the currently displayed view. CModelViewManager_RemoveDeliveryScheduleView
+        // zeroes it, after which these calls do nothing.
         uint pView = (uint)(*(int*)((nint)o + 52 /*0x34*/));
         if (pView != 0)
             Module1.CResultsViewerView_RefreshView((CResultsViewerView*)pView, viewType);
@@ -155,7 +155,8 @@ internal partial class Module1
     /// <param name="o">The CModelViewManager instance.</param>
     internal static unsafe void CModelViewManager_RefreshSettingsInDeliveryScheduleView(CModelViewManager* o)
     {
-        // Same offset-52 rule as CModelViewManager_SelectInDeliveryScheduleView. The raw pointer is passed on without a cast.
+        // Same offset-52 rule as CModelViewManager_SelectInDeliveryScheduleView. The raw pointer is
+        // passed on without a cast.
         uint ptr = (uint)(*(int*)((nint)o + 52));
         if (ptr != 0)
             Module1.CResultsViewerView_RefreshSettings(ptr);
@@ -263,9 +264,10 @@ internal partial class Module1
         {
             CResultsViewerView* obj1 = (CResultsViewerView*)((nint)o + 264);
             // The controller is built only when a view collection is present. It is then held in
-            // the handle slot at offset 264, and every later call through ckd at that offset
-            // relies on it. CResultsViewerView_RefreshView, CResultsViewerView_SetDisplayCalendarFormat and CResultsViewerView_PublishUpload are called without a null check, so they need this
-            // step to have run first.
+            // the handle slot at offset 264, and every later call through ControllerRoot_Get at that
+            // offset relies on it. CResultsViewerView_RefreshView,
+            // CResultsViewerView_SetDisplayCalendarFormat and CResultsViewerView_PublishUpload are
+            // called without a null check, so they need this step to have run first.
             Module1.AutoGcRootReset((msclr.AutoController*)obj1, new Controller(Module1.ViewCollectionPtr_op_implicit((lk*)o1), (MainForm)null));
             Controller controller = Module1.ControllerRoot_Get((io*)obj1);
             IntPtr intPtr = (IntPtr)(*(int*)((nint)o + 32));
@@ -274,12 +276,13 @@ internal partial class Module1
             controller.Win32Hwnd = intPtr;
             Controller mcppHandle = Module1.ControllerRoot_Get((io*)obj1);
             *(int*)((nint)o + 252) = mcppHandle.IsDisplayingCalendarFormat() ? 1 : 0;
-            // The initial view is set with false as the second argument, while CResultsViewerView_RefreshView passes true for
-            // later changes.
+            // The initial view is set with false as the second argument, while
+            // CResultsViewerView_RefreshView passes true for later changes.
             Module1.ControllerRoot_Get((io*)obj1).SetDisplayedView((Controller.ViewType)0, false);
             Controller controller1 = Module1.ControllerRoot_Get((io*)obj1);
-            // The same delegate proxy object, created lazily by OnResultsViewerRequestEventHandler, is used for both events. Both
-            // handlers therefore call back into this same native view.
+            // The same delegate proxy object, created lazily by OnResultsViewerRequestEventHandler,
+            // is used for both events. Both handlers therefore call back into this same native
+            // view.
             CResultsViewerView* delegateProxyType1 = (CResultsViewerView*)((nint)o + 268);
             
             // Wire PaneHeaderTextUpdatedEvent
@@ -326,7 +329,8 @@ internal partial class Module1
                 mcppHandle = (Controller.ViewType)2;
                 break;
         }
-        // This needs the controller created in CResultsViewerView_OnInitialUpdate. It is not checked for null here.
+        // This needs the controller created in CResultsViewerView_OnInitialUpdate. It is not
+        // checked for null here.
         Module1.ControllerRoot_Get((io*)((nint)o + 264)).SetDisplayedView(mcppHandle, true);
     }
 
@@ -360,9 +364,10 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe lk* ViewCollectionPtr_Constructor(lk* o)
     {
-        // A handle to null is allocated so that the slot always holds a valid GCHandle. ViewCollectionPtr_Assign and
-        // ViewCollectionPtr_op_implicit can then set or read the target without allocating. ViewCollectionPtr_Destructor must be called exactly once
-        // to free it.
+        // A handle to null is allocated so that the slot always holds a valid GCHandle.
+        // ViewCollectionPtr_Assign and ViewCollectionPtr_op_implicit can then set or read the
+        // target without allocating. ViewCollectionPtr_Destructor must be called exactly once to
+        // free it.
         IntPtr gcroot = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
         *(int*)o = (int)gcroot;
         return o;
@@ -372,8 +377,8 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static unsafe void ViewCollectionPtr_Destructor(lk* o)
     {
-        // After Free the slot is zeroed. Any later read through ViewCollectionPtr_op_implicit or ViewCollectionPtr_Assign would then cast a zero
-        // IntPtr to GCHandle, which throws.
+        // After Free the slot is zeroed. Any later read through ViewCollectionPtr_op_implicit or
+        // ViewCollectionPtr_Assign would then cast a zero IntPtr to GCHandle, which throws.
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
         handle.Free();
@@ -419,8 +424,10 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe je* OnResultsViewerRequestEventHandler_Constructor(je* o)
     {
-        // Same allocate-null-handle rule as ViewCollectionPtr_Constructor: this must run before OnResultsViewerRequestEventHandler_Assign or OnResultsViewerRequestEventHandler_op_implicit, and OnResultsViewerRequestEventHandler_Destructor frees
-        // the handle exactly once.
+        // Same allocate-null-handle rule as ViewCollectionPtr_Constructor: this must run before
+        // OnResultsViewerRequestEventHandler_Assign or
+        // OnResultsViewerRequestEventHandler_op_implicit, and
+        // OnResultsViewerRequestEventHandler_Destructor frees the handle exactly once.
         IntPtr gcroot = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
         *(int*)o = (int)gcroot;
         return o;
@@ -526,7 +533,8 @@ internal partial class Module1
     #region delegate_map
     internal static unsafe CScheduledGridView.delegate_proxy_type OnSelectedActivityChangedEventHandler(li* o, CScheduledGridView* pNativeTarget)
     {
-        // Same lazy, single-proxy rule as OnResultsViewerRequestEventHandler, with the slot 4 bytes into the map.
+        // Same lazy, single-proxy rule as OnResultsViewerRequestEventHandler, with the slot 4 bytes
+        // into the map.
         li* pThis = (li*)((nint)o + 4);
         if (OnSelectedActivityChangedEventHandler_op_implicit((lj*)pThis) == null)
             OnSelectedActivityChangedEventHandler_Assign((lj*)pThis, new CScheduledGridView.delegate_proxy_type(pNativeTarget));
@@ -1084,7 +1092,8 @@ internal partial class Module1
     /// <returns>An object of a compatible type.</returns>
     internal static unsafe CObject* CWPFView_CreateObject()
     {
-        // Same creation pattern as CResultsViewerView_CreateObject, with a 396-byte block and a null creation context.
+        // Same creation pattern as CResultsViewerView_CreateObject, with a 396-byte block and a
+        // null creation context.
         CWPFView* obj = (CWPFView*)Module1.@new(396U);
         CWPFView* cwpfviewNewCustomControlGroup;
         bool flag = false;

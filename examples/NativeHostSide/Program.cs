@@ -68,9 +68,9 @@ namespace NativeHostSide
             GCHandle helper = GCHandle.Alloc(new CWinFormsEventsHelper { m_pControl = ctrl });
             *(int*)((byte*)pSite + 240) = GCHandle.ToIntPtr(helper).ToInt32();
 
-            // OnInitialUpdate (Module1.CDeliveryScheduleView_OnInitialUpdate) first runs MFC's own (native, absent here), then its
-            // own pieces, in its order: the control from the site, kept at +256, and, when there,
-            // its events hooked to the view's proxy.
+            // OnInitialUpdate (Module1.CDeliveryScheduleView_OnInitialUpdate) first runs MFC's own
+            // (native, absent here), then its own pieces, in its order: the control from the site,
+            // kept at +256, and, when there, its events hooked to the view's proxy.
             Module1.CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_set_Control(pGrid, (DSCtrl)Module1.CWinFormsControlSite_get_WinformsControl(pSite));
             if (null != Module1.CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_get_Control(pGrid))
             {

@@ -24,8 +24,8 @@ using Microsoft.VisualC.MFC;
             }
             finally
             {
-                // constructed stays false only when CResourceGridView_Construct threw. The unwind call then destroys and
-                // frees the raw block before the exception goes on.
+                // constructed stays false only when CResourceGridView_Construct threw. The unwind
+                // call then destroys and frees the raw block before the exception goes on.
                 if (!constructed)
                 {
                     ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&bzm), (void*)pMemory);
@@ -270,8 +270,9 @@ using Microsoft.VisualC.MFC;
 
         internal static unsafe CObject* CDeliveryScheduleView_CreateObject()
         {
-            // Same guarded construction with a 268 byte block. The memory is freed if CDeliveryScheduleView_CDeliveryScheduleView throws,
-            // and null allocation gives a null result.
+            // Same guarded construction with a 268 byte block. The memory is freed if
+            // CDeliveryScheduleView_CDeliveryScheduleView throws, and null allocation gives a null
+            // result.
             CDeliveryScheduleView* pMemory = (CDeliveryScheduleView*)@new(268u);
             bool constructed = false;
             CDeliveryScheduleView* pResult = null;
@@ -319,8 +320,8 @@ using Microsoft.VisualC.MFC;
             // The hosted control is kept in a GC handle at offset 256. If the control is not a
             // DeliveryScheduleCtrl, this cast throws.
             CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_set_Control(pGrid, (DeliveryScheduleCtrl.DeliveryScheduleCtrl)(object)pDSGrid);
-            // Handlers are attached only when a grid was found. Each call to CDeliveryScheduleView_OnInitialUpdate adds another pair
-            // of subscriptions.
+            // Handlers are attached only when a grid was found. Each call to
+            // CDeliveryScheduleView_OnInitialUpdate adds another pair of subscriptions.
             if (null != (object)CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_get_Control(pGrid))
             {
                 msclr.delegate_map.@internal.kc* pNativeTarget = (msclr.delegate_map.@internal.kc*)((nint)pThis + 260);
@@ -484,7 +485,8 @@ using Microsoft.VisualC.MFC;
 
         internal static unsafe CObject* CEquipmentGridView_CreateObject()
         {
-            // Same guarded construction with a 416 byte block. The memory is freed if CEquipmentGridView_CEquipmentGridView throws.
+            // Same guarded construction with a 416 byte block. The memory is freed if
+            // CEquipmentGridView_CEquipmentGridView throws.
             CEquipmentGridView* pMemory = (CEquipmentGridView*)@new(416u);
             bool constructed = false;
             CEquipmentGridView* pResult = null;
@@ -743,7 +745,8 @@ using Microsoft.VisualC.MFC;
         /// <summary>Create CFlowGridView object.</summary>
         internal static unsafe CObject* CFlowGridView_CreateObject()
         {
-            // Same guarded construction with a 512 byte block. The memory is freed if CFlowGridView_Construct throws.
+            // Same guarded construction with a 512 byte block. The memory is freed if
+            // CFlowGridView_Construct throws.
             CFlowGridView* pMemory = (CFlowGridView*)@new(512u);
             bool constructed = false;
             CFlowGridView* pResult = null;
@@ -777,8 +780,8 @@ using Microsoft.VisualC.MFC;
 
         internal static unsafe int CFlowGridView_OnManageModels(CFlowGridView* pThis, uint wParam, int lParam)
         {
-            // The message parameters are ignored; CFlowGridView_OnManageSolver is always called with -1, and the handler
-            // reports 0.
+            // The message parameters are ignored; CFlowGridView_OnManageSolver is always called
+            // with -1, and the handler reports 0.
             CFlowGridView_OnManageSolver(pThis, -1);
             return 0;
         }
