@@ -627,23 +627,23 @@ internal partial class Module1
         return (HICON__*)Module1.SendMessageW(*(int*)((nint)o + 32), 127U, (uint)bBigIcon, 0);
     }
 
-    internal static unsafe uint dim(CBasePane* o)
+    internal static unsafe uint CBasePane_GetPaneStyle(CBasePane* o)
     {
         return (uint)(*(int*)((nint)o + 144));
     }
 
-    internal static unsafe uint din(CBasePane* o)
+    internal static unsafe uint CBasePane_GetControlBarStyle(CBasePane* o)
     {
         return (uint)(*(int*)((nint)o + 148));
     }
 
-    internal static unsafe int dio(CBasePane* o)
+    internal static unsafe int CBasePane_CanAutoHide(CBasePane* o)
     {
         // Only bit 8 of the value at offset 148 is returned, so a true result is 8, not 1.
         return *(int*)((nint)o + 148) & 8;
     }
 
-    internal static unsafe int dip(CBasePane* o)
+    internal static unsafe int CBasePane_CanFloat(CBasePane* o)
     {
         // Only bit 4 of the value at offset 148 is returned, so a true result is 4, not 1.
         return *(int*)((nint)o + 148) & 4;
@@ -654,17 +654,17 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe void dir(CBasePane* o, uint dwAlignment)
+    internal static unsafe void CBasePane_SetPaneAlignment(CBasePane* o, uint dwAlignment)
     {
         *(int*)((nint)o + 144) = *(int*)((nint)o + 144) & -61441 | (int)dwAlignment;
     }
 
-    internal static unsafe void dis(CBasePane* o, uint dwNewStyle)
+    internal static unsafe void CBasePane_SetPaneStyle(CBasePane* o, uint dwNewStyle)
     {
         *(int*)((nint)o + 144) = (int)dwNewStyle;
     }
 
-    internal static unsafe void dit(CBasePane* o, uint dwNewStyle)
+    internal static unsafe void CBasePane_SetControlBarStyle(CBasePane* o, uint dwNewStyle)
     {
         *(int*)((nint)o + 148) = (int)dwNewStyle;
     }
@@ -682,7 +682,7 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe CSize* dix(CBasePane* o, CSize* p, int nLength, int bVert)
+    internal static unsafe CSize* CBasePane_StretchPane(CBasePane* o, CSize* p, int nLength, int bVert)
     {
         *(int*)p = 0;
         *(int*)((nint)p + 4) = 0;
@@ -721,7 +721,8 @@ internal partial class Module1
 
     internal static unsafe int djg(CPane* o)
     {
-        // Returns 1 when the exclusive flag at offset 360 is zero, which is the opposite of djj.
+        // Returns 1 when the exclusive flag at offset 360 is zero, which is the opposite of
+        // CPane_GetExclusiveRowMode.
         return *(int*)((nint)o + 360) == 0 ? 1 : 0;
     }
 
@@ -730,12 +731,12 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe void dji(CPane* o, int bExclusive)
+    internal static unsafe void CPane_SetExclusiveRowMode(CPane* o, int bExclusive)
     {
         *(int*)((nint)o + 360) = bExclusive;
     }
 
-    internal static unsafe int djj(CPane* o)
+    internal static unsafe int CPane_GetExclusiveRowMode(CPane* o)
     {
         return *(int*)((nint)o + 360);
     }
@@ -747,12 +748,12 @@ internal partial class Module1
         return p;
     }
 
-    internal static unsafe int djl(CPane* o, CMenu* __unnamed000)
+    internal static unsafe int CPane_OnBeforeShowPaneMenu(CPane* o, CMenu* __unnamed000)
     {
         return 1;
     }
 
-    internal static unsafe int djm(CPane* o, int nMenuResult)
+    internal static unsafe int CPane_OnAfterShowPaneMenu(CPane* o, int nMenuResult)
     {
         return 1;
     }
@@ -768,7 +769,7 @@ internal partial class Module1
 
     #region CDockablePane
 
-    internal static unsafe void djq(CDockablePane* o, CRect* rectTabAreaTop, CRect* rectTabAreaBottom)
+    internal static unsafe void CDockablePane_GetTabArea(CDockablePane* o, CRect* rectTabAreaTop, CRect* rectTabAreaBottom)
     {
         // Both tab areas are always reported empty.
         Module1.SetRectEmpty((tagRECT*)rectTabAreaTop);
