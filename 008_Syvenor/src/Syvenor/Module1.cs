@@ -411,7 +411,7 @@ internal unsafe partial class Module1
 
     internal static unsafe CRuntimeClass* CAnimationControlPanel_II_GetBaseClass()
     {
-        return dto();
+        return CHelpEnabledDlg_GetThisClass();
     }
 
     internal static unsafe void CAnimationControlPanel_II_DoDataExchange(CAnimationControlPanel_II* panel, CDataExchange* pDX)
@@ -439,7 +439,7 @@ internal unsafe partial class Module1
 
     internal static unsafe AFX_MSGMAP* CAnimationControlPanel_II_GetMessageMap(CAnimationControlPanel_II* panel)
     {
-        return cef();
+        return CAnimationControlPanel_II_GetThisMessageMap();
     }
 
     /// <summary>
@@ -527,7 +527,7 @@ internal unsafe partial class Module1
 
     internal static unsafe AFX_MSGMAP* CThemedCloseButton_GetMessageMap(CThemedCloseButton* button)
     {
-        return cfj();
+        return CThemedCloseButton_GetThisMessageMap();
     }
 
     internal static unsafe int CThemedCloseButton_OnMouseHover(CThemedCloseButton* button, uint wParam, int lParam)
@@ -544,12 +544,12 @@ internal unsafe partial class Module1
 
     internal static unsafe CRuntimeClass* CAnimationSummaryPanel_GetBaseClass()
     {
-        return dto();
+        return CHelpEnabledDlg_GetThisClass();
     }
 
     internal static unsafe AFX_MSGMAP* CAnimationSummaryPanel_GetMessageMap(CAnimationSummaryPanel* panel)
     {
-        return cfr();
+        return CAnimationSummaryPanel_GetThisMessageMap();
     }
 
     internal static unsafe void CAnimationSummaryPanel_OnUpdate(CAnimationSummaryPanel* panel)

@@ -55,12 +55,12 @@ internal unsafe partial class Module1
     [DllImport(NativeModule)] internal static extern void ccw(CAnimatedReplay* p1);
     [DllImport(NativeModule)] internal static extern void cdd(CAnimatedReplay* p1, bool p2);
     [DllImport(NativeModule)] internal static extern void cde(CAnimatedReplay* p1);
-    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* cef();
+    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* CAnimationControlPanel_II_GetThisMessageMap();
     [DllImport(NativeModule)] internal static extern void cek(int p1, STATECHANGE p2);
     [DllImport(NativeModule)] internal static extern void ceo(int p1);
     [DllImport(NativeModule)] internal static extern void cez(CAnimationControlPanel_II* p1);
-    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* cfj();
-    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* cfr();
+    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* CThemedCloseButton_GetThisMessageMap();
+    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* CAnimationSummaryPanel_GetThisMessageMap();
     [DllImport(NativeModule)] internal static extern void cga(CAnimationSummaryPanel* p1);
     [DllImport(NativeModule)] internal static extern void cgb(CAnimationSummaryPanel* p1, CSubNetwork* p2);
     [DllImport(NativeModule)] internal static extern void cgy(cs* p1);
@@ -117,7 +117,7 @@ internal unsafe partial class Module1
     [DllImport(NativeModule)] internal static extern void dsy(CDWordArray* p1, int p2, uint p3);
     [DllImport(NativeModule)] internal static extern CRuntimeClass* dtd();
     [DllImport(NativeModule)] internal static extern int CDialog_PreTranslateMessage(CDialog* p1, tagMSG* p2);
-    [DllImport(NativeModule)] internal static extern CRuntimeClass* dto();
+    [DllImport(NativeModule)] internal static extern CRuntimeClass* CHelpEnabledDlg_GetThisClass();
     [DllImport(NativeModule)] internal static extern void CAnchorDlg_Destruct(CAnchorDlg* p1);
     [DllImport(NativeModule)] internal static extern void CAnchorDlg_OnSize(CAnchorDlg* p1, uint p2, int p3, int p4);
     [DllImport(NativeModule)] internal static extern void duc(CDC* p1, int p2);
