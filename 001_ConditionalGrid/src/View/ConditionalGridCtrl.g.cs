@@ -60,7 +60,7 @@ namespace ConditionalGrid.View {
 
         public ConditionalGridView() {
             InitializeComponent();
-            Loaded += new RoutedEventHandler(ScheduledGridView_Loaded);
+            Loaded += new RoutedEventHandler(ConditionalGridView_Loaded);
             _dataPresenter = m_grid;
             m_grid.Grouped += new EventHandler<GroupedEventArgs>(m_grid_Grouped);
             m_grid.Sorted += new EventHandler<SortedEventArgs>(m_grid_Sorted);
@@ -69,7 +69,7 @@ namespace ConditionalGrid.View {
             m_grid.SelectedItemsChanged += new EventHandler<SelectedItemsChangedEventArgs>(m_grid_SelectedItemsChanged);
         }
 
-        private void ScheduledGridView_Loaded(object sender, RoutedEventArgs e) {
+        private void ConditionalGridView_Loaded(object sender, RoutedEventArgs e) {
         }
 
         protected void SetViewModel(ConditionalGridViewModel viewModel) {
