@@ -635,7 +635,7 @@ namespace ConditionalGrid.View {
         private void m_miCopySelectedElements_Click(object sender, RoutedEventArgs e) {
             try {
                 if (m_grid.SelectedItems.Records.Count > 0) {
-                    ViewModel.PostCommandToCommandSource(57634u);
+                    ViewModel.PostCommandToCommandSource(ConditionalGridCtrl.ID_EDIT_COPY);
                 }
             } catch (Exception ex) {
                 Trace.WriteLine(ex.Message + ex.StackTrace);
@@ -655,7 +655,7 @@ namespace ConditionalGrid.View {
         private void m_miPaste_Click(object sender, RoutedEventArgs e) {
             try {
                 if (Clipboard.ContainsData("CYLATRO GUI Clip Format V2.07") || Clipboard.ContainsData("CYLATRO XML Clip Format V1")) {
-                    ViewModel.PostCommandToCommandSource(57637u);
+                    ViewModel.PostCommandToCommandSource(ConditionalGridCtrl.ID_EDIT_PASTE);
                 } else {
                     OnEditPaste();
                 }
