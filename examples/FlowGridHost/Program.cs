@@ -29,7 +29,7 @@ namespace FlowGridHost
             string strPath = args.Length > 0 ? args[0] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "samples", "FlowGridPackage.xml");
 
             // The host application is SYVENOR (app family 2); the settings live under its registry key.
-            FlowGridCtrl.InitializeExternalSiting(Path.GetFullPath("Sample.syv"), 2, "SYVENOR");
+            FlowGridCtrl.InitializeExternalSiting(Path.GetFullPath("Sample.syv"), (int)OBBEBEX.Shared.GUI32.AppFamily.eSyvenor, "SYVENOR");
             new Application().Run(new FlowGridView(File.ReadAllText(strPath)));
         }
     }
