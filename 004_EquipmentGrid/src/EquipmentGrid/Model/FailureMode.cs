@@ -417,7 +417,7 @@ namespace EquipmentGrid.Model {
         // Trigger-driven failures save a fixed sentinel in parameter 1 whatever was entered. The
         // number is written as it stands.
         if(FailureType.eFailBufferLevelTrigger == m_failureType) {
-          fStandardParam1 = (double)9999999.0;
+          fStandardParam1 = 9999999.0;
         }
         XMLUtils.SetAttributeValue(node, DESCDATA_FAILURETYPE, m_failureType);
         XMLUtils.SetAttributeValue(node, DESCDATA_FAILUREPARAM1, fStandardParam1);
@@ -685,7 +685,7 @@ namespace EquipmentGrid.Model {
         // A null base value falls back to the current value, so a row without a snapshot never
         // reads as modified. The comparison uses EquivalentTo with 4 as its precision argument, so
         // small float noise is not flagged.
-        return (EquipmentGridCtrl.SensitivityManagerMode && (!CapLossFailure.EquivalentTo((double)(CapLossFailureBaseVal ?? CapLossFailure), 4)));
+        return (EquipmentGridCtrl.SensitivityManagerMode && (!CapLossFailure.EquivalentTo(CapLossFailureBaseVal ?? CapLossFailure, 4)));
       }
     }
     [DisplayName("Cap Loss Fail")]
@@ -711,7 +711,7 @@ namespace EquipmentGrid.Model {
         } else {
           // The base value is shown with up to 4 decimals; for example 12.5 shows as "Base case
           // value is 12.5%".
-          return string.Format(kstrBaseCaseValue, ((double)(CapLossFailureBaseVal ?? 0.0)).ToString("0.####")) + "%";
+          return string.Format(kstrBaseCaseValue, (CapLossFailureBaseVal ?? 0.0).ToString("0.####")) + "%";
         }
       }
     }
@@ -719,7 +719,7 @@ namespace EquipmentGrid.Model {
     public double? CapLossRepairBaseVal { get; set; }
     public bool CapLossRepairModifiedFromBase {
       get {
-        return (EquipmentGridCtrl.SensitivityManagerMode && (!CapLossRepair.EquivalentTo((double)(CapLossRepairBaseVal ?? CapLossRepair), 4)));
+        return (EquipmentGridCtrl.SensitivityManagerMode && (!CapLossRepair.EquivalentTo(CapLossRepairBaseVal ?? CapLossRepair, 4)));
       }
     }
     [DisplayName("Cap Loss Repair")]
@@ -741,7 +741,7 @@ namespace EquipmentGrid.Model {
         } else if (!EquipmentGridCtrl.SensitivityManagerMode || !CapLossRepairModifiedFromBase) {
           return null;
         } else {
-          return string.Format(kstrBaseCaseValue, ((double)(CapLossRepairBaseVal ?? 0.0)).ToString("0.####")) + "%";
+          return string.Format(kstrBaseCaseValue, (CapLossRepairBaseVal ?? 0.0).ToString("0.####")) + "%";
         }
       }
     }
@@ -1065,7 +1065,7 @@ namespace EquipmentGrid.Model {
     public double? FailureParam1BaseVal { get; set; }
     public bool FailureParam1ModifiedFromBase {
       get {
-        return (EquipmentGridCtrl.SensitivityManagerMode && (!FailureParam1.EquivalentTo((double)(FailureParam1BaseVal ?? FailureParam1), 4)));
+        return (EquipmentGridCtrl.SensitivityManagerMode && (!FailureParam1.EquivalentTo(FailureParam1BaseVal ?? FailureParam1, 4)));
       }
     }
     [DisplayName("Failure Param 1")]
@@ -1092,7 +1092,7 @@ namespace EquipmentGrid.Model {
         } else {
           // The base-case tooltip adds the base failure type name, for example "Base case value is
           // 5000 Exponential".
-          return string.Format(kstrBaseCaseValue, ((double)(FailureParam1BaseVal ?? 0.0)).ToString("0.####")) + " " + FailureTypeBaseVal;
+          return string.Format(kstrBaseCaseValue, (FailureParam1BaseVal ?? 0.0).ToString("0.####")) + " " + FailureTypeBaseVal;
         }
       }
     }
@@ -1100,7 +1100,7 @@ namespace EquipmentGrid.Model {
     public double? FailureParam2BaseVal { get; set; }
     public bool FailureParam2ModifiedFromBase {
       get {
-        return (EquipmentGridCtrl.SensitivityManagerMode && (!FailureParam2.EquivalentTo((double)(FailureParam2BaseVal ?? FailureParam2), 4)));
+        return (EquipmentGridCtrl.SensitivityManagerMode && (!FailureParam2.EquivalentTo(FailureParam2BaseVal ?? FailureParam2, 4)));
       }
     }
     public string? FailureParam2Tooltip {
@@ -1108,7 +1108,7 @@ namespace EquipmentGrid.Model {
         if (!EquipmentGridCtrl.SensitivityManagerMode || !FailureParam2ModifiedFromBase) {
           return FailureParam2Type;
         } else {
-          return string.Format(kstrBaseCaseValue, ((double)(FailureParam2BaseVal ?? 0.0)).ToString("0.####")) + " " + FailureTypeBaseVal;
+          return string.Format(kstrBaseCaseValue, (FailureParam2BaseVal ?? 0.0).ToString("0.####")) + " " + FailureTypeBaseVal;
         }
       }
     }
@@ -1126,7 +1126,7 @@ namespace EquipmentGrid.Model {
     public double? FailureParam3BaseVal { get; set; }
     public bool FailureParam3ModifiedFromBase {
       get {
-        return (EquipmentGridCtrl.SensitivityManagerMode && (!FailureParam3.EquivalentTo((double)(FailureParam3BaseVal ?? FailureParam3), 4)));
+        return (EquipmentGridCtrl.SensitivityManagerMode && (!FailureParam3.EquivalentTo(FailureParam3BaseVal ?? FailureParam3, 4)));
       }
     }
     public string? FailureParam3Tooltip {
@@ -1134,7 +1134,7 @@ namespace EquipmentGrid.Model {
         if (!EquipmentGridCtrl.SensitivityManagerMode || !FailureParam3ModifiedFromBase) {
           return FailureParam3Type;
         } else {
-          return string.Format(kstrBaseCaseValue, ((double)(FailureParam3BaseVal ?? 0.0)).ToString("0.####")) + " " + FailureTypeBaseVal;
+          return string.Format(kstrBaseCaseValue, (FailureParam3BaseVal ?? 0.0).ToString("0.####")) + " " + FailureTypeBaseVal;
         }
       }
     }
@@ -1351,7 +1351,7 @@ namespace EquipmentGrid.Model {
     public double? RepairParam1BaseVal { get; set; }
     public bool RepairParam1ModifiedFromBase {
       get {
-        return (EquipmentGridCtrl.SensitivityManagerMode && (!RepairParam1.EquivalentTo((double)(RepairParam1BaseVal ?? RepairParam1), 4)));
+        return (EquipmentGridCtrl.SensitivityManagerMode && (!RepairParam1.EquivalentTo(RepairParam1BaseVal ?? RepairParam1, 4)));
       }
     }
     public string? RepairParam1Tooltip {
@@ -1359,7 +1359,7 @@ namespace EquipmentGrid.Model {
         if (!EquipmentGridCtrl.SensitivityManagerMode || !RepairParam1ModifiedFromBase) {
           return RepairParam1Type;
         } else {
-          return string.Format(kstrBaseCaseValue, ((double)(RepairParam1BaseVal ?? 0.0)).ToString("0.####")) + " " + RepairTypeBaseVal;
+          return string.Format(kstrBaseCaseValue, (RepairParam1BaseVal ?? 0.0).ToString("0.####")) + " " + RepairTypeBaseVal;
         }
       }
     }
@@ -1380,7 +1380,7 @@ namespace EquipmentGrid.Model {
     public double? RepairParam2BaseVal { get; set; }
     public bool RepairParam2ModifiedFromBase {
       get {
-        return (EquipmentGridCtrl.SensitivityManagerMode && (!RepairParam2.EquivalentTo((double)(RepairParam2BaseVal ?? RepairParam2), 4)));
+        return (EquipmentGridCtrl.SensitivityManagerMode && (!RepairParam2.EquivalentTo(RepairParam2BaseVal ?? RepairParam2, 4)));
       }
     }
     public string? RepairParam2Tooltip {
@@ -1388,7 +1388,7 @@ namespace EquipmentGrid.Model {
         if (!EquipmentGridCtrl.SensitivityManagerMode || !RepairParam2ModifiedFromBase) {
           return RepairParam2Type;
         } else {
-          return string.Format(kstrBaseCaseValue, ((double)(RepairParam2BaseVal ?? 0.0)).ToString("0.####")) + " " + RepairTypeBaseVal;
+          return string.Format(kstrBaseCaseValue, (RepairParam2BaseVal ?? 0.0).ToString("0.####")) + " " + RepairTypeBaseVal;
         }
       }
     }
@@ -1406,7 +1406,7 @@ namespace EquipmentGrid.Model {
     public double? RepairParam3BaseVal { get; set; }
     public bool RepairParam3ModifiedFromBase {
       get {
-        return (EquipmentGridCtrl.SensitivityManagerMode && (!RepairParam3.EquivalentTo((double)(RepairParam3BaseVal ?? RepairParam3), 4)));
+        return (EquipmentGridCtrl.SensitivityManagerMode && (!RepairParam3.EquivalentTo(RepairParam3BaseVal ?? RepairParam3, 4)));
       }
     }
     public string? RepairParam3Tooltip {
@@ -1414,7 +1414,7 @@ namespace EquipmentGrid.Model {
         if (!EquipmentGridCtrl.SensitivityManagerMode || !RepairParam3ModifiedFromBase) {
           return RepairParam3Type;
         } else {
-          return string.Format(kstrBaseCaseValue, ((double)(RepairParam3BaseVal ?? 0.0)).ToString("0.####")) + " " + RepairTypeBaseVal;
+          return string.Format(kstrBaseCaseValue, (RepairParam3BaseVal ?? 0.0).ToString("0.####")) + " " + RepairTypeBaseVal;
         }
       }
     }
