@@ -31,9 +31,7 @@ namespace ConditionalGrid.Converters
 
             object returnValue = Infragistics.CoreUtilities.ConvertDataValue(value, targetType, xamMaskedEditor.FormatProvider, xamMaskedEditor.Format);
 
-            string sPercentageValue = returnValue + "%";
-            
-           return sPercentageValue;
+            return returnValue + "%";
         }
 
         /// <summary>

@@ -309,9 +309,7 @@ namespace ConditionalGrid.Model
                     break;
             }
 
-            string strFilepath = String.Format("/ConditionalGridCtrl;component/Resources/{0}.bmp", strIconName);
-
-            return strFilepath;
+            return String.Format("/ConditionalGridCtrl;component/Resources/{0}.bmp", strIconName);
         }
 
 

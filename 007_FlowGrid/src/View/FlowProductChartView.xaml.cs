@@ -74,9 +74,7 @@ namespace FlowGrid.View
         /// </summary>
         public bool OnUpdateEditCopy()
         {
-            bool retVal = false;
-
-            return (retVal);
+            return false;
         }
 
         public void OnEditCut()
@@ -86,9 +84,7 @@ namespace FlowGrid.View
 
         public bool OnUpdateEditCut()
         {
-            bool retVal = false;
-
-            return (retVal);
+            return false;
         }
 
         public void OnEditPaste()
@@ -97,9 +93,7 @@ namespace FlowGrid.View
 
         public bool OnUpdateEditPaste()
         {
-            bool retVal = false;
-
-            return (retVal);
+            return false;
         }
 
         public void OnEditClear()
@@ -109,9 +103,7 @@ namespace FlowGrid.View
 
         public bool OnUpdateEditClear()
         {
-            bool retVal = false;
-
-            return (retVal);
+            return false;
         }
 
         public void OnEditSelectAllFMs()
@@ -120,9 +112,7 @@ namespace FlowGrid.View
 
         public bool OnUpdateEditSelectAllFMs()
         {
-            bool retVal = false;
-
-            return (retVal);
+            return false;
         }
 
         public void OnEditSelectAllCells()
@@ -131,9 +121,7 @@ namespace FlowGrid.View
 
         public bool OnUpdateEditSelectAllCells()
         {
-            bool retVal = false;
-
-            return (retVal);
+            return false;
         }
 
         public void OnEditUndo()
@@ -142,9 +130,7 @@ namespace FlowGrid.View
 
         public bool OnUpdateEditUndo()
         {
-            bool retVal = false;
-
-            return (retVal);
+            return false;
         }
 
         public void OnEditRedo()
@@ -153,9 +139,7 @@ namespace FlowGrid.View
 
         public bool OnUpdateEditRedo()
         {
-            bool retVal = false;
-
-            return (retVal);
+            return false;
         }
 
         public void OnNextPane()
