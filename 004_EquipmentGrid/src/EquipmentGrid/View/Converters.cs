@@ -47,9 +47,9 @@ namespace EquipmentGrid.Model
         return null;
       }
 
-      // Failure type 21 is the only one that gets the combo style for this parameter; every other
-      // type gets the normal style.
-      if (21 == record.FailureTypeInt) {
+      // The distribution-table failure type is the only one that gets the combo style for this
+      // parameter; every other type gets the normal style.
+      if ((int)FailureMode.FailureType.eFailDistributionTable == record.FailureTypeInt) {
         return presenter.TryFindResource("CDFComboStyle") as Style;
       }
 
