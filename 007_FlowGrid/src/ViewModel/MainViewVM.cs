@@ -698,7 +698,7 @@ namespace FlowGrid.ViewModel
 
 					// apply percentage mode
 					prod.PercentageMode = this._bPercentageMode 
-						&& (3 != prod.TableIdentifier) && !(4 == prod.TableIdentifier);
+						&& ((int)FlowProductVM.CapTableID.eSecondaryCap != prod.TableIdentifier) && !((int)FlowProductVM.CapTableID.eTertiaryCap == prod.TableIdentifier);
 
 				}
 
