@@ -1179,12 +1179,11 @@ namespace FlowGrid.ViewModel
         #region HELPER METHODS
 
         /// <summary>
-        /// Compares the value against 0, which is eLiquid; every other value, not only eGas, yields
-        /// "Gas".
+        /// Compares the value against eLiquid; every other value, not only eGas, yields "Gas".
         /// </summary>
         public static string GetPhaseName(PhaseType phaseType)
         {
-            return phaseType == 0 ? "Liquid" : "Gas";
+            return phaseType == PhaseType.eLiquid ? "Liquid" : "Gas";
         }
 
         /// <summary>

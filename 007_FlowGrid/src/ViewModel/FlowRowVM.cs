@@ -202,7 +202,7 @@ namespace FlowGrid.ViewModel
 				// TARO rows start at each branch column's node capacity; other families start at
 				// zero.
 				vmVal.Value = this.IsTaro ? bc.NodeCapacity : 0.0;
-				vmVal.StatusInt = 0;
+				vmVal.StatusInt = (int)BranchValVM.ValueStatus.eValue;
 
 				BranchVals.Add(vmVal);
 				
