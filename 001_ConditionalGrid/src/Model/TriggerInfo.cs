@@ -128,9 +128,9 @@ namespace ConditionalGrid.Model {
 			string logicState = this.LogicStateString;
 			// Example: "Any 2 of (3 triggers)", and "All (1 trigger)" for a single trigger; zero
 			// takes the plural.
-			string numtriggers = numTriggers != 1 ? "s" : "";
+			string pluralSuffix = numTriggers != 1 ? "s" : "";
 			//	We do NOT want color markup in the title...
-			return $"{logicState} ({numTriggers.ToString()} trigger{numtriggers})";
+			return $"{logicState} ({numTriggers.ToString()} trigger{pluralSuffix})";
 		}
 
 		//	 Load from XML stream...
