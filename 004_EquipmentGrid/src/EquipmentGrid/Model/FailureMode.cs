@@ -1639,10 +1639,10 @@ namespace EquipmentGrid.Model {
       if((bCheckAll || (CapLossEqnProperty == strColumnName))) {
         // The equation may contain only digits, the letters r and t, plus, minus, comma, period
         // and space; every other character is listed in the message in order, duplicates included.
-        const string pwCapLossRep = "0123456789rt+-,. ";
+        const string kstrCapLossEqnValidChars = "0123456789rt+-,. ";
         string strInvalidChars = "";
         for(int i = 0; i < m_strCapLossEqn.Length; i++) {
-          if(-1 == pwCapLossRep.IndexOf(m_strCapLossEqn[i])) {
+          if(-1 == kstrCapLossEqnValidChars.IndexOf(m_strCapLossEqn[i])) {
             strInvalidChars += m_strCapLossEqn[i];
           }
         }
