@@ -852,8 +852,7 @@ namespace ConditionalGrid.View {
 
         protected void SaveUserCustomizations() {
             try {
-                string strCustomizations = m_grid.SaveCustomizations();
-                ViewModel.UserCustomizationsXML = strCustomizations;
+                ViewModel.UserCustomizationsXML = m_grid.SaveCustomizations();
             } catch (Exception ex) {
                 Trace.WriteLine(ex.Message + ex.StackTrace);
             }

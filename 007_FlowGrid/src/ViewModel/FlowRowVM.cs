@@ -167,9 +167,7 @@ namespace FlowGrid.ViewModel
 		/// </summary>
 		public FlowRowVM()
 		{
-			var msg = "Default constuctor";
-
-			System.Windows.MessageBox.Show(msg);
+			System.Windows.MessageBox.Show("Default constuctor");
 		}
 
 		public FlowRowVM(FlowGridCtrl ownerCtrl, FlowProductVM ownerCollection, XmlNode nodeRow, bool bIsNewRow)
