@@ -161,7 +161,7 @@ namespace EquipmentGrid.Model
                 xdoc.AppendChild(xdoc.CreateXmlDeclaration("1.0", null, null));
                 // The overload adds attributes to the node it is given, so the element must be
                 // created before calling it.
-                cdnDT = (XmlNode)xdoc.CreateElement(DESCDATA_DISTRIBUTIONTABLE);
+                cdnDT = xdoc.CreateElement(DESCDATA_DISTRIBUTIONTABLE);
                 SaveToXML(ref cdnDT);                
                 xdoc.AppendChild(cdnDT);
                 strXML = XMLUtils.GetXMLFromDocument(xdoc, false, false);

@@ -377,7 +377,7 @@ namespace EquipmentGrid.Model
 
                     // Reloads the whole descriptor onto this same instance, so bindings see
                     // individual property changes and the list entry stays the same object.
-                    LoadFromXML((XmlNode)xmlDoc.DocumentElement);
+                    LoadFromXML(xmlDoc.DocumentElement);
                 }
             }
             catch (Exception ex)
