@@ -106,11 +106,11 @@ namespace FlowGrid.View
             return false;
         }
 
-        public void OnEditSelectAllFMs()
+        public void OnEditSelectAllRows()
         {
         }
 
-        public bool OnUpdateEditSelectAllFMs()
+        public bool OnUpdateEditSelectAllRows()
         {
             return false;
         }
