@@ -1778,8 +1778,8 @@ namespace FlowGrid.ViewModel
                 _bSuspendGUICalcNormalMaxCapTables = true;
                 InBulkUpdateOperation = true;
 
-                listDelete.ForEach(fm => {
-                    DeleteFlowRowVM(fm, false);
+                listDelete.ForEach(row => {
+                    DeleteFlowRowVM(row, false);
                 });
 
                 // The flags are cleared before the two triggers run, although the triggers also
