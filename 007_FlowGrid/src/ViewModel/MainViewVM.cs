@@ -269,15 +269,15 @@ namespace FlowGrid.ViewModel
 				TabItemEx tabItem = _productsTabsCollection.FirstOrDefault(t => ((t.Header as string) == value.ProductName));
 				if (tabItem != null)
 				{
-					var prodUpdateSPD = _productsCollection.FirstOrDefault(p => p.ProductName == value.ProductName);
-					if (prodUpdateSPD != null)
+					var prodSelected = _productsCollection.FirstOrDefault(p => p.ProductName == value.ProductName);
+					if (prodSelected != null)
 					{
 						// Combined tables are recalculated on selection so they reflect edits made
 						// in the source products.
-						if (FlowProductVM.CapTableID.eNormalCapPhaseOne == prodUpdateSPD.TableID
-							|| FlowProductVM.CapTableID.eNormalCapPhaseTwo == prodUpdateSPD.TableID)
+						if (FlowProductVM.CapTableID.eNormalCapPhaseOne == prodSelected.TableID
+							|| FlowProductVM.CapTableID.eNormalCapPhaseTwo == prodSelected.TableID)
 						{
-							prodUpdateSPD.CalculateCombinedProductTable();
+							prodSelected.CalculateCombinedProductTable();
 						}
 					}
 
