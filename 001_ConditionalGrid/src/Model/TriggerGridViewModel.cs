@@ -388,11 +388,11 @@ namespace ConditionalGrid.Model
                 MessageBox.Show(err.Message, ConditionalGridCtrl.ProductName);
             }
         }
-        public void CreateTriggerSet(HierItem ConditionalElement)
+        public void CreateTriggerSet(HierItem conditionalEvent)
         {
             try
             {
-                m_ownerCtrl.CreateTriggerSet(ConditionalElement);
+                m_ownerCtrl.CreateTriggerSet(conditionalEvent);
             }
             catch (System.Exception err)
             {
