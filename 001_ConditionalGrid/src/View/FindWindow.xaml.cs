@@ -13,7 +13,7 @@ namespace ConditionalGrid.View {
 
             // Waits for SourceInitialized because the native window handle exists only from that
             // event onward.
-            SourceInitialized += (x, y) => {
+            SourceInitialized += (sender, e) => {
                 Win32.HideMinimizeAndMaximizeButtons(this);
             };
         }

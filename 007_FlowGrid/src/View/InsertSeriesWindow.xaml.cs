@@ -13,7 +13,7 @@ namespace FlowGrid.View
             InitializeComponent();
             // The window handle only exists once SourceInitialized fires, so the title-bar buttons
             // can't be removed in the constructor itself.
-            SourceInitialized += (x, y) => Win32.HideMinimizeAndMaximizeButtons(this);
+            SourceInitialized += (sender, e) => Win32.HideMinimizeAndMaximizeButtons(this);
         }
     }
 }
