@@ -843,7 +843,7 @@ namespace DeliveryScheduleCtrl
                 // reassigned in InitializeLayout and the paste fills columns in the order they
                 // appear.
                 curCol = (null != cell) ? cell.Column.Header.VisiblePosition : 0;
-                columnCount = m_grid.DisplayLayout.Bands[(int)0].Columns.Count;
+                columnCount = m_grid.DisplayLayout.Bands[0].Columns.Count;
 
                 curRow = (null != cell) ? cell.Row.Index : 0;
                 lastRow = m_grid.Rows.Count;
@@ -871,7 +871,7 @@ namespace DeliveryScheduleCtrl
                 // the active cell at visible position 12, there is room for 3, so a first
                 // clipboard row with 4 tab-separated fields is refused. Only the first row is
                 // checked.
-                if (aryRows[(int)0].Split("\t".ToCharArray()).Length > Math.Abs(curCol - columnCount))
+                if (aryRows[0].Split("\t".ToCharArray()).Length > Math.Abs(curCol - columnCount))
                 {
                     throw new Exception("There are too many columns in the data to paste onto the grid at this column.");
                 }
@@ -995,23 +995,23 @@ namespace DeliveryScheduleCtrl
                     }
                 }
                 // Set grid position
-                m_grid.DisplayLayout.Bands[(int)0].Columns["Supplier"].Header.VisiblePosition = 0;
+                m_grid.DisplayLayout.Bands[0].Columns["Supplier"].Header.VisiblePosition = 0;
                 // Fixes the left-to-right order of the columns; OnEditPaste measures the room for
                 // pasting from these visible positions.
-                m_grid.DisplayLayout.Bands[(int)0].Columns["Customer"].Header.VisiblePosition = 1;
-                m_grid.DisplayLayout.Bands[(int)0].Columns["Fleet"].Header.VisiblePosition = 2;
-                m_grid.DisplayLayout.Bands[(int)0].Columns["LoadDock"].Header.VisiblePosition = 3;
-                m_grid.DisplayLayout.Bands[(int)0].Columns["UnloadDock"].Header.VisiblePosition = 4;
-                m_grid.DisplayLayout.Bands[(int)0].Columns["OutboundRoute"].Header.VisiblePosition = 5;
-                m_grid.DisplayLayout.Bands[(int)0].Columns["InboundRoute"].Header.VisiblePosition = 6;
-                m_grid.DisplayLayout.Bands[(int)0].Columns["EarliestArriveSupplier"].Header.VisiblePosition = 7;
-                m_grid.DisplayLayout.Bands[(int)0].Columns["LatestArriveSupplier"].Header.VisiblePosition = 8;
-                m_grid.DisplayLayout.Bands[(int)0].Columns["EarliestArriveCustomer"].Header.VisiblePosition = 9;
-                m_grid.DisplayLayout.Bands[(int)0].Columns["LatestArriveCustomer"].Header.VisiblePosition = 10;
-                m_grid.DisplayLayout.Bands[(int)0].Columns["UnloadWindowInHours"].Header.VisiblePosition = 11;
-                m_grid.DisplayLayout.Bands[(int)0].Columns["ExpectedCargoSize"].Header.VisiblePosition = 12;
-                m_grid.DisplayLayout.Bands[(int)0].Columns["LostCargoTank"].Header.VisiblePosition = 13;
-                m_grid.DisplayLayout.Bands[(int)0].Columns["CargoAcceptancePolicyString"].Header.VisiblePosition = 14;
+                m_grid.DisplayLayout.Bands[0].Columns["Customer"].Header.VisiblePosition = 1;
+                m_grid.DisplayLayout.Bands[0].Columns["Fleet"].Header.VisiblePosition = 2;
+                m_grid.DisplayLayout.Bands[0].Columns["LoadDock"].Header.VisiblePosition = 3;
+                m_grid.DisplayLayout.Bands[0].Columns["UnloadDock"].Header.VisiblePosition = 4;
+                m_grid.DisplayLayout.Bands[0].Columns["OutboundRoute"].Header.VisiblePosition = 5;
+                m_grid.DisplayLayout.Bands[0].Columns["InboundRoute"].Header.VisiblePosition = 6;
+                m_grid.DisplayLayout.Bands[0].Columns["EarliestArriveSupplier"].Header.VisiblePosition = 7;
+                m_grid.DisplayLayout.Bands[0].Columns["LatestArriveSupplier"].Header.VisiblePosition = 8;
+                m_grid.DisplayLayout.Bands[0].Columns["EarliestArriveCustomer"].Header.VisiblePosition = 9;
+                m_grid.DisplayLayout.Bands[0].Columns["LatestArriveCustomer"].Header.VisiblePosition = 10;
+                m_grid.DisplayLayout.Bands[0].Columns["UnloadWindowInHours"].Header.VisiblePosition = 11;
+                m_grid.DisplayLayout.Bands[0].Columns["ExpectedCargoSize"].Header.VisiblePosition = 12;
+                m_grid.DisplayLayout.Bands[0].Columns["LostCargoTank"].Header.VisiblePosition = 13;
+                m_grid.DisplayLayout.Bands[0].Columns["CargoAcceptancePolicyString"].Header.VisiblePosition = 14;
             }
             catch (System.Exception ex)
             {
