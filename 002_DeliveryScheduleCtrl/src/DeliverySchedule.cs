@@ -1079,8 +1079,7 @@ namespace DeliveryScheduleCtrl
                         // The control hands out the tag for the new policy. Without a control the
                         // dialog result is dropped and the row keeps the "create entry" policy it
                         // matched.
-                        int nTag = DeliveryScheduleCtrl.Ctrl.OnUpdateCargoAcceptancePolicy(m_cargoAcceptancePolicy, DeliveryScheduleCtrl.UpdateCargoAcceptancePolicyEventArgs.ActionType.eCreating);
-                        m_cargoAcceptancePolicy.Tag = nTag;
+                        m_cargoAcceptancePolicy.Tag = DeliveryScheduleCtrl.Ctrl.OnUpdateCargoAcceptancePolicy(m_cargoAcceptancePolicy, DeliveryScheduleCtrl.UpdateCargoAcceptancePolicyEventArgs.ActionType.eCreating);
                         // The new policy is added to the shared list so later rows can match it by
                         // description.
                         m_ownerCollection.CargoAcceptancePolicies.Add(m_cargoAcceptancePolicy);

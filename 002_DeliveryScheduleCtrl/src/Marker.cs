@@ -199,8 +199,7 @@ namespace DeliveryScheduleCtrl {
         /// </summary>
         public void FireValueChangedEvent() {
             if (m_TrackBar != null) {
-                MultiTrackBarValueChangedEventArgs oE = new MultiTrackBarValueChangedEventArgs(m_nMarkerIndex, m_nValue);
-                m_TrackBar.OnValueChanged(oE);
+                m_TrackBar.OnValueChanged(new MultiTrackBarValueChangedEventArgs(m_nMarkerIndex, m_nValue));
             }
         }
         /// <summary>
