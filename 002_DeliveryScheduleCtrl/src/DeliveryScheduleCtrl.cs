@@ -614,15 +614,15 @@ namespace DeliveryScheduleCtrl
         public int OnUpdateCargoAcceptancePolicy(CargoAcceptancePolicy policy, UpdateCargoAcceptancePolicyEventArgs.ActionType action)
         {
             int tag = 0; // Used to get info back from app
-            UpdateCargoAcceptancePolicyEventArgs ue = null;
+            UpdateCargoAcceptancePolicyEventArgs eventArgs = null;
 
             try
             {
                 if (UpdateCargoAcceptancePolicyEvent != null)
                 {
-                    ue = new UpdateCargoAcceptancePolicyEventArgs(policy.SaveToXML(), action);
-                    UpdateCargoAcceptancePolicyEvent(this, ref ue);
-                    tag = ue.Tag;
+                    eventArgs = new UpdateCargoAcceptancePolicyEventArgs(policy.SaveToXML(), action);
+                    UpdateCargoAcceptancePolicyEvent(this, ref eventArgs);
+                    tag = eventArgs.Tag;
                 }
             }
             catch (System.Exception ex)
@@ -812,7 +812,7 @@ namespace DeliveryScheduleCtrl
             string[] aryRows;
             UltraGridCell cell = null;
             UltraGridColumn column = null;
-            DataObject IData;
+            DataObject dataObject;
 
             try
             {
@@ -820,9 +820,9 @@ namespace DeliveryScheduleCtrl
                 // because the paste has to run on a live grid.
                 m_grid.BeginUpdate();
 
-                IData = Clipboard.GetDataObject() as DataObject;
+                dataObject = Clipboard.GetDataObject() as DataObject;
 
-                if (!IData.GetDataPresent(DataFormats.Text))
+                if (!dataObject.GetDataPresent(DataFormats.Text))
                 {
                     throw new Exception("The grid does not recognize this format so this operation has been cancelled.");
                 }
@@ -830,7 +830,7 @@ namespace DeliveryScheduleCtrl
 
                 // Reads the clipboard as plain text with automatic conversion on; tab-separated
                 // rows from a spreadsheet or from this grid's own copy look the same here.
-                strClpbrdData = (string)IData.GetData(DataFormats.Text, true);
+                strClpbrdData = (string)dataObject.GetData(DataFormats.Text, true);
 
                 if (strClpbrdData.Length == 0)
                 {
