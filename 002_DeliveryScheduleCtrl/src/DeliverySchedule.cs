@@ -857,7 +857,7 @@ namespace DeliveryScheduleCtrl
                 // A row with a customer already entered is left alone.
                 if (m_tagCustomer == 0 && string.IsNullOrEmpty(m_strCustomer))
                 {
-                    //CR - 234 : Firstly, look for the Customer with same supplier entered in the last row.
+                    // Firstly, look for the Customer with same supplier entered in the last row.
 
                     DeliverySchedule d = null;
 
@@ -913,7 +913,7 @@ namespace DeliveryScheduleCtrl
                         m_cargoAcceptancePolicy = d.CargoAcceptancePolicyProp;
                         m_strCargoAcceptancePolicy = d.CargoAcceptancePolicyString;
                     }
-                    //CR-234: Customer same as supplier entered in the last row couldn't be found.
+                    // Customer same as supplier entered in the last row couldn't be found.
                     //Populate the fields with the Customer in the supplier's custmer collection.
                     
                     else if(m_supplier != null && m_supplier.Customers.Count > 0)
@@ -1278,7 +1278,6 @@ namespace DeliveryScheduleCtrl
         /// </summary>
         public static string ValidateLoadingWindow(DateTime? dtEarly, DateTime? dtLate, string client)
         {
-            /*CR-171 modifications by Sep, 2012 BEGIN*/
             string strErrorText = "";
             if (dtEarly.HasValue && dtLate.HasValue)
             {
@@ -1296,7 +1295,6 @@ namespace DeliveryScheduleCtrl
             }
 
             return strErrorText;
-            /*CR-171 modifications by Sep, 2012 END*/
         }
 
 
