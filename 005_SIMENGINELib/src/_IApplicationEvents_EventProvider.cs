@@ -58,12 +58,10 @@ namespace SIMENGINELib
         //---------------------------------
         private void Init()
         {
-            IConnectionPoint tempConnectionPoint = null;
             // The bytes form the identifier of the outgoing event interface that the engine
             // sources, and FindConnectionPoint looks up the point for that interface.
             Guid tempGUID = new Guid(new Byte[] {0x32,0xD0,0x54,0xA7,0xAE,0xF5,0x31,0x4D,0xB5,0xA9,0xF6,0xC2,0x20,0xC9,0xA5,0xEE});
-            m_ConnectionPointContainer.FindConnectionPoint(ref tempGUID, out tempConnectionPoint);
-            m_ConnectionPoint = (IConnectionPoint)tempConnectionPoint;
+            m_ConnectionPointContainer.FindConnectionPoint(ref tempGUID, out m_ConnectionPoint);
             // A new list is created each time Init runs, because the last remove sets the list
             // back to null.
             m_aEventSinkHelpers = new ArrayList();
