@@ -51,43 +51,43 @@ namespace SIMENGINELib
         /// Callbacks arrive from the engine through COM, so each one checks its delegate for null
         /// first; without the check, an event with no subscriber would throw back into the engine.
         /// </summary>
-        public void SimulatorFinished(string a)
+        public void SimulatorFinished(string strRef)
         {
             if (m_SimulatorFinishedDelegate != null)
             {
                 // Every handler chained on the delegate runs in subscription order, and an
                 // exception from one of them stops the rest and propagates to the COM caller.
-                this.m_SimulatorFinishedDelegate(a);
+                this.m_SimulatorFinishedDelegate(strRef);
                 return;
             }
             return;
         }
 
-        public void SimulatorWarning(string a, string b)
+        public void SimulatorWarning(string strRef, string strWarning)
         {
             if (m_SimulatorWarningDelegate != null)
             {
-                this.m_SimulatorWarningDelegate(a, b);
+                this.m_SimulatorWarningDelegate(strRef, strWarning);
                 return;
             }
             return;
         }
 
-        public void SimulatorCount(string a, int b)
+        public void SimulatorCount(string strRef, int nCount)
         {
             if (m_SimulatorCountDelegate != null)
             {
-                this.m_SimulatorCountDelegate(a, b);
+                this.m_SimulatorCountDelegate(strRef, nCount);
                 return;
             }
             return;
         }
 
-        public void SimulatorEfficiency(string a, string b)
+        public void SimulatorEfficiency(string strRef, string strEfficiency)
         {
             if (m_SimulatorEfficiencyDelegate != null)
             {
-                this.m_SimulatorEfficiencyDelegate(a, b);
+                this.m_SimulatorEfficiencyDelegate(strRef, strEfficiency);
                 return;
             }
             return;
@@ -97,51 +97,51 @@ namespace SIMENGINELib
         /// The two integers are passed through exactly as the engine sends them; nothing here
         /// checks their range.
         /// </summary>
-        public void EventAndPLCallback(int a, int b)
+        public void EventAndPLCallback(int nEventNum, int nPercentage)
         {
             if (m_EventAndPLCallbackDelegate != null)
             {
-                this.m_EventAndPLCallbackDelegate(a, b);
+                this.m_EventAndPLCallbackDelegate(nEventNum, nPercentage);
                 return;
             }
             return;
         }
 
-        public void PhaseCallback(int a)
+        public void PhaseCallback(int nPhase)
         {
             if (m_PhaseCallbackDelegate != null)
             {
-                this.m_PhaseCallbackDelegate(a);
+                this.m_PhaseCallbackDelegate(nPhase);
                 return;
             }
             return;
         }
 
-        public void InputScanCallback(string a)
+        public void InputScanCallback(string strScan)
         {
             if (m_InputScanCallbackDelegate != null)
             {
-                this.m_InputScanCallbackDelegate(a);
+                this.m_InputScanCallbackDelegate(strScan);
                 return;
             }
             return;
         }
 
-        public void RecordAndPCCallback(int a, int b)
+        public void RecordAndPCCallback(int nRecordNum, int nPercentage)
         {
             if (m_RecordAndPCCallbackDelegate != null)
             {
-                this.m_RecordAndPCCallbackDelegate(a, b);
+                this.m_RecordAndPCCallbackDelegate(nRecordNum, nPercentage);
                 return;
             }
             return;
         }
 
-        public void ExtensibleInfoCallback(string a, string b, string c)
+        public void ExtensibleInfoCallback(string strInfo, string strParam1, string strParam2)
         {
             if (m_ExtensibleInfoCallbackDelegate != null)
             {
-                this.m_ExtensibleInfoCallbackDelegate(a, b, c);
+                this.m_ExtensibleInfoCallbackDelegate(strInfo, strParam1, strParam2);
                 return;
             }
             return;
