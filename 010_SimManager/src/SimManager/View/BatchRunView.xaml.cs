@@ -52,19 +52,19 @@ namespace SimManager.View
 		private void BatchRunView_DataContextChanged( object sender, DependencyPropertyChangedEventArgs e )
 		{
 			//	if the data context is null, we're done
-			BatchRunViewModel _bobj = this.DataContext as BatchRunViewModel;
-			if( _bobj == null)
+			BatchRunViewModel _vm = this.DataContext as BatchRunViewModel;
+			if( _vm == null)
 			{
 				return;
 			}
 			// The chart is only handed over when the data context changes, so a view model set
 			// before InitializeComponent would miss it; here the constructor wires this after
 			// InitializeComponent.
-			GraphRunningEfficiency _gre = _chartUC.Chart;
+			GraphRunningEfficiency _chart = _chartUC.Chart;
 			//	if we got a non-null view model and a non-null chart, hand the chart to the view model
-			if( _bobj != null && _gre != null)
+			if( _vm != null && _chart != null)
 			{
-				_bobj.RunningEfficiencyChart = _gre;
+				_vm.RunningEfficiencyChart = _chart;
 			}
 		} ///	end	BatchRunView_DataContextChanged()
 	} ///	end	partial class BatchRunView

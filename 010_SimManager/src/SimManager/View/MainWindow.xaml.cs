@@ -48,7 +48,7 @@ namespace SimManager.View
 		protected void TestZipping()
 		{
 			string _archivepath = "";
-			ArchiveWriter _faw = new ZipLib.ArchiveWriter();
+			ArchiveWriter _writer = new ZipLib.ArchiveWriter();
 			try
 			{
 				_archivepath = System.IO.Path.GetTempFileName();
@@ -56,7 +56,7 @@ namespace SimManager.View
 				// starts from a fresh path.
 				Utils.DeleteFile( _archivepath );
 
-				_faw.Open( _archivepath, 6 );
+				_writer.Open( _archivepath, 6 );
 
 				// hardcoded test
 				List<string> lstrFiles = new List<string>();
@@ -64,20 +64,20 @@ namespace SimManager.View
 				lstrFiles.Add( @"C:\Test\Refinery\Merge\ZipTest\2012 11 28 3xLTG 40% RAM 05 20LimitedCycles.jrf" );
 
 				int i = 1;
-				foreach( string _strm in lstrFiles )
+				foreach( string _strFile in lstrFiles )
 				{
-					if( !System.IO.File.Exists( _strm ) )
+					if( !System.IO.File.Exists( _strFile ) )
 					{
 						// skip files that don't exist
 						continue;
 					}
 					// Counter only advances for files that exist, e.g. two present files become
 					// "name 1.jrf" and "name 2.jrf".
-					var _arcname = string.Format( "{0} {1}.jrf", System.IO.Path.GetFileNameWithoutExtension( _strm ), i++.ToString() );
-					_faw.Add( _strm, _arcname );
+					var _arcname = string.Format( "{0} {1}.jrf", System.IO.Path.GetFileNameWithoutExtension( _strFile ), i++.ToString() );
+					_writer.Add( _strFile, _arcname );
 				}
 
-				_faw.Close();
+				_writer.Close();
 			}
 			catch( Exception ex )
 			{
