@@ -765,7 +765,7 @@ namespace SimManager.ViewModel
       BatchEntryManager.WriteMasterLogMessage("DoManifestBasedBatchRunBackgroundWorker - Task.Factory.StartNew(PerformMerge, _tokenCancellation)....");
       StatusText = "Preparing for results merge...";
 
-      string strTempJRFTempBackup = "";
+      string strTempStubDbBackup = "";
       // When some runs failed, the working stub database is copied to a temp file before the
       // merge, because the merge's conversion step uses the working path and the copy is needed
       // afterwards to build the .jerr output from a failed run.
@@ -773,11 +773,11 @@ namespace SimManager.ViewModel
       {
 				try
 				{
-          strTempJRFTempBackup = Path.GetTempFileName();
+          strTempStubDbBackup = Path.GetTempFileName();
           BatchEntryManager.WriteMasterLogMessage("*************************************************************************************************************************");
           BatchEntryManager.WriteMasterLogMessage(string.Format("DoManifestBasedBatchRunBackgroundWorker - FAILURES IN AT LEAST ONE OF THE RUNS.  Backup stub db... {0} -> {1}",
-            _batchEntryManager.DatabaseResultsWorkingPath, strTempJRFTempBackup));
-          File.Copy(_batchEntryManager.DatabaseResultsWorkingPath, strTempJRFTempBackup, true);
+            _batchEntryManager.DatabaseResultsWorkingPath, strTempStubDbBackup));
+          File.Copy(_batchEntryManager.DatabaseResultsWorkingPath, strTempStubDbBackup, true);
           BatchEntryManager.WriteMasterLogMessage("DoManifestBasedBatchRunBackgroundWorker - Copy Successful");
           BatchEntryManager.WriteMasterLogMessage("*************************************************************************************************************************");
         }
@@ -793,19 +793,19 @@ namespace SimManager.ViewModel
       BatchEntryManager.WriteMasterLogMessage("DoManifestBasedBatchRunBackgroundWorker - Task.Factory.StartNew(PerformMerge, _tokenCancellation) complete....");
 
       // Step 2.  Perform jrf merge and conversion, but only if if all jrf's are ok.
-      if (!_batchEntryManager.AllRunsCompletedSuccessfully && File.Exists(strTempJRFTempBackup))
+      if (!_batchEntryManager.AllRunsCompletedSuccessfully && File.Exists(strTempStubDbBackup))
       {
         BatchEntryManager.WriteMasterLogMessage("DoManifestBasedBatchRunBackgroundWorker - Not all runs were successful - in order to generate .jerr file determine if we can find any JRF results for any failed runs.");
         // Only the first failed entry that still has a destination JRF is converted; its purpose
         // is to produce the error file, and the database it writes is deleted straight after.
-        BatchEntry BatchEntry = _batchEntryManager.GetEntries().FirstOrDefault(e => e.InErrorState && e.DestinationJRFFileExists);
-        if (BatchEntry != null)
+        BatchEntry batchEntry = _batchEntryManager.GetEntries().FirstOrDefault(e => e.InErrorState && e.DestinationJRFFileExists);
+        if (batchEntry != null)
         {
           BatchEntryManager.WriteMasterLogMessage(string.Format("DoManifestBasedBatchRunBackgroundWorker - We have located a failed batchEntry with jrf data, attempting conversion to Db in order to generate .jerr file -> Entry {0} - {1}.",
-            BatchEntry.EntryNumber, BatchEntry.DestinationJRFPath));
-          ConvertJRFIntoDatabaseResultsWithSimResultsInterpreter(BatchEntry, _batchEntryManager.DatabaseResultsPath, strTempJRFTempBackup, BatchEntry.DestinationJRFPath);
+            batchEntry.EntryNumber, batchEntry.DestinationJRFPath));
+          ConvertJRFIntoDatabaseResultsWithSimResultsInterpreter(batchEntry, _batchEntryManager.DatabaseResultsPath, strTempStubDbBackup, batchEntry.DestinationJRFPath);
           Utils.DeleteFile(_batchEntryManager.DatabaseResultsPath);
-          Utils.DeleteFile(strTempJRFTempBackup);
+          Utils.DeleteFile(strTempStubDbBackup);
         }
         else
           BatchEntryManager.WriteMasterLogMessage("DoManifestBasedBatchRunBackgroundWorker - No failed runs had any JRF data to process.");
@@ -901,7 +901,7 @@ namespace SimManager.ViewModel
     protected string ZipFullResultsJRFFile(string localRawJrfPath)
     {
       string zippedPath = "";
-      ZipLib.ArchiveWriter z = new ZipLib.ArchiveWriter();
+      ZipLib.ArchiveWriter archiveWriter = new ZipLib.ArchiveWriter();
       try
       {
         if (!File.Exists(localRawJrfPath))
@@ -924,14 +924,14 @@ namespace SimManager.ViewModel
         BatchEntryManager.WriteMasterLogMessage(string.Format("ZipFullResultsJRFFile - '{0}' to path ''", localRawJrfPath));
         Utils.DeleteFile(zippedPath);
         // The zip is created with compression level 6.
-        z.Open(zippedPath, 6);
+        archiveWriter.Open(zippedPath, 6);
         try
         {
-          z.Add(localRawJrfPath, Path.GetFileName(localRawJrfPath));
+          archiveWriter.Add(localRawJrfPath, Path.GetFileName(localRawJrfPath));
         }
         finally
         {
-          z.Close();
+          archiveWriter.Close();
         }
 
         BatchEntryManager.WriteMasterLogMessage(string.Format("ZipFullResultsJRFFile - Local zip created '{0}'", zippedPath));
@@ -971,13 +971,13 @@ namespace SimManager.ViewModel
     protected void ZipJRFs()
     {
       string strTempZipFile = "";
-      ZipLib.ArchiveWriter z = new ZipLib.ArchiveWriter();
+      ZipLib.ArchiveWriter archiveWriter = new ZipLib.ArchiveWriter();
       try
       {
         strTempZipFile = Path.GetTempFileName();
         BatchEntryManager.WriteMasterLogMessage(string.Format("ZipJRFs - to path '{0}", strTempZipFile));
         Utils.DeleteFile(strTempZipFile);
-        z.Open(strTempZipFile, 6);
+        archiveWriter.Open(strTempZipFile, 6);
         foreach (BatchEntry batchEntry in _batchEntryManager.GetEntries())
         {
           if (File.Exists(batchEntry.DestinationJRFPath))
@@ -986,10 +986,10 @@ namespace SimManager.ViewModel
             // "name 101-150.jrf".
             int nLifeMax = batchEntry.Initsc + batchEntry.NumCycles - 1;
             string strArchiveFilename = string.Format("{0} {1}-{2}.jrf", Path.GetFileNameWithoutExtension(batchEntry.DestinationJRFPath), batchEntry.Initsc.ToString(), nLifeMax.ToString());
-            z.Add(batchEntry.DestinationJRFPath, strArchiveFilename);
+            archiveWriter.Add(batchEntry.DestinationJRFPath, strArchiveFilename);
           }
         }
-        z.Close();
+        archiveWriter.Close();
 
         BatchEntryManager.WriteMasterLogMessage("ZipJRFs - Completed");
       }
@@ -1065,13 +1065,13 @@ namespace SimManager.ViewModel
         else
           StatusText = "Merging results files from successful runs...";
 
-        foreach (BatchEntry BatchEntry in _batchEntryManager.GetEntries())
+        foreach (BatchEntry batchEntry in _batchEntryManager.GetEntries())
         {
-          BatchEntryManager.WriteSlaveLogMessage(BatchEntry, string.Format("PerformMerge batchEntry - {0}", BatchEntry.Status.ToString()));
+          BatchEntryManager.WriteSlaveLogMessage(batchEntry, string.Format("PerformMerge batchEntry - {0}", batchEntry.Status.ToString()));
           // Only entries that reached HaveJRF in ProcessJRF and still have their file on disk go
           // into the merge manifest.
-          if (BatchEntry.Status == BatchEntry.StatusType.HaveJRF && File.Exists(BatchEntry.DestinationJRFPath))
-            strJrfList.Add(BatchEntry.DestinationJRFPath);
+          if (batchEntry.Status == BatchEntry.StatusType.HaveJRF && File.Exists(batchEntry.DestinationJRFPath))
+            strJrfList.Add(batchEntry.DestinationJRFPath);
         }
 
         // With no JRF to merge the merge is reported as failed, which stops the window from
@@ -1534,16 +1534,16 @@ namespace SimManager.ViewModel
 
     protected void ConvertJRFIntoBinaryResultsWithGUICmdLine(GUI32.AppFamilyIDCodes appFamily, string strJRFPath, string strStubPath, string strResultsPath)
     {
-      string strResultsInterpreterPath = "";
+      string strGUIModulePath = "";
       try
       {
         BatchEntryManager.WriteMasterLogMessage("ConvertJRFIntoFullResultsWithGUICmdLine - Starting(" + strJRFPath + "," + strStubPath + ", " + strResultsPath + ")");
         string strGUIModuleName = _batchEntryManager.GUIModuleName;
 
-        strResultsInterpreterPath = string.Format(@"{0}\{1}", Utils.GetApplicationDirectory(), strGUIModuleName);
-        if (!File.Exists(strResultsInterpreterPath))
+        strGUIModulePath = string.Format(@"{0}\{1}", Utils.GetApplicationDirectory(), strGUIModuleName);
+        if (!File.Exists(strGUIModulePath))
         {
-          string strExceptionMessage = string.Format("JRF conversion failed as '{0}' does not exist.", strResultsInterpreterPath);
+          string strExceptionMessage = string.Format("JRF conversion failed as '{0}' does not exist.", strGUIModulePath);
           BatchEntryManager.WriteMasterLogMessage(strExceptionMessage);
 					if (!_batchEntryManager.IntegrityTestMode)
 						_messageBoxService.ShowMessage(strExceptionMessage);
@@ -1552,7 +1552,7 @@ namespace SimManager.ViewModel
         {
           using (Process proc = new Process())
           {
-            proc.StartInfo.FileName = strResultsInterpreterPath;
+            proc.StartInfo.FileName = strGUIModulePath;
             proc.StartInfo.Arguments = string.Format(@"/JRFConversion ""{0}|{1}|{2}""", strJRFPath, strStubPath, strResultsPath);
             proc.Start();
             if (!proc.HasExited)
