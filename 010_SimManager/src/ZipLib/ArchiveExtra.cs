@@ -158,14 +158,11 @@ namespace ZipLib
                     writer.Write(m_lMagic.ToString());
                     writer.Write(m_lVersion.ToString());
 
-                    string strCreationDT = m_dtCreationTime.ToString(m_strTimeFormat);
-                    writer.Write(strCreationDT);
+                    writer.Write(m_dtCreationTime.ToString(m_strTimeFormat));
 
-                    string strLastAccessDT = m_dtLastAccessTime.ToString(m_strTimeFormat);
-                    writer.Write(strLastAccessDT);
+                    writer.Write(m_dtLastAccessTime.ToString(m_strTimeFormat));
 
-                    string strLastWriteDT = m_dtLastWriteTime.ToString(m_strTimeFormat);
-                    writer.Write(strLastWriteDT);
+                    writer.Write(m_dtLastWriteTime.ToString(m_strTimeFormat));
 
                     writer.Write(m_faAttributes.ToString());
                     writer.Flush();
