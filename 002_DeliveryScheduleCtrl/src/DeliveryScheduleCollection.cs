@@ -106,7 +106,7 @@ namespace DeliveryScheduleCtrl
             XmlDocument docXML = null;
             XmlNamespaceManager nsmgr = null;
             XmlNode xmlnodeRoot = null;
-            XmlNode xmlnodeSequences = null;
+            XmlNode xmlnodeDeliverySchedule = null;
             XmlNode xmlnodeJourneys = null;
             XmlNode xmlnodeSuppliers = null;
 
@@ -169,13 +169,13 @@ namespace DeliveryScheduleCtrl
                 LoadCargoAcceptancePoliciesFromXML(docXML);
 
                 //Delivery Schedule base level attributes
-                xmlnodeSequences = docXML.SelectSingleNode("//" + DESCDATA_DELIVERYPACKAGE + "/" + DESCDATA_DELIVERYSCHEDULECOLLECTION);
-                if (xmlnodeSequences != null)
+                xmlnodeDeliverySchedule = docXML.SelectSingleNode("//" + DESCDATA_DELIVERYPACKAGE + "/" + DESCDATA_DELIVERYSCHEDULECOLLECTION);
+                if (xmlnodeDeliverySchedule != null)
                 {
-                    XMLUtils.GetAttributeValue(xmlnodeSequences, "_DYNCREATE", ref m_strDyncreate, "");
-                    XMLUtils.GetAttributeValue(xmlnodeSequences, "DocTag", ref m_tag, 0);
-                    XMLUtils.GetAttributeValue(xmlnodeSequences, "IsStockObject", ref m_strStockObject, "");
-                    XMLUtils.GetAttributeValue(xmlnodeSequences, "ItemGUID", ref m_strItemGuid, "");
+                    XMLUtils.GetAttributeValue(xmlnodeDeliverySchedule, "_DYNCREATE", ref m_strDyncreate, "");
+                    XMLUtils.GetAttributeValue(xmlnodeDeliverySchedule, "DocTag", ref m_tag, 0);
+                    XMLUtils.GetAttributeValue(xmlnodeDeliverySchedule, "IsStockObject", ref m_strStockObject, "");
+                    XMLUtils.GetAttributeValue(xmlnodeDeliverySchedule, "ItemGUID", ref m_strItemGuid, "");
                 }
                 else
                 {
@@ -190,9 +190,9 @@ namespace DeliveryScheduleCtrl
                 {
                     // Each entry is created empty and then filled from its own node before it
                     // joins the list, so list-changed events see a loaded entry.
-                    DeliverySchedule sequence = new DeliverySchedule(false);
-                    sequence.LoadFromXML(xmlnodeEntry);
-                    this.Add(sequence);
+                    DeliverySchedule deliverySchedule = new DeliverySchedule(false);
+                    deliverySchedule.LoadFromXML(xmlnodeEntry);
+                    this.Add(deliverySchedule);
                 }
             }
             catch (System.Exception ex)
@@ -208,7 +208,7 @@ namespace DeliveryScheduleCtrl
 
             XmlDocument docXML = null;
             XmlNode xmlnodeDeliverySchedule = null;
-            XmlNode xmlnodeSequence = null;
+            XmlNode xmlnodeEntry = null;
             
             try
             {
@@ -224,14 +224,14 @@ namespace DeliveryScheduleCtrl
                 XMLUtils.SetAttributeValue(xmlnodeDeliverySchedule, "ItemGUID", m_strItemGuid);
                 docXML.AppendChild(xmlnodeDeliverySchedule);
 
-                //sequence(s)
-                foreach (DeliverySchedule sequence in this)
+                //entries
+                foreach (DeliverySchedule deliverySchedule in this)
                 {
-                    xmlnodeSequence = docXML.CreateElement("DeliveryScheduleEntry");
-                    if (xmlnodeSequence != null)
+                    xmlnodeEntry = docXML.CreateElement("DeliveryScheduleEntry");
+                    if (xmlnodeEntry != null)
                     {
-                        sequence.SaveToXML(ref xmlnodeSequence);
-                        xmlnodeDeliverySchedule.AppendChild(xmlnodeSequence);
+                        deliverySchedule.SaveToXML(ref xmlnodeEntry);
+                        xmlnodeDeliverySchedule.AppendChild(xmlnodeEntry);
                     }
                 }
 
