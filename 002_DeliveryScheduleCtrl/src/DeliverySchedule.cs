@@ -648,7 +648,7 @@ namespace DeliveryScheduleCtrl
                 XMLUtils.GetAttributeValue(node, DESCDATA_DELIVERYSCHEDULEENTRY_SUPPLIER, ref m_strSupplier, "");
 
                 // A tag of 0 means none was saved, so the tag lookup is skipped.
-                if (m_tagSupplier != 0)
+                if (m_tagSupplier != GUI32.kNULLTAG)
                 {
                     // Loading looks up by tag first, then by description. A tag found this way
                     // wins even when the saved name differs.
@@ -714,7 +714,7 @@ namespace DeliveryScheduleCtrl
                 XMLUtils.GetAttributeValue(node, DeliverySchedule.DESCDATA_DELIVERYSCHEDULEENTRY_INBOUNDROUTETAG, ref m_tagInboundRoute, 0);
                 XMLUtils.GetAttributeValue(node, DESCDATA_DELIVERYSCHEDULEENTRY_INBOUNDROUTE, ref m_strInboundRoute, "");
 
-                if (m_tagInboundRoute != 0)
+                if (m_tagInboundRoute != GUI32.kNULLTAG)
                 {
                     m_routeInbound = m_ownerCollection.Routes.Find(delegate(Route r) { return r.Tag.Equals(m_tagInboundRoute); });
                 }
@@ -732,7 +732,7 @@ namespace DeliveryScheduleCtrl
                 XMLUtils.GetAttributeValue(node, DeliverySchedule.DESCDATA_DELIVERYSCHEDULEENTRY_OUTBOUNDROUTETAG, ref m_tagOutboundRoute, 0);
                 XMLUtils.GetAttributeValue(node, DESCDATA_DELIVERYSCHEDULEENTRY_OUTBOUNDROUTE, ref m_strOutboundRoute, "");
 
-                if (m_tagOutboundRoute != 0)
+                if (m_tagOutboundRoute != GUI32.kNULLTAG)
                 {
                     m_routeOutbound = m_ownerCollection.Routes.Find(delegate(Route r) { return r.Tag.Equals(m_tagOutboundRoute); });
                 }
@@ -855,7 +855,7 @@ namespace DeliveryScheduleCtrl
             {
                 // Defaulting only fills a row whose customer is still empty in both tag and name.
                 // A row with a customer already entered is left alone.
-                if (m_tagCustomer == 0 && string.IsNullOrEmpty(m_strCustomer))
+                if (m_tagCustomer == GUI32.kNULLTAG && string.IsNullOrEmpty(m_strCustomer))
                 {
                     // Firstly, look for the Customer with same supplier entered in the last row.
 
@@ -927,7 +927,7 @@ namespace DeliveryScheduleCtrl
                             this.Customer = m_customer.Description;
 
                             // The first fleet is applied only when no fleet tag is set yet.
-                            if (m_customer.Fleets.Count > 0 && m_tagFleet == 0)
+                            if (m_customer.Fleets.Count > 0 && m_tagFleet == GUI32.kNULLTAG)
                             {
                                 m_fleet = m_customer.Fleets[0];
 
@@ -965,7 +965,7 @@ namespace DeliveryScheduleCtrl
 
             // if no supplier yet matched.... set this tag value to 0
             if (!bMatched)
-                m_tagSupplier = 0;
+                m_tagSupplier = GUI32.kNULLTAG;
 
             // when supplier column changes, always clear down the Customer and Lost Cargo Tank columns
             this.m_customer = null;
@@ -975,7 +975,7 @@ namespace DeliveryScheduleCtrl
             MatchLostCargoTankNameToObject();
 
             // This returns true only when the supplier resolved to an object with a non-zero tag.
-            return m_tagSupplier != 0;
+            return m_tagSupplier != GUI32.kNULLTAG;
         }
 
         public bool MatchCustomerNameToObject()
@@ -996,14 +996,14 @@ namespace DeliveryScheduleCtrl
 
             // if no customer yet matched.... set this tag value to 0
             if (!bMatched)
-                m_tagCustomer = 0;
+                m_tagCustomer = GUI32.kNULLTAG;
 
             // The fleet belongs to a customer, so it is cleared and rematched whenever the
             // customer changes. A customer change cascades to the fleet.
             m_fleet = null;
             MatchFleetNameToObject();
             
-            return m_tagCustomer != 0;
+            return m_tagCustomer != GUI32.kNULLTAG;
         }
 
         public bool MatchFleetNameToObject()
@@ -1023,9 +1023,9 @@ namespace DeliveryScheduleCtrl
 
             // if no fleet yet matched.... set this tag value to 0
             if (!bMatched)
-                m_tagFleet = 0;
+                m_tagFleet = GUI32.kNULLTAG;
 
-            return m_tagFleet != 0;
+            return m_tagFleet != GUI32.kNULLTAG;
         }
 
         public bool MatchLostCargoTankNameToObject()
@@ -1046,9 +1046,9 @@ namespace DeliveryScheduleCtrl
 
             // if no tank yet matched.... set this tag value to 0
             if (!bMatched)
-                m_tagLostCargoTank = 0;
+                m_tagLostCargoTank = GUI32.kNULLTAG;
 
-            return m_tagLostCargoTank != 0;
+            return m_tagLostCargoTank != GUI32.kNULLTAG;
         }
 
         public bool MatchCargoAcceptancePolicyToObject()
@@ -1061,7 +1061,7 @@ namespace DeliveryScheduleCtrl
             else
             {
                 // if no policy yet matched.... set this tag value to 0
-                m_tagCargoAcceptancePolicy = 0;
+                m_tagCargoAcceptancePolicy = GUI32.kNULLTAG;
             }
 
             // A policy whose entry type is eCreateEntry stands for creating a new policy, not for
@@ -1098,7 +1098,7 @@ namespace DeliveryScheduleCtrl
                 }
             }
 
-            return m_tagCargoAcceptancePolicy != 0;
+            return m_tagCargoAcceptancePolicy != GUI32.kNULLTAG;
         }
 
         public bool MatchOutboundRouteToObject()
@@ -1113,10 +1113,10 @@ namespace DeliveryScheduleCtrl
             else
             {
                 // if no route yet matched.... set this tag value to 0
-                m_tagOutboundRoute = 0;
+                m_tagOutboundRoute = GUI32.kNULLTAG;
             }
 
-            return m_tagOutboundRoute != 0;
+            return m_tagOutboundRoute != GUI32.kNULLTAG;
         }
 
         public bool MatchInboundRouteToObject()
@@ -1131,10 +1131,10 @@ namespace DeliveryScheduleCtrl
             else
             {
                 // if no route yet matched.... set this tag value to 0
-                m_tagInboundRoute = 0;
+                m_tagInboundRoute = GUI32.kNULLTAG;
             }
 
-            return m_tagInboundRoute != 0;
+            return m_tagInboundRoute != GUI32.kNULLTAG;
         }
 
         #region override
