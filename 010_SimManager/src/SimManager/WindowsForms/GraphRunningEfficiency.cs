@@ -604,32 +604,31 @@ namespace SimManager.WindowsForms
 
                 float fMargin = fActualRange / 10.0f;
 
-                // fTopPoint holds the lower bound and fBottomPoint the upper one.
-                float fTopPoint, fBottomPoint;
+                float fLowerPoint, fUpperPoint;
                 if (bMaxRangeUsed)
                 {
                     float fMid = (fMinimum + fMaximum) / 2;
                     float fHalf = fActualRange / 2.0f;
-                    fTopPoint = (fMid - fHalf) - fMargin;
-                    fBottomPoint = (fMid + fHalf) + fMargin;
+                    fLowerPoint = (fMid - fHalf) - fMargin;
+                    fUpperPoint = (fMid + fHalf) + fMargin;
                 }
                 else
                 {
-                    fTopPoint = fMinimum - fMargin;
-                    fBottomPoint = fMaximum + fMargin;
+                    fLowerPoint = fMinimum - fMargin;
+                    fUpperPoint = fMaximum + fMargin;
                 }
 
                 // The lower bound is clamped at 0 because efficiency is never shown below 0%.
-                if (fTopPoint < 0.0f)
-                    fTopPoint = 0.0f;
+                if (fLowerPoint < 0.0f)
+                    fLowerPoint = 0.0f;
                 // The upper bound is clamped to 100 only while the data itself stays at or below
                 // 100, so values over 100 are never cut off.
-                if (fBottomPoint > 100.0f && fMaximum <= 100.0f)
-                    fBottomPoint = 100.0f; //Until efficiency is calculated above 100%, which would need to make more changes outside of graph for bands
+                if (fUpperPoint > 100.0f && fMaximum <= 100.0f)
+                    fUpperPoint = 100.0f; //Until efficiency is calculated above 100%, which would need to make more changes outside of graph for bands
                 //Graph needs to appear "centered" around the actual value instead of being right at the top or bottom
-                float fMinorIntervalMargin = (fBottomPoint - fTopPoint) / 100.0f;
-                float fExtendedMax = fBottomPoint + fMinorIntervalMargin;
-                float fExtendedMin = fTopPoint - fMinorIntervalMargin;
+                float fMinorIntervalMargin = (fUpperPoint - fLowerPoint) / 100.0f;
+                float fExtendedMax = fUpperPoint + fMinorIntervalMargin;
+                float fExtendedMin = fLowerPoint - fMinorIntervalMargin;
                 if (fExtendedMin < 0.0f) //Should never be below 0% efficiency
                     fExtendedMin = 0.0f;
                 if (fExtendedMax > 100.0f && fMaximum <= 100.0f)
