@@ -380,7 +380,7 @@ namespace SimManager.WindowsForms
                     else if (m_nCycleNum == kConfidenceLevelTunnelThresholdNumCycles)
                     {
                         TimeSpan span = DateTime.Now - TimeAtFirstCycle;
-                        //Means that the engine doesn't support multi-cycle calculation. Described in DE3102
+                        //Means that the engine doesn't support multi-cycle calculation.
                         if (span.TotalSeconds < 2.0)
                         {
                             _vm.PlotConfidenceLevels = false;
