@@ -87,11 +87,9 @@ namespace SIMENGINELib
                 // Each handler gets its own sink, so adding the same handler twice gives two sinks
                 // and two cookies, and the engine calls the handler twice per event.
                 _IApplicationEvents_SinkHelper sinkHelper = new _IApplicationEvents_SinkHelper();
-                int Cookie = 0;
                 // Advise hands the sink to the engine and returns the cookie that Unadvise needs
                 // later. If Advise throws, nothing is added to the list.
-                m_ConnectionPoint.Advise(sinkHelper, out Cookie);
-                sinkHelper.m_dwCookie = Cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
                 // Only this one delegate field is set on the sink and the others stay null, which
                 // is why the remove methods check for null before calling Equals.
                 sinkHelper.m_SimulatorFinishedDelegate = eventHandler;
@@ -172,9 +170,7 @@ namespace SIMENGINELib
                 if (m_ConnectionPoint == null)
                     Init();
                 _IApplicationEvents_SinkHelper sinkHelper = new _IApplicationEvents_SinkHelper();
-                int Cookie = 0;
-                m_ConnectionPoint.Advise(sinkHelper, out Cookie);
-                sinkHelper.m_dwCookie = Cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
                 sinkHelper.m_SimulatorWarningDelegate = eventHandler;
                 m_aEventSinkHelpers.Add(sinkHelper);
             }
@@ -236,11 +232,9 @@ namespace SIMENGINELib
                 if (m_ConnectionPoint == null)
                     Init();
                 _IApplicationEvents_SinkHelper sinkHelper = new _IApplicationEvents_SinkHelper();
-                int Cookie = 0;
                 // The new sink is advised before its delegate is set and before it is listed.
                 // Because the lock is held, no remove can see it half-built.
-                m_ConnectionPoint.Advise(sinkHelper, out Cookie);
-                sinkHelper.m_dwCookie = Cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
                 sinkHelper.m_SimulatorCountDelegate = eventHandler;
                 m_aEventSinkHelpers.Add(sinkHelper);
             }
@@ -302,11 +296,9 @@ namespace SIMENGINELib
                 if (m_ConnectionPoint == null)
                     Init();
                 _IApplicationEvents_SinkHelper sinkHelper = new _IApplicationEvents_SinkHelper();
-                int Cookie = 0;
                 // If Advise throws, the finally block still releases the lock and the list is left
                 // as it was.
-                m_ConnectionPoint.Advise(sinkHelper, out Cookie);
-                sinkHelper.m_dwCookie = Cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
                 sinkHelper.m_SimulatorEfficiencyDelegate = eventHandler;
                 m_aEventSinkHelpers.Add(sinkHelper);
             }
@@ -368,9 +360,7 @@ namespace SIMENGINELib
                 if (m_ConnectionPoint == null)
                     Init();
                 _IApplicationEvents_SinkHelper sinkHelper = new _IApplicationEvents_SinkHelper();
-                int Cookie = 0;
-                m_ConnectionPoint.Advise(sinkHelper, out Cookie);
-                sinkHelper.m_dwCookie = Cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
                 // Only this delegate field is set, so this sink is found only by
                 // remove_EventAndPLCallback.
                 sinkHelper.m_EventAndPLCallbackDelegate = eventHandler;
@@ -434,9 +424,7 @@ namespace SIMENGINELib
                 if (m_ConnectionPoint == null)
                     Init();
                 _IApplicationEvents_SinkHelper sinkHelper = new _IApplicationEvents_SinkHelper();
-                int Cookie = 0;
-                m_ConnectionPoint.Advise(sinkHelper, out Cookie);
-                sinkHelper.m_dwCookie = Cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
                 // The cookie and the delegate both live on the sink, so the list holds everything
                 // remove_PhaseCallback needs.
                 sinkHelper.m_PhaseCallbackDelegate = eventHandler;
@@ -500,9 +488,7 @@ namespace SIMENGINELib
                 if (m_ConnectionPoint == null)
                     Init();
                 _IApplicationEvents_SinkHelper sinkHelper = new _IApplicationEvents_SinkHelper();
-                int Cookie = 0;
-                m_ConnectionPoint.Advise(sinkHelper, out Cookie);
-                sinkHelper.m_dwCookie = Cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
                 sinkHelper.m_InputScanCallbackDelegate = eventHandler;
                 // The sink is listed only after Advise succeeds, so every entry in the list has a
                 // valid cookie.
@@ -565,9 +551,7 @@ namespace SIMENGINELib
                 if (m_ConnectionPoint == null)
                     Init();
                 _IApplicationEvents_SinkHelper sinkHelper = new _IApplicationEvents_SinkHelper();
-                int Cookie = 0;
-                m_ConnectionPoint.Advise(sinkHelper, out Cookie);
-                sinkHelper.m_dwCookie = Cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
                 // After this call the engine can call the sink while the handler is stored here,
                 // until the matching remove unadvises it.
                 sinkHelper.m_RecordAndPCCallbackDelegate = eventHandler;
@@ -631,9 +615,7 @@ namespace SIMENGINELib
                 if (m_ConnectionPoint == null)
                     Init();
                 _IApplicationEvents_SinkHelper sinkHelper = new _IApplicationEvents_SinkHelper();
-                int Cookie = 0;
-                m_ConnectionPoint.Advise(sinkHelper, out Cookie);
-                sinkHelper.m_dwCookie = Cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
                 // If the list was null before this add, Init has just created it, so Add here
                 // always has a list to work on.
                 sinkHelper.m_ExtensibleInfoCallbackDelegate = eventHandler;
