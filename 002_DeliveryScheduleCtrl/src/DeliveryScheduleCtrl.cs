@@ -222,9 +222,7 @@ namespace DeliveryScheduleCtrl
                 {
                     // The stream was just created empty, so this seek leaves the position at 0.
                     outfile.Seek(0, System.IO.SeekOrigin.End);
-                    TextWriterTraceListener textListener =
-                        new TextWriterTraceListener(outfile);
-                    System.Diagnostics.Trace.Listeners.Add(textListener);
+                    System.Diagnostics.Trace.Listeners.Add(new TextWriterTraceListener(outfile));
                     System.Diagnostics.Trace.AutoFlush = true;
                 }
             }
