@@ -35,7 +35,7 @@ namespace Syvenor.DocumentModel.ViewModels
 			RepairDistType = RepairType;
 		}
 
-		//--------------- debut TUTU 190 rend publics les fonctions de dtermination des types de paramtres pour les extractions dans les UDFS des calculs et des enregistrements
+		//--------------- debut : rend publics les fonctions de dtermination des types de paramtres pour les extractions dans les UDFS des calculs et des enregistrements
 
 		public static string GetRepairParam1Type(IDocumentModel model, RepairType RepairType)
 		{
@@ -61,7 +61,7 @@ namespace Syvenor.DocumentModel.ViewModels
 			GetRepairParamTypes(model, RepairType, ref strParam1Type, ref strParam2Type, ref strParam3Type);
 			return strParam3Type;
 		}
-		// fin TUTU 190
+		// fin
 
 		public static int GetNumRepairParamsRequired(RepairType repairType)
 		{
