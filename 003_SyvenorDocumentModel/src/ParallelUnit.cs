@@ -73,20 +73,20 @@ namespace Syvenor.DocumentModel
         /// </summary>
         public static ObservableCollection<IParallelUnit> LoadParallelUnits(IDocumentModel doc, XElement xmlDocument)
         {
-            var paralelBlocks = new ObservableCollection<IParallelUnit>();
+            var parallelUnits = new ObservableCollection<IParallelUnit>();
 
             // Only the first ParallelUnits element is read; any later ones in the document are
             // ignored.
-            var eledBlocks = xmlDocument.Descendants(ParallelUnit.kstrElementParallelUnits).FirstOrDefault();
+            var elemUnits = xmlDocument.Descendants(ParallelUnit.kstrElementParallelUnits).FirstOrDefault();
 
-            if (eledBlocks != null)
+            if (elemUnits != null)
             {
                 // Descendants matches nested ParallelBlockUnit elements at any depth under that
                 // container, not just direct children.
-                eledBlocks.Descendants(ParallelUnit.kstrElementParallelUnit).Select(e => new ParallelUnit(doc, e)).Apply(i => paralelBlocks.Add(i));
+                elemUnits.Descendants(ParallelUnit.kstrElementParallelUnit).Select(e => new ParallelUnit(doc, e)).Apply(i => parallelUnits.Add(i));
             }
 
-            return paralelBlocks;
+            return parallelUnits;
         }
 
         public static XElement SaveParallelUnits(ObservableCollection<IParallelUnit> elements)
