@@ -57,7 +57,7 @@ namespace Syvenor.DocumentModel
                 double? fCompare = this.DailyRate;
                 if (fCompare != null)
                 {
-                    if (-1D == fCompare.GetValueOrDefault())
+                    if (kNotSet == fCompare.GetValueOrDefault())
                         return false;
                     return true;
                 }
@@ -94,7 +94,7 @@ namespace Syvenor.DocumentModel
 
             // A stored -1 becomes null, which SaveToXML writes back as -1, so the round trip is
             // stable.
-            this.DailyRate = xmlElement.GetAttributeDoubleNullableWithNoSetValue(kstrAttributeDailyRate, -1D);
+            this.DailyRate = xmlElement.GetAttributeDoubleNullableWithNoSetValue(kstrAttributeDailyRate, kNotSet);
         }
         #endregion
 
@@ -103,7 +103,7 @@ namespace Syvenor.DocumentModel
         {
             XElement e = new XElement(kstrElementAccessory);
             base.SaveToXML(ref e);
-            e.Add(new XAttribute(kstrAttributeDailyRate, this.DailyRate == null ? -1D : this.DailyRate.Value));
+            e.Add(new XAttribute(kstrAttributeDailyRate, this.DailyRate == null ? kNotSet : this.DailyRate.Value));
             return e;
         }
         #endregion 

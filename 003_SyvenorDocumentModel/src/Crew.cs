@@ -34,7 +34,7 @@ namespace Syvenor.DocumentModel
         public bool HasHourlyRate
         {
             // -1 is the stored marker for "no rate", so both null and -1 mean no hourly rate.
-            get { return (HourlyRate != null && HourlyRate != -1); }
+            get { return (HourlyRate != null && HourlyRate != kNotSet); }
         }
         
         # region Attribute Names
@@ -160,7 +160,7 @@ namespace Syvenor.DocumentModel
                 base.LoadFromXML(xmlElement);
 
                 // A missing attribute loads as -1, which HasHourlyRate treats as no rate.
-                var newHourlyRate = xmlElement.GetAttributeDoubleNullableWithNoSetValue(Crew.kstrAttributeHourlyRate, -1);
+                var newHourlyRate = xmlElement.GetAttributeDoubleNullableWithNoSetValue(Crew.kstrAttributeHourlyRate, kNotSet);
                 HourlyRate = newHourlyRate;
 
 
@@ -189,7 +189,7 @@ namespace Syvenor.DocumentModel
 
             // A null rate is written as -1, matching what LoadFromXML reads back for a missing
             // rate.
-            currentElement.Add(new XAttribute(kstrAttributeHourlyRate,HourlyRate==null? -1 : (double)HourlyRate));
+            currentElement.Add(new XAttribute(kstrAttributeHourlyRate,HourlyRate==null? kNotSet : (double)HourlyRate));
 
             // Now create the folders for the skill collection
             var topFolder = currentElement.CreateElementWithinComplexAttributeFolder(kstrElementCrewSkillCollection)

@@ -78,8 +78,8 @@ namespace Syvenor.DocumentModel
             {
                 // Both -1 and null mean "not set" for each bound. One set bound is enough to count
                 // as having a mobilization time.
-                if (MobilizationTimeLow != -1 && MobilizationTimeLow != null) return true;
-                if (MobilizationTimeHigh != -1 && MobilizationTimeHigh != null) return true;
+                if (MobilizationTimeLow != kNotSet && MobilizationTimeLow != null) return true;
+                if (MobilizationTimeHigh != kNotSet && MobilizationTimeHigh != null) return true;
                 return false;
             }
         }
@@ -274,7 +274,7 @@ namespace Syvenor.DocumentModel
         }
         public bool HasMobilizationCost
         {
-            get { return CostMobDemob != -1 && CostMobDemob != null; }
+            get { return CostMobDemob != kNotSet && CostMobDemob != null; }
         }
         public double? CostMobDemob
         {
@@ -341,8 +341,8 @@ namespace Syvenor.DocumentModel
                 xmlElement.Add(new XAttribute(kstrAttributeNumAvailable, NumAvailable));
 
             // A null mobilization time is written as -1 so the attribute always exists.
-            xmlElement.Add(new XAttribute(kstrAttributeMobilizationTimeLow, MobilizationTimeLow ?? -1));
-            xmlElement.Add(new XAttribute(kstrAttributeMobilizationTimeHigh, MobilizationTimeHigh ?? -1));
+            xmlElement.Add(new XAttribute(kstrAttributeMobilizationTimeLow, MobilizationTimeLow ?? kNotSet));
+            xmlElement.Add(new XAttribute(kstrAttributeMobilizationTimeHigh, MobilizationTimeHigh ?? kNotSet));
 
             // -1 is written when neither availability kind supplies a complete pair of span
             // values, so SpanLow and SpanHigh are always present in the saved element.
@@ -371,10 +371,10 @@ namespace Syvenor.DocumentModel
             }
             else
             {
-                xmlElement.Add(new XAttribute(kstrAttributeAvailShiftStartHour, -1));
-                xmlElement.Add(new XAttribute(kstrAttributeAvailShiftStartMin, -1));
-                xmlElement.Add(new XAttribute(kstrAttributeAvailShiftEndHour, -1));
-                xmlElement.Add(new XAttribute(kstrAttributeAvailShiftEndMin, -1));
+                xmlElement.Add(new XAttribute(kstrAttributeAvailShiftStartHour, kNotSet));
+                xmlElement.Add(new XAttribute(kstrAttributeAvailShiftStartMin, kNotSet));
+                xmlElement.Add(new XAttribute(kstrAttributeAvailShiftEndHour, kNotSet));
+                xmlElement.Add(new XAttribute(kstrAttributeAvailShiftEndMin, kNotSet));
                 // With no shift, the resource is saved as available 24 hours.
                 xmlElement.Add(new XAttribute(kstrAttributeAvailShiftHours, 24f));
             }
@@ -393,17 +393,17 @@ namespace Syvenor.DocumentModel
             }
             else
             {
-                xmlElement.Add(new XAttribute(kstrAttributeAvailStartMonth, -1));
-                xmlElement.Add(new XAttribute(kstrAttributeAvailStartDay, -1));
-                xmlElement.Add(new XAttribute(kstrAttributeAvailEndMonth, -1));
-                xmlElement.Add(new XAttribute(kstrAttributeAvailEndDay, -1));
+                xmlElement.Add(new XAttribute(kstrAttributeAvailStartMonth, kNotSet));
+                xmlElement.Add(new XAttribute(kstrAttributeAvailStartDay, kNotSet));
+                xmlElement.Add(new XAttribute(kstrAttributeAvailEndMonth, kNotSet));
+                xmlElement.Add(new XAttribute(kstrAttributeAvailEndDay, kNotSet));
             }
             xmlElement.Add(new XAttribute(kstrAttributeAvailSpanLow, spanLow));
             xmlElement.Add(new XAttribute(kstrAttributeAvailSpanHigh, spanHigh));
 
             // A null cost is saved as -1. HasMobilizationCost treats both -1 and null as "no
             // cost".
-            xmlElement.Add(new XAttribute(kstrAttributeMobDemob, (double) (CostMobDemob ?? -1)));
+            xmlElement.Add(new XAttribute(kstrAttributeMobDemob, (double) (CostMobDemob ?? kNotSet)));
         }
         /// <summary>
         /// Formats a mobilization range with up to three decimals. For example, low 2 and high 5

@@ -69,7 +69,7 @@ namespace Syvenor.DocumentModel
                     // -1 is the sentinel for "no rate": SaveToXML writes -1 when DailyRate is
                     // null, and LoadFromXML passes -1 as the no-set value, so a stored -1 counts
                     // as no rate whether or not it came back as null.
-                    return -1 != DailyRate;
+                    return kNotSet != DailyRate;
                 }
                 else
                 {
@@ -97,7 +97,7 @@ namespace Syvenor.DocumentModel
             base.LoadFromXML(xmlElement);
             // Runs after the base load so the base fields are set first; the rate is read
             // independently of them.
-            DailyRate = xmlElement.GetAttributeDoubleNullableWithNoSetValue(kstrAttributeDailyRate, -1);
+            DailyRate = xmlElement.GetAttributeDoubleNullableWithNoSetValue(kstrAttributeDailyRate, kNotSet);
         }
 
         public override XElement SaveToXML()
@@ -108,7 +108,7 @@ namespace Syvenor.DocumentModel
             base.SaveToXML(ref r);
             // A null rate is written as -1 rather than omitted, so the attribute is always
             // present; the sentinel round-trips through LoadFromXML.
-            r.Add(new XAttribute(kstrAttributeDailyRate, DailyRate ?? -1));
+            r.Add(new XAttribute(kstrAttributeDailyRate, DailyRate ?? kNotSet));
             return r;
         }
 

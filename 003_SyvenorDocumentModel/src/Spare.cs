@@ -56,7 +56,7 @@ namespace Syvenor.DocumentModel {
     public bool HasUnitCost {
       get {
         // Treats both null and the -1 marker from the file as having no unit cost.
-        return UnitCost != null && UnitCost != -1 && UnitCost != null;
+        return UnitCost != null && UnitCost != kNotSet && UnitCost != null;
       }
     }
     private double? _fUnitCost = null;
@@ -109,7 +109,7 @@ namespace Syvenor.DocumentModel {
       TimeToRestockLow = xmlElement.GetAttributeFloatNullableValue(kstrAttributeTimeToRestockLow);
       TimeToRestockHigh = xmlElement.GetAttributeFloatNullableValue(kstrAttributeTimeToRestockHigh);
       // A missing UnitCost attribute falls back to -1, the same marker SaveToXML writes for null.
-      UnitCost = xmlElement.GetAttributeDoubleNullableWithNoSetValue(kstrAttributeUnitCost, -1);
+      UnitCost = xmlElement.GetAttributeDoubleNullableWithNoSetValue(kstrAttributeUnitCost, kNotSet);
     }
 
     public override XElement SaveToXML() {
@@ -124,7 +124,7 @@ namespace Syvenor.DocumentModel {
       if(TimeToRestockHigh != null)
         xmlElement.Add(new XAttribute(kstrAttributeTimeToRestockHigh,TimeToRestockHigh));
       // UnitCost is always written; null becomes -1, so a saved file always carries the attribute.
-      xmlElement.Add(new XAttribute(kstrAttributeUnitCost,UnitCost == null ? -1 : UnitCost.Value));
+      xmlElement.Add(new XAttribute(kstrAttributeUnitCost,UnitCost == null ? kNotSet : UnitCost.Value));
       return xmlElement;
     }
 

@@ -25,7 +25,7 @@ namespace Syvenor.DocumentModel
         /// <summary>
         /// A rate of -1 is the sentinel for "no rate", so both null and -1 count as absent.
         /// </summary>
-        public bool HasDailyRate { get { return DailyRate != null && -1 != (double)DailyRate; } }
+        public bool HasDailyRate { get { return DailyRate != null && kNotSet != (double)DailyRate; } }
 
         public double? DailyRate
         {
@@ -105,7 +105,7 @@ namespace Syvenor.DocumentModel
 
             // The default passed here is -1, matching the sentinel HasDailyRate checks and
             // SaveToXML writes.
-            DailyRate = xmlElement.GetAttributeDoubleNullableWithNoSetValue(kstrAttributeDailyRate, -1);
+            DailyRate = xmlElement.GetAttributeDoubleNullableWithNoSetValue(kstrAttributeDailyRate, kNotSet);
         }
 
         public override XElement SaveToXML()
@@ -117,7 +117,7 @@ namespace Syvenor.DocumentModel
             base.SaveToXML(ref outXElement);
             // A null rate is written as -1 so the attribute is always present; on reload it comes
             // back through the same -1 default.
-            outXElement.Add(new XAttribute(kstrAttributeDailyRate, DailyRate ?? -1));
+            outXElement.Add(new XAttribute(kstrAttributeDailyRate, DailyRate ?? kNotSet));
 
             return outXElement;
         }
