@@ -374,8 +374,7 @@ namespace Syvenor.DocumentModel
         {
             get
             {
-                double tempParam1 = _fFailureParam1;
-                return LimitDistributionParamToAppDefinedPrecision(tempParam1);
+                return LimitDistributionParamToAppDefinedPrecision(_fFailureParam1);
             }
 
             set
@@ -744,9 +743,7 @@ namespace Syvenor.DocumentModel
             // Values with six or more integer digits get zero decimal places and are rounded to
             // whole numbers, never to tens.
             int nDecimalPlaces = Math.Max(nMaxValueChars - nIntegerDigits, 0);
-            double fParam = Math.Round(fValue, Math.Min(nDecimalPlaces, nMaxValueChars));
-
-            return fParam;
+            return Math.Round(fValue, Math.Min(nDecimalPlaces, nMaxValueChars));
         }
         protected void ConvertFailureDistributionParametersToDisplay()
         {
