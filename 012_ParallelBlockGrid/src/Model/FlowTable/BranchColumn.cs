@@ -331,8 +331,7 @@ namespace ParallelBlockGrid.Model.FlowTable
             /// </summary>
             public object Clone()
             {
-                object theClone = this.MemberwiseClone();
-                return theClone;
+                return this.MemberwiseClone();
             }
         
         #endregion

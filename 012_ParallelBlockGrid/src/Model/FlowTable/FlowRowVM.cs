@@ -73,9 +73,7 @@ namespace ParallelBlockGrid.Model.FlowTable
             get
             {
                 int nPPMaterialIndex = _ownerCollection.IndexOf(this);
-                int nPPMaterialNum = nPPMaterialIndex + 1;
-
-                return nPPMaterialNum;
+                return nPPMaterialIndex + 1;
             }
         }
 
