@@ -63,8 +63,6 @@ namespace ScheduledGrid.View
         /// </summary>
         protected void SetViewModel(Model.ScheduledGridViewModel viewModel)
         {
-            Model.ScheduledGridViewModel oldVM = null;
-            oldVM = this.DataContext as Model.ScheduledGridViewModel;
             this.DataContext = viewModel;
             UpdateWFControl();
         }
