@@ -403,7 +403,7 @@ namespace Syvenor.DocumentModel
 
             // A null cost is saved as -1. HasMobilizationCost treats both -1 and null as "no
             // cost".
-            xmlElement.Add(new XAttribute(kstrAttributeMobDemob, (double) (CostMobDemob ?? kNotSet)));
+            xmlElement.Add(new XAttribute(kstrAttributeMobDemob, CostMobDemob ?? kNotSet));
         }
         /// <summary>
         /// Formats a mobilization range with up to three decimals. For example, low 2 and high 5
