@@ -123,7 +123,7 @@ namespace ParallelBlockGrid.Converters
             //Perform conversion depending on dtype
             if (targetType == typeof(double))
             {
-                return (double) f;
+                return f;
             }
 
             return (float) f;
