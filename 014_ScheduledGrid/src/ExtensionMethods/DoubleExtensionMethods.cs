@@ -18,7 +18,7 @@ namespace ExtensionMethods
         {
             // Precision 2 gives a factor of 100 and a tolerance of 0.01; a negative precision
             // widens the tolerance above 1.
-            double rDivisionFactor = (double)Math.Pow(10.0, nPrecision);
+            double rDivisionFactor = Math.Pow(10.0, nPrecision);
             double rFarthestDifferenceTolerated = 1.0 / rDivisionFactor;
 
             // Strict less-than, so a difference of exactly the tolerance is unequal, and a NaN
