@@ -722,7 +722,7 @@ namespace Syvenor.DocumentModel
             _maintenanceProfile = Document.MaintenanceProfiles.FirstOrDefault(p => p.Description.Equals(_strMaintenanceProfile));
             _tagMaintenanceProfile = (_maintenanceProfile != null) ? _maintenanceProfile.Tag : 0;
 
-            return (_tagMaintenanceProfile != 0);
+            return (_tagMaintenanceProfile != DocumentModel.kNULLTAG);
         }
         public double LimitDistributionParamToAppDefinedPrecision(double fValue)
         {

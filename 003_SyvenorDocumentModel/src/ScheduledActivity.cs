@@ -721,7 +721,7 @@ namespace Syvenor.DocumentModel
         /// </summary>
         public bool IsAlignedOrStaggered
         {
-            get { return ((0 != _tagAlign) || (0 != _tagStagger)); }
+            get { return ((DocumentModel.kNULLTAG != _tagAlign) || (DocumentModel.kNULLTAG != _tagStagger)); }
         }
 
         public string AlignedWith
@@ -1080,7 +1080,7 @@ namespace Syvenor.DocumentModel
         {
             // if the object has an alignment tag, then match it up to the activity ID.
             //  if the tag is not in the dictionary, then it's an external tag
-            if (0 != _tagAlign)
+            if (DocumentModel.kNULLTAG != _tagAlign)
             {
                 if (dictTagToActivityID.ContainsKey(_tagAlign))
                     _strAlignedWith = dictTagToActivityID[_tagAlign].ToString();
@@ -1090,7 +1090,7 @@ namespace Syvenor.DocumentModel
                     _strAlignedWith = "";
                 }
             }
-            if (0 != _tagStagger)
+            if (DocumentModel.kNULLTAG != _tagStagger)
             {
                 if (dictTagToActivityID.ContainsKey(_tagStagger))
                     _strStaggeredWith = dictTagToActivityID[_tagStagger].ToString();

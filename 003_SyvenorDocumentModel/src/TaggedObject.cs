@@ -115,7 +115,7 @@ namespace Syvenor.DocumentModel {
       StockObject = xmlElement.GetAttributeStringValue(DESCDATA_TAGGEDOBJECT_ISSTOCKOBJECT, true);
       ItemGuid = xmlElement.GetAttributeStringValue(DESCDATA_TAGGEDOBJECT_ITEMGUID, true);
 
-      if (Tag != 0 && TagToItemDictionary != null) {
+      if (Tag != DocumentModel.kNULLTAG && TagToItemDictionary != null) {
         TagToItemDictionary.Add(Tag,this);
       }
     }
