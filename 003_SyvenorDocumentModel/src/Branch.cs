@@ -47,11 +47,11 @@ namespace Syvenor.DocumentModel
                 xmlList.Descendants(DESCDATA_ELEMENTBRANCH).Select(e=>new Branch(doc, e)).Apply(i=>list.Add(i));
             return list;
         }
-        public static XElement SaveBranches(ObservableCollection<IBranch> nodes)
+        public static XElement SaveBranches(ObservableCollection<IBranch> branches)
         {
             XElement eContainer = new XElement(DESCDATA_ELEMENTBRANCHES);
-            foreach (IBranch gv in nodes)
-                eContainer.Add(gv.SaveToXML());
+            foreach (IBranch branch in branches)
+                eContainer.Add(branch.SaveToXML());
             return eContainer;
         }
         #endregion
