@@ -51,9 +51,9 @@ namespace Syvenor.DocumentModel {
       ObservableCollection<IScheduledElement> list = new ObservableCollection<IScheduledElement>();
       // Only the first ScheduledElements element in the document is used; if there is none, an
       // empty collection is returned.
-      XElement elementScheduledActivites = xmlDocument.Descendants(kstrElementScheduledElements).FirstOrDefault();
-      if (elementScheduledActivites != null)
-        elementScheduledActivites.Descendants(kstrElementScheduledElement)
+      XElement elementScheduledElements = xmlDocument.Descendants(kstrElementScheduledElements).FirstOrDefault();
+      if (elementScheduledElements != null)
+        elementScheduledElements.Descendants(kstrElementScheduledElement)
           .Select((XElement e) => new ScheduledElement(doc, e))
           .Apply(i => list.Add(i));      
       return list;
