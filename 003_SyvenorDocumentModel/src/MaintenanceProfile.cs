@@ -59,14 +59,14 @@ namespace Syvenor.DocumentModel
         public static ObservableCollection<IMaintenanceProfile> LoadMaintenanceProfiles(IDocumentModel doc, XElement xmlDocument)
         {
             ObservableCollection<IMaintenanceProfile> items = new ObservableCollection<IMaintenanceProfile>();
-            XElement xDefault = null;
-            xDefault = xmlDocument.Descendants(DESCDATA_MAINTENANCEPROFILES).FirstOrDefault();
-            if (xDefault != null)
+            XElement xProfiles = null;
+            xProfiles = xmlDocument.Descendants(DESCDATA_MAINTENANCEPROFILES).FirstOrDefault();
+            if (xProfiles != null)
             {
                 // Descendants finds profiles at any depth below the first MaintenanceProfiles
                 // element. Only that first container is read, and if it is missing the result is
                 // an empty collection.
-                var xMaintenanceProfiles = xDefault.Descendants(DESCDATA_MAINTENANCEPROFILE).ToList();
+                var xMaintenanceProfiles = xProfiles.Descendants(DESCDATA_MAINTENANCEPROFILE).ToList();
                 foreach (var xMaintenanceProfile in xMaintenanceProfiles)
                 {
                     IMaintenanceProfile mp = new MaintenanceProfile(doc, xMaintenanceProfile);

@@ -100,14 +100,14 @@ namespace Syvenor.DocumentModel
         public static ObservableCollection<INode> LoadNodes(IDocumentModel doc, XElement xmlDocument)
         {
             ObservableCollection<INode> items = new ObservableCollection<INode>();
-            XElement xDefault = null;
-            xDefault = xmlDocument.Descendants(DESCDATA_ELEMENTNODES).FirstOrDefault();
-            if (xDefault != null)
+            XElement xNodes = null;
+            xNodes = xmlDocument.Descendants(DESCDATA_ELEMENTNODES).FirstOrDefault();
+            if (xNodes != null)
             {
                 // The Select query is deferred, so no Node is built until Apply enumerates it.
                 // Every Node element below the first Nodes container is loaded, nested ones
                 // included.
-                var nodes = xDefault.Descendants(DESCDATA_ELEMENTNODE).Select(e => new Node(doc, e));
+                var nodes = xNodes.Descendants(DESCDATA_ELEMENTNODE).Select(e => new Node(doc, e));
                 nodes.Apply(i => items.Add(i));
             }
             return (items);

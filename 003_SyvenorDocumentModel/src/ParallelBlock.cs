@@ -53,13 +53,13 @@ namespace Syvenor.DocumentModel
         public static ObservableCollection<IParallelBlock> LoadParallelBlocks(IDocumentModel doc, XElement xmlDocument)
         {
             ObservableCollection<IParallelBlock> items = new ObservableCollection<IParallelBlock>();
-            XElement xDefault = null;
-            xDefault = xmlDocument.Descendants(kstrElementParallelBlocks).FirstOrDefault();
-            if (xDefault != null)
+            XElement xBlocks = null;
+            xBlocks = xmlDocument.Descendants(kstrElementParallelBlocks).FirstOrDefault();
+            if (xBlocks != null)
             {
                 // Blocks are built lazily and added during Apply. Every ParallelBlock element
                 // found at any depth below the first ParallelBlocks element is loaded.
-                var blocks = xDefault.Descendants(kstrElementParallelBlock).Select(e => new ParallelBlock(doc, e));
+                var blocks = xBlocks.Descendants(kstrElementParallelBlock).Select(e => new ParallelBlock(doc, e));
                 blocks.Apply(i => items.Add(i));
             }
             return (items);
