@@ -438,7 +438,7 @@ namespace ScheduledGrid
 			{
                 // Setting the registry value DebugDumpXMLDataToDisk to 1 writes the incoming XML
                 // to disk.
-                if (LocalUserRegistry != null && 1 == (int)LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", (object)0))
+                if (LocalUserRegistry != null && 1 == (int)LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", 0))
                 {
                     string strTempFileName = "c:\\SchedGrid.xml";   // Debug only
                     if (File.Exists(strTempFileName))
@@ -512,7 +512,7 @@ namespace ScheduledGrid
         {
 			try
 			{
-                if (LocalUserRegistry != null && 1 == (int)LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", (object)0))
+                if (LocalUserRegistry != null && 1 == (int)LocalUserRegistry.GetValue("DebugDumpXMLDataToDisk", 0))
                 {
                     string strTempFileName = "c:\\StaggerAlignUpdate.xml";   // Debug only
                     if (File.Exists(strTempFileName))

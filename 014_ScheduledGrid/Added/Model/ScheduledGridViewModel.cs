@@ -242,7 +242,7 @@ namespace ScheduledGrid.Model
             get
             {
                 RegistryAccess registry = ScheduledGridCtrl.LocalUserRegistry;
-                return (null == registry) || (1 == (int)registry.GetValue("ShowSchedActivityStartTimePrompt", (object)1));
+                return (null == registry) || (1 == (int)registry.GetValue("ShowSchedActivityStartTimePrompt", 1));
             }
         }
 
