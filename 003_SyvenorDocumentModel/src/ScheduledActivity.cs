@@ -582,7 +582,7 @@ namespace Syvenor.DocumentModel
             {
                 // Compares the new tag against the rounded RepairParam1, not the stored tag. If
                 // the tag equals that value, nothing is stored.
-                if ( (int)value != (int)RepairParam1)
+                if ( value != (int)RepairParam1)
                 {
                     _tagRepairCDFTable = value;
                     if (RepairType.CDF == _repairType)
