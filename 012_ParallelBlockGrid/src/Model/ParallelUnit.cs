@@ -449,7 +449,7 @@ namespace ParallelBlockGrid.Model
         {
 
             // find the string in the UnitModeCollection and set the mode type
-            _mode = (ParallelUnit.UnitModeType)UnitModeCollection.GetUnitModeByString(_strModeType);
+            _mode = UnitModeCollection.GetUnitModeByString(_strModeType);
         }
 
         /// <summary>

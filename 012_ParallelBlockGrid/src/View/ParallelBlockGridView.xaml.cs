@@ -1008,7 +1008,7 @@ get {
                     fRetval = false;
                     break;
                 }
-                iLastRecord = (int)cellIter.Record.Index;
+                iLastRecord = cellIter.Record.Index;
             }
         } catch (System.Exception exc) {
             System.Diagnostics.Trace.WriteLine(exc.Message + exc.StackTrace);
@@ -1214,7 +1214,7 @@ get {
     /// match this string test, and each later match overwrites the one before.
     /// </summary>
     public System.Windows.Media.HitTestResultBehavior HitTestResultFunc(System.Windows.Media.HitTestResult result) {
-        System.Windows.DependencyObject dobj = result.VisualHit as System.Windows.DependencyObject;
+        System.Windows.DependencyObject dobj = result.VisualHit;
         if (System.Windows.Media.VisualTreeHelper.GetParent(dobj).GetType().ToString() == "Infragistics.Windows.DataPresenter.DataRecordPresenter") {
             // this is the object that has been clicked within the datapresenter but the
             //  mouse was not clicked on a row nor cell object.
