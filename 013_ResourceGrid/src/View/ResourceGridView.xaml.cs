@@ -1396,7 +1396,7 @@ namespace ResourceGrid.View
                 if (m_hitTestDataRecordPresenterClicked != null)
                 {
                     DataRecord dr =
-                        (m_hitTestDataRecordPresenterClicked as DataRecordPresenter)?.Record as DataRecord;
+                        m_hitTestDataRecordPresenterClicked?.Record as DataRecord;
                     if (dr != null)
                     {
                         m_resourceHitTestClicked = dr.DataItem as IResourceItem;
