@@ -26,7 +26,7 @@ namespace ScheduledGrid.Model
                 return null;
             // Returns null when the resource key cannot be found from this cell, which also leaves
             // the default style.
-            return (cellValuePresenter as FrameworkElement).TryFindResource("ScheduledActivityParam1TNormalStyle") as Style;
+            return cellValuePresenter.TryFindResource("ScheduledActivityParam1TNormalStyle") as Style;
         }
     }
 }

@@ -1102,7 +1102,7 @@ namespace ScheduledGrid.Model
 				// days.
 				double fDecimalRemainder = fTotalDurationDays - (int)fTotalDurationDays;
 				nNumWholeDays = (int)fTotalDurationDays;
-				nNumExtraHours = (int)(fDecimalRemainder * (float)24);
+				nNumExtraHours = (int)(fDecimalRemainder * 24);
 				DateTime dtSystemStartDate = new DateTime(m_ownerCollection.SystemStartYear, m_ownerCollection.SystemStartMonth, m_ownerCollection.SystemStartDay);
 				TimeSpan spanDuration = new TimeSpan(nNumWholeDays, nNumExtraHours, 0, 0);
 				DateTime dtNewStart = dtSystemStartDate + spanDuration;
