@@ -78,8 +78,8 @@ namespace Syvenor.DocumentModel
 
         int IComparable.CompareTo(object obj)
         {
-            MaintenanceProfile oUnit = obj as MaintenanceProfile;
-            if (oUnit == null)
+            MaintenanceProfile otherProfile = obj as MaintenanceProfile;
+            if (otherProfile == null)
             {
                 throw new ArgumentException("MaintenanceProfile.IComparable.CompareTo Object is not a MaintenanceProfile");
             }
@@ -89,17 +89,17 @@ namespace Syvenor.DocumentModel
             // same sentinel, the result is 0.
             if (this.EntryTypeProp == EntryType.eNoneEntry)
             {
-                return oUnit.EntryTypeProp == EntryType.eNoneEntry ? 0 : -1;
+                return otherProfile.EntryTypeProp == EntryType.eNoneEntry ? 0 : -1;
             }
-            if (oUnit.EntryTypeProp == EntryType.eNoneEntry)
+            if (otherProfile.EntryTypeProp == EntryType.eNoneEntry)
             {
                 return 1;
             }
             if (this.EntryTypeProp == EntryType.eCreateEntry)
             {
-                return oUnit.EntryTypeProp == EntryType.eCreateEntry ? 0 : -1;
+                return otherProfile.EntryTypeProp == EntryType.eCreateEntry ? 0 : -1;
             }
-            if (oUnit.EntryTypeProp == EntryType.eCreateEntry)
+            if (otherProfile.EntryTypeProp == EntryType.eCreateEntry)
             {
                 return 1;
             }
@@ -107,7 +107,7 @@ namespace Syvenor.DocumentModel
 
             // The ordinal of real profiles is string.CompareTo, which is culture-sensitive. A null
             // Description on this side throws.
-            return this.Description.CompareTo(oUnit.Description);
+            return this.Description.CompareTo(otherProfile.Description);
         }
 
         /// <summary>
