@@ -189,31 +189,31 @@ namespace ScheduledGrid.Model
         int System.IComparable.CompareTo(object obj)
         {
             // Non-profile arguments, including null, throw ArgumentException.
-            MaintenanceProfile code = obj as MaintenanceProfile;
+            MaintenanceProfile otherProfile = obj as MaintenanceProfile;
 
-            if (code != null)
+            if (otherProfile != null)
             {
                 // None sorts before everything, then Create, then real profiles by Description.
                 // For example, None, Create/Edit..., "Brakes" and "Wheels" sort in that order.
                 if (EntryTypeProp == EntryType.eNoneEntry)
                 {
-                    return code.EntryTypeProp == EntryType.eNoneEntry ? 0 : -1;
+                    return otherProfile.EntryTypeProp == EntryType.eNoneEntry ? 0 : -1;
                 }
-                else if (code.EntryTypeProp == EntryType.eNoneEntry)
+                else if (otherProfile.EntryTypeProp == EntryType.eNoneEntry)
                 {
                     return 1;
                 }
                 else if (EntryTypeProp == EntryType.eCreateEntry)
                 {
-                    return code.EntryTypeProp == EntryType.eCreateEntry ? 0 : -1;
+                    return otherProfile.EntryTypeProp == EntryType.eCreateEntry ? 0 : -1;
                 }
-                else if (code.EntryTypeProp == EntryType.eCreateEntry)
+                else if (otherProfile.EntryTypeProp == EntryType.eCreateEntry)
                 {
                     return 1;
                 }
                 else
                 {
-                    return Description.CompareTo(code.Description);
+                    return Description.CompareTo(otherProfile.Description);
                 }
             }
             else

@@ -104,13 +104,13 @@ namespace ScheduledGrid.Model
         {
             // Only other TrainOperator objects can be compared; anything else throws
             // ArgumentException.
-            TrainOperator code = obj as TrainOperator;
+            TrainOperator otherOperator = obj as TrainOperator;
 
-            if (code != null)
+            if (otherOperator != null)
             {
                 // Operators sort purely by Description with culture-sensitive string order. A null
                 // description on this side throws.
-                return Description.CompareTo(code.Description);
+                return Description.CompareTo(otherOperator.Description);
             }
             else
             {
