@@ -23,18 +23,18 @@ namespace Syvenor.DocumentModel
         /// <param name="xmlDocument">XmlDocument containing the collection of items</param>
         public static ObservableCollection<ISafety> LoadSafetyItems(IDocumentModel doc, XElement xmlDocument)
         {
-            var Safety = new ObservableCollection<ISafety>();
+            var safetyItems = new ObservableCollection<ISafety>();
             // Only the first SafetyItems element is read; when there is none, an empty collection
             // is returned rather than null.
             var xmlElement = xmlDocument.Descendants(kstrElementSafetyItems).FirstOrDefault();
-            if (xmlElement == null) return Safety;
+            if (xmlElement == null) return safetyItems;
 
             var typeSafety = doc.Factory.GetFactoryType(typeof(Syvenor.DocumentModel.Safety));
             // Items are built through the factory type rather than with new Safety, so a
             // registered subclass is created instead; that type must have a constructor taking
             // (IDocumentModel, XElement).
-            xmlElement.Descendants(kstrElementSafety).Select(e => (ISafety)Activator.CreateInstance(typeSafety, doc, e)).Apply(i => Safety.Add(i));
-            return Safety;
+            xmlElement.Descendants(kstrElementSafety).Select(e => (ISafety)Activator.CreateInstance(typeSafety, doc, e)).Apply(i => safetyItems.Add(i));
+            return safetyItems;
         }
 
         public static XElement SaveSafetyItems(ObservableCollection<ISafety> SafetyItems)
