@@ -304,7 +304,7 @@ internal partial class Module1
 		{
 			source = (CSerObjList*)((byte*)pThis + 308);
 		}
-		jau((CObList*)itemList, (CObList*)source);
+		ObListAddTail((CObList*)itemList, (CObList*)source);
 	}
 	internal unsafe static void gow(COLETransferPackage* pThis, int bWantSecondaries)
 	{
@@ -452,15 +452,15 @@ internal partial class Module1
 	}
 	internal unsafe static void gqm(CSerObjList* pThis)
 	{
-		jaw((CObList*)pThis);
+		ObListDestruct((CObList*)pThis);
 	}
 	internal unsafe static void gqo(CIntArray* pThis)
 	{
-		jaw((CObList*)pThis);
+		ObListDestruct((CObList*)pThis);
 	}
 	internal unsafe static void gqp(CIntElemArray* pThis)
 	{
-		jaw((CObList*)pThis);
+		ObListDestruct((CObList*)pThis);
 	}
 	internal unsafe static uint gra(CParallelBlockGridView* pThis)
 	{
@@ -473,11 +473,11 @@ internal partial class Module1
 	}
 	internal unsafe static __POSITION* grd(CIntArray* pThis, CObject* newElement)
 	{
-		return jau((CObList*)pThis, newElement);
+		return ObListAddTail((CObList*)pThis, newElement);
 	}
 	internal unsafe static void grd(CIntArray* pThis, CIntArray* pNewList)
 	{
-		jau((CObList*)pThis, (CObList*)pNewList);
+		ObListAddTail((CObList*)pThis, (CObList*)pNewList);
 	}
 	internal unsafe static CObject** gre(CIntElemArray* pThis, __POSITION* position)
 	{
@@ -622,7 +622,7 @@ internal partial class Module1
 			uint data = (uint)(*(int*)((byte*)pThis + 4));
 			if (data != 0u)
 			{
-				iwc(data);
+				OperatorDeleteArray(data);
 				*(int*)((byte*)pThis + 4) = 0;
 			}
 			*(int*)((byte*)pThis + 12) = 0;
@@ -636,7 +636,7 @@ internal partial class Module1
 			// The first allocation reserves at least the grow-by count, so with grow-by 10 a
 			// request for 3 elements allocates room for 10; new slots are zero-filled.
 			int newMax = (nNewSize <= growBy) ? growBy : nNewSize;
-			void* ptr = ixy((uint)(newMax * 4));
+			void* ptr = OperatorNewArray((uint)(newMax * 4));
 			*(int*)((byte*)pThis + 4) = (int)ptr;
 			memset(ptr, 0, (uint)(newMax * 4));
 			*(int*)((byte*)pThis + 8) = nNewSize;
@@ -674,14 +674,14 @@ internal partial class Module1
 			{
 				AfxThrowInvalidArgException();
 			}
-			int* ptr2 = (int*)ixy((uint)(newMax * 4));
+			int* ptr2 = (int*)OperatorNewArray((uint)(newMax * 4));
 			void* currentData = (void*)(*(int*)((byte*)pThis + 4));
 			// The existing elements are copied before the old buffer is freed, and the tail beyond
 			// the old size is zeroed.
 			AfxCrtErrorCheck(memcpy_s(ptr2, (uint)(newMax * 4), currentData, (uint)(*(int*)((byte*)pThis + 8) << 2)));
 			int oldSize = *(int*)((byte*)pThis + 8);
 			memset((byte*)ptr2 + oldSize * 4, 0, (uint)(nNewSize - oldSize << 2));
-			iwc(*(int*)((byte*)pThis + 4));
+			OperatorDeleteArray(*(int*)((byte*)pThis + 4));
 			*(int*)((byte*)pThis + 4) = (int)ptr2;
 			*(int*)((byte*)pThis + 8) = nNewSize;
 			*(int*)((byte*)pThis + 12) = newMax;
@@ -700,7 +700,7 @@ internal partial class Module1
 	/// Resets the map to empty: the count and the free list are cleared and the node block storage
 	/// is released. The walk over the free list visits the nodes without changing them.
 	/// </summary>
-	internal unsafe static void gsy(CMapWordToPtr* pThis)
+	internal unsafe static void DataNodeListRemoveAll(CMapWordToPtr* pThis)
 	{
 		CMapWordToPtr.CNode* node = (CMapWordToPtr.CNode*)(*(int*)((byte*)pThis + 4));
 		while (node != null)
@@ -711,7 +711,7 @@ internal partial class Module1
 		*(int*)((byte*)pThis + 16) = 0;
 		*(int*)((byte*)pThis + 8) = 0;
 		*(int*)((byte*)pThis + 4) = 0;
-		ivd(*(int*)((byte*)pThis + 20));
+		PlexFreeDataChain(*(int*)((byte*)pThis + 20));
 		*(int*)((byte*)pThis + 20) = 0;
 	}
 	/// <summary>
@@ -744,19 +744,19 @@ internal partial class Module1
 	/// rather than allocating a small table. The requested size is recorded even when no table is
 	/// allocated.
 	/// </summary>
-	internal unsafe static void gte(CMapStringToPtr* pThis, uint hashSize, int bAllocNow)
+	internal unsafe static void CMapStringToPtr_InitHashTable(CMapStringToPtr* pThis, uint hashSize, int bAllocNow)
 	{
 		void* memblock = null;
 		uint oldTable = (uint)(*(int*)((byte*)pThis + 4));
 		if (oldTable != 0u)
 		{
-			iwc(oldTable);
+			OperatorDeleteArray(oldTable);
 			*(int*)((byte*)pThis + 4) = 0;
 		}
 		if (bAllocNow != 0)
 		{
 			uint cb = (hashSize <= 1073741823u) ? (hashSize << 2) : uint.MaxValue;
-			memblock = ixy(cb);
+			memblock = OperatorNewArray(cb);
 			*(int*)((byte*)pThis + 4) = (int)memblock;
 			if (memblock == null)
 			{
@@ -1025,11 +1025,11 @@ internal partial class Module1
 	}
 	internal unsafe static void hab(CTriggerSetArray* pThis)
 	{
-		jbw((CObArray*)pThis);
+		ObArrayDestruct((CObArray*)pThis);
 	}
 	internal unsafe static void hae(CXMLTagArray* pThis)
 	{
-		jbw((CObArray*)pThis);
+		ObArrayDestruct((CObArray*)pThis);
 	}
 	internal unsafe static uint hao(CConditionalGridView* pThis)
 	{

@@ -46,13 +46,13 @@ partial class Module1
             AfxThrowInvalidArgException();
         if (growby >= 0)
             *(int*)((nint)ptr + 16) = growby;
-        // Size 0 hands any existing buffer to iwc and clears the pointer, size and capacity, so
+        // Size 0 hands any existing buffer to OperatorDeleteArray and clears the pointer, size and capacity, so
         // the next non-zero resize goes through the first-buffer path.
         if (newsize == 0)
         {
             if (*(int*)((nint)ptr + 4) != 0)
             {
-                iwc((void*)*(int*)((nint)ptr + 4));
+                OperatorDeleteArray((void*)*(int*)((nint)ptr + 4));
                 *(int*)((nint)ptr + 4) = 0;
             }
             *(int*)((nint)ptr + 12) = 0;
@@ -72,7 +72,7 @@ partial class Module1
                 else
                     nAllocSize = newsize;
                 uint allocBytes = (uint)(nAllocSize * 12);
-                newData = (ATL.COleDateTime*)ixy(allocBytes);
+                newData = (ATL.COleDateTime*)OperatorNewArray(allocBytes);
                 *(int*)((nint)ptr + 4) = (int)newData;
                 // The whole block is zeroed first, so the slots past the new size but inside the
                 // capacity are zero as well.
@@ -154,7 +154,7 @@ partial class Module1
                 if (nNewMax < nMaxSize)
                     AfxThrowInvalidArgException();
                 uint newBytes = (uint)(nNewMax * 12);
-                var newData2 = (ATL.COleDateTime*)ixy(newBytes);
+                var newData2 = (ATL.COleDateTime*)OperatorNewArray(newBytes);
                 uint oldBytes = (uint)(*(int*)((nint)ptr + 8) * 12);
                 // Only the live elements, old size times 12 bytes, are copied. A non-zero result
                 // from memcpy_s is passed to AfxCrtErrorCheck.
@@ -162,7 +162,7 @@ partial class Module1
                 int nOldSize = *(int*)((nint)ptr + 8);
                 // The tail between the old and new size in the new block is zeroed and then
                 // initialised. Slots past the new size up to the new capacity are left as the
-                // block came from ixy.
+                // block came from OperatorNewArray.
                 memset((void*)((nint)newData2 + nOldSize * 12), 0, (uint)((newsize - nOldSize) * 12));
 
                 for (int i = 0; i < newsize - *(int*)((nint)ptr + 8); ++i)
@@ -175,9 +175,9 @@ partial class Module1
                     }
                 }
 
-                // The old buffer goes to iwc only after its contents have been copied. The
+                // The old buffer goes to OperatorDeleteArray only after its contents have been copied. The
                 // pointer, size and capacity are then switched to the new block together.
-                iwc((void*)*(int*)((nint)ptr + 4));
+                OperatorDeleteArray((void*)*(int*)((nint)ptr + 4));
                 *(int*)((nint)ptr + 4) = (int)newData2;
                 *(int*)((nint)ptr + 8) = newsize;
                 *(int*)((nint)ptr + 12) = nNewMax;

@@ -113,7 +113,7 @@ internal partial class Module1
 			uint oldData = (uint)(*(int*)((nint)self + 4));
 			if (oldData != 0)
 			{
-				iwc(oldData);
+				OperatorDeleteArray(oldData);
 				*(int*)((nint)self + 4) = 0;
 			}
 			*(int*)((nint)self + 12) = 0;
@@ -128,7 +128,7 @@ internal partial class Module1
 			// growBy 10 reserves 10 records (200 bytes) and sets the size to 3.
 			int capacity = ((nNewSize > growBy) ? nNewSize : growBy);
 			uint byteCount = (uint)(capacity * 20);
-			void* buffer = ixy(byteCount);
+			void* buffer = OperatorNewArray(byteCount);
 			*(int*)((nint)self + 4) = (int)buffer;
 			memset(buffer, 0, byteCount);
 			*(int*)((nint)self + 8) = nNewSize;
@@ -164,12 +164,12 @@ internal partial class Module1
 			AfxThrowInvalidArgException();
 		}
 		uint newByteCount = (uint)(newMax * 20);
-		ProductFlow* newData = (ProductFlow*)ixy(newByteCount);
+		ProductFlow* newData = (ProductFlow*)OperatorNewArray(newByteCount);
 		// Copies the old records before the old buffer is freed below, so no data is lost.
 		AfxCrtErrorCheck(memcpy_s(newData, newByteCount, (void*)(*(int*)((nint)self + 4)), (uint)(*(int*)((nint)self + 8) * 20)));
 		int oldSize = *(int*)((nint)self + 8);
 		memset((void*)((nint)newData + (nint)(oldSize * 20)), 0, (uint)((nNewSize - oldSize) * 20));
-		iwc((uint)(*(int*)((nint)self + 4)));
+		OperatorDeleteArray((uint)(*(int*)((nint)self + 4)));
 		*(int*)((nint)self + 4) = (int)newData;
 		*(int*)((nint)self + 8) = nNewSize;
 		*(int*)((nint)self + 12) = newMax;
@@ -227,12 +227,12 @@ internal partial class Module1
 	/// Rebuilds the hash bucket table. Any old table is always freed first, so existing buckets are
 	/// dropped even when bAllocNow is zero.
 	/// </summary>
-	internal static unsafe void frz(tc* self, uint hashSize, int bAllocNow)
+	internal static unsafe void UIntMap_InitHashTable(tc* self, uint hashSize, int bAllocNow)
 	{
 		uint oldTable = (uint)(*(int*)((nint)self + 4));
 		if (oldTable != 0)
 		{
-			iwc(oldTable);
+			OperatorDeleteArray(oldTable);
 			*(int*)((nint)self + 4) = 0;
 		}
 		if (bAllocNow != 0)
@@ -240,7 +240,7 @@ internal partial class Module1
 			// A byte count that would overflow saturates to uint.MaxValue, so the allocation fails
 			// rather than returning a short table.
 			uint byteCount = ((hashSize <= 1073741823) ? (hashSize << 2) : uint.MaxValue);
-			void* ptr = ixy(byteCount);
+			void* ptr = OperatorNewArray(byteCount);
 			*(int*)((nint)self + 4) = (int)ptr;
 			// A failed allocation throws here, before memset can write through a null pointer.
 			if (ptr == null)

@@ -783,7 +783,7 @@ internal partial class Module1
 
     /// <summary>
     /// Resets the head, tail, count and free list to zero, then frees the block chain at offset 20
-    /// in a single ivd call.
+    /// in a single PlexFreeDataChain call.
     /// </summary>
     internal unsafe static void RemoveAllNodes(ra* list)
     {
@@ -801,7 +801,7 @@ internal partial class Module1
         *(int*)unchecked(checked((nint)list + 16)) = 0;
         *(int*)unchecked(checked((nint)list + 8)) = 0;
         *(int*)unchecked(checked((nint)list + 4)) = 0;
-        ivd(*(void**)(nint)unchecked(checked((nint)list + 20)));
+        PlexFreeDataChain(*(void**)(nint)unchecked(checked((nint)list + 20)));
         *(int*)unchecked(checked((nint)list + 20)) = 0;
     }
 
