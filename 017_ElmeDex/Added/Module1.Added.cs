@@ -101,36 +101,36 @@ internal partial class Module1
 	/// <summary>The managed part of the parallel block grid view's initial update.</summary>
 	internal unsafe static void CParallelBlockGridView_OnInitialUpdate(CParallelBlockGridView* pThis)
 	{
-		ParallelBlockGrid.ParallelBlockGridCtrl pGrid = gph(pThis);
+		ParallelBlockGrid.ParallelBlockGridCtrl pGrid = CParallelBlockGridView_GetControl(pThis);
 		if (null != pGrid)
 		{
 			ParallelBlockGridDelegateMap* pMap = (ParallelBlockGridDelegateMap*)((byte*)pThis + 408);
-			pGrid.GridUpdatedEvent += new ParallelBlockGrid.ParallelBlockGridCtrl.GridUpdatedEventHandler(grj(pMap, pThis).OnGridUpdated);
-			pGrid.GridRequestEvent += new ParallelBlockGrid.ParallelBlockGridCtrl.GridRequestEventHandler(grj(pMap, pThis).OnGridRequest);
+			pGrid.GridUpdatedEvent += new ParallelBlockGrid.ParallelBlockGridCtrl.GridUpdatedEventHandler(CParallelBlockGridView_get_MarshalToManaged(pMap, pThis).OnGridUpdated);
+			pGrid.GridRequestEvent += new ParallelBlockGrid.ParallelBlockGridCtrl.GridRequestEventHandler(CParallelBlockGridView_get_MarshalToManaged(pMap, pThis).OnGridRequest);
 		}
 	}
 
 	/// <summary>The managed part of the resource grid view's initial update.</summary>
 	internal unsafe static void CResourceGridView_OnInitialUpdate(CResourceGridView* pThis)
 	{
-		ResourceGrid.ResourceGridCtrl pGrid = guy(pThis);
+		ResourceGrid.ResourceGridCtrl pGrid = CResourceGridView_GetControl(pThis);
 		if (null != pGrid)
 		{
 			ResourceGridDelegateMap* pMap = (ResourceGridDelegateMap*)((byte*)pThis + 408);
-			pGrid.GridUpdatedEvent += new ResourceGrid.ResourceGridCtrl.GridUpdatedEventHandler(gwb(pMap, pThis).OnGridUpdated);
-			pGrid.GridRequestEvent += new ResourceGrid.ResourceGridCtrl.GridRequestEventHandler(gwb(pMap, pThis).OnGridRequest);
+			pGrid.GridUpdatedEvent += new ResourceGrid.ResourceGridCtrl.GridUpdatedEventHandler(CResourceGridView_get_MarshalToManaged(pMap, pThis).OnGridUpdated);
+			pGrid.GridRequestEvent += new ResourceGrid.ResourceGridCtrl.GridRequestEventHandler(CResourceGridView_get_MarshalToManaged(pMap, pThis).OnGridRequest);
 		}
 	}
 
 	/// <summary>The managed part of the conditional grid view's initial update.</summary>
 	internal unsafe static void CConditionalGridView_OnInitialUpdate(CConditionalGridView* pThis)
 	{
-		ConditionalGrid.ConditionalGridCtrl pGrid = gyi(pThis);
+		ConditionalGrid.ConditionalGridCtrl pGrid = CConditionalGridView_GetControl(pThis);
 		if (null != pGrid)
 		{
 			ConditionalGridDelegateMap* pMap = (ConditionalGridDelegateMap*)((byte*)pThis + 412);
-			pGrid.GridUpdatedEvent += new ConditionalGrid.ConditionalGridCtrl.GridUpdatedEventHandler(has(pMap, pThis).OnGridUpdated);
-			pGrid.GridRequestEvent += new ConditionalGrid.ConditionalGridCtrl.GridRequestEventHandler(has(pMap, pThis).OnGridRequest);
+			pGrid.GridUpdatedEvent += new ConditionalGrid.ConditionalGridCtrl.GridUpdatedEventHandler(CConditionalGridView_get_MarshalToManaged(pMap, pThis).OnGridUpdated);
+			pGrid.GridRequestEvent += new ConditionalGrid.ConditionalGridCtrl.GridRequestEventHandler(CConditionalGridView_get_MarshalToManaged(pMap, pThis).OnGridRequest);
 		}
 	}
 

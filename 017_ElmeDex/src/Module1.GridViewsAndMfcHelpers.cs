@@ -348,7 +348,7 @@ internal partial class Module1
 	{
 		return grf((FrameworkElementRoot*)((byte*)pThis + 376));
 	}
-	internal unsafe static ParallelBlockGridCtrl gph(CParallelBlockGridView* pThis)
+	internal unsafe static ParallelBlockGridCtrl CParallelBlockGridView_GetControl(CParallelBlockGridView* pThis)
 	{
 		return (ParallelBlockGridCtrl)grf((FrameworkElementRoot*)((byte*)pThis + 376));
 	}
@@ -414,7 +414,7 @@ internal partial class Module1
 	/// unwind helper and the exception is rethrown; once construction has succeeded, the object is
 	/// not freed here.
 	/// </summary>
-	internal unsafe static CObject* gpx()
+	internal unsafe static CObject* CParallelBlockGridView_CreateObject()
 	{
 		CParallelBlockGridView* ptr = (CParallelBlockGridView*)@new(416u);
 		bool constructed = false;
@@ -424,7 +424,7 @@ internal partial class Module1
 			bool allocated = ptr != null;
 			if (allocated)
 			{
-				result = gqb(ptr);
+				result = CParallelBlockGridView_Construct(ptr);
 				constructed = true;
 				return (CObject*)result;
 			}
@@ -442,13 +442,13 @@ internal partial class Module1
 		}
 		return (CObject*)result;
 	}
-	internal unsafe static CRuntimeClass* gpy()
+	internal unsafe static CRuntimeClass* CParallelBlockGridView_GetThisClass()
 	{
 		return iog();
 	}
-	internal unsafe static AFX_MSGMAP* gqe(CParallelBlockGridView* pThis)
+	internal unsafe static AFX_MSGMAP* CParallelBlockGridView_GetMessageMap(CParallelBlockGridView* pThis)
 	{
-		return gqf();
+		return CParallelBlockGridView_GetThisMessageMap();
 	}
 	internal unsafe static void gqm(CSerObjList* pThis)
 	{
@@ -462,7 +462,7 @@ internal partial class Module1
 	{
 		ObListDestruct((CObList*)pThis);
 	}
-	internal unsafe static uint gra(CParallelBlockGridView* pThis)
+	internal unsafe static uint CParallelBlockGridView_GetCtrlType(CParallelBlockGridView* pThis)
 	{
 		return 18u;
 	}
@@ -505,15 +505,15 @@ internal partial class Module1
 	/// Creates the delegate proxy lazily on first request and reuses it afterwards, so every caller
 	/// for the same map gets the same proxy instance.
 	/// </summary>
-	internal unsafe static CParallelBlockGridView.delegate_proxy_type grj(ParallelBlockGridDelegateMap* pThis, CParallelBlockGridView* pNativeTarget)
+	internal unsafe static CParallelBlockGridView.delegate_proxy_type CParallelBlockGridView_get_MarshalToManaged(ParallelBlockGridDelegateMap* pThis, CParallelBlockGridView* pNativeTarget)
 	{
 		ParallelBlockGridDelegateMap* ptr = (ParallelBlockGridDelegateMap*)((byte*)pThis + 4);
-		bool missing = grr((ParallelBlockGridDelegateRoot*)ptr) == null;
+		bool missing = CParallelBlockGridView_proxy_map_t_get_m_pNativeProxy((ParallelBlockGridDelegateRoot*)ptr) == null;
 		if (missing)
 		{
-			grq((ParallelBlockGridDelegateRoot*)ptr, new CParallelBlockGridView.delegate_proxy_type(pNativeTarget));
+			CParallelBlockGridView_proxy_map_t_set_m_pNativeProxy((ParallelBlockGridDelegateRoot*)ptr, new CParallelBlockGridView.delegate_proxy_type(pNativeTarget));
 		}
-		return grr((ParallelBlockGridDelegateRoot*)ptr);
+		return CParallelBlockGridView_proxy_map_t_get_m_pNativeProxy((ParallelBlockGridDelegateRoot*)ptr);
 	}
 	/// <summary>
 	/// Allocates an empty GCHandle up front so later code can set its target without allocating
@@ -521,14 +521,14 @@ internal partial class Module1
 	/// </summary>
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal unsafe static ParallelBlockGridDelegateRoot* gro(ParallelBlockGridDelegateRoot* pThis)
+	internal unsafe static ParallelBlockGridDelegateRoot* CParallelBlockGridView_proxy_map_t_init_m_pNativeProxy(ParallelBlockGridDelegateRoot* pThis)
 	{
 		*(int*)pThis = ((IntPtr)GCHandle.Alloc(null)).ToInt32();
 		return pThis;
 	}
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void grp(ParallelBlockGridDelegateRoot* pThis)
+	internal unsafe static void CParallelBlockGridView_proxy_map_t_reset_m_pNativeProxy(ParallelBlockGridDelegateRoot* pThis)
 	{
 		// Frees the handle and zeroes the stored value, so the slot no longer refers to a freed
 		// handle.
@@ -539,7 +539,7 @@ internal partial class Module1
 	}
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static ParallelBlockGridDelegateRoot* grq(ParallelBlockGridDelegateRoot* pThis, CParallelBlockGridView.delegate_proxy_type t)
+	internal unsafe static ParallelBlockGridDelegateRoot* CParallelBlockGridView_proxy_map_t_set_m_pNativeProxy(ParallelBlockGridDelegateRoot* pThis, CParallelBlockGridView.delegate_proxy_type t)
 	{
 		IntPtr intPtr = new IntPtr((int)(*(int*)pThis));
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -547,14 +547,14 @@ internal partial class Module1
 		return pThis;
 	}
 	[SecuritySafeCritical]
-	internal unsafe static CParallelBlockGridView.delegate_proxy_type grr(ParallelBlockGridDelegateRoot* pThis)
+	internal unsafe static CParallelBlockGridView.delegate_proxy_type CParallelBlockGridView_proxy_map_t_get_m_pNativeProxy(ParallelBlockGridDelegateRoot* pThis)
 	{
 		IntPtr intPtr = new IntPtr((int)(*(int*)pThis));
 		GCHandle gCHandle = (GCHandle)intPtr;
 		return (CParallelBlockGridView.delegate_proxy_type)gCHandle.Target;
 	}
 	[SecuritySafeCritical]
-	internal unsafe static CParallelBlockGridView.delegate_proxy_type grs(ParallelBlockGridDelegateRoot* pThis)
+	internal unsafe static CParallelBlockGridView.delegate_proxy_type CParallelBlockGridView_proxy_map_t_get_m_pNativeProxy_1(ParallelBlockGridDelegateRoot* pThis)
 	{
 		IntPtr intPtr = new IntPtr((int)(*(int*)pThis));
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -804,7 +804,7 @@ internal partial class Module1
 		etx();
 		bub = true;
 	}
-	internal unsafe static ResourceGridCtrl guy(CResourceGridView* pThis)
+	internal unsafe static ResourceGridCtrl CResourceGridView_GetControl(CResourceGridView* pThis)
 	{
 		return (ResourceGridCtrl)grf((FrameworkElementRoot*)((byte*)pThis + 376));
 	}
@@ -812,7 +812,7 @@ internal partial class Module1
 	{
 		fnh((CTagArrayBase*)((byte*)pThis + 4), (CTagArrayBase*)tagRoots);
 	}
-	internal unsafe static CObject* gvc()
+	internal unsafe static CObject* CResourceGridView_CreateObject()
 	{
 		CResourceGridView* ptr = (CResourceGridView*)@new(416u);
 		bool constructed = false;
@@ -822,7 +822,7 @@ internal partial class Module1
 			bool allocated = ptr != null;
 			if (allocated)
 			{
-				result = gvg(ptr);
+				result = CResourceGridView_Construct(ptr);
 				constructed = true;
 				return (CObject*)result;
 			}
@@ -839,38 +839,38 @@ internal partial class Module1
 		}
 		return (CObject*)result;
 	}
-	internal unsafe static CRuntimeClass* gvd()
+	internal unsafe static CRuntimeClass* CResourceGridView_GetThisClass()
 	{
 		return iog();
 	}
-	internal unsafe static AFX_MSGMAP* gvj(CResourceGridView* pThis)
+	internal unsafe static AFX_MSGMAP* CResourceGridView_GetMessageMap(CResourceGridView* pThis)
 	{
-		return gvk();
+		return CResourceGridView_GetThisMessageMap();
 	}
-	internal unsafe static uint gvx(CResourceGridView* pThis)
+	internal unsafe static uint CResourceGridView_GetCtrlType(CResourceGridView* pThis)
 	{
 		return 19u;
 	}
-	internal unsafe static CResourceGridView.delegate_proxy_type gwb(ResourceGridDelegateMap* pThis, CResourceGridView* pNativeTarget)
+	internal unsafe static CResourceGridView.delegate_proxy_type CResourceGridView_get_MarshalToManaged(ResourceGridDelegateMap* pThis, CResourceGridView* pNativeTarget)
 	{
 		ResourceGridDelegateMap* ptr = (ResourceGridDelegateMap*)((byte*)pThis + 4);
-		bool missing = gwg((ResourceGridDelegateRoot*)ptr) == null;
+		bool missing = CResourceGridView_proxy_map_t_get_m_pNativeProxy((ResourceGridDelegateRoot*)ptr) == null;
 		if (missing)
 		{
-			gwf((ResourceGridDelegateRoot*)ptr, new CResourceGridView.delegate_proxy_type(pNativeTarget));
+			CResourceGridView_proxy_map_t_set_m_pNativeProxy((ResourceGridDelegateRoot*)ptr, new CResourceGridView.delegate_proxy_type(pNativeTarget));
 		}
-		return gwg((ResourceGridDelegateRoot*)ptr);
+		return CResourceGridView_proxy_map_t_get_m_pNativeProxy((ResourceGridDelegateRoot*)ptr);
 	}
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal unsafe static ResourceGridDelegateRoot* gwd(ResourceGridDelegateRoot* pThis)
+	internal unsafe static ResourceGridDelegateRoot* CResourceGridView_proxy_map_t_init_m_pNativeProxy(ResourceGridDelegateRoot* pThis)
 	{
 		*(int*)pThis = ((IntPtr)GCHandle.Alloc(null)).ToInt32();
 		return pThis;
 	}
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void gwe(ResourceGridDelegateRoot* pThis)
+	internal unsafe static void CResourceGridView_proxy_map_t_reset_m_pNativeProxy(ResourceGridDelegateRoot* pThis)
 	{
 		IntPtr ptr = new IntPtr(*(int*)pThis);
 		GCHandle gCHandle = (GCHandle)ptr;
@@ -879,7 +879,7 @@ internal partial class Module1
 	}
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static ResourceGridDelegateRoot* gwf(ResourceGridDelegateRoot* pThis, CResourceGridView.delegate_proxy_type t)
+	internal unsafe static ResourceGridDelegateRoot* CResourceGridView_proxy_map_t_set_m_pNativeProxy(ResourceGridDelegateRoot* pThis, CResourceGridView.delegate_proxy_type t)
 	{
 		IntPtr intPtr = new IntPtr((int)(*(int*)pThis));
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -887,14 +887,14 @@ internal partial class Module1
 		return pThis;
 	}
 	[SecuritySafeCritical]
-	internal unsafe static CResourceGridView.delegate_proxy_type gwg(ResourceGridDelegateRoot* pThis)
+	internal unsafe static CResourceGridView.delegate_proxy_type CResourceGridView_proxy_map_t_get_m_pNativeProxy(ResourceGridDelegateRoot* pThis)
 	{
 		IntPtr intPtr = new IntPtr((int)(*(int*)pThis));
 		GCHandle gCHandle = (GCHandle)intPtr;
 		return (CResourceGridView.delegate_proxy_type)gCHandle.Target;
 	}
 	[SecuritySafeCritical]
-	internal unsafe static CResourceGridView.delegate_proxy_type gwh(ResourceGridDelegateRoot* pThis)
+	internal unsafe static CResourceGridView.delegate_proxy_type CResourceGridView_proxy_map_t_get_m_pNativeProxy_1(ResourceGridDelegateRoot* pThis)
 	{
 		IntPtr intPtr = new IntPtr((int)(*(int*)pThis));
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -931,7 +931,7 @@ internal partial class Module1
 	{
 		return (DistributionKind)(*(int*)((byte*)pThis + 300));
 	}
-	internal unsafe static ConditionalGridCtrl gyi(CConditionalGridView* pThis)
+	internal unsafe static ConditionalGridCtrl CConditionalGridView_GetControl(CConditionalGridView* pThis)
 	{
 		return (ConditionalGridCtrl)grf((FrameworkElementRoot*)((byte*)pThis + 376));
 	}
@@ -975,7 +975,7 @@ internal partial class Module1
 		*(int*)((byte*)pThis + 208) = (int)pSourceDocument;
 		*(int*)((byte*)pThis + 212) = (int)pSource;
 	}
-	internal unsafe static CObject* gza()
+	internal unsafe static CObject* CConditionalGridView_CreateObject()
 	{
 		CConditionalGridView* ptr = (CConditionalGridView*)@new(420u);
 		bool constructed = false;
@@ -985,7 +985,7 @@ internal partial class Module1
 			bool allocated = ptr != null;
 			if (allocated)
 			{
-				result = gze(ptr);
+				result = CConditionalGridView_Construct(ptr);
 				constructed = true;
 				return (CObject*)result;
 			}
@@ -1002,13 +1002,13 @@ internal partial class Module1
 		}
 		return (CObject*)result;
 	}
-	internal unsafe static CRuntimeClass* gzb()
+	internal unsafe static CRuntimeClass* CConditionalGridView_GetThisClass()
 	{
 		return iog();
 	}
-	internal unsafe static AFX_MSGMAP* gzh(CConditionalGridView* pThis)
+	internal unsafe static AFX_MSGMAP* CConditionalGridView_GetMessageMap(CConditionalGridView* pThis)
 	{
-		return gzi();
+		return CConditionalGridView_GetThisMessageMap();
 	}
 	/// <summary>
 	/// Always runs the destructor, but frees the memory only when bit 1 of the flags is set; the
@@ -1031,30 +1031,30 @@ internal partial class Module1
 	{
 		ObArrayDestruct((CObArray*)pThis);
 	}
-	internal unsafe static uint hao(CConditionalGridView* pThis)
+	internal unsafe static uint CConditionalGridView_GetCtrlType(CConditionalGridView* pThis)
 	{
 		return 17u;
 	}
-	internal unsafe static CConditionalGridView.delegate_proxy_type has(ConditionalGridDelegateMap* pThis, CConditionalGridView* pNativeTarget)
+	internal unsafe static CConditionalGridView.delegate_proxy_type CConditionalGridView_get_MarshalToManaged(ConditionalGridDelegateMap* pThis, CConditionalGridView* pNativeTarget)
 	{
 		ConditionalGridDelegateMap* ptr = (ConditionalGridDelegateMap*)((byte*)pThis + 4);
 		bool missing = CConditionalGridView_proxy_map_t_get_m_pNativeProxy((CConditionalGridView_proxy_map_t_type*)ptr) == null;
 		if (missing)
 		{
-			hax((ConditionalGridDelegateRoot*)ptr, new CConditionalGridView.delegate_proxy_type(pNativeTarget));
+			CConditionalGridView_proxy_map_t_set_m_pNativeProxy((ConditionalGridDelegateRoot*)ptr, new CConditionalGridView.delegate_proxy_type(pNativeTarget));
 		}
 		return CConditionalGridView_proxy_map_t_get_m_pNativeProxy((CConditionalGridView_proxy_map_t_type*)ptr);
 	}
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal unsafe static ConditionalGridDelegateRoot* hav(ConditionalGridDelegateRoot* pThis)
+	internal unsafe static ConditionalGridDelegateRoot* CConditionalGridView_proxy_map_t_init_m_pNativeProxy(ConditionalGridDelegateRoot* pThis)
 	{
 		*(int*)pThis = ((IntPtr)GCHandle.Alloc(null)).ToInt32();
 		return pThis;
 	}
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void haw(ConditionalGridDelegateRoot* pThis)
+	internal unsafe static void CConditionalGridView_proxy_map_t_reset_m_pNativeProxy(ConditionalGridDelegateRoot* pThis)
 	{
 		IntPtr ptr = new IntPtr(*(int*)pThis);
 		GCHandle gCHandle = (GCHandle)ptr;
@@ -1063,7 +1063,7 @@ internal partial class Module1
 	}
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static ConditionalGridDelegateRoot* hax(ConditionalGridDelegateRoot* pThis, CConditionalGridView.delegate_proxy_type t)
+	internal unsafe static ConditionalGridDelegateRoot* CConditionalGridView_proxy_map_t_set_m_pNativeProxy(ConditionalGridDelegateRoot* pThis, CConditionalGridView.delegate_proxy_type t)
 	{
 		IntPtr intPtr = new IntPtr((int)(*(int*)pThis));
 		GCHandle gCHandle = (GCHandle)intPtr;
