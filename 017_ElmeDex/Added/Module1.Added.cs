@@ -57,7 +57,7 @@ internal partial class Module1
 
 	// The managed part of each hosted control's set-up, as CDeliveryScheduleView_OnInitialUpdate is
 	// the delivery schedule view's: the control is read where the native object keeps it (a WPF
-	// view's element at +376, made by ion) and its events are hooked to the proxy of the object's
+	// view's element at +376, made by CWPFView_Create) and its events are hooked to the proxy of the object's
 	// delegate map, which is the last member (at +260 of that view's 268 bytes, at +268 of the
 	// results viewer's 276), so each view's map below is at its size (the CreateObject's @new) less 8.
 

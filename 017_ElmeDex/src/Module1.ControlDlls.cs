@@ -507,7 +507,7 @@ internal partial class Module1
 
     internal static unsafe EquipmentGrid.EquipmentGridCtrl CEquipmentGridView_GetControl(CEquipmentGridView* __this)
     {
-        return (EquipmentGrid.EquipmentGridCtrl)(object)(grf((FrameworkElementRoot*)((int)__this + 376)));
+        return (EquipmentGrid.EquipmentGridCtrl)(object)(GetFrameworkElementRoot((FrameworkElementRoot*)((int)__this + 376)));
     }
 
     internal static unsafe void CPlannedRenewalItem_AddScheduledEvent(CPlannedRenewalItem* __this, uint tagEvent)

@@ -341,16 +341,16 @@ internal partial class Module1
 	{
 		return 1;
 	}
-	internal unsafe static void gpf(CWPFView* pThis, CDC* pDC)
+	internal unsafe static void CWPFView_OnDraw(CWPFView* pThis, CDC* pDC)
 	{
 	}
-	internal unsafe static FrameworkElement gpg(CWPFView* pThis)
+	internal unsafe static FrameworkElement CWPFView_GetControl(CWPFView* pThis)
 	{
-		return grf((FrameworkElementRoot*)((byte*)pThis + 376));
+		return GetFrameworkElementRoot((FrameworkElementRoot*)((byte*)pThis + 376));
 	}
 	internal unsafe static ParallelBlockGridCtrl CParallelBlockGridView_GetControl(CParallelBlockGridView* pThis)
 	{
-		return (ParallelBlockGridCtrl)grf((FrameworkElementRoot*)((byte*)pThis + 376));
+		return (ParallelBlockGridCtrl)GetFrameworkElementRoot((FrameworkElementRoot*)((byte*)pThis + 376));
 	}
 	internal unsafe static int gpi(CTagDesc* pThis)
 	{
@@ -488,14 +488,14 @@ internal partial class Module1
 		return (CObject**)((byte*)position + 8);
 	}
 	[SecuritySafeCritical]
-	internal unsafe static FrameworkElement grf(FrameworkElementRoot* pThis)
+	internal unsafe static FrameworkElement GetFrameworkElementRoot(FrameworkElementRoot* pThis)
 	{
 		IntPtr intPtr = new IntPtr((int)(*(int*)pThis));
 		GCHandle gCHandle = (GCHandle)intPtr;
 		return (FrameworkElement)gCHandle.Target;
 	}
 	[SecuritySafeCritical]
-	internal unsafe static FrameworkElement grg(FrameworkElementRoot* pThis)
+	internal unsafe static FrameworkElement GetFrameworkElementRoot_1(FrameworkElementRoot* pThis)
 	{
 		IntPtr intPtr = new IntPtr((int)(*(int*)pThis));
 		GCHandle gCHandle = (GCHandle)intPtr;
@@ -806,7 +806,7 @@ internal partial class Module1
 	}
 	internal unsafe static ResourceGridCtrl CResourceGridView_GetControl(CResourceGridView* pThis)
 	{
-		return (ResourceGridCtrl)grf((FrameworkElementRoot*)((byte*)pThis + 376));
+		return (ResourceGridCtrl)GetFrameworkElementRoot((FrameworkElementRoot*)((byte*)pThis + 376));
 	}
 	internal unsafe static void guz(CDocumentXML* pThis, CTagArray* tagRoots)
 	{
@@ -933,7 +933,7 @@ internal partial class Module1
 	}
 	internal unsafe static ConditionalGridCtrl CConditionalGridView_GetControl(CConditionalGridView* pThis)
 	{
-		return (ConditionalGridCtrl)grf((FrameworkElementRoot*)((byte*)pThis + 376));
+		return (ConditionalGridCtrl)GetFrameworkElementRoot((FrameworkElementRoot*)((byte*)pThis + 376));
 	}
 	internal unsafe static CSortedStringCollection* gyj(CRBDDoc* pThis)
 	{

@@ -716,7 +716,7 @@ partial class Module1
 
     /// <summary>
     /// Checks the message field (offset 4) for 256 and wParam (offset 8) for 46. That combination
-    /// returns 1 without reaching jhf; every other message is decided by jhf.
+    /// returns 1 without reaching CDockablePane_PreTranslateMessage; every other message is decided by CDockablePane_PreTranslateMessage.
     /// </summary>
     internal static unsafe int iia(CToolBoxDialogBar* bar, tagMSG* pMsg)
     {
@@ -725,7 +725,7 @@ partial class Module1
         if (256 == *(int*)((nint)pMsg + 4) && 46 == *(int*)((nint)pMsg + 8))
             result = 1;
         else
-            result = jhf((CDockablePane*)bar, pMsg);
+            result = CDockablePane_PreTranslateMessage((CDockablePane*)bar, pMsg);
         return result;
     }
 
@@ -854,7 +854,7 @@ partial class Module1
     /// Passes the window handle at offset 32 with dwTime and dwFlags to AnimateWindow and returns
     /// its result.
     /// </summary>
-    internal static unsafe int iko(CWnd* wnd, uint dwTime, uint dwFlags)
+    internal static unsafe int CWnd_AnimateWindow(CWnd* wnd, uint dwTime, uint dwFlags)
     {
         return AnimateWindow(*(int*)((nint)wnd + 32), dwTime, dwFlags);
     }
@@ -1014,7 +1014,7 @@ partial class Module1
     /// <summary>
     /// Sets the int at offset 28 of the command UI object to 1.
     /// </summary>
-    internal static unsafe void iob(CCmdUI* cmdUI)
+    internal static unsafe void CCmdUI_ContinueRouting(CCmdUI* cmdUI)
     {
         *(int*)((nint)cmdUI + 28) = 1;
     }
@@ -1032,11 +1032,11 @@ partial class Module1
     }
 
     /// <summary>
-    /// Reserves 396 bytes and constructs the view through ioi with a null argument. On an exception
+    /// Reserves 396 bytes and constructs the view through CWPFView_Construct with a null argument. On an exception
     /// during construction the block is handed to ___CxxCallUnwindDelDtor with eov. A null block
     /// yields null.
     /// </summary>
-    internal static unsafe CObject* ioe()
+    internal static unsafe CObject* CWPFView_CreateObject()
     {
         var view = (CWPFView*)@new(396u);
         CWPFView* result;
@@ -1044,7 +1044,7 @@ partial class Module1
         try
         {
             if (view != null)
-                result = ioi(view, null);
+                result = CWPFView_Construct(view, null);
             else
                 result = null;
             constructed = true;
@@ -1057,47 +1057,47 @@ partial class Module1
         return (CObject*)result;
     }
 
-    internal static unsafe CRuntimeClass* iof()
+    internal static unsafe CRuntimeClass* CWPFView_GetThisClass()
     {
         return jhy();
     }
 
-    internal static unsafe AFX_MSGMAP* iol(CWPFView* view)
+    internal static unsafe AFX_MSGMAP* CWPFView_GetMessageMap(CWPFView* view)
     {
-        return iom();
+        return CWPFView_GetThisMessageMap();
     }
 
     /// <summary>
-    /// Creates the window through jhv, then builds the WPF element from the Type held at offset 380
-    /// and stores it in the handle at offset 376. The element is built even when jhv reports
+    /// Creates the window through CWnd_Create, then builds the WPF element from the Type held at offset 380
+    /// and stores it in the handle at offset 376. The element is built even when CWnd_Create reports
     /// failure. The cast throws InvalidCastException if the type is not a FrameworkElement, and
     /// Activator.CreateInstance throws if no Type was set.
     /// </summary>
-    internal static unsafe int ion(CWPFView* view, char* lpszClassName, char* lpszWindowName, uint dwStyle, tagRECT* rect, CWnd* pParentWnd, uint nID, CCreateContext* pContext)
+    internal static unsafe int CWPFView_Create(CWPFView* view, char* lpszClassName, char* lpszWindowName, uint dwStyle, tagRECT* rect, CWnd* pParentWnd, uint nID, CCreateContext* pContext)
     {
-        var created = jhv((CWnd*)view, lpszClassName, lpszWindowName, dwStyle, rect, pParentWnd, nID, pContext);
-        ipa((CSafeGcHandle*)((nint)view + 376), (System.Windows.FrameworkElement)Activator.CreateInstance(iov((TypeHandle*)((nint)view + 380))));
+        var created = CWnd_Create((CWnd*)view, lpszClassName, lpszWindowName, dwStyle, rect, pParentWnd, nID, pContext);
+        SetSafeGcHandle((CSafeGcHandle*)((nint)view + 376), (System.Windows.FrameworkElement)Activator.CreateInstance(GetTypeHandle((TypeHandle*)((nint)view + 380))));
         int result;
         // Only an element that implements ICommandTarget receives a new CWPFCommandSource. The
         // source is stored at offset 384 before Initialize is called, and that slot must already
         // be allocated.
-        var target = (object)grf((FrameworkElementRoot*)((nint)view + 376)) as ICommandTarget;
+        var target = (object)GetFrameworkElementRoot((FrameworkElementRoot*)((nint)view + 376)) as ICommandTarget;
         if (target != null)
         {
             var commandSource = new CWPFCommandSource();
-            iow((CGcHandle*)((nint)view + 384), commandSource);
+            SetGcHandle((CGcHandle*)((nint)view + 384), commandSource);
             target.Initialize((ICommandSource)commandSource);
         }
-        // Succeeds only when jhv returned non-zero and the element slot holds an object. Failure
+        // Succeeds only when CWnd_Create returned non-zero and the element slot holds an object. Failure
         // from either side gives 0.
-        if (created != 0 && (object)grf((FrameworkElementRoot*)((nint)view + 376)) != null)
+        if (created != 0 && (object)GetFrameworkElementRoot((FrameworkElementRoot*)((nint)view + 376)) != null)
             result = 1;
         else
             result = 0;
         return result;
     }
 
-    internal static unsafe int iop(CWPFView* view, tagMSG* pMsg)
+    internal static unsafe int CWPFView_PreTranslateMessage(CWPFView* view, tagMSG* pMsg)
     {
         // When the message is 256 with wParam 13, the same message number and key, with the
         // original lParam, is also sent to the window handle at offset 392. The message is still
@@ -1112,14 +1112,14 @@ partial class Module1
     /// <summary>
     /// Always reports 1 and paints nothing.
     /// </summary>
-    internal static unsafe int ios(CWPFView* view, CDC* pDC)
+    internal static unsafe int CWPFView_OnEraseBkgnd(CWPFView* view, CDC* pDC)
     {
         return 1;
     }
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe TypeHandle* iou(TypeHandle* handle, Type t)
+    internal static unsafe TypeHandle* SetTypeHandle(TypeHandle* handle, Type t)
     {
         var value = new IntPtr(*(int*)handle);
         var gch = (GCHandle)value;
@@ -1128,7 +1128,7 @@ partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe Type iov(TypeHandle* handle)
+    internal static unsafe Type GetTypeHandle(TypeHandle* handle)
     {
         var value = new IntPtr(*(int*)handle);
         var gch = (GCHandle)value;
@@ -1136,10 +1136,10 @@ partial class Module1
     }
 
     /// <summary>
-    /// Allocates a handle whose initial target is t and stores it in the slot. iow can later
-    /// replace the target, and iox reads it back.
+    /// Allocates a handle whose initial target is t and stores it in the slot. SetGcHandle can later
+    /// replace the target, and GetGcHandle reads it back.
     /// </summary>
-    internal static unsafe CGcHandle* hee(CGcHandle* handle, object t)
+    internal static unsafe CGcHandle* CreateGcHandle(CGcHandle* handle, object t)
     {
         IntPtr gch = (IntPtr)GCHandle.Alloc(t);
         *(int*)((nint)handle + 0) = (int)gch.ToPointer();
@@ -1148,7 +1148,7 @@ partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe CGcHandle* iow(CGcHandle* handle, object t)
+    internal static unsafe CGcHandle* SetGcHandle(CGcHandle* handle, object t)
     {
         var value = new IntPtr(*(int*)handle);
         var gch = (GCHandle)value;
@@ -1157,7 +1157,7 @@ partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe object iox(CGcHandle* handle)
+    internal static unsafe object GetGcHandle(CGcHandle* handle)
     {
         var value = new IntPtr(*(int*)handle);
         var gch = (GCHandle)value;
@@ -1165,10 +1165,10 @@ partial class Module1
     }
 
     /// <summary>
-    /// Allocates the element slot with t as its first target. ion relies on this having happened
-    /// before it calls ipa on offset 376.
+    /// Allocates the element slot with t as its first target. CWPFView_Create relies on this having happened
+    /// before it calls SetSafeGcHandle on offset 376.
     /// </summary>
-    internal static unsafe CSafeGcHandle* ioy(CSafeGcHandle* handle, System.Windows.FrameworkElement t)
+    internal static unsafe CSafeGcHandle* CreateSafeGcHandle(CSafeGcHandle* handle, System.Windows.FrameworkElement t)
     {
         IntPtr gch = (IntPtr)GCHandle.Alloc(t);
         *(int*)((nint)handle + 0) = (int)gch.ToPointer();
@@ -1177,7 +1177,7 @@ partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void ioz(CSafeGcHandle* handle)
+    internal static unsafe void FreeSafeGcHandle(CSafeGcHandle* handle)
     {
         var value = new IntPtr(*(int*)handle);
         var gch = (GCHandle)value;
@@ -1187,7 +1187,7 @@ partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe CSafeGcHandle* ipa(CSafeGcHandle* handle, System.Windows.FrameworkElement t)
+    internal static unsafe CSafeGcHandle* SetSafeGcHandle(CSafeGcHandle* handle, System.Windows.FrameworkElement t)
     {
         var value = new IntPtr(*(int*)handle);
         var gch = (GCHandle)value;
@@ -1196,10 +1196,10 @@ partial class Module1
     }
 
     /// <summary>
-    /// Allocates the HwndSource slot with t as its target. ipd retargets it, ipe and ipf read it,
-    /// and ipc frees it and writes 0.
+    /// Allocates the HwndSource slot with t as its target. SetHwndSourceHandle retargets it, GetHwndSourceHandle and GetHwndSourceHandle_1 read it,
+    /// and FreeHwndSourceHandle frees it and writes 0.
     /// </summary>
-    internal static unsafe HwndSourceHandle* ipb(HwndSourceHandle* handle, System.Windows.Interop.HwndSource t)
+    internal static unsafe HwndSourceHandle* CreateHwndSourceHandle(HwndSourceHandle* handle, System.Windows.Interop.HwndSource t)
     {
         IntPtr gch = (IntPtr)GCHandle.Alloc(t);
         *(int*)((nint)handle + 0) = (int)gch.ToPointer();
@@ -1208,7 +1208,7 @@ partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void ipc(HwndSourceHandle* handle)
+    internal static unsafe void FreeHwndSourceHandle(HwndSourceHandle* handle)
     {
         var value = new IntPtr(*(int*)handle);
         var gch = (GCHandle)value;
@@ -1218,7 +1218,7 @@ partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe HwndSourceHandle* ipd(HwndSourceHandle* handle, System.Windows.Interop.HwndSource t)
+    internal static unsafe HwndSourceHandle* SetHwndSourceHandle(HwndSourceHandle* handle, System.Windows.Interop.HwndSource t)
     {
         var value = new IntPtr(*(int*)handle);
         var gch = (GCHandle)value;
@@ -1227,7 +1227,7 @@ partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe System.Windows.Interop.HwndSource ipe(HwndSourceHandle* handle)
+    internal static unsafe System.Windows.Interop.HwndSource GetHwndSourceHandle(HwndSourceHandle* handle)
     {
         var value = new IntPtr(*(int*)handle);
         var gch = (GCHandle)value;
@@ -1235,7 +1235,7 @@ partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe System.Windows.Interop.HwndSource ipf(HwndSourceHandle* handle)
+    internal static unsafe System.Windows.Interop.HwndSource GetHwndSourceHandle_1(HwndSourceHandle* handle)
     {
         var value = new IntPtr(*(int*)handle);
         var gch = (GCHandle)value;
@@ -1243,25 +1243,25 @@ partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool ipn()
+    internal static bool IsInDllMain()
     {
         return __native_dllmain_reason != 0xFFFFFFFF;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool ipo()
+    internal static bool IsInProcessAttach()
     {
         return __native_dllmain_reason == 1;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool ipp()
+    internal static bool IsInProcessDetach()
     {
         return __native_dllmain_reason == 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool ipq()
+    internal static bool IsSafeForManagedCode()
     {
         return __native_dllmain_reason == 0xFFFFFFFF || (__native_dllmain_reason != 1 && __native_dllmain_reason != 0);
     }

@@ -8,7 +8,7 @@ using FlowGrid;
 internal static partial class Module1
 {
     public static unsafe FlowGridCtrl GetFlowGrid(CFlowGridView* pCtrlView) {
-        return (FlowGridCtrl)grf((FrameworkElementRoot*)((byte*)pCtrlView + 376));
+        return (FlowGridCtrl)GetFrameworkElementRoot((FrameworkElementRoot*)((byte*)pCtrlView + 376));
     }
 
     public static unsafe int TaroRunOptions_GetCalcMethod(CSimulatorRunOptions* pThis) {
@@ -777,7 +777,7 @@ internal static partial class Module1
     }
 
     public static unsafe ScheduledGrid.ScheduledGridCtrl CScheduledGridView_GetScheduledGrid(CScheduledGridView* pThis) {
-        return (ScheduledGrid.ScheduledGridCtrl)grf((FrameworkElementRoot*)((byte*)pThis + 376));
+        return (ScheduledGrid.ScheduledGridCtrl)GetFrameworkElementRoot((FrameworkElementRoot*)((byte*)pThis + 376));
     }
 
     public static unsafe CStaggerAndAlignStatusArray* CStaggerAndAlignPolicy_Span(CStaggerAndAlignPolicy* pThis) {

@@ -199,8 +199,8 @@ internal unsafe partial class Module1
     [DllImport(NativeModule)] internal static extern AFX_MSGMAP* ihw();
     [DllImport(NativeModule)] internal static extern AFX_MSGMAP* ilh();
     [DllImport(NativeModule)] internal static extern CRuntimeClass* iog();
-    [DllImport(NativeModule)] internal static extern CWPFView* ioi(CWPFView* p1, void* p2);
-    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* iom();
+    [DllImport(NativeModule)] internal static extern CWPFView* CWPFView_Construct(CWPFView* p1, void* p2);
+    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* CWPFView_GetThisMessageMap();
     [DllImport(NativeModule)] internal static extern char* iry(ATL.ij* p1);
     [DllImport(NativeModule)] internal static extern uint isa(ATL.ij* p1);
     [DllImport(NativeModule)] internal static extern void isc(ATL.cf* p1);
@@ -255,9 +255,9 @@ internal unsafe partial class Module1
     [DllImport(NativeModule)] internal static extern bool jcr(CTagArray* p1, uint p2);
     [DllImport(NativeModule)] internal static extern void jcs(CTagArray* p1, uint p2);
     [DllImport(NativeModule)] internal static extern void jhc(CControlCreationInfo* p1);
-    [DllImport(NativeModule)] internal static extern int jhf(CDockablePane* p1, tagMSG* p2);
+    [DllImport(NativeModule)] internal static extern int CDockablePane_PreTranslateMessage(CDockablePane* p1, tagMSG* p2);
     [DllImport(NativeModule)] internal static extern CRuntimeClass* jhh();
-    [DllImport(NativeModule)] internal static extern int jhv(CWnd* p1, char* p2, char* p3, uint p4, tagRECT* p5, CWnd* p6, uint p7, CCreateContext* p8);
+    [DllImport(NativeModule)] internal static extern int CWnd_Create(CWnd* p1, char* p2, char* p3, uint p4, tagRECT* p5, CWnd* p6, uint p7, CCreateContext* p8);
     [DllImport(NativeModule)] internal static extern int jhw(CWnd* p1, tagMSG* p2);
     [DllImport(NativeModule)] internal static extern CRuntimeClass* jhy();
     [DllImport(NativeModule)] internal static extern void jil(CArchive* p1, int p2);
