@@ -135,29 +135,29 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Hooks the toolbox sited in pHost (iiq) to the toolbox proxy (128 bytes, map at +120); its
+	/// Hooks the toolbox sited in pHost (ToolBoxControlHost_GetToolBox) to the toolbox proxy (128 bytes, map at +120); its
 	/// got-focus event reaches ihi.
 	/// </summary>
 	internal unsafe static void CManagedComponentToolboxProxy_Attach(CManagedComponentToolboxProxy* pThis, ToolBoxControlHost* pHost)
 	{
-		ToolBoxCtrl.ToolBox pToolBox = iiq(pHost);
+		ToolBoxCtrl.ToolBox pToolBox = ToolBoxControlHost_GetToolBox(pHost);
 		if (null != pToolBox)
 		{
 			msclr.delegate_map.@internal.ToolboxProxyDelegateMap* pMap = (msclr.delegate_map.@internal.ToolboxProxyDelegateMap*)((byte*)pThis + 120);
-			pToolBox.CustomGotFocusEvent += new ToolBoxCtrl.ToolBox.CustomGotFocusEventHandler(iif(pMap, pThis).OnGotFocus);
+			pToolBox.CustomGotFocusEvent += new ToolBoxCtrl.ToolBox.CustomGotFocusEventHandler(CManagedComponentToolboxProxy_get_MarshalToManaged(pMap, pThis).OnGotFocus);
 		}
 	}
 
 	/// <summary>
-	/// Hooks the icon picker sited in pHost (ime) to the icon panel proxy, whose map is passed in
+	/// Hooks the icon picker sited in pHost (IconSelectionControlHost_GetControl) to the icon panel proxy, whose map is passed in
 	/// (the proxy's size is nowhere in the code); Cancel reaches ikt.
 	/// </summary>
 	internal unsafe static void CIconSelectionPanelProxy_Attach(CIconSelectionPanelProxy* pThis, IconSelectionControlHost* pHost, msclr.delegate_map.@internal.IconPanelProxyDelegateMap* pMap)
 	{
-		ToolBoxCtrl.IconSelectionControl pPanel = ime(pHost);
+		ToolBoxCtrl.IconSelectionControl pPanel = IconSelectionControlHost_GetControl(pHost);
 		if (null != pPanel)
 		{
-			pPanel.CancelClickedEvent += new ToolBoxCtrl.IconSelectionControl.CancelClickedEventHandler(ilr(pMap, pThis).OnCancelClicked);
+			pPanel.CancelClickedEvent += new ToolBoxCtrl.IconSelectionControl.CancelClickedEventHandler(CIconSelectionPanelProxy_get_MarshalToManaged(pMap, pThis).OnCancelClicked);
 		}
 	}
 }

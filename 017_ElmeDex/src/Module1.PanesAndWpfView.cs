@@ -678,7 +678,7 @@ partial class Module1
         jha((CWnd*)*(int*)((nint)proxy + 8));
     }
 
-    internal static unsafe CObject* ihl()
+    internal static unsafe CObject* CToolBoxDialogBar_CreateObject()
     {
         var bar = (CToolBoxDialogBar*)@new(872u);
         CToolBoxDialogBar* result;
@@ -686,7 +686,7 @@ partial class Module1
         try
         {
             if (bar != null)
-                result = ihp(bar);
+                result = CToolBoxDialogBar_Construct(bar);
             else
                 result = null;
             constructed = true;
@@ -699,26 +699,26 @@ partial class Module1
         return (CObject*)result;
     }
 
-    internal static unsafe CRuntimeClass* ihm()
+    internal static unsafe CRuntimeClass* CToolBoxDialogBar_GetThisClass()
     {
         return jhh();
     }
 
-    internal static unsafe void ihu(CToolBoxDialogBar* bar, CDataExchange* pDX)
+    internal static unsafe void CToolBoxDialogBar_DoDataExchange(CToolBoxDialogBar* bar, CDataExchange* pDX)
     {
 
     }
 
-    internal static unsafe AFX_MSGMAP* ihv(CToolBoxDialogBar* bar)
+    internal static unsafe AFX_MSGMAP* CToolBoxDialogBar_GetMessageMap(CToolBoxDialogBar* bar)
     {
-        return ihw();
+        return CToolBoxDialogBar_GetThisMessageMap();
     }
 
     /// <summary>
     /// Checks the message field (offset 4) for 256 and wParam (offset 8) for 46. That combination
     /// returns 1 without reaching CDockablePane_PreTranslateMessage; every other message is decided by CDockablePane_PreTranslateMessage.
     /// </summary>
-    internal static unsafe int iia(CToolBoxDialogBar* bar, tagMSG* pMsg)
+    internal static unsafe int CToolBoxDialogBar_PreTranslateMessage(CToolBoxDialogBar* bar, tagMSG* pMsg)
     {
         int result;
 
@@ -737,19 +737,19 @@ partial class Module1
     /// <summary>
     /// Lazily creates the proxy delegate in the handle slot at map+4. The first call builds it
     /// around pNativeTarget, and later calls return the stored delegate and ignore the new target.
-    /// The slot must already hold a handle from iih.
+    /// The slot must already hold a handle from CManagedComponentToolboxProxy_proxy_map_t_init_m_pNativeProxy.
     /// </summary>
-    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type iif(msclr.delegate_map.@internal.ToolboxProxyDelegateMap* map, CManagedComponentToolboxProxy* pNativeTarget)
+    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type CManagedComponentToolboxProxy_get_MarshalToManaged(msclr.delegate_map.@internal.ToolboxProxyDelegateMap* map, CManagedComponentToolboxProxy* pNativeTarget)
     {
         var handle = (ToolboxProxyDelegateHandle*)((nint)map + 4);
-        if (iik(handle) == null)
-            iij(handle, new CManagedComponentToolboxProxy.delegate_proxy_type(pNativeTarget));
-        return iik(handle);
+        if (CManagedComponentToolboxProxy_proxy_map_t_get_m_pNativeProxy(handle) == null)
+            CManagedComponentToolboxProxy_proxy_map_t_set_m_pNativeProxy(handle, new CManagedComponentToolboxProxy.delegate_proxy_type(pNativeTarget));
+        return CManagedComponentToolboxProxy_proxy_map_t_get_m_pNativeProxy(handle);
     }
 
     [DebuggerStepThrough]
     [SecuritySafeCritical]
-    internal static unsafe ToolboxProxyDelegateHandle* iih(ToolboxProxyDelegateHandle* handle)
+    internal static unsafe ToolboxProxyDelegateHandle* CManagedComponentToolboxProxy_proxy_map_t_init_m_pNativeProxy(ToolboxProxyDelegateHandle* handle)
     {
         IntPtr gch = (IntPtr)GCHandle.Alloc(null);
         *(int*)((nint)handle + 0) = (int)gch.ToPointer();
@@ -758,7 +758,7 @@ partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void iii(ToolboxProxyDelegateHandle* handle)
+    internal static unsafe void CManagedComponentToolboxProxy_proxy_map_t_reset_m_pNativeProxy(ToolboxProxyDelegateHandle* handle)
     {
         var value = new IntPtr(*(int*)handle);
         var gch = (GCHandle)value;
@@ -768,7 +768,7 @@ partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe ToolboxProxyDelegateHandle* iij(ToolboxProxyDelegateHandle* handle, CManagedComponentToolboxProxy.delegate_proxy_type t)
+    internal static unsafe ToolboxProxyDelegateHandle* CManagedComponentToolboxProxy_proxy_map_t_set_m_pNativeProxy(ToolboxProxyDelegateHandle* handle, CManagedComponentToolboxProxy.delegate_proxy_type t)
     {
         var value = new IntPtr(*(int*)handle);
         var gch = (GCHandle)value;
@@ -777,11 +777,11 @@ partial class Module1
     }
 
     /// <summary>
-    /// Reads the delegate held by the slot, which is null until iij has set one; iil reads it the
+    /// Reads the delegate held by the slot, which is null until CManagedComponentToolboxProxy_proxy_map_t_set_m_pNativeProxy has set one; CManagedComponentToolboxProxy_proxy_map_t_get_m_pNativeProxy_1 reads it the
     /// same way.
     /// </summary>
     [SecuritySafeCritical]
-    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type iik(ToolboxProxyDelegateHandle* handle)
+    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type CManagedComponentToolboxProxy_proxy_map_t_get_m_pNativeProxy(ToolboxProxyDelegateHandle* handle)
     {
         var value = new IntPtr(*(int*)handle);
         var gch = (GCHandle)value;
@@ -789,7 +789,7 @@ partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type iil(ToolboxProxyDelegateHandle* handle)
+    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type CManagedComponentToolboxProxy_proxy_map_t_get_m_pNativeProxy_1(ToolboxProxyDelegateHandle* handle)
     {
         var value = new IntPtr(*(int*)handle);
         var gch = (GCHandle)value;
@@ -799,9 +799,9 @@ partial class Module1
     /// <summary>
     /// Reads the WinForms site at offset 108. With no site the result is null. Otherwise the
     /// control from hdc is cast to ToolBox, and the cast throws InvalidCastException if it is
-    /// another control type. iir behaves identically.
+    /// another control type. ToolBoxControlHost_GetToolBox_1 behaves identically.
     /// </summary>
-    internal static unsafe ToolBoxCtrl.ToolBox iiq(ToolBoxControlHost* host)
+    internal static unsafe ToolBoxCtrl.ToolBox ToolBoxControlHost_GetToolBox(ToolBoxControlHost* host)
     {
         var site = (CWinFormsControlSite*)*(int*)((nint)host + 108);
         System.Windows.Forms.Control control = null;
@@ -810,7 +810,7 @@ partial class Module1
         return (ToolBoxCtrl.ToolBox)control;
     }
 
-    internal static unsafe ToolBoxCtrl.ToolBox iir(ToolBoxControlHost* host)
+    internal static unsafe ToolBoxCtrl.ToolBox ToolBoxControlHost_GetToolBox_1(ToolBoxControlHost* host)
     {
         var site = (CWinFormsControlSite*)*(int*)((nint)host + 108);
         System.Windows.Forms.Control control = null;
@@ -880,19 +880,19 @@ partial class Module1
         ilm(*(int*)((nint)proxy + 12));
     }
 
-    internal static unsafe CRuntimeClass* ikx()
+    internal static unsafe CRuntimeClass* CToolBoxIconSelectionPanel_GetThisClass()
     {
         return ivf();
     }
 
-    internal static unsafe void ilf(CToolBoxIconSelectionPanel* panel, CDataExchange* pDX)
+    internal static unsafe void CToolBoxIconSelectionPanel_DoDataExchange(CToolBoxIconSelectionPanel* panel, CDataExchange* pDX)
     {
 
     }
 
-    internal static unsafe AFX_MSGMAP* ilg(CToolBoxIconSelectionPanel* panel)
+    internal static unsafe AFX_MSGMAP* CToolBoxIconSelectionPanel_GetMessageMap(CToolBoxIconSelectionPanel* panel)
     {
-        return ilh();
+        return CToolBoxIconSelectionPanel_GetThisMessageMap();
     }
 
     internal static unsafe void ilj(CToolBoxIconSelectionPanel* panel)
@@ -901,20 +901,20 @@ partial class Module1
     }
 
     /// <summary>
-    /// Same lazy pattern as iif for the icon panel. The slot at map+4, allocated by ilt, is filled
+    /// Same lazy pattern as CManagedComponentToolboxProxy_get_MarshalToManaged for the icon panel. The slot at map+4, allocated by CIconSelectionPanelProxy_proxy_map_t_init_m_pNativeProxy, is filled
     /// once with a delegate for pNativeTarget, and that same delegate is returned from then on.
     /// </summary>
-    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type ilr(msclr.delegate_map.@internal.IconPanelProxyDelegateMap* map, CIconSelectionPanelProxy* pNativeTarget)
+    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type CIconSelectionPanelProxy_get_MarshalToManaged(msclr.delegate_map.@internal.IconPanelProxyDelegateMap* map, CIconSelectionPanelProxy* pNativeTarget)
     {
         var handle = (IconPanelProxyDelegateHandle*)((nint)map + 4);
-        if (ilw(handle) == null)
-            ilv(handle, new CIconSelectionPanelProxy.delegate_proxy_type(pNativeTarget));
-        return ilw(handle);
+        if (CIconSelectionPanelProxy_proxy_map_t_get_m_pNativeProxy(handle) == null)
+            CIconSelectionPanelProxy_proxy_map_t_set_m_pNativeProxy(handle, new CIconSelectionPanelProxy.delegate_proxy_type(pNativeTarget));
+        return CIconSelectionPanelProxy_proxy_map_t_get_m_pNativeProxy(handle);
     }
 
     [SecuritySafeCritical]
     [DebuggerStepThrough]
-    internal static unsafe IconPanelProxyDelegateHandle* ilt(IconPanelProxyDelegateHandle* handle)
+    internal static unsafe IconPanelProxyDelegateHandle* CIconSelectionPanelProxy_proxy_map_t_init_m_pNativeProxy(IconPanelProxyDelegateHandle* handle)
     {
         IntPtr gch = (IntPtr)GCHandle.Alloc(null);
         *(int*)((nint)handle + 0) = (int)gch.ToPointer();
@@ -923,7 +923,7 @@ partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void ilu(IconPanelProxyDelegateHandle* handle)
+    internal static unsafe void CIconSelectionPanelProxy_proxy_map_t_reset_m_pNativeProxy(IconPanelProxyDelegateHandle* handle)
     {
         var value = new IntPtr(*(int*)handle);
         var gch = (GCHandle)value;
@@ -933,7 +933,7 @@ partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe IconPanelProxyDelegateHandle* ilv(IconPanelProxyDelegateHandle* handle, CIconSelectionPanelProxy.delegate_proxy_type t)
+    internal static unsafe IconPanelProxyDelegateHandle* CIconSelectionPanelProxy_proxy_map_t_set_m_pNativeProxy(IconPanelProxyDelegateHandle* handle, CIconSelectionPanelProxy.delegate_proxy_type t)
     {
         var value = new IntPtr(*(int*)handle);
         var gch = (GCHandle)value;
@@ -942,7 +942,7 @@ partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type ilw(IconPanelProxyDelegateHandle* handle)
+    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type CIconSelectionPanelProxy_proxy_map_t_get_m_pNativeProxy(IconPanelProxyDelegateHandle* handle)
     {
         var value = new IntPtr(*(int*)handle);
         var gch = (GCHandle)value;
@@ -950,7 +950,7 @@ partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type ilx(IconPanelProxyDelegateHandle* handle)
+    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type CIconSelectionPanelProxy_proxy_map_t_get_m_pNativeProxy_1(IconPanelProxyDelegateHandle* handle)
     {
         var value = new IntPtr(*(int*)handle);
         var gch = (GCHandle)value;
@@ -958,10 +958,10 @@ partial class Module1
     }
 
     /// <summary>
-    /// Returns the element count stored at offset 8 of the icon array; imc checks indexes against
+    /// Returns the element count stored at offset 8 of the icon array; CPresentationIconArray_ElementAt checks indexes against
     /// the same field.
     /// </summary>
-    internal static unsafe int imb(CPresentationIconArray_Idl* ptr)
+    internal static unsafe int CPresentationIconArray_GetSize(CPresentationIconArray_Idl* ptr)
     {
         return *(int*)((nint)ptr + 8);
     }
@@ -970,7 +970,7 @@ partial class Module1
     /// Returns the address of the icon pointer at iIndex, with 4-byte entries after the data
     /// pointer at offset 4. Out-of-range indexes throw.
     /// </summary>
-    internal static unsafe CPresentationIcon** imc(CPresentationIconArray_Idl* ptr, int iIndex)
+    internal static unsafe CPresentationIcon** CPresentationIconArray_ElementAt(CPresentationIconArray_Idl* ptr, int iIndex)
     {
         if (iIndex >= 0 && iIndex < *(int*)((nint)ptr + 8))
             return (CPresentationIcon**)(iIndex * 4 + *(int*)((nint)ptr + 4));
@@ -979,10 +979,10 @@ partial class Module1
     }
 
     /// <summary>
-    /// Same site lookup at offset 108 as iiq, cast to IconSelectionControl. It yields null without
+    /// Same site lookup at offset 108 as ToolBoxControlHost_GetToolBox, cast to IconSelectionControl. It yields null without
     /// a site and throws InvalidCastException for another control type.
     /// </summary>
-    internal static unsafe ToolBoxCtrl.IconSelectionControl ime(IconSelectionControlHost* host)
+    internal static unsafe ToolBoxCtrl.IconSelectionControl IconSelectionControlHost_GetControl(IconSelectionControlHost* host)
     {
         var site = (CWinFormsControlSite*)*(int*)((nint)host + 108);
         System.Windows.Forms.Control control = null;
@@ -991,7 +991,7 @@ partial class Module1
         return (ToolBoxCtrl.IconSelectionControl)control;
     }
 
-    internal static unsafe ToolBoxCtrl.IconSelectionControl imf(IconSelectionControlHost* host)
+    internal static unsafe ToolBoxCtrl.IconSelectionControl IconSelectionControlHost_GetControl_1(IconSelectionControlHost* host)
     {
         var site = (CWinFormsControlSite*)*(int*)((nint)host + 108);
         System.Windows.Forms.Control control = null;

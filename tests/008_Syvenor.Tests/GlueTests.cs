@@ -122,7 +122,7 @@ namespace Syvenor.Tests
             *(int*)(pProxy + 8) = 0x508;
             *(int*)(pElmeDexProxy + 8) = 0x517;
             Module1.CManagedComponentToolboxProxy_proxy_map_t_init_m_pNativeProxy((lo*)(pProxy + 124));
-            ElmeDex::Module1.iih((ToolboxProxyDelegateHandle*)(pElmeDexProxy + 124));
+            ElmeDex::Module1.CManagedComponentToolboxProxy_proxy_map_t_init_m_pNativeProxy((ToolboxProxyDelegateHandle*)(pElmeDexProxy + 124));
             Module1.CManagedComponentToolboxProxy_Attach((CManagedComponentToolboxProxy*)pProxy, pHost);
             ElmeDex::Module1.CManagedComponentToolboxProxy_Attach((ElmeDex::CManagedComponentToolboxProxy*)pElmeDexProxy, pHost);
             NativeSinkLog.Calls.Clear();
@@ -145,7 +145,7 @@ namespace Syvenor.Tests
             byte* pMap = NewNative(8);
             byte* pElmeDexMap = NewNative(8);
             Module1.CIconSelectionPanelProxy_proxy_map_t_init_m_pNativeProxy((lu*)(pMap + 4));
-            ElmeDex::Module1.ilt((IconPanelProxyDelegateHandle*)(pElmeDexMap + 4));
+            ElmeDex::Module1.CIconSelectionPanelProxy_proxy_map_t_init_m_pNativeProxy((IconPanelProxyDelegateHandle*)(pElmeDexMap + 4));
             Module1.CIconSelectionPanelProxy_Attach((CIconSelectionPanelProxy*)pProxy, pHost, (lt*)pMap);
             ElmeDex::Module1.CIconSelectionPanelProxy_Attach((ElmeDex::CIconSelectionPanelProxy*)pElmeDexProxy, pHost, (msclr.delegate_map.@internal.IconPanelProxyDelegateMap*)pElmeDexMap);
             NativeSinkLog.Calls.Clear();

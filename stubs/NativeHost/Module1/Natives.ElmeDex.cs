@@ -195,9 +195,9 @@ internal unsafe partial class Module1
     [DllImport(NativeModule)] internal static extern CConditionalGridView* CConditionalGridView_Construct(CConditionalGridView* p1);
     [DllImport(NativeModule)] internal static extern AFX_MSGMAP* CConditionalGridView_GetThisMessageMap();
     [DllImport(NativeModule)] internal static extern void hba(CTagArrayBase* p1, int p2, uint p3, int p4);
-    [DllImport(NativeModule)] internal static extern CToolBoxDialogBar* ihp(CToolBoxDialogBar* p1);
-    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* ihw();
-    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* ilh();
+    [DllImport(NativeModule)] internal static extern CToolBoxDialogBar* CToolBoxDialogBar_Construct(CToolBoxDialogBar* p1);
+    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* CToolBoxDialogBar_GetThisMessageMap();
+    [DllImport(NativeModule)] internal static extern AFX_MSGMAP* CToolBoxIconSelectionPanel_GetThisMessageMap();
     [DllImport(NativeModule)] internal static extern CRuntimeClass* iog();
     [DllImport(NativeModule)] internal static extern CWPFView* CWPFView_Construct(CWPFView* p1, void* p2);
     [DllImport(NativeModule)] internal static extern AFX_MSGMAP* CWPFView_GetThisMessageMap();
