@@ -339,7 +339,7 @@ internal partial class Module1
 	internal static unsafe global::CYLATRO.ResultsViewer.Controller fty(CResultsViewerView* self)
 	{
 		// The Controller handle slot is embedded at +264 in the view.
-		return fze((alc*)((nint)self + 264));
+		return GetControllerRoot((alc*)((nint)self + 264));
 	}
 
 	internal static unsafe int ftz(CRefineryTransport* self)
@@ -381,447 +381,447 @@ internal partial class Module1
 	/// Allocates a normal GCHandle so the Controller stays alive while native code holds only the
 	/// handle. The handle value is stored as a 32-bit int.
 	/// </summary>
-	internal static unsafe akk* fvn(akk* self, Controller _ptr)
+	internal static unsafe akk* ConstructControllerHandle(akk* self, Controller _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akk* fvo(akk* self, Controller _right)
+	internal static unsafe akk* AttachControllerHandle(akk* self, Controller _right)
 	{
 		ResetControllerHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe Controller fvp(akk* self)
+	internal static unsafe Controller GetControllerHandle(akk* self)
 	{
-		return fze((alc*)self);
+		return GetControllerRoot((alc*)self);
 	}
 
-	internal static unsafe Controller fvq(akk* self)
+	internal static unsafe Controller GetControllerHandle_1(akk* self)
 	{
-		return fze((alc*)self);
+		return GetControllerRoot((alc*)self);
 	}
 
-	internal static unsafe Controller fvr(akk* self)
+	internal static unsafe Controller ReleaseControllerHandle(akk* self)
 	{
 		// Detaching returns the object and clears the handle's target. The handle itself stays
 		// allocated.
-		Controller result = fze((alc*)self);
-		fzd((alc*)self, null);
+		Controller result = GetControllerRoot((alc*)self);
+		SetControllerRoot((alc*)self, null);
 		return result;
 	}
 
-	internal static unsafe akl* fvt(akl* self, DocSpreadsheetReferences _ptr)
+	internal static unsafe akl* ConstructDocSpreadsheetReferencesHandle(akl* self, DocSpreadsheetReferences _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akl* fvu(akl* self, DocSpreadsheetReferences _right)
+	internal static unsafe akl* AttachDocSpreadsheetReferencesHandle(akl* self, DocSpreadsheetReferences _right)
 	{
 		ResetDocSpreadsheetReferencesHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe DocSpreadsheetReferences fvv(akl* self)
+	internal static unsafe DocSpreadsheetReferences GetDocSpreadsheetReferencesHandle(akl* self)
 	{
-		return fzk((ald*)self);
+		return GetDocSpreadsheetReferencesRoot((ald*)self);
 	}
 
-	internal static unsafe DocSpreadsheetReferences fvw(akl* self)
+	internal static unsafe DocSpreadsheetReferences GetDocSpreadsheetReferencesHandle_1(akl* self)
 	{
-		return fzk((ald*)self);
+		return GetDocSpreadsheetReferencesRoot((ald*)self);
 	}
 
-	internal static unsafe DocSpreadsheetReferences fvx(akl* self)
+	internal static unsafe DocSpreadsheetReferences ReleaseDocSpreadsheetReferencesHandle(akl* self)
 	{
-		DocSpreadsheetReferences result = fzk((ald*)self);
-		fzj((ald*)self, null);
+		DocSpreadsheetReferences result = GetDocSpreadsheetReferencesRoot((ald*)self);
+		SetDocSpreadsheetReferencesRoot((ald*)self, null);
 		return result;
 	}
 
-	internal static unsafe akm* fvz(akm* self, ResultsBufferStatistics _ptr)
+	internal static unsafe akm* ConstructBufferStatisticsHandle(akm* self, ResultsBufferStatistics _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akm* fwa(akm* self, ResultsBufferStatistics _right)
+	internal static unsafe akm* AttachBufferStatisticsHandle(akm* self, ResultsBufferStatistics _right)
 	{
 		ResetBufferStatisticsHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsBufferStatistics fwb(akm* self)
+	internal static unsafe ResultsBufferStatistics GetBufferStatisticsHandle(akm* self)
 	{
-		return fzq((ale*)self);
+		return GetBufferStatisticsRoot((ale*)self);
 	}
 
-	internal static unsafe ResultsBufferStatistics fwc(akm* self)
+	internal static unsafe ResultsBufferStatistics GetBufferStatisticsHandle_1(akm* self)
 	{
-		return fzq((ale*)self);
+		return GetBufferStatisticsRoot((ale*)self);
 	}
 
-	internal static unsafe ResultsBufferStatistics fwd(akm* self)
+	internal static unsafe ResultsBufferStatistics ReleaseBufferStatisticsHandle(akm* self)
 	{
-		ResultsBufferStatistics result = fzq((ale*)self);
-		fzp((ale*)self, null);
+		ResultsBufferStatistics result = GetBufferStatisticsRoot((ale*)self);
+		SetBufferStatisticsRoot((ale*)self, null);
 		return result;
 	}
 
-	internal static unsafe akn* fwf(akn* self, ResultsNodeProductionRateDiary _ptr)
+	internal static unsafe akn* ConstructNodeProductionRateDiaryHandle(akn* self, ResultsNodeProductionRateDiary _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akn* fwg(akn* self, ResultsNodeProductionRateDiary _right)
+	internal static unsafe akn* AttachNodeProductionRateDiaryHandle(akn* self, ResultsNodeProductionRateDiary _right)
 	{
 		ResetNodeProductionRateDiaryHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsNodeProductionRateDiary fwh(akn* self)
+	internal static unsafe ResultsNodeProductionRateDiary GetNodeProductionRateDiaryHandle(akn* self)
 	{
 		return GetNodeProductionRateDiaryRoot((alf*)self);
 	}
 
-	internal static unsafe ResultsNodeProductionRateDiary fwi(akn* self)
+	internal static unsafe ResultsNodeProductionRateDiary GetNodeProductionRateDiaryHandle_1(akn* self)
 	{
 		return GetNodeProductionRateDiaryRoot((alf*)self);
 	}
 
-	internal static unsafe ResultsNodeProductionRateDiary fwj(akn* self)
+	internal static unsafe ResultsNodeProductionRateDiary ReleaseNodeProductionRateDiaryHandle(akn* self)
 	{
 		ResultsNodeProductionRateDiary result = GetNodeProductionRateDiaryRoot((alf*)self);
 		SetNodeProductionRateDiaryRoot((alf*)self, null);
 		return result;
 	}
 
-	internal static unsafe ako* fwl(ako* self, ResultsVariableRateDemandProfiles _ptr)
+	internal static unsafe ako* ConstructVariableRateDemandProfilesHandle(ako* self, ResultsVariableRateDemandProfiles _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe ako* fwm(ako* self, ResultsVariableRateDemandProfiles _right)
+	internal static unsafe ako* AttachVariableRateDemandProfilesHandle(ako* self, ResultsVariableRateDemandProfiles _right)
 	{
 		ResetVariableRateDemandProfilesHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsVariableRateDemandProfiles fwn(ako* self)
+	internal static unsafe ResultsVariableRateDemandProfiles GetVariableRateDemandProfilesHandle(ako* self)
 	{
 		return GetVariableRateDemandProfilesRoot((alg*)self);
 	}
 
-	internal static unsafe ResultsVariableRateDemandProfiles fwo(ako* self)
+	internal static unsafe ResultsVariableRateDemandProfiles GetVariableRateDemandProfilesHandle_1(ako* self)
 	{
 		return GetVariableRateDemandProfilesRoot((alg*)self);
 	}
 
-	internal static unsafe ResultsVariableRateDemandProfiles fwp(ako* self)
+	internal static unsafe ResultsVariableRateDemandProfiles ReleaseVariableRateDemandProfilesHandle(ako* self)
 	{
 		ResultsVariableRateDemandProfiles result = GetVariableRateDemandProfilesRoot((alg*)self);
 		SetVariableRateDemandProfilesRoot((alg*)self, null);
 		return result;
 	}
 
-	internal static unsafe akp* fwr(akp* self, ResultsMaterialBalanceLog _ptr)
+	internal static unsafe akp* ConstructMaterialBalanceLogHandle(akp* self, ResultsMaterialBalanceLog _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akp* fws(akp* self, ResultsMaterialBalanceLog _right)
+	internal static unsafe akp* AttachMaterialBalanceLogHandle(akp* self, ResultsMaterialBalanceLog _right)
 	{
 		ResetMaterialBalanceLogHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsMaterialBalanceLog fwt(akp* self)
+	internal static unsafe ResultsMaterialBalanceLog GetMaterialBalanceLogHandle(akp* self)
 	{
 		return GetMaterialBalanceLogRoot((alh*)self);
 	}
 
-	internal static unsafe ResultsMaterialBalanceLog fwu(akp* self)
+	internal static unsafe ResultsMaterialBalanceLog GetMaterialBalanceLogHandle_1(akp* self)
 	{
 		return GetMaterialBalanceLogRoot((alh*)self);
 	}
 
-	internal static unsafe ResultsMaterialBalanceLog fwv(akp* self)
+	internal static unsafe ResultsMaterialBalanceLog ReleaseMaterialBalanceLogHandle(akp* self)
 	{
 		ResultsMaterialBalanceLog result = GetMaterialBalanceLogRoot((alh*)self);
 		SetMaterialBalanceLogRoot((alh*)self, null);
 		return result;
 	}
 
-	internal static unsafe akq* fwx(akq* self, ResultsSubnetAvailabilityLog _ptr)
+	internal static unsafe akq* ConstructSubnetAvailabilityLogHandle(akq* self, ResultsSubnetAvailabilityLog _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akq* fwy(akq* self, ResultsSubnetAvailabilityLog _right)
+	internal static unsafe akq* AttachSubnetAvailabilityLogHandle(akq* self, ResultsSubnetAvailabilityLog _right)
 	{
 		ResetSubnetAvailabilityLogHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsSubnetAvailabilityLog fwz(akq* self)
+	internal static unsafe ResultsSubnetAvailabilityLog GetSubnetAvailabilityLogHandle(akq* self)
 	{
 		return GetSubnetAvailabilityLogRoot((ali*)self);
 	}
 
-	internal static unsafe ResultsSubnetAvailabilityLog fxa(akq* self)
+	internal static unsafe ResultsSubnetAvailabilityLog GetSubnetAvailabilityLogHandle_1(akq* self)
 	{
 		return GetSubnetAvailabilityLogRoot((ali*)self);
 	}
 
-	internal static unsafe ResultsSubnetAvailabilityLog fxb(akq* self)
+	internal static unsafe ResultsSubnetAvailabilityLog ReleaseSubnetAvailabilityLogHandle(akq* self)
 	{
 		ResultsSubnetAvailabilityLog result = GetSubnetAvailabilityLogRoot((ali*)self);
 		SetSubnetAvailabilityLogRoot((ali*)self, null);
 		return result;
 	}
 
-	internal static unsafe akr* fxd(akr* self, ResultsNormallyClosedNodeLog _ptr)
+	internal static unsafe akr* ConstructNormallyClosedNodeLogHandle(akr* self, ResultsNormallyClosedNodeLog _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akr* fxe(akr* self, ResultsNormallyClosedNodeLog _right)
+	internal static unsafe akr* AttachNormallyClosedNodeLogHandle(akr* self, ResultsNormallyClosedNodeLog _right)
 	{
 		ResetNormallyClosedNodeLogHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsNormallyClosedNodeLog fxf(akr* self)
+	internal static unsafe ResultsNormallyClosedNodeLog GetNormallyClosedNodeLogHandle(akr* self)
 	{
 		return GetNormallyClosedNodeLogRoot((alj*)self);
 	}
 
-	internal static unsafe ResultsNormallyClosedNodeLog fxg(akr* self)
+	internal static unsafe ResultsNormallyClosedNodeLog GetNormallyClosedNodeLogHandle_1(akr* self)
 	{
 		return GetNormallyClosedNodeLogRoot((alj*)self);
 	}
 
-	internal static unsafe ResultsNormallyClosedNodeLog fxh(akr* self)
+	internal static unsafe ResultsNormallyClosedNodeLog ReleaseNormallyClosedNodeLogHandle(akr* self)
 	{
 		ResultsNormallyClosedNodeLog result = GetNormallyClosedNodeLogRoot((alj*)self);
 		SetNormallyClosedNodeLogRoot((alj*)self, null);
 		return result;
 	}
 
-	internal static unsafe aks* fxj(aks* self, ResultsRateManagementOperationsLog _ptr)
+	internal static unsafe aks* ConstructRateManagementOperationsLogHandle(aks* self, ResultsRateManagementOperationsLog _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe aks* fxk(aks* self, ResultsRateManagementOperationsLog _right)
+	internal static unsafe aks* AttachRateManagementOperationsLogHandle(aks* self, ResultsRateManagementOperationsLog _right)
 	{
 		ResetRateManagementOperationsLogHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsRateManagementOperationsLog fxl(aks* self)
+	internal static unsafe ResultsRateManagementOperationsLog GetRateManagementOperationsLogHandle(aks* self)
 	{
 		return GetRateManagementOperationsLogRoot((alk*)self);
 	}
 
-	internal static unsafe ResultsRateManagementOperationsLog fxm(aks* self)
+	internal static unsafe ResultsRateManagementOperationsLog GetRateManagementOperationsLogHandle_1(aks* self)
 	{
 		return GetRateManagementOperationsLogRoot((alk*)self);
 	}
 
-	internal static unsafe ResultsRateManagementOperationsLog fxn(aks* self)
+	internal static unsafe ResultsRateManagementOperationsLog ReleaseRateManagementOperationsLogHandle(aks* self)
 	{
 		ResultsRateManagementOperationsLog result = GetRateManagementOperationsLogRoot((alk*)self);
 		SetRateManagementOperationsLogRoot((alk*)self, null);
 		return result;
 	}
 
-	internal static unsafe akt* fxp(akt* self, ResultsBlendingManagementOperationsLog _ptr)
+	internal static unsafe akt* ConstructBlendingManagementOperationsLogHandle(akt* self, ResultsBlendingManagementOperationsLog _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akt* fxq(akt* self, ResultsBlendingManagementOperationsLog _right)
+	internal static unsafe akt* AttachBlendingManagementOperationsLogHandle(akt* self, ResultsBlendingManagementOperationsLog _right)
 	{
 		ResetBlendingManagementOperationsLogHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsBlendingManagementOperationsLog fxr(akt* self)
+	internal static unsafe ResultsBlendingManagementOperationsLog GetBlendingManagementOperationsLogHandle(akt* self)
 	{
 		return GetBlendingManagementOperationsLogRoot((all*)self);
 	}
 
-	internal static unsafe ResultsBlendingManagementOperationsLog fxs(akt* self)
+	internal static unsafe ResultsBlendingManagementOperationsLog GetBlendingManagementOperationsLogHandle_1(akt* self)
 	{
 		return GetBlendingManagementOperationsLogRoot((all*)self);
 	}
 
-	internal static unsafe ResultsBlendingManagementOperationsLog fxt(akt* self)
+	internal static unsafe ResultsBlendingManagementOperationsLog ReleaseBlendingManagementOperationsLogHandle(akt* self)
 	{
 		ResultsBlendingManagementOperationsLog result = GetBlendingManagementOperationsLogRoot((all*)self);
 		SetBlendingManagementOperationsLogRoot((all*)self, null);
 		return result;
 	}
 
-	internal static unsafe aku* fxv(aku* self, ResultsFlaringLog _ptr)
+	internal static unsafe aku* ConstructFlaringLogHandle(aku* self, ResultsFlaringLog _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe aku* fxw(aku* self, ResultsFlaringLog _right)
+	internal static unsafe aku* AttachFlaringLogHandle(aku* self, ResultsFlaringLog _right)
 	{
 		ResetFlaringLogHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsFlaringLog fxx(aku* self)
+	internal static unsafe ResultsFlaringLog GetFlaringLogHandle(aku* self)
 	{
 		return GetFlaringLogRoot((alm*)self);
 	}
 
-	internal static unsafe ResultsFlaringLog fxy(aku* self)
+	internal static unsafe ResultsFlaringLog GetFlaringLogHandle_1(aku* self)
 	{
 		return GetFlaringLogRoot((alm*)self);
 	}
 
-	internal static unsafe ResultsFlaringLog fxz(aku* self)
+	internal static unsafe ResultsFlaringLog ReleaseFlaringLogHandle(aku* self)
 	{
 		ResultsFlaringLog result = GetFlaringLogRoot((alm*)self);
 		SetFlaringLogRoot((alm*)self, null);
 		return result;
 	}
 
-	internal static unsafe akv* fyb(akv* self, ResultsBlendConcentrations _ptr)
+	internal static unsafe akv* ConstructBlendConcentrationsHandle(akv* self, ResultsBlendConcentrations _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akv* fyc(akv* self, ResultsBlendConcentrations _right)
+	internal static unsafe akv* AttachBlendConcentrationsHandle(akv* self, ResultsBlendConcentrations _right)
 	{
 		ResetBlendConcentrationsHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsBlendConcentrations fyd(akv* self)
+	internal static unsafe ResultsBlendConcentrations GetBlendConcentrationsHandle(akv* self)
 	{
 		return GetBlendConcentrationsRoot((aln*)self);
 	}
 
-	internal static unsafe ResultsBlendConcentrations fye(akv* self)
+	internal static unsafe ResultsBlendConcentrations GetBlendConcentrationsHandle_1(akv* self)
 	{
 		return GetBlendConcentrationsRoot((aln*)self);
 	}
 
-	internal static unsafe ResultsBlendConcentrations fyf(akv* self)
+	internal static unsafe ResultsBlendConcentrations ReleaseBlendConcentrationsHandle(akv* self)
 	{
 		ResultsBlendConcentrations result = GetBlendConcentrationsRoot((aln*)self);
 		SetBlendConcentrationsRoot((aln*)self, null);
 		return result;
 	}
 
-	internal static unsafe akw* fyh(akw* self, ResultsBufferLevelManagementOperationsLog _ptr)
+	internal static unsafe akw* ConstructBufferLevelManagementOperationsLogHandle(akw* self, ResultsBufferLevelManagementOperationsLog _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akw* fyi(akw* self, ResultsBufferLevelManagementOperationsLog _right)
+	internal static unsafe akw* AttachBufferLevelManagementOperationsLogHandle(akw* self, ResultsBufferLevelManagementOperationsLog _right)
 	{
 		ResetBufferLevelManagementOperationsLogHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsBufferLevelManagementOperationsLog fyj(akw* self)
+	internal static unsafe ResultsBufferLevelManagementOperationsLog GetBufferLevelManagementOperationsLogHandle(akw* self)
 	{
 		return GetBufferLevelManagementOperationsLogRoot((alo*)self);
 	}
 
-	internal static unsafe ResultsBufferLevelManagementOperationsLog fyk(akw* self)
+	internal static unsafe ResultsBufferLevelManagementOperationsLog GetBufferLevelManagementOperationsLogHandle_1(akw* self)
 	{
 		return GetBufferLevelManagementOperationsLogRoot((alo*)self);
 	}
 
-	internal static unsafe ResultsBufferLevelManagementOperationsLog fyl(akw* self)
+	internal static unsafe ResultsBufferLevelManagementOperationsLog ReleaseBufferLevelManagementOperationsLogHandle(akw* self)
 	{
 		ResultsBufferLevelManagementOperationsLog result = GetBufferLevelManagementOperationsLogRoot((alo*)self);
 		SetBufferLevelManagementOperationsLogRoot((alo*)self, null);
 		return result;
 	}
 
-	internal static unsafe akx* fyn(akx* self, ResultsBulkTransportLogisticsStatusLog _ptr)
+	internal static unsafe akx* ConstructBulkTransportLogisticsStatusLogHandle(akx* self, ResultsBulkTransportLogisticsStatusLog _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akx* fyo(akx* self, ResultsBulkTransportLogisticsStatusLog _right)
+	internal static unsafe akx* AttachBulkTransportLogisticsStatusLogHandle(akx* self, ResultsBulkTransportLogisticsStatusLog _right)
 	{
 		ResetBulkTransportLogisticsStatusLogHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsBulkTransportLogisticsStatusLog fyp(akx* self)
+	internal static unsafe ResultsBulkTransportLogisticsStatusLog GetBulkTransportLogisticsStatusLogHandle(akx* self)
 	{
 		return GetBulkTransportLogisticsStatusLogRoot((alp*)self);
 	}
 
-	internal static unsafe ResultsBulkTransportLogisticsStatusLog fyq(akx* self)
+	internal static unsafe ResultsBulkTransportLogisticsStatusLog GetBulkTransportLogisticsStatusLogHandle_1(akx* self)
 	{
 		return GetBulkTransportLogisticsStatusLogRoot((alp*)self);
 	}
 
-	internal static unsafe ResultsBulkTransportLogisticsStatusLog fyr(akx* self)
+	internal static unsafe ResultsBulkTransportLogisticsStatusLog ReleaseBulkTransportLogisticsStatusLogHandle(akx* self)
 	{
 		ResultsBulkTransportLogisticsStatusLog result = GetBulkTransportLogisticsStatusLogRoot((alp*)self);
 		SetBulkTransportLogisticsStatusLogRoot((alp*)self, null);
 		return result;
 	}
 
-	internal static unsafe aky* fyt(aky* self, DocFlowData _ptr)
+	internal static unsafe aky* ConstructDocFlowDataHandle(aky* self, DocFlowData _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe aky* fyu(aky* self, DocFlowData _right)
+	internal static unsafe aky* AttachDocFlowDataHandle(aky* self, DocFlowData _right)
 	{
 		ResetDocFlowDataHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe DocFlowData fyv(aky* self)
+	internal static unsafe DocFlowData GetDocFlowDataHandle(aky* self)
 	{
 		return GetDocFlowDataRoot((alq*)self);
 	}
 
-	internal static unsafe DocFlowData fyw(aky* self)
+	internal static unsafe DocFlowData GetDocFlowDataHandle_1(aky* self)
 	{
 		return GetDocFlowDataRoot((alq*)self);
 	}
@@ -831,24 +831,24 @@ internal partial class Module1
 		return AfxGetStringManager();
 	}
 
-	internal static unsafe akk* fyz(akk* self, Controller _right)
+	internal static unsafe akk* AssignControllerHandle(akk* self, Controller _right)
 	{
 		ResetControllerHandle(self, _right);
 		return self;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool fza(akk* self)
+	internal static unsafe bool IsControllerHandleValid(akk* self)
 	{
 		// True only while the handle holds a non-null target. The slot must still hold a live
 		// handle.
-		return fze((alc*)self) != null;
+		return GetControllerRoot((alc*)self) != null;
 	}
 
 	/// <summary>
-	/// Each GCHandle.Alloc here must be matched by fzc, or the Controller is never collected.
+	/// Each GCHandle.Alloc here must be matched by FreeControllerRoot, or the Controller is never collected.
 	/// </summary>
-	internal static unsafe alc* fzb(alc* self, Controller t)
+	internal static unsafe alc* CreateControllerRoot(alc* self, Controller t)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(t);
 		*(int*)self = (int)value.ToPointer();
@@ -857,7 +857,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void fzc(alc* self)
+	internal static unsafe void FreeControllerRoot(alc* self)
 	{
 		// After Free, the slot is zeroed so later reads find 0 instead of a dead handle.
 		IntPtr intPtr = new IntPtr(*(int*)self);
@@ -867,7 +867,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe alc* fzd(alc* self, Controller t)
+	internal static unsafe alc* SetControllerRoot(alc* self, Controller t)
 	{
 		// Retargets the existing handle in place. No new handle is allocated and the old one is
 		// not freed.
@@ -878,26 +878,26 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Controller fze(alc* self)
+	internal static unsafe Controller GetControllerRoot(alc* self)
 	{
-		// Throws if the slot was zeroed by fzc, because a zero IntPtr is not a valid handle.
+		// Throws if the slot was zeroed by FreeControllerRoot, because a zero IntPtr is not a valid handle.
 		IntPtr intPtr = new IntPtr(*(int*)self);
 		return (Controller)((GCHandle)intPtr).Target;
 	}
 
-	internal static unsafe akl* fzf(akl* self, DocSpreadsheetReferences _right)
+	internal static unsafe akl* AssignDocSpreadsheetReferencesHandle(akl* self, DocSpreadsheetReferences _right)
 	{
 		ResetDocSpreadsheetReferencesHandle(self, _right);
 		return self;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool fzg(akl* self)
+	internal static unsafe bool IsDocSpreadsheetReferencesHandleValid(akl* self)
 	{
-		return fzk((ald*)self) != null;
+		return GetDocSpreadsheetReferencesRoot((ald*)self) != null;
 	}
 
-	internal static unsafe ald* fzh(ald* self, DocSpreadsheetReferences t)
+	internal static unsafe ald* CreateDocSpreadsheetReferencesRoot(ald* self, DocSpreadsheetReferences t)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(t);
 		*(int*)self = (int)value.ToPointer();
@@ -906,7 +906,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void fzi(ald* self)
+	internal static unsafe void FreeDocSpreadsheetReferencesRoot(ald* self)
 	{
 		// Frees the handle and zeroes the slot. A second call would hit a zero handle.
 		IntPtr intPtr = new IntPtr(*(int*)self);
@@ -916,7 +916,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe ald* fzj(ald* self, DocSpreadsheetReferences t)
+	internal static unsafe ald* SetDocSpreadsheetReferencesRoot(ald* self, DocSpreadsheetReferences t)
 	{
 		// Retargets the existing handle in place without allocating a new one.
 		IntPtr intPtr = new IntPtr(*(int*)self);
@@ -926,25 +926,25 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe DocSpreadsheetReferences fzk(ald* self)
+	internal static unsafe DocSpreadsheetReferences GetDocSpreadsheetReferencesRoot(ald* self)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)self);
 		return (DocSpreadsheetReferences)((GCHandle)intPtr).Target;
 	}
 
-	internal static unsafe akm* fzl(akm* self, ResultsBufferStatistics _right)
+	internal static unsafe akm* AssignBufferStatisticsHandle(akm* self, ResultsBufferStatistics _right)
 	{
 		ResetBufferStatisticsHandle(self, _right);
 		return self;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool fzm(akm* self)
+	internal static unsafe bool IsBufferStatisticsHandleValid(akm* self)
 	{
-		return fzq((ale*)self) != null;
+		return GetBufferStatisticsRoot((ale*)self) != null;
 	}
 
-	internal static unsafe ale* fzn(ale* self, ResultsBufferStatistics t)
+	internal static unsafe ale* CreateBufferStatisticsRoot(ale* self, ResultsBufferStatistics t)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(t);
 		*(int*)self = (int)value.ToPointer();
@@ -953,9 +953,9 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void fzo(ale* self)
+	internal static unsafe void FreeBufferStatisticsRoot(ale* self)
 	{
-		// Frees the handle and zeroes the slot, as fzc does.
+		// Frees the handle and zeroes the slot, as FreeControllerRoot does.
 		IntPtr intPtr = new IntPtr(*(int*)self);
 		((GCHandle)intPtr).Free();
 		*(int*)self = 0;
@@ -963,7 +963,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe ale* fzp(ale* self, ResultsBufferStatistics t)
+	internal static unsafe ale* SetBufferStatisticsRoot(ale* self, ResultsBufferStatistics t)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)self);
 		GCHandle handle = (GCHandle)intPtr;
@@ -972,25 +972,25 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe ResultsBufferStatistics fzq(ale* self)
+	internal static unsafe ResultsBufferStatistics GetBufferStatisticsRoot(ale* self)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)self);
 		return (ResultsBufferStatistics)((GCHandle)intPtr).Target;
 	}
 
-	internal static unsafe akn* fzr(akn* self, ResultsNodeProductionRateDiary _right)
+	internal static unsafe akn* AssignNodeProductionRateDiaryHandle(akn* self, ResultsNodeProductionRateDiary _right)
 	{
 		ResetNodeProductionRateDiaryHandle(self, _right);
 		return self;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool fzs(akn* self)
+	internal static unsafe bool IsNodeProductionRateDiaryHandleValid(akn* self)
 	{
 		return GetNodeProductionRateDiaryRoot((alf*)self) != null;
 	}
 
-	internal static unsafe alf* fzt(alf* self, ResultsNodeProductionRateDiary t)
+	internal static unsafe alf* CreateNodeProductionRateDiaryRoot(alf* self, ResultsNodeProductionRateDiary t)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(t);
 		*(int*)self = (int)value.ToPointer();
@@ -999,9 +999,9 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void fzu(alf* self)
+	internal static unsafe void FreeNodeProductionRateDiaryRoot(alf* self)
 	{
-		// Frees the handle and zeroes the slot, as fzc does.
+		// Frees the handle and zeroes the slot, as FreeControllerRoot does.
 		IntPtr intPtr = new IntPtr(*(int*)self);
 		((GCHandle)intPtr).Free();
 		*(int*)self = 0;

@@ -584,18 +584,18 @@ internal static partial class Module1
             ResetControllerHandle((msclr.akk*)pm_controller, newViewController);
             // The controller is given the native window handle of this view.
             IntPtr pNativeWindow = new IntPtr(*(void**)((byte*)pThis + 32));
-            fze((alc*)pm_controller).Win32Hwnd = pNativeWindow;
-            CYLATRO.ResultsViewer.Controller controller = fze((alc*)pm_controller);
+            GetControllerRoot((alc*)pm_controller).Win32Hwnd = pNativeWindow;
+            CYLATRO.ResultsViewer.Controller controller = GetControllerRoot((alc*)pm_controller);
             *(int*)((byte*)pThis + 252) = controller.IsDisplayingCalendarFormat() ? 1 : 0;
             // The bar view is the initial display, set with the second argument false, unlike
             // RefreshView, which passes true.
-            fze((alc*)pm_controller).SetDisplayedView(CYLATRO.ResultsViewer.Controller.ViewType.Bar, false);
-            CYLATRO.ResultsViewer.Controller eventController = fze((alc*)pm_controller);
+            GetControllerRoot((alc*)pm_controller).SetDisplayedView(CYLATRO.ResultsViewer.Controller.ViewType.Bar, false);
+            CYLATRO.ResultsViewer.Controller eventController = GetControllerRoot((alc*)pm_controller);
             msclr.delegate_map.@internal.OnResultsViewerRequestEventHandler_delegate_type* pDelegateMap =
                 (msclr.delegate_map.@internal.OnResultsViewerRequestEventHandler_delegate_type*)((byte*)pThis + 268);
             eventController.PaneHeaderTextUpdatedEvent += new CYLATRO.ResultsViewer.Controller.PaneHeaderTextUpdatedEventHandler(
                 OnResultsViewerRequestEventHandler(pDelegateMap, pThis).OnPaneHeaderTextUpdated);
-            fze((alc*)pm_controller).ResultsViewerRequestEvent += new CYLATRO.ResultsViewer.Controller.ResultsViewerRequestEventHandler(
+            GetControllerRoot((alc*)pm_controller).ResultsViewerRequestEvent += new CYLATRO.ResultsViewer.Controller.ResultsViewerRequestEventHandler(
                 OnResultsViewerRequestEventHandler(pDelegateMap, pThis).OnResultsViewerRequest);
             *(int*)((byte*)pThis + 256) = 1;
             // Notifies all views of the document with hint 1071 once the results viewer is ready.
@@ -628,7 +628,7 @@ internal static partial class Module1
         }
         // Assumes OnInitialUpdate created the controller. If it did not, there is no controller to
         // read here.
-        fze((alc*)((byte*)pThis + 264)).SetDisplayedView(desiredViewType, true);
+        GetControllerRoot((alc*)((byte*)pThis + 264)).SetDisplayedView(desiredViewType, true);
     }
 
     /// <summary>
@@ -643,11 +643,11 @@ internal static partial class Module1
         } else {
             bDisplayInCalendarFormat = true;
         }
-        fze((alc*)((byte*)pThis + 264)).SetDisplayCalendarFormat(bDisplayInCalendarFormat);
+        GetControllerRoot((alc*)((byte*)pThis + 264)).SetDisplayCalendarFormat(bDisplayInCalendarFormat);
     }
 
     public static unsafe void CResultsViewerView_PublishUpload(CResultsViewerView* pThis) {
-        fze((alc*)((byte*)pThis + 264)).OnFilePublish();
+        GetControllerRoot((alc*)((byte*)pThis + 264)).OnFilePublish();
     }
 
     [SecuritySafeCritical]

@@ -571,13 +571,13 @@ using System;
         {
             // The identity check comes first. Without it, assigning the object already held would
             // dispose it and then store the disposed instance.
-            if ((object)fze((alc*)handle) != (object)_new_ptr)
+            if ((object)GetControllerRoot((alc*)handle) != (object)_new_ptr)
             {
-                if ((object)fze((alc*)handle) != null)
+                if ((object)GetControllerRoot((alc*)handle) != null)
                 {
                     // The old object is disposed before the new one is stored, so two live objects
                     // never share the slot.
-                    global::System.IDisposable disposable = fze((alc*)handle);
+                    global::System.IDisposable disposable = GetControllerRoot((alc*)handle);
                     if (disposable != null)
                     {
                         disposable.Dispose();
@@ -586,20 +586,20 @@ using System;
 
                 // The new object is stored only after the old one has been disposed. A null
                 // _new_ptr clears the slot and keeps the handle.
-                fzd((alc*)handle, _new_ptr);
+                SetControllerRoot((alc*)handle, _new_ptr);
             }
         }
 
         internal static unsafe void ResetDocSpreadsheetReferencesHandle(global::msclr.akl* handle, global::CYLATRO.ResultsViewer.DocSpreadsheetReferences _new_ptr)
         {
             // Reference comparison, not Equals, decides whether a replacement happens.
-            if ((object)fzk((ald*)handle) != (object)_new_ptr)
+            if ((object)GetDocSpreadsheetReferencesRoot((ald*)handle) != (object)_new_ptr)
             {
-                if ((object)fzk((ald*)handle) != null)
+                if ((object)GetDocSpreadsheetReferencesRoot((ald*)handle) != null)
                 {
                     // The "as" cast leaves types that do not implement IDisposable undisposed;
                     // they are just replaced.
-                    global::System.IDisposable disposable = (object)fzk((ald*)handle) as global::System.IDisposable;
+                    global::System.IDisposable disposable = (object)GetDocSpreadsheetReferencesRoot((ald*)handle) as global::System.IDisposable;
                     if (disposable != null)
                     {
                         disposable.Dispose();
@@ -607,7 +607,7 @@ using System;
                 }
 
                 // Stored last, so the slot never points at a disposed object after the call.
-                fzj((ald*)handle, _new_ptr);
+                SetDocSpreadsheetReferencesRoot((ald*)handle, _new_ptr);
             }
         }
 
@@ -615,11 +615,11 @@ using System;
         {
             // Reference comparison, not Equals, decides whether a replacement happens.
             // Re-assigning the same object is a no-op.
-            if ((object)fzq((ale*)handle) != (object)_new_ptr)
+            if ((object)GetBufferStatisticsRoot((ale*)handle) != (object)_new_ptr)
             {
-                if ((object)fzq((ale*)handle) != null)
+                if ((object)GetBufferStatisticsRoot((ale*)handle) != null)
                 {
-                    global::System.IDisposable disposable = (object)fzq((ale*)handle) as global::System.IDisposable;
+                    global::System.IDisposable disposable = (object)GetBufferStatisticsRoot((ale*)handle) as global::System.IDisposable;
                     if (disposable != null)
                     {
                         disposable.Dispose();
@@ -627,7 +627,7 @@ using System;
                 }
 
                 // Stored last, after the old object has been disposed.
-                fzp((ale*)handle, _new_ptr);
+                SetBufferStatisticsRoot((ale*)handle, _new_ptr);
             }
         }
 
