@@ -24,7 +24,7 @@ partial class Module1
     /// negative index or one equal to or above the count goes to AfxThrowInvalidArgException
     /// instead, and the trailing null is reached only if that call returns.
     /// </summary>
-    internal static unsafe CStaggerAndAlignPolicy.CStatus* idd(CStatusArray* ptr, int index)
+    internal static unsafe CStaggerAndAlignPolicy.CStatus* CStatusArray_ElementAt(CStatusArray* ptr, int index)
     {
         if (index >= 0 && index < *(int*)((nint)ptr + 8))
             return (CStaggerAndAlignPolicy.CStatus*)(index * 16 + *(int*)((nint)ptr + 4));
@@ -189,7 +189,7 @@ partial class Module1
     /// Bounds-checked element pointer for the 12-byte date array. With data at 0x2000, index 3
     /// gives 0x2024. An index outside 0..size-1 goes to AfxThrowInvalidArgException.
     /// </summary>
-    internal static unsafe ATL.COleDateTime* idf(COleDateTimeArray* ptr, int index)
+    internal static unsafe ATL.COleDateTime* COleDateTimeArray_ElementAt(COleDateTimeArray* ptr, int index)
     {
         if (index >= 0 && index < *(int*)((nint)ptr + 8))
             return (ATL.COleDateTime*)(index * 12 + *(int*)((nint)ptr + 4));
@@ -202,7 +202,7 @@ partial class Module1
     /// by bit 0 of the archive int at offset 24. A non-zero count with a null element pointer is
     /// rejected, while a zero count with null passes and does nothing.
     /// </summary>
-    internal static unsafe void idg(CArchive* ar, ATL.COleDateTime* pElements, int nCount)
+    internal static unsafe void SerializeElements(CArchive* ar, ATL.COleDateTime* pElements, int nCount)
     {
         uint nChunk;
 

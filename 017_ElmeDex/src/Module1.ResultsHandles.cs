@@ -11,7 +11,7 @@ internal partial class Module1
 	/// Moves nCount element pointers between the archive and pElements, chunked so that no byte
 	/// count overflows. A null array is rejected only when nCount is non-zero.
 	/// </summary>
-	internal static unsafe void frp(CArchive* ar, CSubNetwork** pElements, int nCount)
+	internal static unsafe void SerializeElements(CArchive* ar, CSubNetwork** pElements, int nCount)
 	{
 		if (nCount != 0 && pElements == null)
 		{
@@ -69,7 +69,7 @@ internal partial class Module1
 	/// Bounds-checked element access: 8-byte entries, data pointer at +4, count at +8. An
 	/// out-of-range index throws, so the null return is never reached normally.
 	/// </summary>
-	internal static unsafe tagStringValuePair* frq(hv* self, int nIndex)
+	internal static unsafe tagStringValuePair* StringValuePairArray_ElementAt(hv* self, int nIndex)
 	{
 		if (nIndex >= 0 && nIndex < *(int*)((nint)self + 8))
 		{
@@ -80,9 +80,9 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Same bounds check as frq, with 52-byte entries.
+	/// Same bounds check as StringValuePairArray_ElementAt, with 52-byte entries.
 	/// </summary>
-	internal static unsafe TRANSPORTSTATEENTRYtag* frr(hw* self, int nIndex)
+	internal static unsafe TRANSPORTSTATEENTRYtag* TransportStateEntryArray_ElementAt(hw* self, int nIndex)
 	{
 		if (nIndex >= 0 && nIndex < *(int*)((nint)self + 8))
 		{
@@ -96,7 +96,7 @@ internal partial class Module1
 	/// Resizes an array of 20-byte ProductFlow records. The data pointer is at +4, the size at +8,
 	/// the capacity at +12 and the grow step at +16. New slots are always zeroed.
 	/// </summary>
-	internal static unsafe void frs(hx* self, int nNewSize, int nGrowBy)
+	internal static unsafe void ProductFlowArray_SetSize(hx* self, int nNewSize, int nGrowBy)
 	{
 		if (nNewSize < 0)
 		{
@@ -176,9 +176,9 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Same bounds check as frq, with 8-byte entries.
+	/// Same bounds check as StringValuePairArray_ElementAt, with 8-byte entries.
 	/// </summary>
-	internal static unsafe CDFTablDictEntry* fru(np* self, int nIndex)
+	internal static unsafe CDFTablDictEntry* DFTablDictEntryArray_ElementAt(np* self, int nIndex)
 	{
 		if (nIndex >= 0 && nIndex < *(int*)((nint)self + 8))
 		{
@@ -292,7 +292,7 @@ internal partial class Module1
 		return self;
 	}
 
-	internal static unsafe int ftl(CDWordArray* self)
+	internal static unsafe int CDWordArray_GetSize(CDWordArray* self)
 	{
 		return *(int*)((nint)self + 8);
 	}
@@ -336,7 +336,7 @@ internal partial class Module1
 		iyz((COleControlSite*)((nint)self - 236));
 	}
 
-	internal static unsafe global::CYLATRO.ResultsViewer.Controller fty(CResultsViewerView* self)
+	internal static unsafe global::CYLATRO.ResultsViewer.Controller CResultsViewerView_GetController(CResultsViewerView* self)
 	{
 		// The Controller handle slot is embedded at +264 in the view.
 		return GetControllerRoot((alc*)((nint)self + 264));
@@ -347,13 +347,13 @@ internal partial class Module1
 		return *(int*)((nint)self + 800);
 	}
 
-	internal static unsafe tagStringValuePair* fvd(tagStringValuePair* self)
+	internal static unsafe tagStringValuePair* tagStringValuePair_Construct(tagStringValuePair* self)
 	{
 		isc((ATL.cf*)self);
 		return self;
 	}
 
-	internal static unsafe void fve(tagStringValuePair* self)
+	internal static unsafe void tagStringValuePair_Destruct(tagStringValuePair* self)
 	{
 		isd((ATL.cf*)self);
 	}
@@ -362,7 +362,7 @@ internal partial class Module1
 	/// Orders records by the float at offset +24, returning the -1/0/1 contract of a qsort-style
 	/// comparer.
 	/// </summary>
-	internal static unsafe int fvk(void* arg1, void* arg2)
+	internal static unsafe int CompareBySortValue(void* arg1, void* arg2)
 	{
 		float first = *(float*)((nint)arg1 + 24);
 		float second = *(float*)((nint)arg2 + 24);

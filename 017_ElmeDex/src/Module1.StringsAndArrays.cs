@@ -1073,7 +1073,7 @@ internal partial class Module1
             frm(array, (int)count, -1);
         }
 
-        frp(archive, (CSubNetwork**)*(int*)unchecked((nint)array + 4), *(int*)unchecked((nint)array + 8));
+        SerializeElements(archive, (CSubNetwork**)*(int*)unchecked((nint)array + 4), *(int*)unchecked((nint)array + 8));
     }
 
     internal unsafe static int GetArraySize(hv* array)
@@ -1110,7 +1110,7 @@ internal partial class Module1
 
     internal unsafe static void RemoveAllElements(hx* array)
     {
-        frs(array, 0, -1);
+        ProductFlowArray_SetSize(array, 0, -1);
     }
 
     /// <summary>

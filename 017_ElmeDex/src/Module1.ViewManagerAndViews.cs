@@ -927,6 +927,6 @@ internal static partial class Module1
 
         // This runs after the resize when loading, so the buffer pointer and count are read only
         // after SetSize may have reallocated them.
-        idg(ar, *(ATL.COleDateTime**)((byte*)pThis + 4), *(int*)((byte*)pThis + 8));
+        SerializeElements(ar, *(ATL.COleDateTime**)((byte*)pThis + 4), *(int*)((byte*)pThis + 8));
     }
 }
