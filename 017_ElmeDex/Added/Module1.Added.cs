@@ -5,50 +5,50 @@ using CYLATRO.ResultsViewer;
 
 internal partial class Module1
 {
-	// Set and get of the viewer results held in a 4-byte GCHandle slot, as glo reads the transport
-	// utilization slot; glp, glq, glr and gls replace the held object through them.
+	// Set and get of the viewer results held in a 4-byte GCHandle slot, as GetTransportUtilizationRoot reads the transport
+	// utilization slot; ResetBufferEfficiencyHandle, ResetPlantPerformanceSummaryHandle, ResetMaterialBalanceTableHandle and ResetTransportUtilizationHandle replace the held object through them.
 
 	[SecurityCritical]
-	internal unsafe static BufferEfficiencyRoot* gkv(BufferEfficiencyRoot* pThis, ResultsBufferEfficiency t)
+	internal unsafe static BufferEfficiencyRoot* SetBufferEfficiencyRoot(BufferEfficiencyRoot* pThis, ResultsBufferEfficiency t)
 	{
 		GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)pThis);
 		gCHandle.Target = t;
 		return pThis;
 	}
 	[SecuritySafeCritical]
-	internal unsafe static ResultsBufferEfficiency gkw(BufferEfficiencyRoot* pThis)
+	internal unsafe static ResultsBufferEfficiency GetBufferEfficiencyRoot(BufferEfficiencyRoot* pThis)
 	{
 		GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)pThis);
 		return (ResultsBufferEfficiency)gCHandle.Target;
 	}
 	[SecurityCritical]
-	internal unsafe static PlantPerformanceSummaryRoot* glb(PlantPerformanceSummaryRoot* pThis, ResultsPlantPerformanceSummary t)
+	internal unsafe static PlantPerformanceSummaryRoot* SetPlantPerformanceSummaryRoot(PlantPerformanceSummaryRoot* pThis, ResultsPlantPerformanceSummary t)
 	{
 		GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)pThis);
 		gCHandle.Target = t;
 		return pThis;
 	}
 	[SecuritySafeCritical]
-	internal unsafe static ResultsPlantPerformanceSummary glc(PlantPerformanceSummaryRoot* pThis)
+	internal unsafe static ResultsPlantPerformanceSummary GetPlantPerformanceSummaryRoot(PlantPerformanceSummaryRoot* pThis)
 	{
 		GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)pThis);
 		return (ResultsPlantPerformanceSummary)gCHandle.Target;
 	}
 	[SecurityCritical]
-	internal unsafe static MaterialBalanceTableRoot* glh(MaterialBalanceTableRoot* pThis, ResultsDistributionMaterialBalanceTable t)
+	internal unsafe static MaterialBalanceTableRoot* SetMaterialBalanceTableRoot(MaterialBalanceTableRoot* pThis, ResultsDistributionMaterialBalanceTable t)
 	{
 		GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)pThis);
 		gCHandle.Target = t;
 		return pThis;
 	}
 	[SecuritySafeCritical]
-	internal unsafe static ResultsDistributionMaterialBalanceTable gli(MaterialBalanceTableRoot* pThis)
+	internal unsafe static ResultsDistributionMaterialBalanceTable GetMaterialBalanceTableRoot(MaterialBalanceTableRoot* pThis)
 	{
 		GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)pThis);
 		return (ResultsDistributionMaterialBalanceTable)gCHandle.Target;
 	}
 	[SecurityCritical]
-	internal unsafe static TransportUtilizationRoot* gln(TransportUtilizationRoot* pThis, ResultsBulkTransportUtilizationStatistics t)
+	internal unsafe static TransportUtilizationRoot* SetTransportUtilizationRoot(TransportUtilizationRoot* pThis, ResultsBulkTransportUtilizationStatistics t)
 	{
 		GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)pThis);
 		gCHandle.Target = t;

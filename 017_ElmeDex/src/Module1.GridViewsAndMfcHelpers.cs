@@ -12,7 +12,7 @@ using msclr.delegate_map.@internal;
 internal partial class Module1
 {
 	[SecuritySafeCritical]
-	internal unsafe static ResultsBulkTransportUtilizationStatistics glo(TransportUtilizationRoot* pThis)
+	internal unsafe static ResultsBulkTransportUtilizationStatistics GetTransportUtilizationRoot(TransportUtilizationRoot* pThis)
 	{
 		// The native object's first 4 bytes hold a GCHandle as a 32-bit int, so this layout
 		// assumes a 32-bit process; casting it back recovers the managed viewer object the handle
@@ -26,15 +26,15 @@ internal partial class Module1
 	/// so it is not leaked; assigning the same object again is a no-op and does not dispose what is
 	/// still in use.
 	/// </summary>
-	internal unsafe static void glp(msclr.BufferEfficiencyAutoRoot* pThis, ResultsBufferEfficiency _new_ptr)
+	internal unsafe static void ResetBufferEfficiencyHandle(msclr.BufferEfficiencyAutoRoot* pThis, ResultsBufferEfficiency _new_ptr)
 	{
-		if ((object)gkw((BufferEfficiencyRoot*)pThis) != (object)_new_ptr)
+		if ((object)GetBufferEfficiencyRoot((BufferEfficiencyRoot*)pThis) != (object)_new_ptr)
 		{
 			// Disposal runs only for a non-null old value that implements IDisposable; other
 			// objects are simply dropped from the handle.
-			if (gkw((BufferEfficiencyRoot*)pThis) != null)
+			if (GetBufferEfficiencyRoot((BufferEfficiencyRoot*)pThis) != null)
 			{
-				IDisposable disposable = gkw((BufferEfficiencyRoot*)pThis) as IDisposable;
+				IDisposable disposable = GetBufferEfficiencyRoot((BufferEfficiencyRoot*)pThis) as IDisposable;
 				if (disposable != null)
 				{
 					disposable.Dispose();
@@ -42,82 +42,82 @@ internal partial class Module1
 			}
 			// The store happens after disposal, so the handle never points at a disposed object
 			// that is still reachable from the root.
-			gkv((BufferEfficiencyRoot*)pThis, _new_ptr);
+			SetBufferEfficiencyRoot((BufferEfficiencyRoot*)pThis, _new_ptr);
 		}
 	}
 	/// <summary>
 	/// Same replace-and-dispose rule as the buffer efficiency root, applied to the plant
 	/// performance summary viewer.
 	/// </summary>
-	internal unsafe static void glq(msclr.PlantPerformanceSummaryAutoRoot* pThis, ResultsPlantPerformanceSummary _new_ptr)
+	internal unsafe static void ResetPlantPerformanceSummaryHandle(msclr.PlantPerformanceSummaryAutoRoot* pThis, ResultsPlantPerformanceSummary _new_ptr)
 	{
-		if ((object)glc((PlantPerformanceSummaryRoot*)pThis) != (object)_new_ptr)
+		if ((object)GetPlantPerformanceSummaryRoot((PlantPerformanceSummaryRoot*)pThis) != (object)_new_ptr)
 		{
-			if (glc((PlantPerformanceSummaryRoot*)pThis) != null)
+			if (GetPlantPerformanceSummaryRoot((PlantPerformanceSummaryRoot*)pThis) != null)
 			{
-				IDisposable disposable = glc((PlantPerformanceSummaryRoot*)pThis) as IDisposable;
+				IDisposable disposable = GetPlantPerformanceSummaryRoot((PlantPerformanceSummaryRoot*)pThis) as IDisposable;
 				if (disposable != null)
 				{
 					disposable.Dispose();
 				}
 			}
-			glb((PlantPerformanceSummaryRoot*)pThis, _new_ptr);
+			SetPlantPerformanceSummaryRoot((PlantPerformanceSummaryRoot*)pThis, _new_ptr);
 		}
 	}
 	/// <summary>
 	/// Same replace-and-dispose rule, applied to the material balance table viewer.
 	/// </summary>
-	internal unsafe static void glr(msclr.MaterialBalanceTableAutoRoot* pThis, ResultsDistributionMaterialBalanceTable _new_ptr)
+	internal unsafe static void ResetMaterialBalanceTableHandle(msclr.MaterialBalanceTableAutoRoot* pThis, ResultsDistributionMaterialBalanceTable _new_ptr)
 	{
-		if ((object)gli((MaterialBalanceTableRoot*)pThis) != (object)_new_ptr)
+		if ((object)GetMaterialBalanceTableRoot((MaterialBalanceTableRoot*)pThis) != (object)_new_ptr)
 		{
-			if (gli((MaterialBalanceTableRoot*)pThis) != null)
+			if (GetMaterialBalanceTableRoot((MaterialBalanceTableRoot*)pThis) != null)
 			{
-				IDisposable disposable = gli((MaterialBalanceTableRoot*)pThis) as IDisposable;
+				IDisposable disposable = GetMaterialBalanceTableRoot((MaterialBalanceTableRoot*)pThis) as IDisposable;
 				if (disposable != null)
 				{
 					disposable.Dispose();
 				}
 			}
-			glh((MaterialBalanceTableRoot*)pThis, _new_ptr);
+			SetMaterialBalanceTableRoot((MaterialBalanceTableRoot*)pThis, _new_ptr);
 		}
 	}
 	/// <summary>
 	/// Same replace-and-dispose rule, applied to the transport utilization viewer.
 	/// </summary>
-	internal unsafe static void gls(msclr.TransportUtilizationAutoRoot* pThis, ResultsBulkTransportUtilizationStatistics _new_ptr)
+	internal unsafe static void ResetTransportUtilizationHandle(msclr.TransportUtilizationAutoRoot* pThis, ResultsBulkTransportUtilizationStatistics _new_ptr)
 	{
-		if ((object)glo((TransportUtilizationRoot*)pThis) != (object)_new_ptr)
+		if ((object)GetTransportUtilizationRoot((TransportUtilizationRoot*)pThis) != (object)_new_ptr)
 		{
-			if (glo((TransportUtilizationRoot*)pThis) != null)
+			if (GetTransportUtilizationRoot((TransportUtilizationRoot*)pThis) != null)
 			{
-				IDisposable disposable = glo((TransportUtilizationRoot*)pThis) as IDisposable;
+				IDisposable disposable = GetTransportUtilizationRoot((TransportUtilizationRoot*)pThis) as IDisposable;
 				if (disposable != null)
 				{
 					disposable.Dispose();
 				}
 			}
-			gln((TransportUtilizationRoot*)pThis, _new_ptr);
+			SetTransportUtilizationRoot((TransportUtilizationRoot*)pThis, _new_ptr);
 		}
 	}
 	/// <summary>
 	/// Stores the raw time value in the first 8 bytes and returns the same pointer, so the call can
 	/// be used as an in-place constructor.
 	/// </summary>
-	internal unsafe static CTime* gnh(CTime* pThis, long time)
+	internal unsafe static CTime* CTime_Construct(CTime* pThis, long time)
 	{
 		*(long*)pThis = time;
 		return pThis;
 	}
-	internal unsafe static int gnj(CObArray* pThis)
+	internal unsafe static int CObArray_GetSize(CObArray* pThis)
 	{
 		return *(int*)((byte*)pThis + 8);
 	}
-	internal unsafe static int gnk(CObList* pThis)
+	internal unsafe static int CObList_GetCount(CObList* pThis)
 	{
 		return *(int*)((byte*)pThis + 12);
 	}
-	internal unsafe static __POSITION* gnl(CObList* pThis)
+	internal unsafe static __POSITION* CObList_GetHeadPosition(CObList* pThis)
 	{
 		return (__POSITION*)(*(int*)((byte*)pThis + 4));
 	}
@@ -125,7 +125,7 @@ internal partial class Module1
 	/// A null position is rejected before use; otherwise the element slot sits 8 bytes into the
 	/// list node, after the next and previous links.
 	/// </summary>
-	internal unsafe static CObject** gnm(CObList* pThis, __POSITION* position)
+	internal unsafe static CObject** CObList_GetAt(CObList* pThis, __POSITION* position)
 	{
 		if (position == null)
 		{
@@ -133,7 +133,7 @@ internal partial class Module1
 		}
 		return (CObject**)((byte*)position + 8);
 	}
-	internal unsafe static __POSITION* gnn(CStringList* pThis)
+	internal unsafe static __POSITION* CStringList_GetHeadPosition(CStringList* pThis)
 	{
 		return (__POSITION*)(*(int*)((byte*)pThis + 4));
 	}
@@ -141,7 +141,7 @@ internal partial class Module1
 	/// Returns the string in the current node and advances the caller's position to the next node,
 	/// whose link is the node's first field; after the last node the position becomes null.
 	/// </summary>
-	internal unsafe static CString* gno(CStringList* pThis, __POSITION** rPosition)
+	internal unsafe static CString* CStringList_GetNext(CStringList* pThis, __POSITION** rPosition)
 	{
 		CStringList.CNode* ptr = (CStringList.CNode*)(*(int*)rPosition);
 		// Reading past the end of the list, with a null position, throws instead of dereferencing
@@ -162,17 +162,17 @@ internal partial class Module1
 		eqd();
 		cgf = true;
 	}
-	internal unsafe static int gnw(CDC* pThis, int nIndex)
+	internal unsafe static int CDC_GetDeviceCaps(CDC* pThis, int nIndex)
 	{
 		return GetDeviceCaps(*(int*)((byte*)pThis + 8), nIndex);
 	}
-	internal unsafe static CDC* gnx(CWnd* pThis)
+	internal unsafe static CDC* CWnd_GetDC(CWnd* pThis)
 	{
 		// The window handle is read from offset 32 of the window object; the device context
 		// obtained must be returned through the matching release helper below.
 		return jas(GetDC((void*)(*(int*)((byte*)pThis + 32))));
 	}
-	internal unsafe static int gny(CWnd* pThis, CDC* pDC)
+	internal unsafe static int CWnd_ReleaseDC(CWnd* pThis, CDC* pDC)
 	{
 		return ReleaseDC((void*)(*(int*)((byte*)pThis + 32)), *(int*)((byte*)pDC + 4));
 	}
@@ -184,7 +184,7 @@ internal partial class Module1
 	/// A span is marked invalid, status 1, when its day count lies outside about plus or minus
 	/// 3,615,897 days; inside that range the status is cleared to 0, valid.
 	/// </summary>
-	internal unsafe static COleDateTimeSpan* gob(COleDateTimeSpan* pThis, double dblSpanSrc)
+	internal unsafe static COleDateTimeSpan* COleDateTimeSpan_Construct(COleDateTimeSpan* pThis, double dblSpanSrc)
 	{
 		*(double*)pThis = dblSpanSrc;
 		*(int*)((byte*)pThis + 8) = 0;
@@ -194,7 +194,7 @@ internal partial class Module1
 		}
 		return pThis;
 	}
-	internal unsafe static double goc(COleDateTimeSpan* pThis)
+	internal unsafe static double COleDateTimeSpan_GetTotalSeconds(COleDateTimeSpan* pThis)
 	{
 		double roundingOffset;
 		if (*(double*)pThis < 0.0)
@@ -215,7 +215,7 @@ internal partial class Module1
 	/// <summary>
 	/// Only sets the invalid flag when out of range; it never clears an existing invalid status.
 	/// </summary>
-	internal unsafe static void god(COleDateTimeSpan* pThis)
+	internal unsafe static void COleDateTimeSpan_CheckRange(COleDateTimeSpan* pThis)
 	{
 		double span = *(double*)pThis;
 		if (span < -3615897 || span > 3615897)
@@ -223,22 +223,22 @@ internal partial class Module1
 			*(int*)((byte*)pThis + 8) = 1;
 		}
 	}
-	internal unsafe static COleDateTime.DateTimeStatus gof(COleDateTime* pThis)
+	internal unsafe static COleDateTime.DateTimeStatus COleDateTime_GetStatus(COleDateTime* pThis)
 	{
 		return (COleDateTime.DateTimeStatus)(*(int*)((byte*)pThis + 8));
 	}
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool gog(COleDateTime* pThis, _SYSTEMTIME* sysTime)
+	internal unsafe static bool COleDateTime_GetAsSystemTime(COleDateTime* pThis, _SYSTEMTIME* sysTime)
 	{
 		// Conversion is attempted only for a valid date, status 0, and the result is true only if
 		// the system call reports success.
 		return *(int*)((byte*)pThis + 8) == 0 && VariantTimeToSystemTime(*(double*)pThis, sysTime) == 1;
 	}
-	internal unsafe static int gom(COleDateTime* pThis, _SYSTEMTIME* systimeSrc)
+	internal unsafe static int COleDateTime_AssignSystemTime(COleDateTime* pThis, _SYSTEMTIME* systimeSrc)
 	{
 		return gma(systimeSrc, (double*)pThis);
 	}
-	internal unsafe static COleDateTimeSpan* gon(COleDateTime* pThis, COleDateTimeSpan* pSpan, COleDateTime* date)
+	internal unsafe static COleDateTimeSpan* COleDateTime_operator_sub(COleDateTime* pThis, COleDateTimeSpan* pSpan, COleDateTime* date)
 	{
 		double value = *(double*)pThis;
 		// Negative date values store the day in the integer part and the time of day as a positive
@@ -262,7 +262,7 @@ internal partial class Module1
 	/// Values above minus half a second are already linear and are returned unchanged; only earlier
 	/// dates need the rewrite.
 	/// </summary>
-	internal static double goo(double date)
+	internal static double DoubleFromDate(double date)
 	{
 		if (date > -5.787037037037037E-06)
 		{
@@ -270,7 +270,7 @@ internal partial class Module1
 		}
 		return ceil(date) - (date - ceil(date));
 	}
-	internal unsafe static void gop(COleDataObject* pThis)
+	internal unsafe static void COleDataObject_Destruct(COleDataObject* pThis)
 	{
 		jay(pThis);
 	}
@@ -288,7 +288,7 @@ internal partial class Module1
 	{
 		*(int*)((byte*)pThis + 4) = bState;
 	}
-	internal unsafe static void gov(COLETransferPackage* pThis, COLETransferPackage.PackageLevel listChoice, CSerObjList* itemList)
+	internal unsafe static void COLETransferPackage_GetItemList(COLETransferPackage* pThis, COLETransferPackage.PackageLevel listChoice, CSerObjList* itemList)
 	{
 		// The output list is emptied first, so it ends up holding only the chosen package level's
 		// items, not items from earlier calls.
@@ -306,7 +306,7 @@ internal partial class Module1
 		}
 		ObListAddTail((CObList*)itemList, (CObList*)source);
 	}
-	internal unsafe static void gow(COLETransferPackage* pThis, int bWantSecondaries)
+	internal unsafe static void COLETransferPackage_SetWantSecondaries(COLETransferPackage* pThis, int bWantSecondaries)
 	{
 		*(int*)((byte*)pThis + 336) = bWantSecondaries;
 	}
@@ -321,7 +321,7 @@ internal partial class Module1
 	internal unsafe static void goz(COLEScrollView* pThis)
 	{
 	}
-	internal unsafe static CCoreDoc* gpa(CCoreView* pThis)
+	internal unsafe static CCoreDoc* CCoreView_GetDocument(CCoreView* pThis)
 	{
 		return (CCoreDoc*)(*(int*)((byte*)pThis + 116));
 	}
