@@ -248,7 +248,7 @@ partial class Module1
     /// Sets both halves of the size to zero and returns the same pointer, so the call can be
     /// chained.
     /// </summary>
-    internal static unsafe CSize* ieo(CSize* ptr)
+    internal static unsafe CSize* CSize_Construct(CSize* ptr)
     {
         *(int*)((nint)ptr + 0) = 0;
         *(int*)((nint)ptr + 4) = 0;
@@ -258,7 +258,7 @@ partial class Module1
     /// <summary>
     /// Stores cx at offset 0 and cy at offset 4, then returns the same pointer.
     /// </summary>
-    internal static unsafe CSize* ieo(CSize* ptr, int initCX, int initCY)
+    internal static unsafe CSize* CSize_Construct(CSize* ptr, int initCX, int initCY)
     {
         *(int*)((nint)ptr + 0) = initCX;
         *(int*)((nint)ptr + 4) = initCY;
@@ -268,7 +268,7 @@ partial class Module1
     /// <summary>
     /// Zeroes both coordinates of the point in place.
     /// </summary>
-    internal static unsafe CPoint* eoa(CPoint* ptr)
+    internal static unsafe CPoint* CPoint_Construct(CPoint* ptr)
     {
         *(int*)((nint)ptr + 0) = 0;
         *(int*)((nint)ptr + 4) = 0;
@@ -278,7 +278,7 @@ partial class Module1
     /// <summary>
     /// Copies the four edges of srcRect into this rectangle through CopyRect and returns it.
     /// </summary>
-    internal static unsafe CRect* eob(CRect* ptr, tagRECT* srcRect)
+    internal static unsafe CRect* CRect_Construct(CRect* ptr, tagRECT* srcRect)
     {
         CopyRect((tagRECT*)ptr, srcRect);
         return ptr;
@@ -288,7 +288,7 @@ partial class Module1
     /// Width is right minus left and height is bottom minus top, written into the caller's size.
     /// Rect (10,20,110,70) gives 100 x 50, and reversed edges give negative values.
     /// </summary>
-    internal static unsafe CSize* iep(CRect* ptr, CSize* size)
+    internal static unsafe CSize* CRect_Size(CRect* ptr, CSize* size)
     {
         *(int*)((nint)size + 0) = *(int*)((nint)ptr + 8) - *(int*)((nint)ptr + 0);
         *(int*)((nint)size + 4) = *(int*)((nint)ptr + 12) - *(int*)((nint)ptr + 4);
@@ -299,12 +299,12 @@ partial class Module1
     /// Reinterprets the rectangle as a point. Left and top are its first two ints, so the point is
     /// the top-left corner and writing through it changes the rectangle.
     /// </summary>
-    internal static unsafe CPoint* ieq(CRect* ptr)
+    internal static unsafe CPoint* CRect_TopLeft(CRect* ptr)
     {
         return (CPoint*)ptr;
     }
 
-    internal static unsafe void ier(CRect* ptr)
+    internal static unsafe void CRect_SetRectEmpty(CRect* ptr)
     {
         SetRectEmpty((tagRECT*)ptr);
     }
@@ -330,20 +330,20 @@ partial class Module1
     /// Sends message 0x7F with bBigIcon as wParam to the window handle stored at offset 32 and
     /// returns the result as an icon handle.
     /// </summary>
-    internal static unsafe HICON__* iez(CWnd* wnd, int bBigIcon)
+    internal static unsafe HICON__* CWnd_GetIcon(CWnd* wnd, int bBigIcon)
     {
         return (HICON__*)SendMessageW(*(int*)((nint)wnd + 32), 0x7Fu, (uint)bBigIcon, 0);
     }
 
     /// <summary>
-    /// Reads the pane word at offset 140; ifq writes the same field.
+    /// Reads the pane word at offset 140; CBasePane_EnableDocking writes the same field.
     /// </summary>
-    internal static unsafe uint ifc(CBasePane* pane)
+    internal static unsafe uint CBasePane_GetEnabledAlignment(CBasePane* pane)
     {
         return (uint)*(int*)((nint)pane + 140);
     }
 
-    internal static unsafe CDockSite* ifd(CBasePane* pane)
+    internal static unsafe CDockSite* CBasePane_GetParentDockSite(CBasePane* pane)
     {
         return (CDockSite*)*(int*)((nint)pane + 172);
     }
@@ -369,24 +369,24 @@ partial class Module1
         *(int*)((nint)ptr + 124) = bState;
     }
 
-    internal static unsafe HICON__* ifh(CBasePane* ptr, int bBigIcon)
+    internal static unsafe HICON__* CBasePane_GetIcon(CBasePane* ptr, int bBigIcon)
     {
         return (HICON__*)SendMessageW(*(int*)((nint)ptr + 32), 127u, (uint)bBigIcon, 0);
     }
 
     /// <summary>
-    /// Returns the style word at offset 144. ifo replaces it whole, and ifn changes only its top
+    /// Returns the style word at offset 144. CBasePane_SetPaneStyle replaces it whole, and CBasePane_SetPaneAlignment changes only its top
     /// nibble.
     /// </summary>
-    internal static unsafe uint ifi(CBasePane* pane)
+    internal static unsafe uint CBasePane_GetPaneStyle(CBasePane* pane)
     {
         return (uint)*(int*)((nint)pane + 144);
     }
 
     /// <summary>
-    /// Returns the word at offset 148, which ifp writes and ifk/ifl test.
+    /// Returns the word at offset 148, which CBasePane_SetControlBarStyle writes and CBasePane_CanBeClosed/CBasePane_CanBeResized test.
     /// </summary>
-    internal static unsafe uint ifj(CBasePane* pane)
+    internal static unsafe uint CBasePane_GetControlBarStyle(CBasePane* pane)
     {
         return (uint)*(int*)((nint)pane + 148);
     }
@@ -394,7 +394,7 @@ partial class Module1
     /// <summary>
     /// Returns the masked bit itself, 8 or 0, not 1 or 0, so callers must test for non-zero.
     /// </summary>
-    internal static unsafe int ifk(CBasePane* pane)
+    internal static unsafe int CBasePane_CanBeClosed(CBasePane* pane)
     {
         return *(int*)((nint)pane + 148) & 8;
     }
@@ -402,7 +402,7 @@ partial class Module1
     /// <summary>
     /// Returns 4 or 0 from bit 2 of the same word at offset 148.
     /// </summary>
-    internal static unsafe int ifl(CBasePane* pane)
+    internal static unsafe int CBasePane_CanBeResized(CBasePane* pane)
     {
         return *(int*)((nint)pane + 148) & 4;
     }
@@ -416,22 +416,22 @@ partial class Module1
     /// Clears bits 0xF000 of the style word and ORs in dwAlignment. Style 0x5123 with alignment
     /// 0x2000 becomes 0x2123. Bits of dwAlignment outside 0xF000 are ORed in as they are.
     /// </summary>
-    internal static unsafe void ifn(CBasePane* ptr, uint dwAlignment)
+    internal static unsafe void CBasePane_SetPaneAlignment(CBasePane* ptr, uint dwAlignment)
     {
         *(int*)((nint)ptr + 144) = *(int*)((nint)ptr + 144) & ~0xF000 | (int)dwAlignment;
     }
 
-    internal static unsafe void ifo(CBasePane* ptr, uint dwNewStyle)
+    internal static unsafe void CBasePane_SetPaneStyle(CBasePane* ptr, uint dwNewStyle)
     {
         *(int*)((nint)ptr + 144) = (int)dwNewStyle;
     }
 
-    internal static unsafe void ifp(CBasePane* ptr, uint dwNewStyle)
+    internal static unsafe void CBasePane_SetControlBarStyle(CBasePane* ptr, uint dwNewStyle)
     {
         *(int*)((nint)ptr + 148) = (int)dwNewStyle;
     }
 
-    internal static unsafe void ifq(CBasePane* ptr, uint dwAlignment)
+    internal static unsafe void CBasePane_EnableDocking(CBasePane* ptr, uint dwAlignment)
     {
         *(int*)((nint)ptr + 140) = (int)dwAlignment;
     }
@@ -490,7 +490,7 @@ partial class Module1
     }
 
     /// <summary>
-    /// Returns the inverse of the flag at offset 360, the field igf writes and igg reads: 0 when
+    /// Returns the inverse of the flag at offset 360, the field CPane_SetExclusiveRowMode writes and CPane_GetExclusiveRowMode reads: 0 when
     /// the flag is non-zero, 1 when it is zero.
     /// </summary>
     internal static unsafe int igd(CPane* pane)
@@ -503,12 +503,12 @@ partial class Module1
         return 1;
     }
 
-    internal static unsafe void igf(CPane* ptr, int bExclusive)
+    internal static unsafe void CPane_SetExclusiveRowMode(CPane* ptr, int bExclusive)
     {
         *(int*)((nint)ptr + 360) = bExclusive;
     }
 
-    internal static unsafe int igg(CPane* ptr)
+    internal static unsafe int CPane_GetExclusiveRowMode(CPane* ptr)
     {
         return *(int*)((nint)ptr + 360);
     }
@@ -516,7 +516,7 @@ partial class Module1
     /// <summary>
     /// Always reports a 0 x 0 size regardless of bVertDock.
     /// </summary>
-    internal static unsafe CSize* igh(CPane* pane, CSize* size, int bVertDock)
+    internal static unsafe CSize* CPane_CalcSize(CPane* pane, CSize* size, int bVertDock)
     {
         *(int*)((nint)size + 0) = 0;
         *(int*)((nint)size + 4) = 0;
@@ -557,7 +557,7 @@ partial class Module1
     /// Empties both tab-area rectangles through SetRectEmpty, leaving no tab area at the top or
     /// bottom.
     /// </summary>
-    internal static unsafe void igo(CDockablePane* pane, CRect* rectTabAreaTop, CRect* rectTabAreaBottom)
+    internal static unsafe void CDockablePane_GetTabArea(CDockablePane* pane, CRect* rectTabAreaTop, CRect* rectTabAreaBottom)
     {
         SetRectEmpty((tagRECT*)rectTabAreaTop);
         SetRectEmpty((tagRECT*)rectTabAreaBottom);
@@ -632,10 +632,10 @@ partial class Module1
 
     /// <summary>
     /// Points the GCHandle stored at offset 4 at p and records hk at offset 0. The slot must have
-    /// been set up by ihe first, because converting a 0 field back to a GCHandle throws
+    /// been set up by CControlCreationInfoEx_Construct first, because converting a 0 field back to a GCHandle throws
     /// InvalidOperationException.
     /// </summary>
-    internal static unsafe void ihd(CControlCreationInfoEx* info, object p, CControlCreationInfo.HandleKind hk)
+    internal static unsafe void CControlCreationInfoEx_Init(CControlCreationInfoEx* info, object p, CControlCreationInfo.HandleKind hk)
     {
         var gch = (GCHandle)(IntPtr)(*(int*)((nint)info + 4));
         gch.Target = p;
@@ -643,10 +643,10 @@ partial class Module1
     }
 
     /// <summary>
-    /// Runs jhc on the base part, then stores a fresh GCHandle with a null target at offset 4. ihd
-    /// later retargets it and ihf releases it.
+    /// Runs jhc on the base part, then stores a fresh GCHandle with a null target at offset 4. CControlCreationInfoEx_Init
+    /// later retargets it and CControlCreationInfoEx_Destruct releases it.
     /// </summary>
-    internal static unsafe CControlCreationInfoEx* ihe(CControlCreationInfoEx* info)
+    internal static unsafe CControlCreationInfoEx* CControlCreationInfoEx_Construct(CControlCreationInfoEx* info)
     {
         jhc((CControlCreationInfo*)info);
         *(int*)((nint)info + 4) = (int)(IntPtr)GCHandle.Alloc(null);
@@ -654,10 +654,10 @@ partial class Module1
     }
 
     /// <summary>
-    /// Frees the handle at offset 4 and zeroes the field. The object must not be passed to ihd or
-    /// ihf again afterwards.
+    /// Frees the handle at offset 4 and zeroes the field. The object must not be passed to CControlCreationInfoEx_Init or
+    /// CControlCreationInfoEx_Destruct again afterwards.
     /// </summary>
-    internal static unsafe void ihf(CControlCreationInfoEx* info)
+    internal static unsafe void CControlCreationInfoEx_Destruct(CControlCreationInfoEx* info)
     {
         var gch = (GCHandle)(IntPtr)(*(int*)((nint)info + 4));
         gch.Free();
