@@ -30,7 +30,7 @@ internal partial class Module1
         EquipmentGrid.EquipmentGridCtrl pGrid = (EquipmentGrid.EquipmentGridCtrl)FrameworkElementRoot_Get((jo*)((nint)pThis + 376));
         if (null != pGrid)
         {
-            msclr.delegate_map.@internal.kg* pMap = (msclr.delegate_map.@internal.kg*)((nint)pThis + 408);
+            msclr.delegate_map.@internal.CEquipmentGridView_delegate_map_t_type* pMap = (msclr.delegate_map.@internal.CEquipmentGridView_delegate_map_t_type*)((nint)pThis + 408);
             pGrid.GridUpdatedEvent += new EquipmentGrid.EquipmentGridCtrl.GridUpdatedEventHandler(CEquipmentGridView_get_MarshalToManaged(pMap, pThis).OnGridUpdated);
             pGrid.GridRequestEvent += new EquipmentGrid.EquipmentGridCtrl.GridRequestEventHandler(CEquipmentGridView_get_MarshalToManaged(pMap, pThis).OnGridRequest);
         }
@@ -42,7 +42,7 @@ internal partial class Module1
         FlowGrid.FlowGridCtrl pGrid = (FlowGrid.FlowGridCtrl)FrameworkElementRoot_Get((jo*)((nint)pThis + 376));
         if (null != pGrid)
         {
-            msclr.delegate_map.@internal.ld* pMap = (msclr.delegate_map.@internal.ld*)((nint)pThis + 504);
+            msclr.delegate_map.@internal.OnSelectedTableChangedEventHandler_delegate_type* pMap = (msclr.delegate_map.@internal.OnSelectedTableChangedEventHandler_delegate_type*)((nint)pThis + 504);
             pGrid.GridUpdatedEvent += new FlowGrid.FlowGridCtrl.GridUpdatedEventHandler(OnSelectedTableChangedEventHandler(pMap, pThis).OnGridUpdated);
             pGrid.GridRequestEvent += new FlowGrid.FlowGridCtrl.GridRequestEventHandler(OnSelectedTableChangedEventHandler(pMap, pThis).OnGridRequest);
         }

@@ -269,17 +269,17 @@ internal partial class Module1
             // CResultsViewerView_SetDisplayCalendarFormat and CResultsViewerView_PublishUpload are
             // called without a null check, so they need this step to have run first.
             Module1.AutoGcRootReset((msclr.AutoController*)obj1, new Controller(Module1.ViewCollectionPtr_op_implicit((lk*)o1), (MainForm)null));
-            Controller controller = Module1.ControllerRoot_Get((io*)obj1);
+            Controller controller = Module1.ControllerRoot_Get((ControllerRoot*)obj1);
             IntPtr intPtr = (IntPtr)(*(int*)((nint)o + 32));
             // The controller needs the view's native window handle (offset 32) before any
             // displayed-view call is made.
             controller.Win32Hwnd = intPtr;
-            Controller mcppHandle = Module1.ControllerRoot_Get((io*)obj1);
+            Controller mcppHandle = Module1.ControllerRoot_Get((ControllerRoot*)obj1);
             *(int*)((nint)o + 252) = mcppHandle.IsDisplayingCalendarFormat() ? 1 : 0;
             // The initial view is set with false as the second argument, while
             // CResultsViewerView_RefreshView passes true for later changes.
-            Module1.ControllerRoot_Get((io*)obj1).SetDisplayedView((Controller.ViewType)0, false);
-            Controller controller1 = Module1.ControllerRoot_Get((io*)obj1);
+            Module1.ControllerRoot_Get((ControllerRoot*)obj1).SetDisplayedView((Controller.ViewType)0, false);
+            Controller controller1 = Module1.ControllerRoot_Get((ControllerRoot*)obj1);
             // The same delegate proxy object, created lazily by OnResultsViewerRequestEventHandler,
             // is used for both events. Both handlers therefore call back into this same native
             // view.
@@ -289,7 +289,7 @@ internal partial class Module1
             controller1.PaneHeaderTextUpdatedEvent += new Controller.PaneHeaderTextUpdatedEventHandler(Module1.OnResultsViewerRequestEventHandler((im*)delegateProxyType1, o).OnPaneHeaderTextUpdated);
             
             // Wire ResultsViewerRequestEvent
-            Module1.ControllerRoot_Get((io*)obj1).ResultsViewerRequestEvent += new Controller.ResultsViewerRequestEventHandler(Module1.OnResultsViewerRequestEventHandler((im*)delegateProxyType1, o).OnResultsViewerRequest);
+            Module1.ControllerRoot_Get((ControllerRoot*)obj1).ResultsViewerRequestEvent += new Controller.ResultsViewerRequestEventHandler(Module1.OnResultsViewerRequestEventHandler((im*)delegateProxyType1, o).OnResultsViewerRequest);
             
             *(int*)((nint)o + 256) = 1;
             // The flag at offset 256 is set only after both events are wired. The view's document
@@ -331,7 +331,7 @@ internal partial class Module1
         }
         // This needs the controller created in CResultsViewerView_OnInitialUpdate. It is not
         // checked for null here.
-        Module1.ControllerRoot_Get((io*)((nint)o + 264)).SetDisplayedView(mcppHandle, true);
+        Module1.ControllerRoot_Get((ControllerRoot*)((nint)o + 264)).SetDisplayedView(mcppHandle, true);
     }
 
     /// <summary>Sets whether CResultsViewerView view should be displayed in calendar format.</summary>
@@ -349,13 +349,13 @@ internal partial class Module1
             num = 0;
         }
         bool flag = num != 0;
-        Module1.ControllerRoot_Get((io*)((nint)o + 264)).SetDisplayCalendarFormat(flag);
+        Module1.ControllerRoot_Get((ControllerRoot*)((nint)o + 264)).SetDisplayCalendarFormat(flag);
     }
 
     /// <summary>Publishes the format of the currently displayed view to an external request.</summary>
     internal static unsafe void CResultsViewerView_PublishUpload(CResultsViewerView* o)
     {
-        Module1.ControllerRoot_Get((io*)((nint)o + 264)).OnFilePublish();
+        Module1.ControllerRoot_Get((ControllerRoot*)((nint)o + 264)).OnFilePublish();
     }
     #endregion
 
@@ -414,15 +414,15 @@ internal partial class Module1
         // and then reused, so repeated calls give the same proxy for the first native target. A
         // different pNativeTarget passed later is ignored.
         im* pThis = (im*)((nint)o + 4);
-        if (OnResultsViewerRequestEventHandler_op_implicit((je*)pThis) == null)
-            OnResultsViewerRequestEventHandler_Assign((je*)pThis, new CResultsViewerView.delegate_proxy_type(pNativeTarget));
-        return OnResultsViewerRequestEventHandler_op_implicit((je*)pThis);
+        if (OnResultsViewerRequestEventHandler_op_implicit((ResultsViewerProxyRoot*)pThis) == null)
+            OnResultsViewerRequestEventHandler_Assign((ResultsViewerProxyRoot*)pThis, new CResultsViewerView.delegate_proxy_type(pNativeTarget));
+        return OnResultsViewerRequestEventHandler_op_implicit((ResultsViewerProxyRoot*)pThis);
     }
 
     [System.Security.SecuritySafeCritical]
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe je* OnResultsViewerRequestEventHandler_Constructor(je* o)
+    internal static unsafe ResultsViewerProxyRoot* OnResultsViewerRequestEventHandler_Constructor(ResultsViewerProxyRoot* o)
     {
         // Same allocate-null-handle rule as ViewCollectionPtr_Constructor: this must run before
         // OnResultsViewerRequestEventHandler_Assign or
@@ -435,7 +435,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void OnResultsViewerRequestEventHandler_Destructor(je* o)
+    internal static unsafe void OnResultsViewerRequestEventHandler_Destructor(ResultsViewerProxyRoot* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -445,7 +445,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe je* OnResultsViewerRequestEventHandler_Assign(je* o, CResultsViewerView.delegate_proxy_type val)
+    internal static unsafe ResultsViewerProxyRoot* OnResultsViewerRequestEventHandler_Assign(ResultsViewerProxyRoot* o, CResultsViewerView.delegate_proxy_type val)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -455,7 +455,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe CResultsViewerView.delegate_proxy_type OnResultsViewerRequestEventHandler_op_implicit(je* o)
+    internal static unsafe CResultsViewerView.delegate_proxy_type OnResultsViewerRequestEventHandler_op_implicit(ResultsViewerProxyRoot* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -464,7 +464,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe CResultsViewerView.delegate_proxy_type op_MemberSelection(je* o)
+    internal static unsafe CResultsViewerView.delegate_proxy_type op_MemberSelection(ResultsViewerProxyRoot* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -536,15 +536,15 @@ internal partial class Module1
         // Same lazy, single-proxy rule as OnResultsViewerRequestEventHandler, with the slot 4 bytes
         // into the map.
         li* pThis = (li*)((nint)o + 4);
-        if (OnSelectedActivityChangedEventHandler_op_implicit((lj*)pThis) == null)
-            OnSelectedActivityChangedEventHandler_Assign((lj*)pThis, new CScheduledGridView.delegate_proxy_type(pNativeTarget));
-        return OnSelectedActivityChangedEventHandler_op_implicit((lj*)pThis);
+        if (OnSelectedActivityChangedEventHandler_op_implicit((SelectedActivityChangedProxyRoot*)pThis) == null)
+            OnSelectedActivityChangedEventHandler_Assign((SelectedActivityChangedProxyRoot*)pThis, new CScheduledGridView.delegate_proxy_type(pNativeTarget));
+        return OnSelectedActivityChangedEventHandler_op_implicit((SelectedActivityChangedProxyRoot*)pThis);
     }
 
     [System.Security.SecuritySafeCritical]
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe lj* OnSelectedActivityChangedEventHandler_Constructor(lj* o)
+    internal static unsafe SelectedActivityChangedProxyRoot* OnSelectedActivityChangedEventHandler_Constructor(SelectedActivityChangedProxyRoot* o)
     {
         IntPtr gcroot = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
         *(int*)o = (int)gcroot;
@@ -553,7 +553,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void OnSelectedActivityChangedEventHandler_Destructor(lj* o)
+    internal static unsafe void OnSelectedActivityChangedEventHandler_Destructor(SelectedActivityChangedProxyRoot* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -563,7 +563,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe lj* OnSelectedActivityChangedEventHandler_Assign(lj* o, CScheduledGridView.delegate_proxy_type val)
+    internal static unsafe SelectedActivityChangedProxyRoot* OnSelectedActivityChangedEventHandler_Assign(SelectedActivityChangedProxyRoot* o, CScheduledGridView.delegate_proxy_type val)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -573,7 +573,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe CScheduledGridView.delegate_proxy_type OnSelectedActivityChangedEventHandler_op_implicit(lj* o)
+    internal static unsafe CScheduledGridView.delegate_proxy_type OnSelectedActivityChangedEventHandler_op_implicit(SelectedActivityChangedProxyRoot* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -585,7 +585,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe CScheduledGridView.delegate_proxy_type op_MemberSelection(lj* o)
+    internal static unsafe CScheduledGridView.delegate_proxy_type op_MemberSelection(SelectedActivityChangedProxyRoot* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -909,15 +909,15 @@ internal partial class Module1
     {
         // Same lazy, single-proxy rule as OnResultsViewerRequestEventHandler.
         ln* pThis = (ln*)((nint)o + 4);
-        if (CManagedComponentToolboxProxy_proxy_map_t_get_m_pNativeProxy((lo*)pThis) == null)
-            CManagedComponentToolboxProxy_proxy_map_t_set_m_pNativeProxy((lo*)pThis, new CManagedComponentToolboxProxy.delegate_proxy_type(pNativeTarget));
-        return CManagedComponentToolboxProxy_proxy_map_t_get_m_pNativeProxy((lo*)pThis);
+        if (CManagedComponentToolboxProxy_proxy_map_t_get_m_pNativeProxy((ToolboxProxyDelegateHandle*)pThis) == null)
+            CManagedComponentToolboxProxy_proxy_map_t_set_m_pNativeProxy((ToolboxProxyDelegateHandle*)pThis, new CManagedComponentToolboxProxy.delegate_proxy_type(pNativeTarget));
+        return CManagedComponentToolboxProxy_proxy_map_t_get_m_pNativeProxy((ToolboxProxyDelegateHandle*)pThis);
     }
 
     [System.Security.SecuritySafeCritical]
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe lo* CManagedComponentToolboxProxy_proxy_map_t_init_m_pNativeProxy(lo* o)
+    internal static unsafe ToolboxProxyDelegateHandle* CManagedComponentToolboxProxy_proxy_map_t_init_m_pNativeProxy(ToolboxProxyDelegateHandle* o)
     {
         IntPtr gcroot = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
         *(int*)o = (int)gcroot;
@@ -926,7 +926,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void CManagedComponentToolboxProxy_proxy_map_t_reset_m_pNativeProxy(lo* o)
+    internal static unsafe void CManagedComponentToolboxProxy_proxy_map_t_reset_m_pNativeProxy(ToolboxProxyDelegateHandle* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -936,7 +936,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe lo* CManagedComponentToolboxProxy_proxy_map_t_set_m_pNativeProxy(lo* o, CManagedComponentToolboxProxy.delegate_proxy_type val)
+    internal static unsafe ToolboxProxyDelegateHandle* CManagedComponentToolboxProxy_proxy_map_t_set_m_pNativeProxy(ToolboxProxyDelegateHandle* o, CManagedComponentToolboxProxy.delegate_proxy_type val)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -946,7 +946,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type CManagedComponentToolboxProxy_proxy_map_t_get_m_pNativeProxy(lo* o)
+    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type CManagedComponentToolboxProxy_proxy_map_t_get_m_pNativeProxy(ToolboxProxyDelegateHandle* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -955,7 +955,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type CManagedComponentToolboxProxy_proxy_map_t_get_m_pNativeProxy_1(lo* o)
+    internal static unsafe CManagedComponentToolboxProxy.delegate_proxy_type CManagedComponentToolboxProxy_proxy_map_t_get_m_pNativeProxy_1(ToolboxProxyDelegateHandle* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -1034,15 +1034,15 @@ internal partial class Module1
     {
         // Same lazy, single-proxy rule as OnResultsViewerRequestEventHandler.
         lt* pThis = (lt*)((nint)o + 4);
-        if (CIconSelectionPanelProxy_proxy_map_t_get_m_pNativeProxy((lu*)pThis) == null)
-            CIconSelectionPanelProxy_proxy_map_t_set_m_pNativeProxy((lu*)pThis, new CIconSelectionPanelProxy.delegate_proxy_type(pNativeTarget));
-        return CIconSelectionPanelProxy_proxy_map_t_get_m_pNativeProxy((lu*)pThis);
+        if (CIconSelectionPanelProxy_proxy_map_t_get_m_pNativeProxy((IconPanelProxyDelegateHandle*)pThis) == null)
+            CIconSelectionPanelProxy_proxy_map_t_set_m_pNativeProxy((IconPanelProxyDelegateHandle*)pThis, new CIconSelectionPanelProxy.delegate_proxy_type(pNativeTarget));
+        return CIconSelectionPanelProxy_proxy_map_t_get_m_pNativeProxy((IconPanelProxyDelegateHandle*)pThis);
     }
 
     [System.Security.SecuritySafeCritical]
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe lu* CIconSelectionPanelProxy_proxy_map_t_init_m_pNativeProxy(lu* o)
+    internal static unsafe IconPanelProxyDelegateHandle* CIconSelectionPanelProxy_proxy_map_t_init_m_pNativeProxy(IconPanelProxyDelegateHandle* o)
     {
         IntPtr gcroot = GCHandle.ToIntPtr(GCHandle.Alloc((object)null));
         *(int*)o = (int)gcroot;
@@ -1051,7 +1051,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void CIconSelectionPanelProxy_proxy_map_t_reset_m_pNativeProxy(lu* o)
+    internal static unsafe void CIconSelectionPanelProxy_proxy_map_t_reset_m_pNativeProxy(IconPanelProxyDelegateHandle* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -1061,7 +1061,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe lu* CIconSelectionPanelProxy_proxy_map_t_set_m_pNativeProxy(lu* o, CIconSelectionPanelProxy.delegate_proxy_type val)
+    internal static unsafe IconPanelProxyDelegateHandle* CIconSelectionPanelProxy_proxy_map_t_set_m_pNativeProxy(IconPanelProxyDelegateHandle* o, CIconSelectionPanelProxy.delegate_proxy_type val)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -1071,7 +1071,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type CIconSelectionPanelProxy_proxy_map_t_get_m_pNativeProxy(lu* o)
+    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type CIconSelectionPanelProxy_proxy_map_t_get_m_pNativeProxy(IconPanelProxyDelegateHandle* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;
@@ -1080,7 +1080,7 @@ internal partial class Module1
 
     [System.Security.SecuritySafeCritical]
 
-    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type CIconSelectionPanelProxy_proxy_map_t_get_m_pNativeProxy_1(lu* o)
+    internal static unsafe CIconSelectionPanelProxy.delegate_proxy_type CIconSelectionPanelProxy_proxy_map_t_get_m_pNativeProxy_1(IconPanelProxyDelegateHandle* o)
     {
         IntPtr gcroot = new IntPtr(*(int*)o);
         GCHandle handle = (GCHandle)gcroot;

@@ -230,14 +230,14 @@ unsafe internal partial class Module1
     internal static void AutoGcRootReset(msclr.AutoController* dst, Controller _new_ptr)
     {
         // Reference comparison through object avoids any overloaded equality on the managed type.
-        if ((object)ControllerRoot_Get((io*)dst) != (object)_new_ptr)
+        if ((object)ControllerRoot_Get((ControllerRoot*)dst) != (object)_new_ptr)
         {
-            if ((object)ControllerRoot_Get((io*)dst) != null)
+            if ((object)ControllerRoot_Get((ControllerRoot*)dst) != null)
             {
                 // Here the held value is assigned straight to IDisposable, unlike the sibling
                 // overloads which use an as-cast. This compiles only if Controller itself
                 // implements IDisposable.
-                IDisposable disp = ControllerRoot_Get((io*)dst);
+                IDisposable disp = ControllerRoot_Get((ControllerRoot*)dst);
                 if (disp != null)
                 {
                     disp.Dispose();
@@ -245,7 +245,7 @@ unsafe internal partial class Module1
             }
             // Storing happens after disposing the old target, so the slot never points at an
             // object that is both held and about to be disposed.
-            ControllerRoot_Assign((io*)dst, _new_ptr);
+            ControllerRoot_Assign((ControllerRoot*)dst, _new_ptr);
         }
     }
 
@@ -255,129 +255,129 @@ unsafe internal partial class Module1
     /// </summary>
     internal static void AutoGcRootReset(msclr.AutoDocSpreadsheetReferences* dst, DocSpreadsheetReferences _new_ptr)
     {
-        if ((object)DocSpreadsheetReferencesRoot_Get((ip*)dst) != (object)_new_ptr)
+        if ((object)DocSpreadsheetReferencesRoot_Get((DocSpreadsheetReferencesRoot*)dst) != (object)_new_ptr)
         {
-            if ((object)DocSpreadsheetReferencesRoot_Get((ip*)dst) != null)
+            if ((object)DocSpreadsheetReferencesRoot_Get((DocSpreadsheetReferencesRoot*)dst) != null)
             {
-                IDisposable disp = (object)DocSpreadsheetReferencesRoot_Get((ip*)dst) as IDisposable;
+                IDisposable disp = (object)DocSpreadsheetReferencesRoot_Get((DocSpreadsheetReferencesRoot*)dst) as IDisposable;
                 if (disp != null)
                 {
                     disp.Dispose();
                 }
             }
-            DocSpreadsheetReferencesRoot_Assign((ip*)dst, _new_ptr);
+            DocSpreadsheetReferencesRoot_Assign((DocSpreadsheetReferencesRoot*)dst, _new_ptr);
         }
     }
 
     internal static void AutoGcRootReset(msclr.AutoResultsBufferStatistics* dst, ResultsBufferStatistics _new_ptr)
     {
-        if ((object)BufferStatisticsRoot_Get((iq*)dst) != (object)_new_ptr)
+        if ((object)BufferStatisticsRoot_Get((BufferStatisticsRoot*)dst) != (object)_new_ptr)
         {
-            if ((object)BufferStatisticsRoot_Get((iq*)dst) != null)
+            if ((object)BufferStatisticsRoot_Get((BufferStatisticsRoot*)dst) != null)
             {
-                IDisposable disp = (object)BufferStatisticsRoot_Get((iq*)dst) as IDisposable;
+                IDisposable disp = (object)BufferStatisticsRoot_Get((BufferStatisticsRoot*)dst) as IDisposable;
                 if (disp != null)
                 {
                     disp.Dispose();
                 }
             }
-            BufferStatisticsRoot_Assign((iq*)dst, _new_ptr);
+            BufferStatisticsRoot_Assign((BufferStatisticsRoot*)dst, _new_ptr);
         }
     }
 
     internal static void AutoGcRootReset(msclr.AutoResultsNodeProductionRateDiary* dst, ResultsNodeProductionRateDiary _new_ptr)
     {
-        if ((object)NodeProductionRateDiaryRoot_Get((ir*)dst) != (object)_new_ptr)
+        if ((object)NodeProductionRateDiaryRoot_Get((NodeProductionRateDiaryRoot*)dst) != (object)_new_ptr)
         {
-            if ((object)NodeProductionRateDiaryRoot_Get((ir*)dst) != null)
+            if ((object)NodeProductionRateDiaryRoot_Get((NodeProductionRateDiaryRoot*)dst) != null)
             {
-                IDisposable disp = (object)NodeProductionRateDiaryRoot_Get((ir*)dst) as IDisposable;
+                IDisposable disp = (object)NodeProductionRateDiaryRoot_Get((NodeProductionRateDiaryRoot*)dst) as IDisposable;
                 if (disp != null)
                 {
                     disp.Dispose();
                 }
             }
-            NodeProductionRateDiaryRoot_Assign((ir*)dst, _new_ptr);
+            NodeProductionRateDiaryRoot_Assign((NodeProductionRateDiaryRoot*)dst, _new_ptr);
         }
     }
 
     internal static void AutoGcRootReset(msclr.AutoResultsVariableRateDemandProfiles* dst, ResultsVariableRateDemandProfiles _new_ptr)
     {
-        if ((object)VariableRateDemandProfilesRoot_Get((it*)dst) != (object)_new_ptr)
+        if ((object)VariableRateDemandProfilesRoot_Get((VariableRateDemandProfilesRoot*)dst) != (object)_new_ptr)
         {
-            if ((object)VariableRateDemandProfilesRoot_Get((it*)dst) != null)
+            if ((object)VariableRateDemandProfilesRoot_Get((VariableRateDemandProfilesRoot*)dst) != null)
             {
-                IDisposable disp = (object)VariableRateDemandProfilesRoot_Get((it*)dst) as IDisposable;
+                IDisposable disp = (object)VariableRateDemandProfilesRoot_Get((VariableRateDemandProfilesRoot*)dst) as IDisposable;
                 if (disp != null)
                 {
                     disp.Dispose();
                 }
             }
-            VariableRateDemandProfilesRoot_Assign((it*)dst, _new_ptr);
+            VariableRateDemandProfilesRoot_Assign((VariableRateDemandProfilesRoot*)dst, _new_ptr);
         }
     }
 
     internal static void AutoGcRootReset(msclr.AutoResultsMaterialBalanceLog* dst, ResultsMaterialBalanceLog _new_ptr)
     {
-        if ((object)MaterialBalanceLogRoot_Get((iu*)dst) != (object)_new_ptr)
+        if ((object)MaterialBalanceLogRoot_Get((MaterialBalanceLogRoot*)dst) != (object)_new_ptr)
         {
-            if ((object)MaterialBalanceLogRoot_Get((iu*)dst) != null)
+            if ((object)MaterialBalanceLogRoot_Get((MaterialBalanceLogRoot*)dst) != null)
             {
-                IDisposable disp = (object)MaterialBalanceLogRoot_Get((iu*)dst) as IDisposable;
+                IDisposable disp = (object)MaterialBalanceLogRoot_Get((MaterialBalanceLogRoot*)dst) as IDisposable;
                 if (disp != null)
                 {
                     disp.Dispose();
                 }
             }
-            MaterialBalanceLogRoot_Assign((iu*)dst, _new_ptr);
+            MaterialBalanceLogRoot_Assign((MaterialBalanceLogRoot*)dst, _new_ptr);
         }
     }
 
     internal static void AutoGcRootReset(msclr.AutoResultsSubnetAvailabilityLog* dst, ResultsSubnetAvailabilityLog _new_ptr)
     {
-        if ((object)SubnetAvailabilityLogRoot_Get((iv*)dst) != (object)_new_ptr)
+        if ((object)SubnetAvailabilityLogRoot_Get((SubnetAvailabilityLogRoot*)dst) != (object)_new_ptr)
         {
-            if ((object)SubnetAvailabilityLogRoot_Get((iv*)dst) != null)
+            if ((object)SubnetAvailabilityLogRoot_Get((SubnetAvailabilityLogRoot*)dst) != null)
             {
-                IDisposable disp = (object)SubnetAvailabilityLogRoot_Get((iv*)dst) as IDisposable;
+                IDisposable disp = (object)SubnetAvailabilityLogRoot_Get((SubnetAvailabilityLogRoot*)dst) as IDisposable;
                 if (disp != null)
                 {
                     disp.Dispose();
                 }
             }
-            SubnetAvailabilityLogRoot_Assign((iv*)dst, _new_ptr);
+            SubnetAvailabilityLogRoot_Assign((SubnetAvailabilityLogRoot*)dst, _new_ptr);
         }
     }
 
     internal static void AutoGcRootReset(msclr.AutoResultsNormallyClosedNodeLog* dst, ResultsNormallyClosedNodeLog _new_ptr)
     {
-        if ((object)NormallyClosedNodeLogRoot_Get((iw*)dst) != (object)_new_ptr)
+        if ((object)NormallyClosedNodeLogRoot_Get((NormallyClosedNodeLogRoot*)dst) != (object)_new_ptr)
         {
-            if ((object)NormallyClosedNodeLogRoot_Get((iw*)dst) != null)
+            if ((object)NormallyClosedNodeLogRoot_Get((NormallyClosedNodeLogRoot*)dst) != null)
             {
-                IDisposable disp = (object)NormallyClosedNodeLogRoot_Get((iw*)dst) as IDisposable;
+                IDisposable disp = (object)NormallyClosedNodeLogRoot_Get((NormallyClosedNodeLogRoot*)dst) as IDisposable;
                 if (disp != null)
                 {
                     disp.Dispose();
                 }
             }
-            NormallyClosedNodeLogRoot_Assign((iw*)dst, _new_ptr);
+            NormallyClosedNodeLogRoot_Assign((NormallyClosedNodeLogRoot*)dst, _new_ptr);
         }
     }
 
     internal static void AutoGcRootReset(msclr.AutoResultsRateManagementOperationsLog* dst, ResultsRateManagementOperationsLog _new_ptr)
     {
-        if ((object)RateManagementOperationsLogRoot_Get((ix*)dst) != (object)_new_ptr)
+        if ((object)RateManagementOperationsLogRoot_Get((RateManagementOperationsLogRoot*)dst) != (object)_new_ptr)
         {
-            if ((object)RateManagementOperationsLogRoot_Get((ix*)dst) != null)
+            if ((object)RateManagementOperationsLogRoot_Get((RateManagementOperationsLogRoot*)dst) != null)
             {
-                IDisposable disp = (object)RateManagementOperationsLogRoot_Get((ix*)dst) as IDisposable;
+                IDisposable disp = (object)RateManagementOperationsLogRoot_Get((RateManagementOperationsLogRoot*)dst) as IDisposable;
                 if (disp != null)
                 {
                     disp.Dispose();
                 }
             }
-            RateManagementOperationsLogRoot_Assign((ix*)dst, _new_ptr);
+            RateManagementOperationsLogRoot_Assign((RateManagementOperationsLogRoot*)dst, _new_ptr);
         }
     }
 

@@ -339,7 +339,7 @@ internal partial class Module1
 	internal static unsafe global::CYLATRO.ResultsViewer.Controller CResultsViewerView_GetController(CResultsViewerView* self)
 	{
 		// The Controller handle slot is embedded at +264 in the view.
-		return GetControllerRoot((alc*)((nint)self + 264));
+		return GetControllerRoot((ControllerRoot*)((nint)self + 264));
 	}
 
 	internal static unsafe int ftz(CRefineryTransport* self)
@@ -381,449 +381,449 @@ internal partial class Module1
 	/// Allocates a normal GCHandle so the Controller stays alive while native code holds only the
 	/// handle. The handle value is stored as a 32-bit int.
 	/// </summary>
-	internal static unsafe akk* ConstructControllerHandle(akk* self, Controller _ptr)
+	internal static unsafe AutoController* ConstructControllerHandle(AutoController* self, Controller _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akk* AttachControllerHandle(akk* self, Controller _right)
+	internal static unsafe AutoController* AttachControllerHandle(AutoController* self, Controller _right)
 	{
 		ResetControllerHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe Controller GetControllerHandle(akk* self)
+	internal static unsafe Controller GetControllerHandle(AutoController* self)
 	{
-		return GetControllerRoot((alc*)self);
+		return GetControllerRoot((ControllerRoot*)self);
 	}
 
-	internal static unsafe Controller GetControllerHandle_1(akk* self)
+	internal static unsafe Controller GetControllerHandle_1(AutoController* self)
 	{
-		return GetControllerRoot((alc*)self);
+		return GetControllerRoot((ControllerRoot*)self);
 	}
 
-	internal static unsafe Controller ReleaseControllerHandle(akk* self)
+	internal static unsafe Controller ReleaseControllerHandle(AutoController* self)
 	{
 		// Detaching returns the object and clears the handle's target. The handle itself stays
 		// allocated.
-		Controller result = GetControllerRoot((alc*)self);
-		SetControllerRoot((alc*)self, null);
+		Controller result = GetControllerRoot((ControllerRoot*)self);
+		SetControllerRoot((ControllerRoot*)self, null);
 		return result;
 	}
 
-	internal static unsafe akl* ConstructDocSpreadsheetReferencesHandle(akl* self, DocSpreadsheetReferences _ptr)
+	internal static unsafe AutoDocSpreadsheetReferences* ConstructDocSpreadsheetReferencesHandle(AutoDocSpreadsheetReferences* self, DocSpreadsheetReferences _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akl* AttachDocSpreadsheetReferencesHandle(akl* self, DocSpreadsheetReferences _right)
+	internal static unsafe AutoDocSpreadsheetReferences* AttachDocSpreadsheetReferencesHandle(AutoDocSpreadsheetReferences* self, DocSpreadsheetReferences _right)
 	{
 		ResetDocSpreadsheetReferencesHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe DocSpreadsheetReferences GetDocSpreadsheetReferencesHandle(akl* self)
+	internal static unsafe DocSpreadsheetReferences GetDocSpreadsheetReferencesHandle(AutoDocSpreadsheetReferences* self)
 	{
-		return GetDocSpreadsheetReferencesRoot((ald*)self);
+		return GetDocSpreadsheetReferencesRoot((DocSpreadsheetReferencesRoot*)self);
 	}
 
-	internal static unsafe DocSpreadsheetReferences GetDocSpreadsheetReferencesHandle_1(akl* self)
+	internal static unsafe DocSpreadsheetReferences GetDocSpreadsheetReferencesHandle_1(AutoDocSpreadsheetReferences* self)
 	{
-		return GetDocSpreadsheetReferencesRoot((ald*)self);
+		return GetDocSpreadsheetReferencesRoot((DocSpreadsheetReferencesRoot*)self);
 	}
 
-	internal static unsafe DocSpreadsheetReferences ReleaseDocSpreadsheetReferencesHandle(akl* self)
+	internal static unsafe DocSpreadsheetReferences ReleaseDocSpreadsheetReferencesHandle(AutoDocSpreadsheetReferences* self)
 	{
-		DocSpreadsheetReferences result = GetDocSpreadsheetReferencesRoot((ald*)self);
-		SetDocSpreadsheetReferencesRoot((ald*)self, null);
+		DocSpreadsheetReferences result = GetDocSpreadsheetReferencesRoot((DocSpreadsheetReferencesRoot*)self);
+		SetDocSpreadsheetReferencesRoot((DocSpreadsheetReferencesRoot*)self, null);
 		return result;
 	}
 
-	internal static unsafe akm* ConstructBufferStatisticsHandle(akm* self, ResultsBufferStatistics _ptr)
+	internal static unsafe AutoResultsBufferStatistics* ConstructBufferStatisticsHandle(AutoResultsBufferStatistics* self, ResultsBufferStatistics _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akm* AttachBufferStatisticsHandle(akm* self, ResultsBufferStatistics _right)
+	internal static unsafe AutoResultsBufferStatistics* AttachBufferStatisticsHandle(AutoResultsBufferStatistics* self, ResultsBufferStatistics _right)
 	{
 		ResetBufferStatisticsHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsBufferStatistics GetBufferStatisticsHandle(akm* self)
+	internal static unsafe ResultsBufferStatistics GetBufferStatisticsHandle(AutoResultsBufferStatistics* self)
 	{
-		return GetBufferStatisticsRoot((ale*)self);
+		return GetBufferStatisticsRoot((BufferStatisticsRoot*)self);
 	}
 
-	internal static unsafe ResultsBufferStatistics GetBufferStatisticsHandle_1(akm* self)
+	internal static unsafe ResultsBufferStatistics GetBufferStatisticsHandle_1(AutoResultsBufferStatistics* self)
 	{
-		return GetBufferStatisticsRoot((ale*)self);
+		return GetBufferStatisticsRoot((BufferStatisticsRoot*)self);
 	}
 
-	internal static unsafe ResultsBufferStatistics ReleaseBufferStatisticsHandle(akm* self)
+	internal static unsafe ResultsBufferStatistics ReleaseBufferStatisticsHandle(AutoResultsBufferStatistics* self)
 	{
-		ResultsBufferStatistics result = GetBufferStatisticsRoot((ale*)self);
-		SetBufferStatisticsRoot((ale*)self, null);
+		ResultsBufferStatistics result = GetBufferStatisticsRoot((BufferStatisticsRoot*)self);
+		SetBufferStatisticsRoot((BufferStatisticsRoot*)self, null);
 		return result;
 	}
 
-	internal static unsafe akn* ConstructNodeProductionRateDiaryHandle(akn* self, ResultsNodeProductionRateDiary _ptr)
+	internal static unsafe AutoResultsNodeProductionRateDiary* ConstructNodeProductionRateDiaryHandle(AutoResultsNodeProductionRateDiary* self, ResultsNodeProductionRateDiary _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akn* AttachNodeProductionRateDiaryHandle(akn* self, ResultsNodeProductionRateDiary _right)
+	internal static unsafe AutoResultsNodeProductionRateDiary* AttachNodeProductionRateDiaryHandle(AutoResultsNodeProductionRateDiary* self, ResultsNodeProductionRateDiary _right)
 	{
 		ResetNodeProductionRateDiaryHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsNodeProductionRateDiary GetNodeProductionRateDiaryHandle(akn* self)
+	internal static unsafe ResultsNodeProductionRateDiary GetNodeProductionRateDiaryHandle(AutoResultsNodeProductionRateDiary* self)
 	{
-		return GetNodeProductionRateDiaryRoot((alf*)self);
+		return GetNodeProductionRateDiaryRoot((NodeProductionRateDiaryRoot*)self);
 	}
 
-	internal static unsafe ResultsNodeProductionRateDiary GetNodeProductionRateDiaryHandle_1(akn* self)
+	internal static unsafe ResultsNodeProductionRateDiary GetNodeProductionRateDiaryHandle_1(AutoResultsNodeProductionRateDiary* self)
 	{
-		return GetNodeProductionRateDiaryRoot((alf*)self);
+		return GetNodeProductionRateDiaryRoot((NodeProductionRateDiaryRoot*)self);
 	}
 
-	internal static unsafe ResultsNodeProductionRateDiary ReleaseNodeProductionRateDiaryHandle(akn* self)
+	internal static unsafe ResultsNodeProductionRateDiary ReleaseNodeProductionRateDiaryHandle(AutoResultsNodeProductionRateDiary* self)
 	{
-		ResultsNodeProductionRateDiary result = GetNodeProductionRateDiaryRoot((alf*)self);
-		SetNodeProductionRateDiaryRoot((alf*)self, null);
+		ResultsNodeProductionRateDiary result = GetNodeProductionRateDiaryRoot((NodeProductionRateDiaryRoot*)self);
+		SetNodeProductionRateDiaryRoot((NodeProductionRateDiaryRoot*)self, null);
 		return result;
 	}
 
-	internal static unsafe ako* ConstructVariableRateDemandProfilesHandle(ako* self, ResultsVariableRateDemandProfiles _ptr)
+	internal static unsafe AutoResultsVariableRateDemandProfiles* ConstructVariableRateDemandProfilesHandle(AutoResultsVariableRateDemandProfiles* self, ResultsVariableRateDemandProfiles _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe ako* AttachVariableRateDemandProfilesHandle(ako* self, ResultsVariableRateDemandProfiles _right)
+	internal static unsafe AutoResultsVariableRateDemandProfiles* AttachVariableRateDemandProfilesHandle(AutoResultsVariableRateDemandProfiles* self, ResultsVariableRateDemandProfiles _right)
 	{
 		ResetVariableRateDemandProfilesHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsVariableRateDemandProfiles GetVariableRateDemandProfilesHandle(ako* self)
+	internal static unsafe ResultsVariableRateDemandProfiles GetVariableRateDemandProfilesHandle(AutoResultsVariableRateDemandProfiles* self)
 	{
-		return GetVariableRateDemandProfilesRoot((alg*)self);
+		return GetVariableRateDemandProfilesRoot((VariableRateDemandProfilesRoot*)self);
 	}
 
-	internal static unsafe ResultsVariableRateDemandProfiles GetVariableRateDemandProfilesHandle_1(ako* self)
+	internal static unsafe ResultsVariableRateDemandProfiles GetVariableRateDemandProfilesHandle_1(AutoResultsVariableRateDemandProfiles* self)
 	{
-		return GetVariableRateDemandProfilesRoot((alg*)self);
+		return GetVariableRateDemandProfilesRoot((VariableRateDemandProfilesRoot*)self);
 	}
 
-	internal static unsafe ResultsVariableRateDemandProfiles ReleaseVariableRateDemandProfilesHandle(ako* self)
+	internal static unsafe ResultsVariableRateDemandProfiles ReleaseVariableRateDemandProfilesHandle(AutoResultsVariableRateDemandProfiles* self)
 	{
-		ResultsVariableRateDemandProfiles result = GetVariableRateDemandProfilesRoot((alg*)self);
-		SetVariableRateDemandProfilesRoot((alg*)self, null);
+		ResultsVariableRateDemandProfiles result = GetVariableRateDemandProfilesRoot((VariableRateDemandProfilesRoot*)self);
+		SetVariableRateDemandProfilesRoot((VariableRateDemandProfilesRoot*)self, null);
 		return result;
 	}
 
-	internal static unsafe akp* ConstructMaterialBalanceLogHandle(akp* self, ResultsMaterialBalanceLog _ptr)
+	internal static unsafe AutoResultsMaterialBalanceLog* ConstructMaterialBalanceLogHandle(AutoResultsMaterialBalanceLog* self, ResultsMaterialBalanceLog _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akp* AttachMaterialBalanceLogHandle(akp* self, ResultsMaterialBalanceLog _right)
+	internal static unsafe AutoResultsMaterialBalanceLog* AttachMaterialBalanceLogHandle(AutoResultsMaterialBalanceLog* self, ResultsMaterialBalanceLog _right)
 	{
 		ResetMaterialBalanceLogHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsMaterialBalanceLog GetMaterialBalanceLogHandle(akp* self)
+	internal static unsafe ResultsMaterialBalanceLog GetMaterialBalanceLogHandle(AutoResultsMaterialBalanceLog* self)
 	{
-		return GetMaterialBalanceLogRoot((alh*)self);
+		return GetMaterialBalanceLogRoot((MaterialBalanceLogRoot*)self);
 	}
 
-	internal static unsafe ResultsMaterialBalanceLog GetMaterialBalanceLogHandle_1(akp* self)
+	internal static unsafe ResultsMaterialBalanceLog GetMaterialBalanceLogHandle_1(AutoResultsMaterialBalanceLog* self)
 	{
-		return GetMaterialBalanceLogRoot((alh*)self);
+		return GetMaterialBalanceLogRoot((MaterialBalanceLogRoot*)self);
 	}
 
-	internal static unsafe ResultsMaterialBalanceLog ReleaseMaterialBalanceLogHandle(akp* self)
+	internal static unsafe ResultsMaterialBalanceLog ReleaseMaterialBalanceLogHandle(AutoResultsMaterialBalanceLog* self)
 	{
-		ResultsMaterialBalanceLog result = GetMaterialBalanceLogRoot((alh*)self);
-		SetMaterialBalanceLogRoot((alh*)self, null);
+		ResultsMaterialBalanceLog result = GetMaterialBalanceLogRoot((MaterialBalanceLogRoot*)self);
+		SetMaterialBalanceLogRoot((MaterialBalanceLogRoot*)self, null);
 		return result;
 	}
 
-	internal static unsafe akq* ConstructSubnetAvailabilityLogHandle(akq* self, ResultsSubnetAvailabilityLog _ptr)
+	internal static unsafe AutoResultsSubnetAvailabilityLog* ConstructSubnetAvailabilityLogHandle(AutoResultsSubnetAvailabilityLog* self, ResultsSubnetAvailabilityLog _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akq* AttachSubnetAvailabilityLogHandle(akq* self, ResultsSubnetAvailabilityLog _right)
+	internal static unsafe AutoResultsSubnetAvailabilityLog* AttachSubnetAvailabilityLogHandle(AutoResultsSubnetAvailabilityLog* self, ResultsSubnetAvailabilityLog _right)
 	{
 		ResetSubnetAvailabilityLogHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsSubnetAvailabilityLog GetSubnetAvailabilityLogHandle(akq* self)
+	internal static unsafe ResultsSubnetAvailabilityLog GetSubnetAvailabilityLogHandle(AutoResultsSubnetAvailabilityLog* self)
 	{
-		return GetSubnetAvailabilityLogRoot((ali*)self);
+		return GetSubnetAvailabilityLogRoot((SubnetAvailabilityLogRoot*)self);
 	}
 
-	internal static unsafe ResultsSubnetAvailabilityLog GetSubnetAvailabilityLogHandle_1(akq* self)
+	internal static unsafe ResultsSubnetAvailabilityLog GetSubnetAvailabilityLogHandle_1(AutoResultsSubnetAvailabilityLog* self)
 	{
-		return GetSubnetAvailabilityLogRoot((ali*)self);
+		return GetSubnetAvailabilityLogRoot((SubnetAvailabilityLogRoot*)self);
 	}
 
-	internal static unsafe ResultsSubnetAvailabilityLog ReleaseSubnetAvailabilityLogHandle(akq* self)
+	internal static unsafe ResultsSubnetAvailabilityLog ReleaseSubnetAvailabilityLogHandle(AutoResultsSubnetAvailabilityLog* self)
 	{
-		ResultsSubnetAvailabilityLog result = GetSubnetAvailabilityLogRoot((ali*)self);
-		SetSubnetAvailabilityLogRoot((ali*)self, null);
+		ResultsSubnetAvailabilityLog result = GetSubnetAvailabilityLogRoot((SubnetAvailabilityLogRoot*)self);
+		SetSubnetAvailabilityLogRoot((SubnetAvailabilityLogRoot*)self, null);
 		return result;
 	}
 
-	internal static unsafe akr* ConstructNormallyClosedNodeLogHandle(akr* self, ResultsNormallyClosedNodeLog _ptr)
+	internal static unsafe AutoResultsNormallyClosedNodeLog* ConstructNormallyClosedNodeLogHandle(AutoResultsNormallyClosedNodeLog* self, ResultsNormallyClosedNodeLog _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akr* AttachNormallyClosedNodeLogHandle(akr* self, ResultsNormallyClosedNodeLog _right)
+	internal static unsafe AutoResultsNormallyClosedNodeLog* AttachNormallyClosedNodeLogHandle(AutoResultsNormallyClosedNodeLog* self, ResultsNormallyClosedNodeLog _right)
 	{
 		ResetNormallyClosedNodeLogHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsNormallyClosedNodeLog GetNormallyClosedNodeLogHandle(akr* self)
+	internal static unsafe ResultsNormallyClosedNodeLog GetNormallyClosedNodeLogHandle(AutoResultsNormallyClosedNodeLog* self)
 	{
-		return GetNormallyClosedNodeLogRoot((alj*)self);
+		return GetNormallyClosedNodeLogRoot((NormallyClosedNodeLogRoot*)self);
 	}
 
-	internal static unsafe ResultsNormallyClosedNodeLog GetNormallyClosedNodeLogHandle_1(akr* self)
+	internal static unsafe ResultsNormallyClosedNodeLog GetNormallyClosedNodeLogHandle_1(AutoResultsNormallyClosedNodeLog* self)
 	{
-		return GetNormallyClosedNodeLogRoot((alj*)self);
+		return GetNormallyClosedNodeLogRoot((NormallyClosedNodeLogRoot*)self);
 	}
 
-	internal static unsafe ResultsNormallyClosedNodeLog ReleaseNormallyClosedNodeLogHandle(akr* self)
+	internal static unsafe ResultsNormallyClosedNodeLog ReleaseNormallyClosedNodeLogHandle(AutoResultsNormallyClosedNodeLog* self)
 	{
-		ResultsNormallyClosedNodeLog result = GetNormallyClosedNodeLogRoot((alj*)self);
-		SetNormallyClosedNodeLogRoot((alj*)self, null);
+		ResultsNormallyClosedNodeLog result = GetNormallyClosedNodeLogRoot((NormallyClosedNodeLogRoot*)self);
+		SetNormallyClosedNodeLogRoot((NormallyClosedNodeLogRoot*)self, null);
 		return result;
 	}
 
-	internal static unsafe aks* ConstructRateManagementOperationsLogHandle(aks* self, ResultsRateManagementOperationsLog _ptr)
+	internal static unsafe AutoResultsRateManagementOperationsLog* ConstructRateManagementOperationsLogHandle(AutoResultsRateManagementOperationsLog* self, ResultsRateManagementOperationsLog _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe aks* AttachRateManagementOperationsLogHandle(aks* self, ResultsRateManagementOperationsLog _right)
+	internal static unsafe AutoResultsRateManagementOperationsLog* AttachRateManagementOperationsLogHandle(AutoResultsRateManagementOperationsLog* self, ResultsRateManagementOperationsLog _right)
 	{
 		ResetRateManagementOperationsLogHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsRateManagementOperationsLog GetRateManagementOperationsLogHandle(aks* self)
+	internal static unsafe ResultsRateManagementOperationsLog GetRateManagementOperationsLogHandle(AutoResultsRateManagementOperationsLog* self)
 	{
-		return GetRateManagementOperationsLogRoot((alk*)self);
+		return GetRateManagementOperationsLogRoot((RateManagementOperationsLogRoot*)self);
 	}
 
-	internal static unsafe ResultsRateManagementOperationsLog GetRateManagementOperationsLogHandle_1(aks* self)
+	internal static unsafe ResultsRateManagementOperationsLog GetRateManagementOperationsLogHandle_1(AutoResultsRateManagementOperationsLog* self)
 	{
-		return GetRateManagementOperationsLogRoot((alk*)self);
+		return GetRateManagementOperationsLogRoot((RateManagementOperationsLogRoot*)self);
 	}
 
-	internal static unsafe ResultsRateManagementOperationsLog ReleaseRateManagementOperationsLogHandle(aks* self)
+	internal static unsafe ResultsRateManagementOperationsLog ReleaseRateManagementOperationsLogHandle(AutoResultsRateManagementOperationsLog* self)
 	{
-		ResultsRateManagementOperationsLog result = GetRateManagementOperationsLogRoot((alk*)self);
-		SetRateManagementOperationsLogRoot((alk*)self, null);
+		ResultsRateManagementOperationsLog result = GetRateManagementOperationsLogRoot((RateManagementOperationsLogRoot*)self);
+		SetRateManagementOperationsLogRoot((RateManagementOperationsLogRoot*)self, null);
 		return result;
 	}
 
-	internal static unsafe akt* ConstructBlendingManagementOperationsLogHandle(akt* self, ResultsBlendingManagementOperationsLog _ptr)
+	internal static unsafe AutoResultsBlendingManagementOperationsLog* ConstructBlendingManagementOperationsLogHandle(AutoResultsBlendingManagementOperationsLog* self, ResultsBlendingManagementOperationsLog _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akt* AttachBlendingManagementOperationsLogHandle(akt* self, ResultsBlendingManagementOperationsLog _right)
+	internal static unsafe AutoResultsBlendingManagementOperationsLog* AttachBlendingManagementOperationsLogHandle(AutoResultsBlendingManagementOperationsLog* self, ResultsBlendingManagementOperationsLog _right)
 	{
 		ResetBlendingManagementOperationsLogHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsBlendingManagementOperationsLog GetBlendingManagementOperationsLogHandle(akt* self)
+	internal static unsafe ResultsBlendingManagementOperationsLog GetBlendingManagementOperationsLogHandle(AutoResultsBlendingManagementOperationsLog* self)
 	{
-		return GetBlendingManagementOperationsLogRoot((all*)self);
+		return GetBlendingManagementOperationsLogRoot((BlendingManagementOperationsLogRoot*)self);
 	}
 
-	internal static unsafe ResultsBlendingManagementOperationsLog GetBlendingManagementOperationsLogHandle_1(akt* self)
+	internal static unsafe ResultsBlendingManagementOperationsLog GetBlendingManagementOperationsLogHandle_1(AutoResultsBlendingManagementOperationsLog* self)
 	{
-		return GetBlendingManagementOperationsLogRoot((all*)self);
+		return GetBlendingManagementOperationsLogRoot((BlendingManagementOperationsLogRoot*)self);
 	}
 
-	internal static unsafe ResultsBlendingManagementOperationsLog ReleaseBlendingManagementOperationsLogHandle(akt* self)
+	internal static unsafe ResultsBlendingManagementOperationsLog ReleaseBlendingManagementOperationsLogHandle(AutoResultsBlendingManagementOperationsLog* self)
 	{
-		ResultsBlendingManagementOperationsLog result = GetBlendingManagementOperationsLogRoot((all*)self);
-		SetBlendingManagementOperationsLogRoot((all*)self, null);
+		ResultsBlendingManagementOperationsLog result = GetBlendingManagementOperationsLogRoot((BlendingManagementOperationsLogRoot*)self);
+		SetBlendingManagementOperationsLogRoot((BlendingManagementOperationsLogRoot*)self, null);
 		return result;
 	}
 
-	internal static unsafe aku* ConstructFlaringLogHandle(aku* self, ResultsFlaringLog _ptr)
+	internal static unsafe AutoResultsFlaringLog* ConstructFlaringLogHandle(AutoResultsFlaringLog* self, ResultsFlaringLog _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe aku* AttachFlaringLogHandle(aku* self, ResultsFlaringLog _right)
+	internal static unsafe AutoResultsFlaringLog* AttachFlaringLogHandle(AutoResultsFlaringLog* self, ResultsFlaringLog _right)
 	{
 		ResetFlaringLogHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsFlaringLog GetFlaringLogHandle(aku* self)
+	internal static unsafe ResultsFlaringLog GetFlaringLogHandle(AutoResultsFlaringLog* self)
 	{
-		return GetFlaringLogRoot((alm*)self);
+		return GetFlaringLogRoot((FlaringLogRoot*)self);
 	}
 
-	internal static unsafe ResultsFlaringLog GetFlaringLogHandle_1(aku* self)
+	internal static unsafe ResultsFlaringLog GetFlaringLogHandle_1(AutoResultsFlaringLog* self)
 	{
-		return GetFlaringLogRoot((alm*)self);
+		return GetFlaringLogRoot((FlaringLogRoot*)self);
 	}
 
-	internal static unsafe ResultsFlaringLog ReleaseFlaringLogHandle(aku* self)
+	internal static unsafe ResultsFlaringLog ReleaseFlaringLogHandle(AutoResultsFlaringLog* self)
 	{
-		ResultsFlaringLog result = GetFlaringLogRoot((alm*)self);
-		SetFlaringLogRoot((alm*)self, null);
+		ResultsFlaringLog result = GetFlaringLogRoot((FlaringLogRoot*)self);
+		SetFlaringLogRoot((FlaringLogRoot*)self, null);
 		return result;
 	}
 
-	internal static unsafe akv* ConstructBlendConcentrationsHandle(akv* self, ResultsBlendConcentrations _ptr)
+	internal static unsafe AutoResultsBlendConcentrations* ConstructBlendConcentrationsHandle(AutoResultsBlendConcentrations* self, ResultsBlendConcentrations _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akv* AttachBlendConcentrationsHandle(akv* self, ResultsBlendConcentrations _right)
+	internal static unsafe AutoResultsBlendConcentrations* AttachBlendConcentrationsHandle(AutoResultsBlendConcentrations* self, ResultsBlendConcentrations _right)
 	{
 		ResetBlendConcentrationsHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsBlendConcentrations GetBlendConcentrationsHandle(akv* self)
+	internal static unsafe ResultsBlendConcentrations GetBlendConcentrationsHandle(AutoResultsBlendConcentrations* self)
 	{
-		return GetBlendConcentrationsRoot((aln*)self);
+		return GetBlendConcentrationsRoot((BlendConcentrationsRoot*)self);
 	}
 
-	internal static unsafe ResultsBlendConcentrations GetBlendConcentrationsHandle_1(akv* self)
+	internal static unsafe ResultsBlendConcentrations GetBlendConcentrationsHandle_1(AutoResultsBlendConcentrations* self)
 	{
-		return GetBlendConcentrationsRoot((aln*)self);
+		return GetBlendConcentrationsRoot((BlendConcentrationsRoot*)self);
 	}
 
-	internal static unsafe ResultsBlendConcentrations ReleaseBlendConcentrationsHandle(akv* self)
+	internal static unsafe ResultsBlendConcentrations ReleaseBlendConcentrationsHandle(AutoResultsBlendConcentrations* self)
 	{
-		ResultsBlendConcentrations result = GetBlendConcentrationsRoot((aln*)self);
-		SetBlendConcentrationsRoot((aln*)self, null);
+		ResultsBlendConcentrations result = GetBlendConcentrationsRoot((BlendConcentrationsRoot*)self);
+		SetBlendConcentrationsRoot((BlendConcentrationsRoot*)self, null);
 		return result;
 	}
 
-	internal static unsafe akw* ConstructBufferLevelManagementOperationsLogHandle(akw* self, ResultsBufferLevelManagementOperationsLog _ptr)
+	internal static unsafe AutoResultsBufferLevelManagementOperationsLog* ConstructBufferLevelManagementOperationsLogHandle(AutoResultsBufferLevelManagementOperationsLog* self, ResultsBufferLevelManagementOperationsLog _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akw* AttachBufferLevelManagementOperationsLogHandle(akw* self, ResultsBufferLevelManagementOperationsLog _right)
+	internal static unsafe AutoResultsBufferLevelManagementOperationsLog* AttachBufferLevelManagementOperationsLogHandle(AutoResultsBufferLevelManagementOperationsLog* self, ResultsBufferLevelManagementOperationsLog _right)
 	{
 		ResetBufferLevelManagementOperationsLogHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsBufferLevelManagementOperationsLog GetBufferLevelManagementOperationsLogHandle(akw* self)
+	internal static unsafe ResultsBufferLevelManagementOperationsLog GetBufferLevelManagementOperationsLogHandle(AutoResultsBufferLevelManagementOperationsLog* self)
 	{
-		return GetBufferLevelManagementOperationsLogRoot((alo*)self);
+		return GetBufferLevelManagementOperationsLogRoot((BufferLevelManagementOperationsLogRoot*)self);
 	}
 
-	internal static unsafe ResultsBufferLevelManagementOperationsLog GetBufferLevelManagementOperationsLogHandle_1(akw* self)
+	internal static unsafe ResultsBufferLevelManagementOperationsLog GetBufferLevelManagementOperationsLogHandle_1(AutoResultsBufferLevelManagementOperationsLog* self)
 	{
-		return GetBufferLevelManagementOperationsLogRoot((alo*)self);
+		return GetBufferLevelManagementOperationsLogRoot((BufferLevelManagementOperationsLogRoot*)self);
 	}
 
-	internal static unsafe ResultsBufferLevelManagementOperationsLog ReleaseBufferLevelManagementOperationsLogHandle(akw* self)
+	internal static unsafe ResultsBufferLevelManagementOperationsLog ReleaseBufferLevelManagementOperationsLogHandle(AutoResultsBufferLevelManagementOperationsLog* self)
 	{
-		ResultsBufferLevelManagementOperationsLog result = GetBufferLevelManagementOperationsLogRoot((alo*)self);
-		SetBufferLevelManagementOperationsLogRoot((alo*)self, null);
+		ResultsBufferLevelManagementOperationsLog result = GetBufferLevelManagementOperationsLogRoot((BufferLevelManagementOperationsLogRoot*)self);
+		SetBufferLevelManagementOperationsLogRoot((BufferLevelManagementOperationsLogRoot*)self, null);
 		return result;
 	}
 
-	internal static unsafe akx* ConstructBulkTransportLogisticsStatusLogHandle(akx* self, ResultsBulkTransportLogisticsStatusLog _ptr)
+	internal static unsafe AutoResultsBulkTransportLogisticsStatusLog* ConstructBulkTransportLogisticsStatusLogHandle(AutoResultsBulkTransportLogisticsStatusLog* self, ResultsBulkTransportLogisticsStatusLog _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe akx* AttachBulkTransportLogisticsStatusLogHandle(akx* self, ResultsBulkTransportLogisticsStatusLog _right)
+	internal static unsafe AutoResultsBulkTransportLogisticsStatusLog* AttachBulkTransportLogisticsStatusLogHandle(AutoResultsBulkTransportLogisticsStatusLog* self, ResultsBulkTransportLogisticsStatusLog _right)
 	{
 		ResetBulkTransportLogisticsStatusLogHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe ResultsBulkTransportLogisticsStatusLog GetBulkTransportLogisticsStatusLogHandle(akx* self)
+	internal static unsafe ResultsBulkTransportLogisticsStatusLog GetBulkTransportLogisticsStatusLogHandle(AutoResultsBulkTransportLogisticsStatusLog* self)
 	{
-		return GetBulkTransportLogisticsStatusLogRoot((alp*)self);
+		return GetBulkTransportLogisticsStatusLogRoot((BulkTransportLogisticsStatusLogRoot*)self);
 	}
 
-	internal static unsafe ResultsBulkTransportLogisticsStatusLog GetBulkTransportLogisticsStatusLogHandle_1(akx* self)
+	internal static unsafe ResultsBulkTransportLogisticsStatusLog GetBulkTransportLogisticsStatusLogHandle_1(AutoResultsBulkTransportLogisticsStatusLog* self)
 	{
-		return GetBulkTransportLogisticsStatusLogRoot((alp*)self);
+		return GetBulkTransportLogisticsStatusLogRoot((BulkTransportLogisticsStatusLogRoot*)self);
 	}
 
-	internal static unsafe ResultsBulkTransportLogisticsStatusLog ReleaseBulkTransportLogisticsStatusLogHandle(akx* self)
+	internal static unsafe ResultsBulkTransportLogisticsStatusLog ReleaseBulkTransportLogisticsStatusLogHandle(AutoResultsBulkTransportLogisticsStatusLog* self)
 	{
-		ResultsBulkTransportLogisticsStatusLog result = GetBulkTransportLogisticsStatusLogRoot((alp*)self);
-		SetBulkTransportLogisticsStatusLogRoot((alp*)self, null);
+		ResultsBulkTransportLogisticsStatusLog result = GetBulkTransportLogisticsStatusLogRoot((BulkTransportLogisticsStatusLogRoot*)self);
+		SetBulkTransportLogisticsStatusLogRoot((BulkTransportLogisticsStatusLogRoot*)self, null);
 		return result;
 	}
 
-	internal static unsafe aky* ConstructDocFlowDataHandle(aky* self, DocFlowData _ptr)
+	internal static unsafe AutoDocFlowData* ConstructDocFlowDataHandle(AutoDocFlowData* self, DocFlowData _ptr)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(_ptr);
 		*(int*)self = (int)value.ToPointer();
 		return self;
 	}
 
-	internal static unsafe aky* AttachDocFlowDataHandle(aky* self, DocFlowData _right)
+	internal static unsafe AutoDocFlowData* AttachDocFlowDataHandle(AutoDocFlowData* self, DocFlowData _right)
 	{
 		ResetDocFlowDataHandle(self, _right);
 		return self;
 	}
 
-	internal static unsafe DocFlowData GetDocFlowDataHandle(aky* self)
+	internal static unsafe DocFlowData GetDocFlowDataHandle(AutoDocFlowData* self)
 	{
-		return GetDocFlowDataRoot((alq*)self);
+		return GetDocFlowDataRoot((DocFlowDataRoot*)self);
 	}
 
-	internal static unsafe DocFlowData GetDocFlowDataHandle_1(aky* self)
+	internal static unsafe DocFlowData GetDocFlowDataHandle_1(AutoDocFlowData* self)
 	{
-		return GetDocFlowDataRoot((alq*)self);
+		return GetDocFlowDataRoot((DocFlowDataRoot*)self);
 	}
 
 	internal static unsafe ATL.IAtlStringMgr* fyy()
@@ -831,24 +831,24 @@ internal partial class Module1
 		return AfxGetStringManager();
 	}
 
-	internal static unsafe akk* AssignControllerHandle(akk* self, Controller _right)
+	internal static unsafe AutoController* AssignControllerHandle(AutoController* self, Controller _right)
 	{
 		ResetControllerHandle(self, _right);
 		return self;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsControllerHandleValid(akk* self)
+	internal static unsafe bool IsControllerHandleValid(AutoController* self)
 	{
 		// True only while the handle holds a non-null target. The slot must still hold a live
 		// handle.
-		return GetControllerRoot((alc*)self) != null;
+		return GetControllerRoot((ControllerRoot*)self) != null;
 	}
 
 	/// <summary>
 	/// Each GCHandle.Alloc here must be matched by FreeControllerRoot, or the Controller is never collected.
 	/// </summary>
-	internal static unsafe alc* CreateControllerRoot(alc* self, Controller t)
+	internal static unsafe ControllerRoot* CreateControllerRoot(ControllerRoot* self, Controller t)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(t);
 		*(int*)self = (int)value.ToPointer();
@@ -857,7 +857,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe void FreeControllerRoot(alc* self)
+	internal static unsafe void FreeControllerRoot(ControllerRoot* self)
 	{
 		// After Free, the slot is zeroed so later reads find 0 instead of a dead handle.
 		IntPtr intPtr = new IntPtr(*(int*)self);
@@ -867,7 +867,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe alc* SetControllerRoot(alc* self, Controller t)
+	internal static unsafe ControllerRoot* SetControllerRoot(ControllerRoot* self, Controller t)
 	{
 		// Retargets the existing handle in place. No new handle is allocated and the old one is
 		// not freed.
@@ -878,26 +878,26 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe Controller GetControllerRoot(alc* self)
+	internal static unsafe Controller GetControllerRoot(ControllerRoot* self)
 	{
 		// Throws if the slot was zeroed by FreeControllerRoot, because a zero IntPtr is not a valid handle.
 		IntPtr intPtr = new IntPtr(*(int*)self);
 		return (Controller)((GCHandle)intPtr).Target;
 	}
 
-	internal static unsafe akl* AssignDocSpreadsheetReferencesHandle(akl* self, DocSpreadsheetReferences _right)
+	internal static unsafe AutoDocSpreadsheetReferences* AssignDocSpreadsheetReferencesHandle(AutoDocSpreadsheetReferences* self, DocSpreadsheetReferences _right)
 	{
 		ResetDocSpreadsheetReferencesHandle(self, _right);
 		return self;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsDocSpreadsheetReferencesHandleValid(akl* self)
+	internal static unsafe bool IsDocSpreadsheetReferencesHandleValid(AutoDocSpreadsheetReferences* self)
 	{
-		return GetDocSpreadsheetReferencesRoot((ald*)self) != null;
+		return GetDocSpreadsheetReferencesRoot((DocSpreadsheetReferencesRoot*)self) != null;
 	}
 
-	internal static unsafe ald* CreateDocSpreadsheetReferencesRoot(ald* self, DocSpreadsheetReferences t)
+	internal static unsafe DocSpreadsheetReferencesRoot* CreateDocSpreadsheetReferencesRoot(DocSpreadsheetReferencesRoot* self, DocSpreadsheetReferences t)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(t);
 		*(int*)self = (int)value.ToPointer();
@@ -906,7 +906,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void FreeDocSpreadsheetReferencesRoot(ald* self)
+	internal static unsafe void FreeDocSpreadsheetReferencesRoot(DocSpreadsheetReferencesRoot* self)
 	{
 		// Frees the handle and zeroes the slot. A second call would hit a zero handle.
 		IntPtr intPtr = new IntPtr(*(int*)self);
@@ -916,7 +916,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal static unsafe ald* SetDocSpreadsheetReferencesRoot(ald* self, DocSpreadsheetReferences t)
+	internal static unsafe DocSpreadsheetReferencesRoot* SetDocSpreadsheetReferencesRoot(DocSpreadsheetReferencesRoot* self, DocSpreadsheetReferences t)
 	{
 		// Retargets the existing handle in place without allocating a new one.
 		IntPtr intPtr = new IntPtr(*(int*)self);
@@ -926,25 +926,25 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe DocSpreadsheetReferences GetDocSpreadsheetReferencesRoot(ald* self)
+	internal static unsafe DocSpreadsheetReferences GetDocSpreadsheetReferencesRoot(DocSpreadsheetReferencesRoot* self)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)self);
 		return (DocSpreadsheetReferences)((GCHandle)intPtr).Target;
 	}
 
-	internal static unsafe akm* AssignBufferStatisticsHandle(akm* self, ResultsBufferStatistics _right)
+	internal static unsafe AutoResultsBufferStatistics* AssignBufferStatisticsHandle(AutoResultsBufferStatistics* self, ResultsBufferStatistics _right)
 	{
 		ResetBufferStatisticsHandle(self, _right);
 		return self;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsBufferStatisticsHandleValid(akm* self)
+	internal static unsafe bool IsBufferStatisticsHandleValid(AutoResultsBufferStatistics* self)
 	{
-		return GetBufferStatisticsRoot((ale*)self) != null;
+		return GetBufferStatisticsRoot((BufferStatisticsRoot*)self) != null;
 	}
 
-	internal static unsafe ale* CreateBufferStatisticsRoot(ale* self, ResultsBufferStatistics t)
+	internal static unsafe BufferStatisticsRoot* CreateBufferStatisticsRoot(BufferStatisticsRoot* self, ResultsBufferStatistics t)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(t);
 		*(int*)self = (int)value.ToPointer();
@@ -953,7 +953,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void FreeBufferStatisticsRoot(ale* self)
+	internal static unsafe void FreeBufferStatisticsRoot(BufferStatisticsRoot* self)
 	{
 		// Frees the handle and zeroes the slot, as FreeControllerRoot does.
 		IntPtr intPtr = new IntPtr(*(int*)self);
@@ -963,7 +963,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe ale* SetBufferStatisticsRoot(ale* self, ResultsBufferStatistics t)
+	internal static unsafe BufferStatisticsRoot* SetBufferStatisticsRoot(BufferStatisticsRoot* self, ResultsBufferStatistics t)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)self);
 		GCHandle handle = (GCHandle)intPtr;
@@ -972,25 +972,25 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe ResultsBufferStatistics GetBufferStatisticsRoot(ale* self)
+	internal static unsafe ResultsBufferStatistics GetBufferStatisticsRoot(BufferStatisticsRoot* self)
 	{
 		IntPtr intPtr = new IntPtr(*(int*)self);
 		return (ResultsBufferStatistics)((GCHandle)intPtr).Target;
 	}
 
-	internal static unsafe akn* AssignNodeProductionRateDiaryHandle(akn* self, ResultsNodeProductionRateDiary _right)
+	internal static unsafe AutoResultsNodeProductionRateDiary* AssignNodeProductionRateDiaryHandle(AutoResultsNodeProductionRateDiary* self, ResultsNodeProductionRateDiary _right)
 	{
 		ResetNodeProductionRateDiaryHandle(self, _right);
 		return self;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsNodeProductionRateDiaryHandleValid(akn* self)
+	internal static unsafe bool IsNodeProductionRateDiaryHandleValid(AutoResultsNodeProductionRateDiary* self)
 	{
-		return GetNodeProductionRateDiaryRoot((alf*)self) != null;
+		return GetNodeProductionRateDiaryRoot((NodeProductionRateDiaryRoot*)self) != null;
 	}
 
-	internal static unsafe alf* CreateNodeProductionRateDiaryRoot(alf* self, ResultsNodeProductionRateDiary t)
+	internal static unsafe NodeProductionRateDiaryRoot* CreateNodeProductionRateDiaryRoot(NodeProductionRateDiaryRoot* self, ResultsNodeProductionRateDiary t)
 	{
 		IntPtr value = (nint)GCHandle.Alloc(t);
 		*(int*)self = (int)value.ToPointer();
@@ -999,7 +999,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void FreeNodeProductionRateDiaryRoot(alf* self)
+	internal static unsafe void FreeNodeProductionRateDiaryRoot(NodeProductionRateDiaryRoot* self)
 	{
 		// Frees the handle and zeroes the slot, as FreeControllerRoot does.
 		IntPtr intPtr = new IntPtr(*(int*)self);

@@ -581,21 +581,21 @@ internal static partial class Module1
             CYLATRO.ResultsViewer.Controller newViewController = new CYLATRO.ResultsViewer.Controller(
                 ViewCollectionPtr_op_implicit(pm_resultsViewCollection), (CYLATRO.ResultsViewer.MainForm)null);
             ControllerRoot* pm_controller = (ControllerRoot*)((byte*)pThis + 264);
-            ResetControllerHandle((msclr.akk*)pm_controller, newViewController);
+            ResetControllerHandle((msclr.AutoController*)pm_controller, newViewController);
             // The controller is given the native window handle of this view.
             IntPtr pNativeWindow = new IntPtr(*(void**)((byte*)pThis + 32));
-            GetControllerRoot((alc*)pm_controller).Win32Hwnd = pNativeWindow;
-            CYLATRO.ResultsViewer.Controller controller = GetControllerRoot((alc*)pm_controller);
+            GetControllerRoot((ControllerRoot*)pm_controller).Win32Hwnd = pNativeWindow;
+            CYLATRO.ResultsViewer.Controller controller = GetControllerRoot((ControllerRoot*)pm_controller);
             *(int*)((byte*)pThis + 252) = controller.IsDisplayingCalendarFormat() ? 1 : 0;
             // The bar view is the initial display, set with the second argument false, unlike
             // RefreshView, which passes true.
-            GetControllerRoot((alc*)pm_controller).SetDisplayedView(CYLATRO.ResultsViewer.Controller.ViewType.Bar, false);
-            CYLATRO.ResultsViewer.Controller eventController = GetControllerRoot((alc*)pm_controller);
+            GetControllerRoot((ControllerRoot*)pm_controller).SetDisplayedView(CYLATRO.ResultsViewer.Controller.ViewType.Bar, false);
+            CYLATRO.ResultsViewer.Controller eventController = GetControllerRoot((ControllerRoot*)pm_controller);
             msclr.delegate_map.@internal.OnResultsViewerRequestEventHandler_delegate_type* pDelegateMap =
                 (msclr.delegate_map.@internal.OnResultsViewerRequestEventHandler_delegate_type*)((byte*)pThis + 268);
             eventController.PaneHeaderTextUpdatedEvent += new CYLATRO.ResultsViewer.Controller.PaneHeaderTextUpdatedEventHandler(
                 OnResultsViewerRequestEventHandler(pDelegateMap, pThis).OnPaneHeaderTextUpdated);
-            GetControllerRoot((alc*)pm_controller).ResultsViewerRequestEvent += new CYLATRO.ResultsViewer.Controller.ResultsViewerRequestEventHandler(
+            GetControllerRoot((ControllerRoot*)pm_controller).ResultsViewerRequestEvent += new CYLATRO.ResultsViewer.Controller.ResultsViewerRequestEventHandler(
                 OnResultsViewerRequestEventHandler(pDelegateMap, pThis).OnResultsViewerRequest);
             *(int*)((byte*)pThis + 256) = 1;
             // Notifies all views of the document with hint 1071 once the results viewer is ready.
@@ -628,7 +628,7 @@ internal static partial class Module1
         }
         // Assumes OnInitialUpdate created the controller. If it did not, there is no controller to
         // read here.
-        GetControllerRoot((alc*)((byte*)pThis + 264)).SetDisplayedView(desiredViewType, true);
+        GetControllerRoot((ControllerRoot*)((byte*)pThis + 264)).SetDisplayedView(desiredViewType, true);
     }
 
     /// <summary>
@@ -643,11 +643,11 @@ internal static partial class Module1
         } else {
             bDisplayInCalendarFormat = true;
         }
-        GetControllerRoot((alc*)((byte*)pThis + 264)).SetDisplayCalendarFormat(bDisplayInCalendarFormat);
+        GetControllerRoot((ControllerRoot*)((byte*)pThis + 264)).SetDisplayCalendarFormat(bDisplayInCalendarFormat);
     }
 
     public static unsafe void CResultsViewerView_PublishUpload(CResultsViewerView* pThis) {
-        GetControllerRoot((alc*)((byte*)pThis + 264)).OnFilePublish();
+        GetControllerRoot((ControllerRoot*)((byte*)pThis + 264)).OnFilePublish();
     }
 
     [SecuritySafeCritical]

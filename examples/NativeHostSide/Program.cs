@@ -52,10 +52,10 @@ namespace NativeHostSide
             // The view as its CreateObject allocates it; its constructor makes the handle slots
             // for the grid (+256) and for the delegate map's proxy (+260, handle at +264).
             CDeliveryScheduleView* pView = (CDeliveryScheduleView*)NewNative(268);
-            kb* pGrid = (kb*)((byte*)pView + 256);
-            msclr.delegate_map.@internal.kc* pMap = (msclr.delegate_map.@internal.kc*)((byte*)pView + 260);
+            CDeliveryScheduleView_CAutoDeliveryScheduleCtrl* pGrid = (CDeliveryScheduleView_CAutoDeliveryScheduleCtrl*)((byte*)pView + 256);
+            msclr.delegate_map.@internal.CDeliveryScheduleView_delegate_map_t_type* pMap = (msclr.delegate_map.@internal.CDeliveryScheduleView_delegate_map_t_type*)((byte*)pView + 260);
             Module1.CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_init(pGrid);
-            Module1.CDeliveryScheduleView_proxy_map_t_init_m_pNativeProxy((kd*)((byte*)pView + 264));
+            Module1.CDeliveryScheduleView_proxy_map_t_init_m_pNativeProxy((CDeliveryScheduleView_proxy_map_t_type*)((byte*)pView + 264));
 
             // The MFC view creates the control and sites it in its window; the site keeps MFC's
             // events helper, which holds the control, in a handle at +240.
@@ -100,7 +100,7 @@ namespace NativeHostSide
             {
                 Console.WriteLine("   after detach the proxy refuses: {0}", ex.ParamName.Split('(')[0].Trim());
             }
-            Module1.CDeliveryScheduleView_proxy_map_t_reset_m_pNativeProxy((kd*)((byte*)pView + 264));
+            Module1.CDeliveryScheduleView_proxy_map_t_reset_m_pNativeProxy((CDeliveryScheduleView_proxy_map_t_type*)((byte*)pView + 264));
             Module1.CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_reset(pGrid);
             helper.Free();
             window.Close();
@@ -121,7 +121,7 @@ namespace NativeHostSide
         private static void HoldObjectsInSlots()
         {
             Console.WriteLine("2. Managed objects held in a native handle slot");
-            io* pSlot = (io*)NewNative(IntPtr.Size);
+            ControllerRoot* pSlot = (ControllerRoot*)NewNative(IntPtr.Size);
             Module1.ControllerRoot_Construct(pSlot, null);
             Console.WriteLine("   create: the slot holds handle 0x{0:X}", (*(IntPtr*)pSlot).ToInt64());
 

@@ -5,21 +5,6 @@
 
 namespace msclr
 {
-    public struct akk { }
-    public struct akl { }
-    public struct akm { }
-    public struct akn { }
-    public struct ako { }
-    public struct akp { }
-    public struct akq { }
-    public struct akr { }
-    public struct aks { }
-    public struct akt { }
-    public struct aku { }
-    public struct akv { }
-    public struct akw { }
-    public struct akx { }
-    public struct aky { }
     public struct AutoController { }
     public struct AutoDocFlowData { }
     public struct AutoDocSpreadsheetReferences { }
@@ -53,9 +38,6 @@ namespace msclr.delegate_map.@internal
     public struct IconPanelProxyDelegateMap { }
     public struct ju { }
     public struct jy { }
-    public struct kc { }
-    public struct kg { }
-    public struct ld { }
     public struct OnResultsViewerRequestEventHandler_delegate_type { }
     public struct OnSelectedActivityChangedEventHandler_delegate_type { }
     public struct OnSelectedTableChangedEventHandler_delegate_type { }

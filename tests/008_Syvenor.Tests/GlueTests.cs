@@ -35,8 +35,8 @@ namespace Syvenor.Tests
         public void ControlEventReachesNativeViewThroughProxyUntilDetached()
         {
             CDeliveryScheduleView* pView = (CDeliveryScheduleView*)NewNative(268);
-            msclr.delegate_map.@internal.kc* pMap = (msclr.delegate_map.@internal.kc*)((byte*)pView + 260);
-            Module1.CDeliveryScheduleView_proxy_map_t_init_m_pNativeProxy((kd*)((byte*)pView + 264));
+            msclr.delegate_map.@internal.CDeliveryScheduleView_delegate_map_t_type* pMap = (msclr.delegate_map.@internal.CDeliveryScheduleView_delegate_map_t_type*)((byte*)pView + 260);
+            Module1.CDeliveryScheduleView_proxy_map_t_init_m_pNativeProxy((CDeliveryScheduleView_proxy_map_t_type*)((byte*)pView + 264));
             CDeliveryScheduleView.delegate_proxy_type proxy = Module1.CDeliveryScheduleView_get_MarshalToManaged(pMap, pView);
             Assert.Same(proxy, Module1.CDeliveryScheduleView_get_MarshalToManaged(pMap, pView));
 
@@ -54,7 +54,7 @@ namespace Syvenor.Tests
             proxy.detach();
             Assert.Throws<ArgumentNullException>(() => proxy.OnScheduleUpdated(ctrl, new DSCtrl.ScheduleUpdatedEventArgs("<x/>")));
             Assert.Single(NativeSinkLog.Calls);
-            Module1.CDeliveryScheduleView_proxy_map_t_reset_m_pNativeProxy((kd*)((byte*)pView + 264));
+            Module1.CDeliveryScheduleView_proxy_map_t_reset_m_pNativeProxy((CDeliveryScheduleView_proxy_map_t_type*)((byte*)pView + 264));
             Marshal.FreeHGlobal((IntPtr)pView);
         }
 
@@ -121,7 +121,7 @@ namespace Syvenor.Tests
             byte* pElmeDexProxy = NewNative(128);
             *(int*)(pProxy + 8) = 0x508;
             *(int*)(pElmeDexProxy + 8) = 0x517;
-            Module1.CManagedComponentToolboxProxy_proxy_map_t_init_m_pNativeProxy((lo*)(pProxy + 124));
+            Module1.CManagedComponentToolboxProxy_proxy_map_t_init_m_pNativeProxy((ToolboxProxyDelegateHandle*)(pProxy + 124));
             ElmeDex::Module1.CManagedComponentToolboxProxy_proxy_map_t_init_m_pNativeProxy((ToolboxProxyDelegateHandle*)(pElmeDexProxy + 124));
             Module1.CManagedComponentToolboxProxy_Attach((CManagedComponentToolboxProxy*)pProxy, pHost);
             ElmeDex::Module1.CManagedComponentToolboxProxy_Attach((ElmeDex::CManagedComponentToolboxProxy*)pElmeDexProxy, pHost);
@@ -144,7 +144,7 @@ namespace Syvenor.Tests
             *(int*)(pElmeDexProxy + 12) = 0x517;
             byte* pMap = NewNative(8);
             byte* pElmeDexMap = NewNative(8);
-            Module1.CIconSelectionPanelProxy_proxy_map_t_init_m_pNativeProxy((lu*)(pMap + 4));
+            Module1.CIconSelectionPanelProxy_proxy_map_t_init_m_pNativeProxy((IconPanelProxyDelegateHandle*)(pMap + 4));
             ElmeDex::Module1.CIconSelectionPanelProxy_proxy_map_t_init_m_pNativeProxy((IconPanelProxyDelegateHandle*)(pElmeDexMap + 4));
             Module1.CIconSelectionPanelProxy_Attach((CIconSelectionPanelProxy*)pProxy, pHost, (lt*)pMap);
             ElmeDex::Module1.CIconSelectionPanelProxy_Attach((ElmeDex::CIconSelectionPanelProxy*)pElmeDexProxy, pHost, (msclr.delegate_map.@internal.IconPanelProxyDelegateMap*)pElmeDexMap);
@@ -160,7 +160,7 @@ namespace Syvenor.Tests
         public void HandleSlotHoldsObjectUntilFreedAndReplacingDisposesTheOld()
         {
             // 008: the results viewer controller slot of a CResultsViewerView.
-            io* pSlot = (io*)NewNative(IntPtr.Size);
+            ControllerRoot* pSlot = (ControllerRoot*)NewNative(IntPtr.Size);
             Module1.ControllerRoot_Construct(pSlot, null);
             ViewCollection firstViews = new ViewCollection();
             Controller first = new Controller(firstViews, null);
@@ -176,7 +176,7 @@ namespace Syvenor.Tests
             Marshal.FreeHGlobal((IntPtr)pSlot);
 
             // 017: a results holder slot.
-            alm* pRoot = (alm*)NewNative(IntPtr.Size);
+            FlaringLogRoot* pRoot = (FlaringLogRoot*)NewNative(IntPtr.Size);
             var log = new ResultsFlaringLog();
             ElmeDex::Module1.CreateFlaringLogRoot(pRoot, log);
             Assert.Same(log, ElmeDex::Module1.GetFlaringLogRoot(pRoot));

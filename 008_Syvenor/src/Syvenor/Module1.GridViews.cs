@@ -55,16 +55,16 @@ using Microsoft.VisualC.MFC;
             msclr.delegate_map.@internal.ju* pHandle = (msclr.delegate_map.@internal.ju*)((nint)pThis + 4);
             // The proxy is created on first use and then reused, so every event hooked to this
             // view goes through one managed object. The handle keeps that object alive.
-            if (CResourceGridView_proxy_map_t_get_m_pNativeProxy((jv*)pHandle) == null)
+            if (CResourceGridView_proxy_map_t_get_m_pNativeProxy((ResourceGridDelegateRoot*)pHandle) == null)
             {
-                CResourceGridView_proxy_map_t_set_m_pNativeProxy((jv*)pHandle, new CResourceGridView.delegate_proxy_type(pNativeTarget));
+                CResourceGridView_proxy_map_t_set_m_pNativeProxy((ResourceGridDelegateRoot*)pHandle, new CResourceGridView.delegate_proxy_type(pNativeTarget));
             }
-            return CResourceGridView_proxy_map_t_get_m_pNativeProxy((jv*)pHandle);
+            return CResourceGridView_proxy_map_t_get_m_pNativeProxy((ResourceGridDelegateRoot*)pHandle);
         }
 
         [DebuggerStepThrough]
         [SecuritySafeCritical]
-        internal static unsafe jv* CResourceGridView_proxy_map_t_init_m_pNativeProxy(jv* pHandle)
+        internal static unsafe ResourceGridDelegateRoot* CResourceGridView_proxy_map_t_init_m_pNativeProxy(ResourceGridDelegateRoot* pHandle)
         {
             // The handle starts with no target and is stored as a 32-bit value in the native
             // field. Every reader here casts that field back into a GCHandle.
@@ -76,7 +76,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Release tracking reference used for CORE delegate map.</summary>
         [SecurityCritical]
         [DebuggerStepThrough]
-        internal static unsafe void CResourceGridView_proxy_map_t_reset_m_pNativeProxy(jv* pHandle)
+        internal static unsafe void CResourceGridView_proxy_map_t_reset_m_pNativeProxy(ResourceGridDelegateRoot* pHandle)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             // After Free, the field is zeroed so the stale handle value cannot be turned back into
@@ -88,7 +88,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Store a CSP in the delegate map so that it does not get garbage collected.</summary>
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe jv* CResourceGridView_proxy_map_t_set_m_pNativeProxy(jv* pHandle, CResourceGridView.delegate_proxy_type target)
+        internal static unsafe ResourceGridDelegateRoot* CResourceGridView_proxy_map_t_set_m_pNativeProxy(ResourceGridDelegateRoot* pHandle, CResourceGridView.delegate_proxy_type target)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             handle.Target = target;
@@ -96,14 +96,14 @@ using Microsoft.VisualC.MFC;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CResourceGridView.delegate_proxy_type CResourceGridView_proxy_map_t_get_m_pNativeProxy(jv* pHandle)
+        internal static unsafe CResourceGridView.delegate_proxy_type CResourceGridView_proxy_map_t_get_m_pNativeProxy(ResourceGridDelegateRoot* pHandle)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             return (CResourceGridView.delegate_proxy_type)handle.Target;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CResourceGridView.delegate_proxy_type CResourceGridView_proxy_map_t_get_m_pNativeProxy_1(jv* pHandle)
+        internal static unsafe CResourceGridView.delegate_proxy_type CResourceGridView_proxy_map_t_get_m_pNativeProxy_1(ResourceGridDelegateRoot* pHandle)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             return (CResourceGridView.delegate_proxy_type)handle.Target;
@@ -194,16 +194,16 @@ using Microsoft.VisualC.MFC;
             // The proxy is created once per view, 4 bytes into the map, and kept alive by the
             // handle.
             msclr.delegate_map.@internal.jy* pHandle = (msclr.delegate_map.@internal.jy*)((nint)pThis + 4);
-            if (CConditionalGridView_proxy_map_t_get_m_pNativeProxy((jz*)pHandle) == null)
+            if (CConditionalGridView_proxy_map_t_get_m_pNativeProxy((CConditionalGridView_proxy_map_t_type*)pHandle) == null)
             {
-                CConditionalGridView_proxy_map_t_set_m_pNativeProxy((jz*)pHandle, new CConditionalGridView.delegate_proxy_type(pNativeTarget));
+                CConditionalGridView_proxy_map_t_set_m_pNativeProxy((CConditionalGridView_proxy_map_t_type*)pHandle, new CConditionalGridView.delegate_proxy_type(pNativeTarget));
             }
-            return CConditionalGridView_proxy_map_t_get_m_pNativeProxy((jz*)pHandle);
+            return CConditionalGridView_proxy_map_t_get_m_pNativeProxy((CConditionalGridView_proxy_map_t_type*)pHandle);
         }
 
         [SecuritySafeCritical]
         [DebuggerStepThrough]
-        internal static unsafe jz* CConditionalGridView_proxy_map_t_init_m_pNativeProxy(jz* pHandle)
+        internal static unsafe CConditionalGridView_proxy_map_t_type* CConditionalGridView_proxy_map_t_init_m_pNativeProxy(CConditionalGridView_proxy_map_t_type* pHandle)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
             *(int*)pHandle = handle.ToInt32();
@@ -213,7 +213,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Release tracking reference used for CORE delegate map.</summary>
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe void CConditionalGridView_proxy_map_t_reset_m_pNativeProxy(jz* pHandle)
+        internal static unsafe void CConditionalGridView_proxy_map_t_reset_m_pNativeProxy(CConditionalGridView_proxy_map_t_type* pHandle)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             handle.Free();
@@ -223,7 +223,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Store a CSP in the delegate map so that it does not get garbage collected.</summary>
         [SecurityCritical]
         [DebuggerStepThrough]
-        internal static unsafe jz* CConditionalGridView_proxy_map_t_set_m_pNativeProxy(jz* pHandle, CConditionalGridView.delegate_proxy_type target)
+        internal static unsafe CConditionalGridView_proxy_map_t_type* CConditionalGridView_proxy_map_t_set_m_pNativeProxy(CConditionalGridView_proxy_map_t_type* pHandle, CConditionalGridView.delegate_proxy_type target)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             handle.Target = target;
@@ -231,14 +231,14 @@ using Microsoft.VisualC.MFC;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CConditionalGridView.delegate_proxy_type CConditionalGridView_proxy_map_t_get_m_pNativeProxy(jz* pHandle)
+        internal static unsafe CConditionalGridView.delegate_proxy_type CConditionalGridView_proxy_map_t_get_m_pNativeProxy(CConditionalGridView_proxy_map_t_type* pHandle)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             return (CConditionalGridView.delegate_proxy_type)handle.Target;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CConditionalGridView.delegate_proxy_type CConditionalGridView_proxy_map_t_get_m_pNativeProxy_1(jz* pHandle)
+        internal static unsafe CConditionalGridView.delegate_proxy_type CConditionalGridView_proxy_map_t_get_m_pNativeProxy_1(CConditionalGridView_proxy_map_t_type* pHandle)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             return (CConditionalGridView.delegate_proxy_type)handle.Target;
@@ -316,7 +316,7 @@ using Microsoft.VisualC.MFC;
             {
                 pDSGrid = CWinFormsControlSite_get_WinformsControl(pContext);
             }
-            kb* pGrid = (kb*)((nint)pThis + 256);
+            CDeliveryScheduleView_CAutoDeliveryScheduleCtrl* pGrid = (CDeliveryScheduleView_CAutoDeliveryScheduleCtrl*)((nint)pThis + 256);
             // The hosted control is kept in a GC handle at offset 256. If the control is not a
             // DeliveryScheduleCtrl, this cast throws.
             CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_set_Control(pGrid, (DeliveryScheduleCtrl.DeliveryScheduleCtrl)(object)pDSGrid);
@@ -324,7 +324,7 @@ using Microsoft.VisualC.MFC;
             // CDeliveryScheduleView_OnInitialUpdate adds another pair of subscriptions.
             if (null != (object)CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_get_Control(pGrid))
             {
-                msclr.delegate_map.@internal.kc* pNativeTarget = (msclr.delegate_map.@internal.kc*)((nint)pThis + 260);
+                msclr.delegate_map.@internal.CDeliveryScheduleView_delegate_map_t_type* pNativeTarget = (msclr.delegate_map.@internal.CDeliveryScheduleView_delegate_map_t_type*)((nint)pThis + 260);
                 // Both events go to the single lazily created proxy for this view, stored 260
                 // bytes in.
                 CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_get_Control_1(pGrid).ScheduleUpdatedEvent += new DeliveryScheduleCtrl.DeliveryScheduleCtrl.ScheduleUpdatedEventHandler(CDeliveryScheduleView_get_MarshalToManaged(pNativeTarget, pThis).OnScheduleUpdated);
@@ -386,7 +386,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Create a tracked reference to DeliveryScheduleCtrl grid</summary>
         [DebuggerStepThrough]
         [SecuritySafeCritical]
-        internal static unsafe kb* CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_init(kb* o)
+        internal static unsafe CDeliveryScheduleView_CAutoDeliveryScheduleCtrl* CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_init(CDeliveryScheduleView_CAutoDeliveryScheduleCtrl* o)
         {
             IntPtr p = (IntPtr)GCHandle.Alloc(null);
             *(int*)o = p.ToInt32();
@@ -396,7 +396,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Release the tracking referene to DeliveryScheduleCtrl grid</summary>
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe void CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_reset(kb* o)
+        internal static unsafe void CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_reset(CDeliveryScheduleView_CAutoDeliveryScheduleCtrl* o)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)o);
             t.Free();
@@ -406,7 +406,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Store the pointer to DeliveryScheduleCtrl grid in a GCroot member field.</summary>
         [SecurityCritical]
         [DebuggerStepThrough]
-        internal static unsafe kb* CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_set_Control(kb* o, DeliveryScheduleCtrl.DeliveryScheduleCtrl t)
+        internal static unsafe CDeliveryScheduleView_CAutoDeliveryScheduleCtrl* CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_set_Control(CDeliveryScheduleView_CAutoDeliveryScheduleCtrl* o, DeliveryScheduleCtrl.DeliveryScheduleCtrl t)
         {
             GCHandle al = (GCHandle)new IntPtr(*(int*)o);
             al.Target = t;
@@ -415,34 +415,34 @@ using Microsoft.VisualC.MFC;
 
         /// <summary>Get the DeliveryScheduleCtrl grid given the view's field address</summary>
         [SecuritySafeCritical]
-        internal static unsafe DeliveryScheduleCtrl.DeliveryScheduleCtrl CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_get_Control(kb* o)
+        internal static unsafe DeliveryScheduleCtrl.DeliveryScheduleCtrl CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_get_Control(CDeliveryScheduleView_CAutoDeliveryScheduleCtrl* o)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)o);
             return (DeliveryScheduleCtrl.DeliveryScheduleCtrl)t.Target;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe DeliveryScheduleCtrl.DeliveryScheduleCtrl CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_get_Control_1(kb* o)
+        internal static unsafe DeliveryScheduleCtrl.DeliveryScheduleCtrl CDeliveryScheduleView_CAutoDeliveryScheduleCtrl_get_Control_1(CDeliveryScheduleView_CAutoDeliveryScheduleCtrl* o)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)o);
             return (DeliveryScheduleCtrl.DeliveryScheduleCtrl)t.Target;
         }
 
-        internal static unsafe CDeliveryScheduleView.delegate_proxy_type CDeliveryScheduleView_get_MarshalToManaged(msclr.delegate_map.@internal.kc* o, CDeliveryScheduleView* pNativeTarget)
+        internal static unsafe CDeliveryScheduleView.delegate_proxy_type CDeliveryScheduleView_get_MarshalToManaged(msclr.delegate_map.@internal.CDeliveryScheduleView_delegate_map_t_type* o, CDeliveryScheduleView* pNativeTarget)
         {
-            msclr.delegate_map.@internal.kc* p = (msclr.delegate_map.@internal.kc*)((nint)o + 4);
+            msclr.delegate_map.@internal.CDeliveryScheduleView_delegate_map_t_type* p = (msclr.delegate_map.@internal.CDeliveryScheduleView_delegate_map_t_type*)((nint)o + 4);
             // The proxy is built on first request and then cached in the handle, which also keeps
             // it from being collected.
-            if (CDeliveryScheduleView_proxy_map_t_get_m_pNativeProxy((kd*)p) == null)
+            if (CDeliveryScheduleView_proxy_map_t_get_m_pNativeProxy((CDeliveryScheduleView_proxy_map_t_type*)p) == null)
             {
-                CDeliveryScheduleView_proxy_map_t_set_m_pNativeProxy((kd*)p, new CDeliveryScheduleView.delegate_proxy_type(pNativeTarget));
+                CDeliveryScheduleView_proxy_map_t_set_m_pNativeProxy((CDeliveryScheduleView_proxy_map_t_type*)p, new CDeliveryScheduleView.delegate_proxy_type(pNativeTarget));
             }
-            return CDeliveryScheduleView_proxy_map_t_get_m_pNativeProxy((kd*)p);
+            return CDeliveryScheduleView_proxy_map_t_get_m_pNativeProxy((CDeliveryScheduleView_proxy_map_t_type*)p);
         }
 
         [SecuritySafeCritical]
         [DebuggerStepThrough]
-        internal static unsafe kd* CDeliveryScheduleView_proxy_map_t_init_m_pNativeProxy(kd* o)
+        internal static unsafe CDeliveryScheduleView_proxy_map_t_type* CDeliveryScheduleView_proxy_map_t_init_m_pNativeProxy(CDeliveryScheduleView_proxy_map_t_type* o)
         {
             IntPtr p = (IntPtr)GCHandle.Alloc(null);
             *(int*)o = p.ToInt32();
@@ -452,7 +452,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Release tracking reference used for CORE delegate map.</summary>
         [SecurityCritical]
         [DebuggerStepThrough]
-        internal static unsafe void CDeliveryScheduleView_proxy_map_t_reset_m_pNativeProxy(kd* o)
+        internal static unsafe void CDeliveryScheduleView_proxy_map_t_reset_m_pNativeProxy(CDeliveryScheduleView_proxy_map_t_type* o)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)o);
             t.Free();
@@ -462,7 +462,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Store a CSP in the delegate map so that it does not get garbage collected.</summary>
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe kd* CDeliveryScheduleView_proxy_map_t_set_m_pNativeProxy(kd* o, CDeliveryScheduleView.delegate_proxy_type t)
+        internal static unsafe CDeliveryScheduleView_proxy_map_t_type* CDeliveryScheduleView_proxy_map_t_set_m_pNativeProxy(CDeliveryScheduleView_proxy_map_t_type* o, CDeliveryScheduleView.delegate_proxy_type t)
         {
             GCHandle al = (GCHandle)new IntPtr(*(int*)o);
             al.Target = t;
@@ -470,14 +470,14 @@ using Microsoft.VisualC.MFC;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CDeliveryScheduleView.delegate_proxy_type CDeliveryScheduleView_proxy_map_t_get_m_pNativeProxy(kd* o)
+        internal static unsafe CDeliveryScheduleView.delegate_proxy_type CDeliveryScheduleView_proxy_map_t_get_m_pNativeProxy(CDeliveryScheduleView_proxy_map_t_type* o)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)o);
             return (CDeliveryScheduleView.delegate_proxy_type)t.Target;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CDeliveryScheduleView.delegate_proxy_type CDeliveryScheduleView_proxy_map_t_get_m_pNativeProxy_1(kd* o)
+        internal static unsafe CDeliveryScheduleView.delegate_proxy_type CDeliveryScheduleView_proxy_map_t_get_m_pNativeProxy_1(CDeliveryScheduleView_proxy_map_t_type* o)
         {
             GCHandle pTarget = (GCHandle)new IntPtr(*(int*)o);
             return (CDeliveryScheduleView.delegate_proxy_type)pTarget.Target;
@@ -528,20 +528,20 @@ using Microsoft.VisualC.MFC;
             return 9u;
         }
 
-        internal static unsafe CEquipmentGridView.delegate_proxy_type CEquipmentGridView_get_MarshalToManaged(msclr.delegate_map.@internal.kg* pThis, CEquipmentGridView* pNativeTarget)
+        internal static unsafe CEquipmentGridView.delegate_proxy_type CEquipmentGridView_get_MarshalToManaged(msclr.delegate_map.@internal.CEquipmentGridView_delegate_map_t_type* pThis, CEquipmentGridView* pNativeTarget)
         {
-            msclr.delegate_map.@internal.kg* pHandle = (msclr.delegate_map.@internal.kg*)((nint)pThis + 4);
+            msclr.delegate_map.@internal.CEquipmentGridView_delegate_map_t_type* pHandle = (msclr.delegate_map.@internal.CEquipmentGridView_delegate_map_t_type*)((nint)pThis + 4);
             // The proxy is created once per equipment grid view and kept alive through the handle.
-            if (CEquipmentGridView_proxy_map_t_get_m_pNativeProxy((kh*)pHandle) == null)
+            if (CEquipmentGridView_proxy_map_t_get_m_pNativeProxy((CEquipmentGridView_proxy_map_t_type*)pHandle) == null)
             {
-                CEquipmentGridView_proxy_map_t_set_m_pNativeProxy((kh*)pHandle, new CEquipmentGridView.delegate_proxy_type(pNativeTarget));
+                CEquipmentGridView_proxy_map_t_set_m_pNativeProxy((CEquipmentGridView_proxy_map_t_type*)pHandle, new CEquipmentGridView.delegate_proxy_type(pNativeTarget));
             }
-            return CEquipmentGridView_proxy_map_t_get_m_pNativeProxy((kh*)pHandle);
+            return CEquipmentGridView_proxy_map_t_get_m_pNativeProxy((CEquipmentGridView_proxy_map_t_type*)pHandle);
         }
 
         [DebuggerStepThrough]
         [SecuritySafeCritical]
-        internal static unsafe kh* CEquipmentGridView_proxy_map_t_init_m_pNativeProxy(kh* pHandle)
+        internal static unsafe CEquipmentGridView_proxy_map_t_type* CEquipmentGridView_proxy_map_t_init_m_pNativeProxy(CEquipmentGridView_proxy_map_t_type* pHandle)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
             *(int*)pHandle = handle.ToInt32();
@@ -551,7 +551,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Release tracking reference used for CORE delegate map.</summary>
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe void CEquipmentGridView_proxy_map_t_reset_m_pNativeProxy(kh* pHandle)
+        internal static unsafe void CEquipmentGridView_proxy_map_t_reset_m_pNativeProxy(CEquipmentGridView_proxy_map_t_type* pHandle)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             handle.Free();
@@ -561,7 +561,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Store a CSP in the delegate map so that it does not get garbage collected.</summary>
         [SecurityCritical]
         [DebuggerStepThrough]
-        internal static unsafe kh* CEquipmentGridView_proxy_map_t_set_m_pNativeProxy(kh* pHandle, CEquipmentGridView.delegate_proxy_type t)
+        internal static unsafe CEquipmentGridView_proxy_map_t_type* CEquipmentGridView_proxy_map_t_set_m_pNativeProxy(CEquipmentGridView_proxy_map_t_type* pHandle, CEquipmentGridView.delegate_proxy_type t)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             handle.Target = t;
@@ -569,14 +569,14 @@ using Microsoft.VisualC.MFC;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CEquipmentGridView.delegate_proxy_type CEquipmentGridView_proxy_map_t_get_m_pNativeProxy(kh* o)
+        internal static unsafe CEquipmentGridView.delegate_proxy_type CEquipmentGridView_proxy_map_t_get_m_pNativeProxy(CEquipmentGridView_proxy_map_t_type* o)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)o);
             return (CEquipmentGridView.delegate_proxy_type)t.Target;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CEquipmentGridView.delegate_proxy_type CEquipmentGridView_proxy_map_t_get_m_pNativeProxy_1(kh* o)
+        internal static unsafe CEquipmentGridView.delegate_proxy_type CEquipmentGridView_proxy_map_t_get_m_pNativeProxy_1(CEquipmentGridView_proxy_map_t_type* o)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)o);
             return (CEquipmentGridView.delegate_proxy_type)t.Target;
@@ -796,20 +796,20 @@ using Microsoft.VisualC.MFC;
             return 13u;
         }
 
-        internal static unsafe CFlowGridView.delegate_proxy_type OnSelectedTableChangedEventHandler(msclr.delegate_map.@internal.ld* pThis, CFlowGridView* pNativeTarget)
+        internal static unsafe CFlowGridView.delegate_proxy_type OnSelectedTableChangedEventHandler(msclr.delegate_map.@internal.OnSelectedTableChangedEventHandler_delegate_type* pThis, CFlowGridView* pNativeTarget)
         {
-            msclr.delegate_map.@internal.ld* pHandle = (msclr.delegate_map.@internal.ld*)((nint)pThis + 4);
+            msclr.delegate_map.@internal.OnSelectedTableChangedEventHandler_delegate_type* pHandle = (msclr.delegate_map.@internal.OnSelectedTableChangedEventHandler_delegate_type*)((nint)pThis + 4);
             // The proxy is created once per flow grid view and kept alive through the handle.
-            if (OnSelectedTableChangedEventHandler_op_implicit((le*)pHandle) == null)
+            if (OnSelectedTableChangedEventHandler_op_implicit((SelectedTableChangedProxyRoot*)pHandle) == null)
             {
-                OnSelectedTableChangedEventHandler_Assign((le*)pHandle, new CFlowGridView.delegate_proxy_type(pNativeTarget));
+                OnSelectedTableChangedEventHandler_Assign((SelectedTableChangedProxyRoot*)pHandle, new CFlowGridView.delegate_proxy_type(pNativeTarget));
             }
-            return OnSelectedTableChangedEventHandler_op_implicit((le*)pHandle);
+            return OnSelectedTableChangedEventHandler_op_implicit((SelectedTableChangedProxyRoot*)pHandle);
         }
 
         [SecuritySafeCritical]
         [DebuggerStepThrough]
-        internal static unsafe le* OnSelectedTableChangedEventHandler_Constructor(le* pHandle)
+        internal static unsafe SelectedTableChangedProxyRoot* OnSelectedTableChangedEventHandler_Constructor(SelectedTableChangedProxyRoot* pHandle)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
             *(int*)pHandle = handle.ToInt32();
@@ -819,7 +819,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Release tracking reference used for CORE delegate map.</summary>
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe void OnSelectedTableChangedEventHandler_Destructor(le* pHandle)
+        internal static unsafe void OnSelectedTableChangedEventHandler_Destructor(SelectedTableChangedProxyRoot* pHandle)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             handle.Free();
@@ -829,7 +829,7 @@ using Microsoft.VisualC.MFC;
         /// <summary>Store a CSP in the delegate map so that it does not get garbage collected.</summary>
         [DebuggerStepThrough]
         [SecurityCritical]
-        internal static unsafe le* OnSelectedTableChangedEventHandler_Assign(le* pHandle, CFlowGridView.delegate_proxy_type t)
+        internal static unsafe SelectedTableChangedProxyRoot* OnSelectedTableChangedEventHandler_Assign(SelectedTableChangedProxyRoot* pHandle, CFlowGridView.delegate_proxy_type t)
         {
             GCHandle handle = (GCHandle)new IntPtr(*(int*)pHandle);
             handle.Target = t;
@@ -837,14 +837,14 @@ using Microsoft.VisualC.MFC;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CFlowGridView.delegate_proxy_type OnSelectedTableChangedEventHandler_op_implicit(le* pHandle)
+        internal static unsafe CFlowGridView.delegate_proxy_type OnSelectedTableChangedEventHandler_op_implicit(SelectedTableChangedProxyRoot* pHandle)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)pHandle);
             return (CFlowGridView.delegate_proxy_type)t.Target;
         }
 
         [SecuritySafeCritical]
-        internal static unsafe CFlowGridView.delegate_proxy_type op_MemberSelection(le* pHandle)
+        internal static unsafe CFlowGridView.delegate_proxy_type op_MemberSelection(SelectedTableChangedProxyRoot* pHandle)
         {
             GCHandle t = (GCHandle)new IntPtr(*(int*)pHandle);
             return (CFlowGridView.delegate_proxy_type)t.Target;

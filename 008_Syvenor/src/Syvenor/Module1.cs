@@ -708,7 +708,7 @@ internal unsafe partial class Module1
 
     #region Managed results handles
 
-    internal static unsafe io* ControllerRoot_Construct(io* root, CYLATRO.ResultsViewer.Controller target)
+    internal static unsafe ControllerRoot* ControllerRoot_Construct(ControllerRoot* root, CYLATRO.ResultsViewer.Controller target)
     {
         *(IntPtr*)root = (IntPtr)GCHandle.Alloc(target);
         return root;
@@ -716,7 +716,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void ControllerRoot_Destruct(io* root)
+    internal static unsafe void ControllerRoot_Destruct(ControllerRoot* root)
     {
         // Each handle must be freed exactly once; the slot is zeroed afterwards, so the value left
         // behind is IntPtr.Zero.
@@ -727,7 +727,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe io* ControllerRoot_Assign(io* root, CYLATRO.ResultsViewer.Controller target)
+    internal static unsafe ControllerRoot* ControllerRoot_Assign(ControllerRoot* root, CYLATRO.ResultsViewer.Controller target)
     {
         // Retargets the existing handle, so Construct must have run on this slot first.
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
@@ -736,14 +736,14 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe CYLATRO.ResultsViewer.Controller ControllerRoot_Get(io* root)
+    internal static unsafe CYLATRO.ResultsViewer.Controller ControllerRoot_Get(ControllerRoot* root)
     {
         // The cast throws if the handle's target is of another type; a null target returns null.
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         return (CYLATRO.ResultsViewer.Controller)handle.Target;
     }
 
-    internal static unsafe ip* DocSpreadsheetReferencesRoot_Construct(ip* root, CYLATRO.ResultsViewer.DocSpreadsheetReferences target)
+    internal static unsafe DocSpreadsheetReferencesRoot* DocSpreadsheetReferencesRoot_Construct(DocSpreadsheetReferencesRoot* root, CYLATRO.ResultsViewer.DocSpreadsheetReferences target)
     {
         *(IntPtr*)root = (IntPtr)GCHandle.Alloc(target);
         return root;
@@ -751,7 +751,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void DocSpreadsheetReferencesRoot_Destruct(ip* root)
+    internal static unsafe void DocSpreadsheetReferencesRoot_Destruct(DocSpreadsheetReferencesRoot* root)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         handle.Free();
@@ -760,7 +760,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe ip* DocSpreadsheetReferencesRoot_Assign(ip* root, CYLATRO.ResultsViewer.DocSpreadsheetReferences target)
+    internal static unsafe DocSpreadsheetReferencesRoot* DocSpreadsheetReferencesRoot_Assign(DocSpreadsheetReferencesRoot* root, CYLATRO.ResultsViewer.DocSpreadsheetReferences target)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         handle.Target = target;
@@ -768,13 +768,13 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe CYLATRO.ResultsViewer.DocSpreadsheetReferences DocSpreadsheetReferencesRoot_Get(ip* root)
+    internal static unsafe CYLATRO.ResultsViewer.DocSpreadsheetReferences DocSpreadsheetReferencesRoot_Get(DocSpreadsheetReferencesRoot* root)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         return (CYLATRO.ResultsViewer.DocSpreadsheetReferences)handle.Target;
     }
 
-    internal static unsafe iq* BufferStatisticsRoot_Construct(iq* root, CYLATRO.ResultsViewer.ResultsBufferStatistics target)
+    internal static unsafe BufferStatisticsRoot* BufferStatisticsRoot_Construct(BufferStatisticsRoot* root, CYLATRO.ResultsViewer.ResultsBufferStatistics target)
     {
         *(IntPtr*)root = (IntPtr)GCHandle.Alloc(target);
         return root;
@@ -782,7 +782,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void BufferStatisticsRoot_Destruct(iq* root)
+    internal static unsafe void BufferStatisticsRoot_Destruct(BufferStatisticsRoot* root)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         handle.Free();
@@ -791,7 +791,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe iq* BufferStatisticsRoot_Assign(iq* root, CYLATRO.ResultsViewer.ResultsBufferStatistics target)
+    internal static unsafe BufferStatisticsRoot* BufferStatisticsRoot_Assign(BufferStatisticsRoot* root, CYLATRO.ResultsViewer.ResultsBufferStatistics target)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         handle.Target = target;
@@ -799,13 +799,13 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe CYLATRO.ResultsViewer.ResultsBufferStatistics BufferStatisticsRoot_Get(iq* root)
+    internal static unsafe CYLATRO.ResultsViewer.ResultsBufferStatistics BufferStatisticsRoot_Get(BufferStatisticsRoot* root)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         return (CYLATRO.ResultsViewer.ResultsBufferStatistics)handle.Target;
     }
 
-    internal static unsafe ir* NodeProductionRateDiaryRoot_Construct(ir* root, CYLATRO.ResultsViewer.ResultsNodeProductionRateDiary target)
+    internal static unsafe NodeProductionRateDiaryRoot* NodeProductionRateDiaryRoot_Construct(NodeProductionRateDiaryRoot* root, CYLATRO.ResultsViewer.ResultsNodeProductionRateDiary target)
     {
         *(IntPtr*)root = (IntPtr)GCHandle.Alloc(target);
         return root;
@@ -813,7 +813,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void NodeProductionRateDiaryRoot_Destruct(ir* root)
+    internal static unsafe void NodeProductionRateDiaryRoot_Destruct(NodeProductionRateDiaryRoot* root)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         handle.Free();
@@ -822,7 +822,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe ir* NodeProductionRateDiaryRoot_Assign(ir* root, CYLATRO.ResultsViewer.ResultsNodeProductionRateDiary target)
+    internal static unsafe NodeProductionRateDiaryRoot* NodeProductionRateDiaryRoot_Assign(NodeProductionRateDiaryRoot* root, CYLATRO.ResultsViewer.ResultsNodeProductionRateDiary target)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         handle.Target = target;
@@ -830,13 +830,13 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe CYLATRO.ResultsViewer.ResultsNodeProductionRateDiary NodeProductionRateDiaryRoot_Get(ir* root)
+    internal static unsafe CYLATRO.ResultsViewer.ResultsNodeProductionRateDiary NodeProductionRateDiaryRoot_Get(NodeProductionRateDiaryRoot* root)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         return (CYLATRO.ResultsViewer.ResultsNodeProductionRateDiary)handle.Target;
     }
 
-    internal static unsafe it* VariableRateDemandProfilesRoot_Construct(it* root, CYLATRO.ResultsViewer.ResultsVariableRateDemandProfiles target)
+    internal static unsafe VariableRateDemandProfilesRoot* VariableRateDemandProfilesRoot_Construct(VariableRateDemandProfilesRoot* root, CYLATRO.ResultsViewer.ResultsVariableRateDemandProfiles target)
     {
         *(IntPtr*)root = (IntPtr)GCHandle.Alloc(target);
         return root;
@@ -844,7 +844,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void VariableRateDemandProfilesRoot_Destruct(it* root)
+    internal static unsafe void VariableRateDemandProfilesRoot_Destruct(VariableRateDemandProfilesRoot* root)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         handle.Free();
@@ -853,7 +853,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe it* VariableRateDemandProfilesRoot_Assign(it* root, CYLATRO.ResultsViewer.ResultsVariableRateDemandProfiles target)
+    internal static unsafe VariableRateDemandProfilesRoot* VariableRateDemandProfilesRoot_Assign(VariableRateDemandProfilesRoot* root, CYLATRO.ResultsViewer.ResultsVariableRateDemandProfiles target)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         handle.Target = target;
@@ -861,13 +861,13 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe CYLATRO.ResultsViewer.ResultsVariableRateDemandProfiles VariableRateDemandProfilesRoot_Get(it* root)
+    internal static unsafe CYLATRO.ResultsViewer.ResultsVariableRateDemandProfiles VariableRateDemandProfilesRoot_Get(VariableRateDemandProfilesRoot* root)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         return (CYLATRO.ResultsViewer.ResultsVariableRateDemandProfiles)handle.Target;
     }
 
-    internal static unsafe iu* MaterialBalanceLogRoot_Construct(iu* root, CYLATRO.ResultsViewer.ResultsMaterialBalanceLog target)
+    internal static unsafe MaterialBalanceLogRoot* MaterialBalanceLogRoot_Construct(MaterialBalanceLogRoot* root, CYLATRO.ResultsViewer.ResultsMaterialBalanceLog target)
     {
         *(IntPtr*)root = (IntPtr)GCHandle.Alloc(target);
         return root;
@@ -875,7 +875,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void MaterialBalanceLogRoot_Destruct(iu* root)
+    internal static unsafe void MaterialBalanceLogRoot_Destruct(MaterialBalanceLogRoot* root)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         handle.Free();
@@ -884,7 +884,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe iu* MaterialBalanceLogRoot_Assign(iu* root, CYLATRO.ResultsViewer.ResultsMaterialBalanceLog target)
+    internal static unsafe MaterialBalanceLogRoot* MaterialBalanceLogRoot_Assign(MaterialBalanceLogRoot* root, CYLATRO.ResultsViewer.ResultsMaterialBalanceLog target)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         handle.Target = target;
@@ -892,13 +892,13 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe CYLATRO.ResultsViewer.ResultsMaterialBalanceLog MaterialBalanceLogRoot_Get(iu* root)
+    internal static unsafe CYLATRO.ResultsViewer.ResultsMaterialBalanceLog MaterialBalanceLogRoot_Get(MaterialBalanceLogRoot* root)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         return (CYLATRO.ResultsViewer.ResultsMaterialBalanceLog)handle.Target;
     }
 
-    internal static unsafe iv* SubnetAvailabilityLogRoot_Construct(iv* root, CYLATRO.ResultsViewer.ResultsSubnetAvailabilityLog target)
+    internal static unsafe SubnetAvailabilityLogRoot* SubnetAvailabilityLogRoot_Construct(SubnetAvailabilityLogRoot* root, CYLATRO.ResultsViewer.ResultsSubnetAvailabilityLog target)
     {
         *(IntPtr*)root = (IntPtr)GCHandle.Alloc(target);
         return root;
@@ -906,7 +906,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe void SubnetAvailabilityLogRoot_Destruct(iv* root)
+    internal static unsafe void SubnetAvailabilityLogRoot_Destruct(SubnetAvailabilityLogRoot* root)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         handle.Free();
@@ -915,7 +915,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static unsafe iv* SubnetAvailabilityLogRoot_Assign(iv* root, CYLATRO.ResultsViewer.ResultsSubnetAvailabilityLog target)
+    internal static unsafe SubnetAvailabilityLogRoot* SubnetAvailabilityLogRoot_Assign(SubnetAvailabilityLogRoot* root, CYLATRO.ResultsViewer.ResultsSubnetAvailabilityLog target)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         handle.Target = target;
@@ -923,13 +923,13 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe CYLATRO.ResultsViewer.ResultsSubnetAvailabilityLog SubnetAvailabilityLogRoot_Get(iv* root)
+    internal static unsafe CYLATRO.ResultsViewer.ResultsSubnetAvailabilityLog SubnetAvailabilityLogRoot_Get(SubnetAvailabilityLogRoot* root)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         return (CYLATRO.ResultsViewer.ResultsSubnetAvailabilityLog)handle.Target;
     }
 
-    internal static unsafe iw* NormallyClosedNodeLogRoot_Construct(iw* root, CYLATRO.ResultsViewer.ResultsNormallyClosedNodeLog target)
+    internal static unsafe NormallyClosedNodeLogRoot* NormallyClosedNodeLogRoot_Construct(NormallyClosedNodeLogRoot* root, CYLATRO.ResultsViewer.ResultsNormallyClosedNodeLog target)
     {
         *(IntPtr*)root = (IntPtr)GCHandle.Alloc(target);
         return root;
@@ -937,7 +937,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void NormallyClosedNodeLogRoot_Destruct(iw* root)
+    internal static unsafe void NormallyClosedNodeLogRoot_Destruct(NormallyClosedNodeLogRoot* root)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         handle.Free();
@@ -946,7 +946,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe iw* NormallyClosedNodeLogRoot_Assign(iw* root, CYLATRO.ResultsViewer.ResultsNormallyClosedNodeLog target)
+    internal static unsafe NormallyClosedNodeLogRoot* NormallyClosedNodeLogRoot_Assign(NormallyClosedNodeLogRoot* root, CYLATRO.ResultsViewer.ResultsNormallyClosedNodeLog target)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         handle.Target = target;
@@ -954,7 +954,7 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe CYLATRO.ResultsViewer.ResultsNormallyClosedNodeLog NormallyClosedNodeLogRoot_Get(iw* root)
+    internal static unsafe CYLATRO.ResultsViewer.ResultsNormallyClosedNodeLog NormallyClosedNodeLogRoot_Get(NormallyClosedNodeLogRoot* root)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         return (CYLATRO.ResultsViewer.ResultsNormallyClosedNodeLog)handle.Target;
@@ -962,7 +962,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void RateManagementOperationsLogRoot_Destruct(ix* root)
+    internal static unsafe void RateManagementOperationsLogRoot_Destruct(RateManagementOperationsLogRoot* root)
     {
         // Frees the handle, then zeroes the slot so no stale handle value is left behind.
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
@@ -972,7 +972,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe ix* RateManagementOperationsLogRoot_Assign(ix* root, CYLATRO.ResultsViewer.ResultsRateManagementOperationsLog target)
+    internal static unsafe RateManagementOperationsLogRoot* RateManagementOperationsLogRoot_Assign(RateManagementOperationsLogRoot* root, CYLATRO.ResultsViewer.ResultsRateManagementOperationsLog target)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         handle.Target = target;
@@ -980,7 +980,7 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe CYLATRO.ResultsViewer.ResultsRateManagementOperationsLog RateManagementOperationsLogRoot_Get(ix* root)
+    internal static unsafe CYLATRO.ResultsViewer.ResultsRateManagementOperationsLog RateManagementOperationsLogRoot_Get(RateManagementOperationsLogRoot* root)
     {
         GCHandle handle = (GCHandle)(*(IntPtr*)root);
         return (CYLATRO.ResultsViewer.ResultsRateManagementOperationsLog)handle.Target;

@@ -4,7 +4,7 @@ using System;
     {
         [global::System.Diagnostics.DebuggerStepThrough()]
         [global::System.Security.SecurityCritical()]
-        internal static unsafe alf* SetNodeProductionRateDiaryRoot(alf* root, global::CYLATRO.ResultsViewer.ResultsNodeProductionRateDiary t)
+        internal static unsafe NodeProductionRateDiaryRoot* SetNodeProductionRateDiaryRoot(NodeProductionRateDiaryRoot* root, global::CYLATRO.ResultsViewer.ResultsNodeProductionRateDiary t)
         {
             // The root slot holds a GCHandle stored as a 32-bit int. It is turned back into a
             // handle so the slot can point at a new object without allocating or freeing a handle.
@@ -18,7 +18,7 @@ using System;
         }
 
         [global::System.Security.SecuritySafeCritical()]
-        internal static unsafe global::CYLATRO.ResultsViewer.ResultsNodeProductionRateDiary GetNodeProductionRateDiaryRoot(alf* root)
+        internal static unsafe global::CYLATRO.ResultsViewer.ResultsNodeProductionRateDiary GetNodeProductionRateDiaryRoot(NodeProductionRateDiaryRoot* root)
         {
             // Reads the object through the handle stored in the root. A zero slot, as left by the
             // Free method, is not a valid handle, and GCHandle refuses to convert it.
@@ -30,7 +30,7 @@ using System;
         /// Assignment replaces the held object through the Reset method. The old object is disposed
         /// first unless it is the same instance as _right.
         /// </summary>
-        internal static unsafe global::msclr.ako* AssignVariableRateDemandProfilesHandle(global::msclr.ako* handle, global::CYLATRO.ResultsViewer.ResultsVariableRateDemandProfiles _right)
+        internal static unsafe global::msclr.AutoResultsVariableRateDemandProfiles* AssignVariableRateDemandProfilesHandle(global::msclr.AutoResultsVariableRateDemandProfiles* handle, global::CYLATRO.ResultsViewer.ResultsVariableRateDemandProfiles _right)
         {
             // Reset, not Set, is used so the object being replaced is disposed rather than left
             // for the collector.
@@ -39,12 +39,12 @@ using System;
         }
 
         [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-        internal static unsafe bool IsVariableRateDemandProfilesHandleValid(global::msclr.ako* handle)
+        internal static unsafe bool IsVariableRateDemandProfilesHandleValid(global::msclr.AutoResultsVariableRateDemandProfiles* handle)
         {
             // The handle counts as valid when the rooted object is non-null. The handle pointer is
             // read as a root because both point at the same slot. A freed root with a zero slot is
             // not reported as invalid; the read fails instead.
-            return (object)GetVariableRateDemandProfilesRoot((alg*)handle) != null;
+            return (object)GetVariableRateDemandProfilesRoot((VariableRateDemandProfilesRoot*)handle) != null;
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ using System;
         /// it is freed. Each Create must be matched by exactly one Free, or the object stays rooted
         /// for the life of the process.
         /// </summary>
-        internal static unsafe alg* CreateVariableRateDemandProfilesRoot(alg* root, global::CYLATRO.ResultsViewer.ResultsVariableRateDemandProfiles t)
+        internal static unsafe VariableRateDemandProfilesRoot* CreateVariableRateDemandProfilesRoot(VariableRateDemandProfilesRoot* root, global::CYLATRO.ResultsViewer.ResultsVariableRateDemandProfiles t)
         {
             // Alloc is called on a null t too, so the root exists even when empty. Later Set calls
             // can then fill it without a new allocation.
@@ -64,7 +64,7 @@ using System;
 
         [global::System.Diagnostics.DebuggerStepThrough()]
         [global::System.Security.SecurityCritical()]
-        internal static unsafe void FreeVariableRateDemandProfilesRoot(alg* root)
+        internal static unsafe void FreeVariableRateDemandProfilesRoot(VariableRateDemandProfilesRoot* root)
         {
             // Rebuilds the handle from the slot so it can be released. Freeing the same slot
             // twice, or a slot never created, is not allowed.
@@ -78,7 +78,7 @@ using System;
 
         [global::System.Security.SecurityCritical()]
         [global::System.Diagnostics.DebuggerStepThrough()]
-        internal static unsafe alg* SetVariableRateDemandProfilesRoot(alg* root, global::CYLATRO.ResultsViewer.ResultsVariableRateDemandProfiles t)
+        internal static unsafe VariableRateDemandProfilesRoot* SetVariableRateDemandProfilesRoot(VariableRateDemandProfilesRoot* root, global::CYLATRO.ResultsViewer.ResultsVariableRateDemandProfiles t)
         {
             // Same contract as the other Set methods: the slot must hold a live handle, and only
             // its target changes.
@@ -88,7 +88,7 @@ using System;
         }
 
         [global::System.Security.SecuritySafeCritical()]
-        internal static unsafe global::CYLATRO.ResultsViewer.ResultsVariableRateDemandProfiles GetVariableRateDemandProfilesRoot(alg* root)
+        internal static unsafe global::CYLATRO.ResultsViewer.ResultsVariableRateDemandProfiles GetVariableRateDemandProfilesRoot(VariableRateDemandProfilesRoot* root)
         {
             // The cast to the concrete log type assumes only Set or Create for this type ever
             // wrote this handle's target.
@@ -96,7 +96,7 @@ using System;
             return (global::CYLATRO.ResultsViewer.ResultsVariableRateDemandProfiles)gCHandle.Target;
         }
 
-        internal static unsafe global::msclr.akp* AssignMaterialBalanceLogHandle(global::msclr.akp* handle, global::CYLATRO.ResultsViewer.ResultsMaterialBalanceLog _right)
+        internal static unsafe global::msclr.AutoResultsMaterialBalanceLog* AssignMaterialBalanceLogHandle(global::msclr.AutoResultsMaterialBalanceLog* handle, global::CYLATRO.ResultsViewer.ResultsMaterialBalanceLog _right)
         {
             // Reset disposes the old log before storing _right, unless they are the same instance.
             ResetMaterialBalanceLogHandle(handle, _right);
@@ -104,13 +104,13 @@ using System;
         }
 
         [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-        internal static unsafe bool IsMaterialBalanceLogHandleValid(global::msclr.akp* handle)
+        internal static unsafe bool IsMaterialBalanceLogHandleValid(global::msclr.AutoResultsMaterialBalanceLog* handle)
         {
             // Non-null target means valid; a zero slot cannot be read this way.
-            return (object)GetMaterialBalanceLogRoot((alh*)handle) != null;
+            return (object)GetMaterialBalanceLogRoot((MaterialBalanceLogRoot*)handle) != null;
         }
 
-        internal static unsafe alh* CreateMaterialBalanceLogRoot(alh* root, global::CYLATRO.ResultsViewer.ResultsMaterialBalanceLog t)
+        internal static unsafe MaterialBalanceLogRoot* CreateMaterialBalanceLogRoot(MaterialBalanceLogRoot* root, global::CYLATRO.ResultsViewer.ResultsMaterialBalanceLog t)
         {
             // Each Create needs exactly one matching Free. The root exists even when t is null.
             global::System.IntPtr handle = (global::System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc((object)t);
@@ -120,7 +120,7 @@ using System;
 
         [global::System.Security.SecurityCritical()]
         [global::System.Diagnostics.DebuggerStepThrough()]
-        internal static unsafe void FreeMaterialBalanceLogRoot(alh* root)
+        internal static unsafe void FreeMaterialBalanceLogRoot(MaterialBalanceLogRoot* root)
         {
             // Releases the handle and then zeroes the slot, so a stale value cannot be turned back
             // into a handle by mistake.
@@ -131,7 +131,7 @@ using System;
 
         [global::System.Diagnostics.DebuggerStepThrough()]
         [global::System.Security.SecurityCritical()]
-        internal static unsafe alh* SetMaterialBalanceLogRoot(alh* root, global::CYLATRO.ResultsViewer.ResultsMaterialBalanceLog t)
+        internal static unsafe MaterialBalanceLogRoot* SetMaterialBalanceLogRoot(MaterialBalanceLogRoot* root, global::CYLATRO.ResultsViewer.ResultsMaterialBalanceLog t)
         {
             // Only the target changes. The handle stored in the slot stays the same, so native
             // holders of the root keep working.
@@ -141,14 +141,14 @@ using System;
         }
 
         [global::System.Security.SecuritySafeCritical()]
-        internal static unsafe global::CYLATRO.ResultsViewer.ResultsMaterialBalanceLog GetMaterialBalanceLogRoot(alh* root)
+        internal static unsafe global::CYLATRO.ResultsViewer.ResultsMaterialBalanceLog GetMaterialBalanceLogRoot(MaterialBalanceLogRoot* root)
         {
             // Throws if the slot was zeroed by Free.
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
             return (global::CYLATRO.ResultsViewer.ResultsMaterialBalanceLog)gCHandle.Target;
         }
 
-        internal static unsafe global::msclr.akq* AssignSubnetAvailabilityLogHandle(global::msclr.akq* handle, global::CYLATRO.ResultsViewer.ResultsSubnetAvailabilityLog _right)
+        internal static unsafe global::msclr.AutoResultsSubnetAvailabilityLog* AssignSubnetAvailabilityLogHandle(global::msclr.AutoResultsSubnetAvailabilityLog* handle, global::CYLATRO.ResultsViewer.ResultsSubnetAvailabilityLog _right)
         {
             // The old log is disposed before the new one is stored. Assigning the same instance
             // again does nothing.
@@ -157,13 +157,13 @@ using System;
         }
 
         [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-        internal static unsafe bool IsSubnetAvailabilityLogHandleValid(global::msclr.akq* handle)
+        internal static unsafe bool IsSubnetAvailabilityLogHandleValid(global::msclr.AutoResultsSubnetAvailabilityLog* handle)
         {
             // Validity means a non-null target in a live handle.
-            return (object)GetSubnetAvailabilityLogRoot((ali*)handle) != null;
+            return (object)GetSubnetAvailabilityLogRoot((SubnetAvailabilityLogRoot*)handle) != null;
         }
 
-        internal static unsafe ali* CreateSubnetAvailabilityLogRoot(ali* root, global::CYLATRO.ResultsViewer.ResultsSubnetAvailabilityLog t)
+        internal static unsafe SubnetAvailabilityLogRoot* CreateSubnetAvailabilityLogRoot(SubnetAvailabilityLogRoot* root, global::CYLATRO.ResultsViewer.ResultsSubnetAvailabilityLog t)
         {
             // A normal GCHandle keeps the log alive until FreeSubnetAvailabilityLogRoot.
             global::System.IntPtr handle = (global::System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc((object)t);
@@ -173,7 +173,7 @@ using System;
 
         [global::System.Security.SecurityCritical()]
         [global::System.Diagnostics.DebuggerStepThrough()]
-        internal static unsafe void FreeSubnetAvailabilityLogRoot(ali* root)
+        internal static unsafe void FreeSubnetAvailabilityLogRoot(SubnetAvailabilityLogRoot* root)
         {
             // Must pair with one Create; the slot is zeroed afterwards.
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
@@ -183,7 +183,7 @@ using System;
 
         [global::System.Diagnostics.DebuggerStepThrough()]
         [global::System.Security.SecurityCritical()]
-        internal static unsafe ali* SetSubnetAvailabilityLogRoot(ali* root, global::CYLATRO.ResultsViewer.ResultsSubnetAvailabilityLog t)
+        internal static unsafe SubnetAvailabilityLogRoot* SetSubnetAvailabilityLogRoot(SubnetAvailabilityLogRoot* root, global::CYLATRO.ResultsViewer.ResultsSubnetAvailabilityLog t)
         {
             // Replaces the target in place and leaves the handle value unchanged.
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
@@ -192,13 +192,13 @@ using System;
         }
 
         [global::System.Security.SecuritySafeCritical()]
-        internal static unsafe global::CYLATRO.ResultsViewer.ResultsSubnetAvailabilityLog GetSubnetAvailabilityLogRoot(ali* root)
+        internal static unsafe global::CYLATRO.ResultsViewer.ResultsSubnetAvailabilityLog GetSubnetAvailabilityLogRoot(SubnetAvailabilityLogRoot* root)
         {
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
             return (global::CYLATRO.ResultsViewer.ResultsSubnetAvailabilityLog)gCHandle.Target;
         }
 
-        internal static unsafe global::msclr.akr* AssignNormallyClosedNodeLogHandle(global::msclr.akr* handle, global::CYLATRO.ResultsViewer.ResultsNormallyClosedNodeLog _right)
+        internal static unsafe global::msclr.AutoResultsNormallyClosedNodeLog* AssignNormallyClosedNodeLogHandle(global::msclr.AutoResultsNormallyClosedNodeLog* handle, global::CYLATRO.ResultsViewer.ResultsNormallyClosedNodeLog _right)
         {
             // Disposes the previous log unless it is _right itself, then stores _right.
             ResetNormallyClosedNodeLogHandle(handle, _right);
@@ -206,13 +206,13 @@ using System;
         }
 
         [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-        internal static unsafe bool IsNormallyClosedNodeLogHandleValid(global::msclr.akr* handle)
+        internal static unsafe bool IsNormallyClosedNodeLogHandleValid(global::msclr.AutoResultsNormallyClosedNodeLog* handle)
         {
             // Validity means the stored target is not null.
-            return (object)GetNormallyClosedNodeLogRoot((alj*)handle) != null;
+            return (object)GetNormallyClosedNodeLogRoot((NormallyClosedNodeLogRoot*)handle) != null;
         }
 
-        internal static unsafe alj* CreateNormallyClosedNodeLogRoot(alj* root, global::CYLATRO.ResultsViewer.ResultsNormallyClosedNodeLog t)
+        internal static unsafe NormallyClosedNodeLogRoot* CreateNormallyClosedNodeLogRoot(NormallyClosedNodeLogRoot* root, global::CYLATRO.ResultsViewer.ResultsNormallyClosedNodeLog t)
         {
             // Must be matched by FreeNormallyClosedNodeLogRoot, or the log stays rooted.
             global::System.IntPtr handle = (global::System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc((object)t);
@@ -222,7 +222,7 @@ using System;
 
         [global::System.Security.SecurityCritical()]
         [global::System.Diagnostics.DebuggerStepThrough()]
-        internal static unsafe void FreeNormallyClosedNodeLogRoot(alj* root)
+        internal static unsafe void FreeNormallyClosedNodeLogRoot(NormallyClosedNodeLogRoot* root)
         {
             // One Free per Create; the slot reads 0 afterwards.
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
@@ -232,7 +232,7 @@ using System;
 
         [global::System.Security.SecurityCritical()]
         [global::System.Diagnostics.DebuggerStepThrough()]
-        internal static unsafe alj* SetNormallyClosedNodeLogRoot(alj* root, global::CYLATRO.ResultsViewer.ResultsNormallyClosedNodeLog t)
+        internal static unsafe NormallyClosedNodeLogRoot* SetNormallyClosedNodeLogRoot(NormallyClosedNodeLogRoot* root, global::CYLATRO.ResultsViewer.ResultsNormallyClosedNodeLog t)
         {
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
             gCHandle.Target = t;
@@ -240,13 +240,13 @@ using System;
         }
 
         [global::System.Security.SecuritySafeCritical()]
-        internal static unsafe global::CYLATRO.ResultsViewer.ResultsNormallyClosedNodeLog GetNormallyClosedNodeLogRoot(alj* root)
+        internal static unsafe global::CYLATRO.ResultsViewer.ResultsNormallyClosedNodeLog GetNormallyClosedNodeLogRoot(NormallyClosedNodeLogRoot* root)
         {
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
             return (global::CYLATRO.ResultsViewer.ResultsNormallyClosedNodeLog)gCHandle.Target;
         }
 
-        internal static unsafe global::msclr.aks* AssignRateManagementOperationsLogHandle(global::msclr.aks* handle, global::CYLATRO.ResultsViewer.ResultsRateManagementOperationsLog _right)
+        internal static unsafe global::msclr.AutoResultsRateManagementOperationsLog* AssignRateManagementOperationsLogHandle(global::msclr.AutoResultsRateManagementOperationsLog* handle, global::CYLATRO.ResultsViewer.ResultsRateManagementOperationsLog _right)
         {
             // Disposes the previous log unless it is _right itself, then stores _right.
             ResetRateManagementOperationsLogHandle(handle, _right);
@@ -254,13 +254,13 @@ using System;
         }
 
         [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-        internal static unsafe bool IsRateManagementOperationsLogHandleValid(global::msclr.aks* handle)
+        internal static unsafe bool IsRateManagementOperationsLogHandleValid(global::msclr.AutoResultsRateManagementOperationsLog* handle)
         {
             // Validity means the stored target is not null.
-            return (object)GetRateManagementOperationsLogRoot((alk*)handle) != null;
+            return (object)GetRateManagementOperationsLogRoot((RateManagementOperationsLogRoot*)handle) != null;
         }
 
-        internal static unsafe alk* CreateRateManagementOperationsLogRoot(alk* root, global::CYLATRO.ResultsViewer.ResultsRateManagementOperationsLog t)
+        internal static unsafe RateManagementOperationsLogRoot* CreateRateManagementOperationsLogRoot(RateManagementOperationsLogRoot* root, global::CYLATRO.ResultsViewer.ResultsRateManagementOperationsLog t)
         {
             // Must be matched by FreeRateManagementOperationsLogRoot.
             global::System.IntPtr handle = (global::System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc((object)t);
@@ -270,7 +270,7 @@ using System;
 
         [global::System.Security.SecurityCritical()]
         [global::System.Diagnostics.DebuggerStepThrough()]
-        internal static unsafe void FreeRateManagementOperationsLogRoot(alk* root)
+        internal static unsafe void FreeRateManagementOperationsLogRoot(RateManagementOperationsLogRoot* root)
         {
             // One Free per Create; the slot reads 0 afterwards.
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
@@ -280,7 +280,7 @@ using System;
 
         [global::System.Security.SecurityCritical()]
         [global::System.Diagnostics.DebuggerStepThrough()]
-        internal static unsafe alk* SetRateManagementOperationsLogRoot(alk* root, global::CYLATRO.ResultsViewer.ResultsRateManagementOperationsLog t)
+        internal static unsafe RateManagementOperationsLogRoot* SetRateManagementOperationsLogRoot(RateManagementOperationsLogRoot* root, global::CYLATRO.ResultsViewer.ResultsRateManagementOperationsLog t)
         {
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
             gCHandle.Target = t;
@@ -288,13 +288,13 @@ using System;
         }
 
         [global::System.Security.SecuritySafeCritical()]
-        internal static unsafe global::CYLATRO.ResultsViewer.ResultsRateManagementOperationsLog GetRateManagementOperationsLogRoot(alk* root)
+        internal static unsafe global::CYLATRO.ResultsViewer.ResultsRateManagementOperationsLog GetRateManagementOperationsLogRoot(RateManagementOperationsLogRoot* root)
         {
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
             return (global::CYLATRO.ResultsViewer.ResultsRateManagementOperationsLog)gCHandle.Target;
         }
 
-        internal static unsafe global::msclr.akt* AssignBlendingManagementOperationsLogHandle(global::msclr.akt* handle, global::CYLATRO.ResultsViewer.ResultsBlendingManagementOperationsLog _right)
+        internal static unsafe global::msclr.AutoResultsBlendingManagementOperationsLog* AssignBlendingManagementOperationsLogHandle(global::msclr.AutoResultsBlendingManagementOperationsLog* handle, global::CYLATRO.ResultsViewer.ResultsBlendingManagementOperationsLog _right)
         {
             // Disposes the previous log unless it is _right itself, then stores _right.
             ResetBlendingManagementOperationsLogHandle(handle, _right);
@@ -302,12 +302,12 @@ using System;
         }
 
         [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-        internal static unsafe bool IsBlendingManagementOperationsLogHandleValid(global::msclr.akt* handle)
+        internal static unsafe bool IsBlendingManagementOperationsLogHandleValid(global::msclr.AutoResultsBlendingManagementOperationsLog* handle)
         {
-            return (object)GetBlendingManagementOperationsLogRoot((all*)handle) != null;
+            return (object)GetBlendingManagementOperationsLogRoot((BlendingManagementOperationsLogRoot*)handle) != null;
         }
 
-        internal static unsafe all* CreateBlendingManagementOperationsLogRoot(all* root, global::CYLATRO.ResultsViewer.ResultsBlendingManagementOperationsLog t)
+        internal static unsafe BlendingManagementOperationsLogRoot* CreateBlendingManagementOperationsLogRoot(BlendingManagementOperationsLogRoot* root, global::CYLATRO.ResultsViewer.ResultsBlendingManagementOperationsLog t)
         {
             // Must be matched by FreeBlendingManagementOperationsLogRoot.
             global::System.IntPtr handle = (global::System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc((object)t);
@@ -317,7 +317,7 @@ using System;
 
         [global::System.Security.SecurityCritical()]
         [global::System.Diagnostics.DebuggerStepThrough()]
-        internal static unsafe void FreeBlendingManagementOperationsLogRoot(all* root)
+        internal static unsafe void FreeBlendingManagementOperationsLogRoot(BlendingManagementOperationsLogRoot* root)
         {
             // One Free per Create; the slot reads 0 afterwards.
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
@@ -327,7 +327,7 @@ using System;
 
         [global::System.Diagnostics.DebuggerStepThrough()]
         [global::System.Security.SecurityCritical()]
-        internal static unsafe all* SetBlendingManagementOperationsLogRoot(all* root, global::CYLATRO.ResultsViewer.ResultsBlendingManagementOperationsLog t)
+        internal static unsafe BlendingManagementOperationsLogRoot* SetBlendingManagementOperationsLogRoot(BlendingManagementOperationsLogRoot* root, global::CYLATRO.ResultsViewer.ResultsBlendingManagementOperationsLog t)
         {
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
             gCHandle.Target = t;
@@ -335,13 +335,13 @@ using System;
         }
 
         [global::System.Security.SecuritySafeCritical()]
-        internal static unsafe global::CYLATRO.ResultsViewer.ResultsBlendingManagementOperationsLog GetBlendingManagementOperationsLogRoot(all* root)
+        internal static unsafe global::CYLATRO.ResultsViewer.ResultsBlendingManagementOperationsLog GetBlendingManagementOperationsLogRoot(BlendingManagementOperationsLogRoot* root)
         {
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
             return (global::CYLATRO.ResultsViewer.ResultsBlendingManagementOperationsLog)gCHandle.Target;
         }
 
-        internal static unsafe global::msclr.aku* AssignFlaringLogHandle(global::msclr.aku* handle, global::CYLATRO.ResultsViewer.ResultsFlaringLog _right)
+        internal static unsafe global::msclr.AutoResultsFlaringLog* AssignFlaringLogHandle(global::msclr.AutoResultsFlaringLog* handle, global::CYLATRO.ResultsViewer.ResultsFlaringLog _right)
         {
             // Disposes the previous log unless it is _right itself, then stores _right.
             ResetFlaringLogHandle(handle, _right);
@@ -349,12 +349,12 @@ using System;
         }
 
         [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-        internal static unsafe bool IsFlaringLogHandleValid(global::msclr.aku* handle)
+        internal static unsafe bool IsFlaringLogHandleValid(global::msclr.AutoResultsFlaringLog* handle)
         {
-            return (object)GetFlaringLogRoot((alm*)handle) != null;
+            return (object)GetFlaringLogRoot((FlaringLogRoot*)handle) != null;
         }
 
-        internal static unsafe alm* CreateFlaringLogRoot(alm* root, global::CYLATRO.ResultsViewer.ResultsFlaringLog t)
+        internal static unsafe FlaringLogRoot* CreateFlaringLogRoot(FlaringLogRoot* root, global::CYLATRO.ResultsViewer.ResultsFlaringLog t)
         {
             // Must be matched by FreeFlaringLogRoot.
             global::System.IntPtr handle = (global::System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc((object)t);
@@ -364,7 +364,7 @@ using System;
 
         [global::System.Security.SecurityCritical()]
         [global::System.Diagnostics.DebuggerStepThrough()]
-        internal static unsafe void FreeFlaringLogRoot(alm* root)
+        internal static unsafe void FreeFlaringLogRoot(FlaringLogRoot* root)
         {
             // One Free per Create; the slot reads 0 afterwards.
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
@@ -374,7 +374,7 @@ using System;
 
         [global::System.Security.SecurityCritical()]
         [global::System.Diagnostics.DebuggerStepThrough()]
-        internal static unsafe alm* SetFlaringLogRoot(alm* root, global::CYLATRO.ResultsViewer.ResultsFlaringLog t)
+        internal static unsafe FlaringLogRoot* SetFlaringLogRoot(FlaringLogRoot* root, global::CYLATRO.ResultsViewer.ResultsFlaringLog t)
         {
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
             gCHandle.Target = t;
@@ -382,13 +382,13 @@ using System;
         }
 
         [global::System.Security.SecuritySafeCritical()]
-        internal static unsafe global::CYLATRO.ResultsViewer.ResultsFlaringLog GetFlaringLogRoot(alm* root)
+        internal static unsafe global::CYLATRO.ResultsViewer.ResultsFlaringLog GetFlaringLogRoot(FlaringLogRoot* root)
         {
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
             return (global::CYLATRO.ResultsViewer.ResultsFlaringLog)gCHandle.Target;
         }
 
-        internal static unsafe global::msclr.akv* AssignBlendConcentrationsHandle(global::msclr.akv* handle, global::CYLATRO.ResultsViewer.ResultsBlendConcentrations _right)
+        internal static unsafe global::msclr.AutoResultsBlendConcentrations* AssignBlendConcentrationsHandle(global::msclr.AutoResultsBlendConcentrations* handle, global::CYLATRO.ResultsViewer.ResultsBlendConcentrations _right)
         {
             // Disposes the previous object unless it is _right itself, then stores _right.
             ResetBlendConcentrationsHandle(handle, _right);
@@ -396,12 +396,12 @@ using System;
         }
 
         [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-        internal static unsafe bool IsBlendConcentrationsHandleValid(global::msclr.akv* handle)
+        internal static unsafe bool IsBlendConcentrationsHandleValid(global::msclr.AutoResultsBlendConcentrations* handle)
         {
-            return (object)GetBlendConcentrationsRoot((aln*)handle) != null;
+            return (object)GetBlendConcentrationsRoot((BlendConcentrationsRoot*)handle) != null;
         }
 
-        internal static unsafe aln* CreateBlendConcentrationsRoot(aln* root, global::CYLATRO.ResultsViewer.ResultsBlendConcentrations t)
+        internal static unsafe BlendConcentrationsRoot* CreateBlendConcentrationsRoot(BlendConcentrationsRoot* root, global::CYLATRO.ResultsViewer.ResultsBlendConcentrations t)
         {
             // Must be matched by FreeBlendConcentrationsRoot.
             global::System.IntPtr handle = (global::System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc((object)t);
@@ -411,7 +411,7 @@ using System;
 
         [global::System.Security.SecurityCritical()]
         [global::System.Diagnostics.DebuggerStepThrough()]
-        internal static unsafe void FreeBlendConcentrationsRoot(aln* root)
+        internal static unsafe void FreeBlendConcentrationsRoot(BlendConcentrationsRoot* root)
         {
             // One Free per Create; the slot reads 0 afterwards.
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
@@ -421,7 +421,7 @@ using System;
 
         [global::System.Security.SecurityCritical()]
         [global::System.Diagnostics.DebuggerStepThrough()]
-        internal static unsafe aln* SetBlendConcentrationsRoot(aln* root, global::CYLATRO.ResultsViewer.ResultsBlendConcentrations t)
+        internal static unsafe BlendConcentrationsRoot* SetBlendConcentrationsRoot(BlendConcentrationsRoot* root, global::CYLATRO.ResultsViewer.ResultsBlendConcentrations t)
         {
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
             gCHandle.Target = t;
@@ -429,13 +429,13 @@ using System;
         }
 
         [global::System.Security.SecuritySafeCritical()]
-        internal static unsafe global::CYLATRO.ResultsViewer.ResultsBlendConcentrations GetBlendConcentrationsRoot(aln* root)
+        internal static unsafe global::CYLATRO.ResultsViewer.ResultsBlendConcentrations GetBlendConcentrationsRoot(BlendConcentrationsRoot* root)
         {
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
             return (global::CYLATRO.ResultsViewer.ResultsBlendConcentrations)gCHandle.Target;
         }
 
-        internal static unsafe global::msclr.akw* AssignBufferLevelManagementOperationsLogHandle(global::msclr.akw* handle, global::CYLATRO.ResultsViewer.ResultsBufferLevelManagementOperationsLog _right)
+        internal static unsafe global::msclr.AutoResultsBufferLevelManagementOperationsLog* AssignBufferLevelManagementOperationsLogHandle(global::msclr.AutoResultsBufferLevelManagementOperationsLog* handle, global::CYLATRO.ResultsViewer.ResultsBufferLevelManagementOperationsLog _right)
         {
             // Disposes the previous log unless it is _right itself, then stores _right.
             ResetBufferLevelManagementOperationsLogHandle(handle, _right);
@@ -443,12 +443,12 @@ using System;
         }
 
         [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-        internal static unsafe bool IsBufferLevelManagementOperationsLogHandleValid(global::msclr.akw* handle)
+        internal static unsafe bool IsBufferLevelManagementOperationsLogHandleValid(global::msclr.AutoResultsBufferLevelManagementOperationsLog* handle)
         {
-            return (object)GetBufferLevelManagementOperationsLogRoot((alo*)handle) != null;
+            return (object)GetBufferLevelManagementOperationsLogRoot((BufferLevelManagementOperationsLogRoot*)handle) != null;
         }
 
-        internal static unsafe alo* CreateBufferLevelManagementOperationsLogRoot(alo* root, global::CYLATRO.ResultsViewer.ResultsBufferLevelManagementOperationsLog t)
+        internal static unsafe BufferLevelManagementOperationsLogRoot* CreateBufferLevelManagementOperationsLogRoot(BufferLevelManagementOperationsLogRoot* root, global::CYLATRO.ResultsViewer.ResultsBufferLevelManagementOperationsLog t)
         {
             // Must be matched by FreeBufferLevelManagementOperationsLogRoot.
             global::System.IntPtr handle = (global::System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc((object)t);
@@ -458,7 +458,7 @@ using System;
 
         [global::System.Security.SecurityCritical()]
         [global::System.Diagnostics.DebuggerStepThrough()]
-        internal static unsafe void FreeBufferLevelManagementOperationsLogRoot(alo* root)
+        internal static unsafe void FreeBufferLevelManagementOperationsLogRoot(BufferLevelManagementOperationsLogRoot* root)
         {
             // One Free per Create; the slot reads 0 afterwards.
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
@@ -468,7 +468,7 @@ using System;
 
         [global::System.Diagnostics.DebuggerStepThrough()]
         [global::System.Security.SecurityCritical()]
-        internal static unsafe alo* SetBufferLevelManagementOperationsLogRoot(alo* root, global::CYLATRO.ResultsViewer.ResultsBufferLevelManagementOperationsLog t)
+        internal static unsafe BufferLevelManagementOperationsLogRoot* SetBufferLevelManagementOperationsLogRoot(BufferLevelManagementOperationsLogRoot* root, global::CYLATRO.ResultsViewer.ResultsBufferLevelManagementOperationsLog t)
         {
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
             gCHandle.Target = t;
@@ -476,13 +476,13 @@ using System;
         }
 
         [global::System.Security.SecuritySafeCritical()]
-        internal static unsafe global::CYLATRO.ResultsViewer.ResultsBufferLevelManagementOperationsLog GetBufferLevelManagementOperationsLogRoot(alo* root)
+        internal static unsafe global::CYLATRO.ResultsViewer.ResultsBufferLevelManagementOperationsLog GetBufferLevelManagementOperationsLogRoot(BufferLevelManagementOperationsLogRoot* root)
         {
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
             return (global::CYLATRO.ResultsViewer.ResultsBufferLevelManagementOperationsLog)gCHandle.Target;
         }
 
-        internal static unsafe global::msclr.akx* AssignBulkTransportLogisticsStatusLogHandle(global::msclr.akx* handle, global::CYLATRO.ResultsViewer.ResultsBulkTransportLogisticsStatusLog _right)
+        internal static unsafe global::msclr.AutoResultsBulkTransportLogisticsStatusLog* AssignBulkTransportLogisticsStatusLogHandle(global::msclr.AutoResultsBulkTransportLogisticsStatusLog* handle, global::CYLATRO.ResultsViewer.ResultsBulkTransportLogisticsStatusLog _right)
         {
             // Disposes the previous log unless it is _right itself, then stores _right.
             ResetBulkTransportLogisticsStatusLogHandle(handle, _right);
@@ -490,12 +490,12 @@ using System;
         }
 
         [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-        internal static unsafe bool IsBulkTransportLogisticsStatusLogHandleValid(global::msclr.akx* handle)
+        internal static unsafe bool IsBulkTransportLogisticsStatusLogHandleValid(global::msclr.AutoResultsBulkTransportLogisticsStatusLog* handle)
         {
-            return (object)GetBulkTransportLogisticsStatusLogRoot((alp*)handle) != null;
+            return (object)GetBulkTransportLogisticsStatusLogRoot((BulkTransportLogisticsStatusLogRoot*)handle) != null;
         }
 
-        internal static unsafe alp* CreateBulkTransportLogisticsStatusLogRoot(alp* root, global::CYLATRO.ResultsViewer.ResultsBulkTransportLogisticsStatusLog t)
+        internal static unsafe BulkTransportLogisticsStatusLogRoot* CreateBulkTransportLogisticsStatusLogRoot(BulkTransportLogisticsStatusLogRoot* root, global::CYLATRO.ResultsViewer.ResultsBulkTransportLogisticsStatusLog t)
         {
             // Must be matched by FreeBulkTransportLogisticsStatusLogRoot.
             global::System.IntPtr handle = (global::System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc((object)t);
@@ -505,7 +505,7 @@ using System;
 
         [global::System.Security.SecurityCritical()]
         [global::System.Diagnostics.DebuggerStepThrough()]
-        internal static unsafe void FreeBulkTransportLogisticsStatusLogRoot(alp* root)
+        internal static unsafe void FreeBulkTransportLogisticsStatusLogRoot(BulkTransportLogisticsStatusLogRoot* root)
         {
             // One Free per Create; the slot reads 0 afterwards.
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
@@ -515,7 +515,7 @@ using System;
 
         [global::System.Security.SecurityCritical()]
         [global::System.Diagnostics.DebuggerStepThrough()]
-        internal static unsafe alp* SetBulkTransportLogisticsStatusLogRoot(alp* root, global::CYLATRO.ResultsViewer.ResultsBulkTransportLogisticsStatusLog t)
+        internal static unsafe BulkTransportLogisticsStatusLogRoot* SetBulkTransportLogisticsStatusLogRoot(BulkTransportLogisticsStatusLogRoot* root, global::CYLATRO.ResultsViewer.ResultsBulkTransportLogisticsStatusLog t)
         {
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
             gCHandle.Target = t;
@@ -523,13 +523,13 @@ using System;
         }
 
         [global::System.Security.SecuritySafeCritical()]
-        internal static unsafe global::CYLATRO.ResultsViewer.ResultsBulkTransportLogisticsStatusLog GetBulkTransportLogisticsStatusLogRoot(alp* root)
+        internal static unsafe global::CYLATRO.ResultsViewer.ResultsBulkTransportLogisticsStatusLog GetBulkTransportLogisticsStatusLogRoot(BulkTransportLogisticsStatusLogRoot* root)
         {
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
             return (global::CYLATRO.ResultsViewer.ResultsBulkTransportLogisticsStatusLog)gCHandle.Target;
         }
 
-        internal static unsafe global::msclr.aky* AssignDocFlowDataHandle(global::msclr.aky* handle, global::CYLATRO.ResultsViewer.DocFlowData _right)
+        internal static unsafe global::msclr.AutoDocFlowData* AssignDocFlowDataHandle(global::msclr.AutoDocFlowData* handle, global::CYLATRO.ResultsViewer.DocFlowData _right)
         {
             // Disposes the previous data unless it is _right itself, then stores _right.
             ResetDocFlowDataHandle(handle, _right);
@@ -537,12 +537,12 @@ using System;
         }
 
         [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-        internal static unsafe bool IsDocFlowDataHandleValid(global::msclr.aky* handle)
+        internal static unsafe bool IsDocFlowDataHandleValid(global::msclr.AutoDocFlowData* handle)
         {
-            return (object)GetDocFlowDataRoot((alq*)handle) != null;
+            return (object)GetDocFlowDataRoot((DocFlowDataRoot*)handle) != null;
         }
 
-        internal static unsafe alq* CreateDocFlowDataRoot(alq* root, global::CYLATRO.ResultsViewer.DocFlowData t)
+        internal static unsafe DocFlowDataRoot* CreateDocFlowDataRoot(DocFlowDataRoot* root, global::CYLATRO.ResultsViewer.DocFlowData t)
         {
             // Must be matched by FreeDocFlowDataRoot.
             global::System.IntPtr handle = (global::System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc((object)t);
@@ -552,7 +552,7 @@ using System;
 
         [global::System.Diagnostics.DebuggerStepThrough()]
         [global::System.Security.SecurityCritical()]
-        internal static unsafe void FreeDocFlowDataRoot(alq* root)
+        internal static unsafe void FreeDocFlowDataRoot(DocFlowDataRoot* root)
         {
             // One Free per Create; the slot reads 0 afterwards.
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
@@ -561,23 +561,23 @@ using System;
         }
 
         [global::System.Security.SecuritySafeCritical()]
-        internal static unsafe global::CYLATRO.ResultsViewer.DocFlowData GetDocFlowDataRoot(alq* root)
+        internal static unsafe global::CYLATRO.ResultsViewer.DocFlowData GetDocFlowDataRoot(DocFlowDataRoot* root)
         {
             global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)root);
             return (global::CYLATRO.ResultsViewer.DocFlowData)gCHandle.Target;
         }
 
-        internal static unsafe void ResetControllerHandle(global::msclr.akk* handle, global::CYLATRO.ResultsViewer.Controller _new_ptr)
+        internal static unsafe void ResetControllerHandle(global::msclr.AutoController* handle, global::CYLATRO.ResultsViewer.Controller _new_ptr)
         {
             // The identity check comes first. Without it, assigning the object already held would
             // dispose it and then store the disposed instance.
-            if ((object)GetControllerRoot((alc*)handle) != (object)_new_ptr)
+            if ((object)GetControllerRoot((ControllerRoot*)handle) != (object)_new_ptr)
             {
-                if ((object)GetControllerRoot((alc*)handle) != null)
+                if ((object)GetControllerRoot((ControllerRoot*)handle) != null)
                 {
                     // The old object is disposed before the new one is stored, so two live objects
                     // never share the slot.
-                    global::System.IDisposable disposable = GetControllerRoot((alc*)handle);
+                    global::System.IDisposable disposable = GetControllerRoot((ControllerRoot*)handle);
                     if (disposable != null)
                     {
                         disposable.Dispose();
@@ -586,20 +586,20 @@ using System;
 
                 // The new object is stored only after the old one has been disposed. A null
                 // _new_ptr clears the slot and keeps the handle.
-                SetControllerRoot((alc*)handle, _new_ptr);
+                SetControllerRoot((ControllerRoot*)handle, _new_ptr);
             }
         }
 
-        internal static unsafe void ResetDocSpreadsheetReferencesHandle(global::msclr.akl* handle, global::CYLATRO.ResultsViewer.DocSpreadsheetReferences _new_ptr)
+        internal static unsafe void ResetDocSpreadsheetReferencesHandle(global::msclr.AutoDocSpreadsheetReferences* handle, global::CYLATRO.ResultsViewer.DocSpreadsheetReferences _new_ptr)
         {
             // Reference comparison, not Equals, decides whether a replacement happens.
-            if ((object)GetDocSpreadsheetReferencesRoot((ald*)handle) != (object)_new_ptr)
+            if ((object)GetDocSpreadsheetReferencesRoot((DocSpreadsheetReferencesRoot*)handle) != (object)_new_ptr)
             {
-                if ((object)GetDocSpreadsheetReferencesRoot((ald*)handle) != null)
+                if ((object)GetDocSpreadsheetReferencesRoot((DocSpreadsheetReferencesRoot*)handle) != null)
                 {
                     // The "as" cast leaves types that do not implement IDisposable undisposed;
                     // they are just replaced.
-                    global::System.IDisposable disposable = (object)GetDocSpreadsheetReferencesRoot((ald*)handle) as global::System.IDisposable;
+                    global::System.IDisposable disposable = (object)GetDocSpreadsheetReferencesRoot((DocSpreadsheetReferencesRoot*)handle) as global::System.IDisposable;
                     if (disposable != null)
                     {
                         disposable.Dispose();
@@ -607,19 +607,19 @@ using System;
                 }
 
                 // Stored last, so the slot never points at a disposed object after the call.
-                SetDocSpreadsheetReferencesRoot((ald*)handle, _new_ptr);
+                SetDocSpreadsheetReferencesRoot((DocSpreadsheetReferencesRoot*)handle, _new_ptr);
             }
         }
 
-        internal static unsafe void ResetBufferStatisticsHandle(global::msclr.akm* handle, global::CYLATRO.ResultsViewer.ResultsBufferStatistics _new_ptr)
+        internal static unsafe void ResetBufferStatisticsHandle(global::msclr.AutoResultsBufferStatistics* handle, global::CYLATRO.ResultsViewer.ResultsBufferStatistics _new_ptr)
         {
             // Reference comparison, not Equals, decides whether a replacement happens.
             // Re-assigning the same object is a no-op.
-            if ((object)GetBufferStatisticsRoot((ale*)handle) != (object)_new_ptr)
+            if ((object)GetBufferStatisticsRoot((BufferStatisticsRoot*)handle) != (object)_new_ptr)
             {
-                if ((object)GetBufferStatisticsRoot((ale*)handle) != null)
+                if ((object)GetBufferStatisticsRoot((BufferStatisticsRoot*)handle) != null)
                 {
-                    global::System.IDisposable disposable = (object)GetBufferStatisticsRoot((ale*)handle) as global::System.IDisposable;
+                    global::System.IDisposable disposable = (object)GetBufferStatisticsRoot((BufferStatisticsRoot*)handle) as global::System.IDisposable;
                     if (disposable != null)
                     {
                         disposable.Dispose();
@@ -627,20 +627,20 @@ using System;
                 }
 
                 // Stored last, after the old object has been disposed.
-                SetBufferStatisticsRoot((ale*)handle, _new_ptr);
+                SetBufferStatisticsRoot((BufferStatisticsRoot*)handle, _new_ptr);
             }
         }
 
-        internal static unsafe void ResetNodeProductionRateDiaryHandle(global::msclr.akn* handle, global::CYLATRO.ResultsViewer.ResultsNodeProductionRateDiary _new_ptr)
+        internal static unsafe void ResetNodeProductionRateDiaryHandle(global::msclr.AutoResultsNodeProductionRateDiary* handle, global::CYLATRO.ResultsViewer.ResultsNodeProductionRateDiary _new_ptr)
         {
             // Identity check first, so re-assigning the held diary does not dispose it.
-            if ((object)GetNodeProductionRateDiaryRoot((alf*)handle) != (object)_new_ptr)
+            if ((object)GetNodeProductionRateDiaryRoot((NodeProductionRateDiaryRoot*)handle) != (object)_new_ptr)
             {
-                if ((object)GetNodeProductionRateDiaryRoot((alf*)handle) != null)
+                if ((object)GetNodeProductionRateDiaryRoot((NodeProductionRateDiaryRoot*)handle) != null)
                 {
                     // The getter is read again for each step. Nothing may change the slot between
                     // the check and the dispose.
-                    global::System.IDisposable disposable = (object)GetNodeProductionRateDiaryRoot((alf*)handle) as global::System.IDisposable;
+                    global::System.IDisposable disposable = (object)GetNodeProductionRateDiaryRoot((NodeProductionRateDiaryRoot*)handle) as global::System.IDisposable;
                     if (disposable != null)
                     {
                         disposable.Dispose();
@@ -648,18 +648,18 @@ using System;
                 }
 
                 // Stored after the dispose; null is allowed and empties the root.
-                SetNodeProductionRateDiaryRoot((alf*)handle, _new_ptr);
+                SetNodeProductionRateDiaryRoot((NodeProductionRateDiaryRoot*)handle, _new_ptr);
             }
         }
 
-        internal static unsafe void ResetVariableRateDemandProfilesHandle(global::msclr.ako* handle, global::CYLATRO.ResultsViewer.ResultsVariableRateDemandProfiles _new_ptr)
+        internal static unsafe void ResetVariableRateDemandProfilesHandle(global::msclr.AutoResultsVariableRateDemandProfiles* handle, global::CYLATRO.ResultsViewer.ResultsVariableRateDemandProfiles _new_ptr)
         {
             // Identity check first, so the held object is never disposed and then kept.
-            if ((object)GetVariableRateDemandProfilesRoot((alg*)handle) != (object)_new_ptr)
+            if ((object)GetVariableRateDemandProfilesRoot((VariableRateDemandProfilesRoot*)handle) != (object)_new_ptr)
             {
-                if ((object)GetVariableRateDemandProfilesRoot((alg*)handle) != null)
+                if ((object)GetVariableRateDemandProfilesRoot((VariableRateDemandProfilesRoot*)handle) != null)
                 {
-                    global::System.IDisposable disposable = (object)GetVariableRateDemandProfilesRoot((alg*)handle) as global::System.IDisposable;
+                    global::System.IDisposable disposable = (object)GetVariableRateDemandProfilesRoot((VariableRateDemandProfilesRoot*)handle) as global::System.IDisposable;
                     if (disposable != null)
                     {
                         disposable.Dispose();
@@ -667,193 +667,193 @@ using System;
                 }
 
                 // Stored after the old object has been disposed.
-                SetVariableRateDemandProfilesRoot((alg*)handle, _new_ptr);
+                SetVariableRateDemandProfilesRoot((VariableRateDemandProfilesRoot*)handle, _new_ptr);
             }
         }
 
-        internal static unsafe void ResetMaterialBalanceLogHandle(global::msclr.akp* handle, global::CYLATRO.ResultsViewer.ResultsMaterialBalanceLog _new_ptr)
+        internal static unsafe void ResetMaterialBalanceLogHandle(global::msclr.AutoResultsMaterialBalanceLog* handle, global::CYLATRO.ResultsViewer.ResultsMaterialBalanceLog _new_ptr)
         {
             // Identity check first, so the held object is never disposed and then kept.
-            if ((object)GetMaterialBalanceLogRoot((alh*)handle) != (object)_new_ptr)
+            if ((object)GetMaterialBalanceLogRoot((MaterialBalanceLogRoot*)handle) != (object)_new_ptr)
             {
-                if ((object)GetMaterialBalanceLogRoot((alh*)handle) != null)
+                if ((object)GetMaterialBalanceLogRoot((MaterialBalanceLogRoot*)handle) != null)
                 {
-                    global::System.IDisposable disposable = (object)GetMaterialBalanceLogRoot((alh*)handle) as global::System.IDisposable;
+                    global::System.IDisposable disposable = (object)GetMaterialBalanceLogRoot((MaterialBalanceLogRoot*)handle) as global::System.IDisposable;
                     if (disposable != null)
                     {
                         disposable.Dispose();
                     }
                 }
 
-                SetMaterialBalanceLogRoot((alh*)handle, _new_ptr);
+                SetMaterialBalanceLogRoot((MaterialBalanceLogRoot*)handle, _new_ptr);
             }
         }
 
-        internal static unsafe void ResetSubnetAvailabilityLogHandle(global::msclr.akq* handle, global::CYLATRO.ResultsViewer.ResultsSubnetAvailabilityLog _new_ptr)
+        internal static unsafe void ResetSubnetAvailabilityLogHandle(global::msclr.AutoResultsSubnetAvailabilityLog* handle, global::CYLATRO.ResultsViewer.ResultsSubnetAvailabilityLog _new_ptr)
         {
             // Identity check first, so the held object is never disposed and then kept.
-            if ((object)GetSubnetAvailabilityLogRoot((ali*)handle) != (object)_new_ptr)
+            if ((object)GetSubnetAvailabilityLogRoot((SubnetAvailabilityLogRoot*)handle) != (object)_new_ptr)
             {
-                if ((object)GetSubnetAvailabilityLogRoot((ali*)handle) != null)
+                if ((object)GetSubnetAvailabilityLogRoot((SubnetAvailabilityLogRoot*)handle) != null)
                 {
-                    global::System.IDisposable disposable = (object)GetSubnetAvailabilityLogRoot((ali*)handle) as global::System.IDisposable;
+                    global::System.IDisposable disposable = (object)GetSubnetAvailabilityLogRoot((SubnetAvailabilityLogRoot*)handle) as global::System.IDisposable;
                     if (disposable != null)
                     {
                         disposable.Dispose();
                     }
                 }
 
-                SetSubnetAvailabilityLogRoot((ali*)handle, _new_ptr);
+                SetSubnetAvailabilityLogRoot((SubnetAvailabilityLogRoot*)handle, _new_ptr);
             }
         }
 
-        internal static unsafe void ResetNormallyClosedNodeLogHandle(global::msclr.akr* handle, global::CYLATRO.ResultsViewer.ResultsNormallyClosedNodeLog _new_ptr)
+        internal static unsafe void ResetNormallyClosedNodeLogHandle(global::msclr.AutoResultsNormallyClosedNodeLog* handle, global::CYLATRO.ResultsViewer.ResultsNormallyClosedNodeLog _new_ptr)
         {
             // Identity check first, so the held object is never disposed and then kept.
-            if ((object)GetNormallyClosedNodeLogRoot((alj*)handle) != (object)_new_ptr)
+            if ((object)GetNormallyClosedNodeLogRoot((NormallyClosedNodeLogRoot*)handle) != (object)_new_ptr)
             {
-                if ((object)GetNormallyClosedNodeLogRoot((alj*)handle) != null)
+                if ((object)GetNormallyClosedNodeLogRoot((NormallyClosedNodeLogRoot*)handle) != null)
                 {
-                    global::System.IDisposable disposable = (object)GetNormallyClosedNodeLogRoot((alj*)handle) as global::System.IDisposable;
+                    global::System.IDisposable disposable = (object)GetNormallyClosedNodeLogRoot((NormallyClosedNodeLogRoot*)handle) as global::System.IDisposable;
                     if (disposable != null)
                     {
                         disposable.Dispose();
                     }
                 }
 
-                SetNormallyClosedNodeLogRoot((alj*)handle, _new_ptr);
+                SetNormallyClosedNodeLogRoot((NormallyClosedNodeLogRoot*)handle, _new_ptr);
             }
         }
 
-        internal static unsafe void ResetRateManagementOperationsLogHandle(global::msclr.aks* handle, global::CYLATRO.ResultsViewer.ResultsRateManagementOperationsLog _new_ptr)
+        internal static unsafe void ResetRateManagementOperationsLogHandle(global::msclr.AutoResultsRateManagementOperationsLog* handle, global::CYLATRO.ResultsViewer.ResultsRateManagementOperationsLog _new_ptr)
         {
             // Identity check first, so the held object is never disposed and then kept.
-            if ((object)GetRateManagementOperationsLogRoot((alk*)handle) != (object)_new_ptr)
+            if ((object)GetRateManagementOperationsLogRoot((RateManagementOperationsLogRoot*)handle) != (object)_new_ptr)
             {
-                if ((object)GetRateManagementOperationsLogRoot((alk*)handle) != null)
+                if ((object)GetRateManagementOperationsLogRoot((RateManagementOperationsLogRoot*)handle) != null)
                 {
-                    global::System.IDisposable disposable = (object)GetRateManagementOperationsLogRoot((alk*)handle) as global::System.IDisposable;
+                    global::System.IDisposable disposable = (object)GetRateManagementOperationsLogRoot((RateManagementOperationsLogRoot*)handle) as global::System.IDisposable;
                     if (disposable != null)
                     {
                         disposable.Dispose();
                     }
                 }
 
-                SetRateManagementOperationsLogRoot((alk*)handle, _new_ptr);
+                SetRateManagementOperationsLogRoot((RateManagementOperationsLogRoot*)handle, _new_ptr);
             }
         }
 
-        internal static unsafe void ResetBlendingManagementOperationsLogHandle(global::msclr.akt* handle, global::CYLATRO.ResultsViewer.ResultsBlendingManagementOperationsLog _new_ptr)
+        internal static unsafe void ResetBlendingManagementOperationsLogHandle(global::msclr.AutoResultsBlendingManagementOperationsLog* handle, global::CYLATRO.ResultsViewer.ResultsBlendingManagementOperationsLog _new_ptr)
         {
             // Identity check first, so the held object is never disposed and then kept.
-            if ((object)GetBlendingManagementOperationsLogRoot((all*)handle) != (object)_new_ptr)
+            if ((object)GetBlendingManagementOperationsLogRoot((BlendingManagementOperationsLogRoot*)handle) != (object)_new_ptr)
             {
-                if ((object)GetBlendingManagementOperationsLogRoot((all*)handle) != null)
+                if ((object)GetBlendingManagementOperationsLogRoot((BlendingManagementOperationsLogRoot*)handle) != null)
                 {
-                    global::System.IDisposable disposable = (object)GetBlendingManagementOperationsLogRoot((all*)handle) as global::System.IDisposable;
+                    global::System.IDisposable disposable = (object)GetBlendingManagementOperationsLogRoot((BlendingManagementOperationsLogRoot*)handle) as global::System.IDisposable;
                     if (disposable != null)
                     {
                         disposable.Dispose();
                     }
                 }
 
-                SetBlendingManagementOperationsLogRoot((all*)handle, _new_ptr);
+                SetBlendingManagementOperationsLogRoot((BlendingManagementOperationsLogRoot*)handle, _new_ptr);
             }
         }
 
-        internal static unsafe void ResetFlaringLogHandle(global::msclr.aku* handle, global::CYLATRO.ResultsViewer.ResultsFlaringLog _new_ptr)
+        internal static unsafe void ResetFlaringLogHandle(global::msclr.AutoResultsFlaringLog* handle, global::CYLATRO.ResultsViewer.ResultsFlaringLog _new_ptr)
         {
             // Identity check first, so the held object is never disposed and then kept.
-            if ((object)GetFlaringLogRoot((alm*)handle) != (object)_new_ptr)
+            if ((object)GetFlaringLogRoot((FlaringLogRoot*)handle) != (object)_new_ptr)
             {
-                if ((object)GetFlaringLogRoot((alm*)handle) != null)
+                if ((object)GetFlaringLogRoot((FlaringLogRoot*)handle) != null)
                 {
-                    global::System.IDisposable disposable = (object)GetFlaringLogRoot((alm*)handle) as global::System.IDisposable;
+                    global::System.IDisposable disposable = (object)GetFlaringLogRoot((FlaringLogRoot*)handle) as global::System.IDisposable;
                     if (disposable != null)
                     {
                         disposable.Dispose();
                     }
                 }
 
-                SetFlaringLogRoot((alm*)handle, _new_ptr);
+                SetFlaringLogRoot((FlaringLogRoot*)handle, _new_ptr);
             }
         }
 
-        internal static unsafe void ResetBlendConcentrationsHandle(global::msclr.akv* handle, global::CYLATRO.ResultsViewer.ResultsBlendConcentrations _new_ptr)
+        internal static unsafe void ResetBlendConcentrationsHandle(global::msclr.AutoResultsBlendConcentrations* handle, global::CYLATRO.ResultsViewer.ResultsBlendConcentrations _new_ptr)
         {
             // Identity check first, so the held object is never disposed and then kept.
-            if ((object)GetBlendConcentrationsRoot((aln*)handle) != (object)_new_ptr)
+            if ((object)GetBlendConcentrationsRoot((BlendConcentrationsRoot*)handle) != (object)_new_ptr)
             {
-                if ((object)GetBlendConcentrationsRoot((aln*)handle) != null)
+                if ((object)GetBlendConcentrationsRoot((BlendConcentrationsRoot*)handle) != null)
                 {
-                    global::System.IDisposable disposable = (object)GetBlendConcentrationsRoot((aln*)handle) as global::System.IDisposable;
+                    global::System.IDisposable disposable = (object)GetBlendConcentrationsRoot((BlendConcentrationsRoot*)handle) as global::System.IDisposable;
                     if (disposable != null)
                     {
                         disposable.Dispose();
                     }
                 }
 
-                SetBlendConcentrationsRoot((aln*)handle, _new_ptr);
+                SetBlendConcentrationsRoot((BlendConcentrationsRoot*)handle, _new_ptr);
             }
         }
 
-        internal static unsafe void ResetBufferLevelManagementOperationsLogHandle(global::msclr.akw* handle, global::CYLATRO.ResultsViewer.ResultsBufferLevelManagementOperationsLog _new_ptr)
+        internal static unsafe void ResetBufferLevelManagementOperationsLogHandle(global::msclr.AutoResultsBufferLevelManagementOperationsLog* handle, global::CYLATRO.ResultsViewer.ResultsBufferLevelManagementOperationsLog _new_ptr)
         {
             // Identity check first, so the held object is never disposed and then kept.
-            if ((object)GetBufferLevelManagementOperationsLogRoot((alo*)handle) != (object)_new_ptr)
+            if ((object)GetBufferLevelManagementOperationsLogRoot((BufferLevelManagementOperationsLogRoot*)handle) != (object)_new_ptr)
             {
-                if ((object)GetBufferLevelManagementOperationsLogRoot((alo*)handle) != null)
+                if ((object)GetBufferLevelManagementOperationsLogRoot((BufferLevelManagementOperationsLogRoot*)handle) != null)
                 {
-                    global::System.IDisposable disposable = (object)GetBufferLevelManagementOperationsLogRoot((alo*)handle) as global::System.IDisposable;
+                    global::System.IDisposable disposable = (object)GetBufferLevelManagementOperationsLogRoot((BufferLevelManagementOperationsLogRoot*)handle) as global::System.IDisposable;
                     if (disposable != null)
                     {
                         disposable.Dispose();
                     }
                 }
 
-                SetBufferLevelManagementOperationsLogRoot((alo*)handle, _new_ptr);
+                SetBufferLevelManagementOperationsLogRoot((BufferLevelManagementOperationsLogRoot*)handle, _new_ptr);
             }
         }
 
-        internal static unsafe void ResetBulkTransportLogisticsStatusLogHandle(global::msclr.akx* handle, global::CYLATRO.ResultsViewer.ResultsBulkTransportLogisticsStatusLog _new_ptr)
+        internal static unsafe void ResetBulkTransportLogisticsStatusLogHandle(global::msclr.AutoResultsBulkTransportLogisticsStatusLog* handle, global::CYLATRO.ResultsViewer.ResultsBulkTransportLogisticsStatusLog _new_ptr)
         {
             // Identity check first, so the held object is never disposed and then kept.
-            if ((object)GetBulkTransportLogisticsStatusLogRoot((alp*)handle) != (object)_new_ptr)
+            if ((object)GetBulkTransportLogisticsStatusLogRoot((BulkTransportLogisticsStatusLogRoot*)handle) != (object)_new_ptr)
             {
-                if ((object)GetBulkTransportLogisticsStatusLogRoot((alp*)handle) != null)
+                if ((object)GetBulkTransportLogisticsStatusLogRoot((BulkTransportLogisticsStatusLogRoot*)handle) != null)
                 {
-                    global::System.IDisposable disposable = (object)GetBulkTransportLogisticsStatusLogRoot((alp*)handle) as global::System.IDisposable;
+                    global::System.IDisposable disposable = (object)GetBulkTransportLogisticsStatusLogRoot((BulkTransportLogisticsStatusLogRoot*)handle) as global::System.IDisposable;
                     if (disposable != null)
                     {
                         disposable.Dispose();
                     }
                 }
 
-                SetBulkTransportLogisticsStatusLogRoot((alp*)handle, _new_ptr);
+                SetBulkTransportLogisticsStatusLogRoot((BulkTransportLogisticsStatusLogRoot*)handle, _new_ptr);
             }
         }
 
-        internal static unsafe void ResetDocFlowDataHandle(global::msclr.aky* handle, global::CYLATRO.ResultsViewer.DocFlowData _new_ptr)
+        internal static unsafe void ResetDocFlowDataHandle(global::msclr.AutoDocFlowData* handle, global::CYLATRO.ResultsViewer.DocFlowData _new_ptr)
         {
             // Identity check first, so the held object is never disposed and then kept.
-            if ((object)GetDocFlowDataRoot((alq*)handle) != (object)_new_ptr)
+            if ((object)GetDocFlowDataRoot((DocFlowDataRoot*)handle) != (object)_new_ptr)
             {
-                if ((object)GetDocFlowDataRoot((alq*)handle) != null)
+                if ((object)GetDocFlowDataRoot((DocFlowDataRoot*)handle) != null)
                 {
-                    global::System.IDisposable disposable = (object)GetDocFlowDataRoot((alq*)handle) as global::System.IDisposable;
+                    global::System.IDisposable disposable = (object)GetDocFlowDataRoot((DocFlowDataRoot*)handle) as global::System.IDisposable;
                     if (disposable != null)
                     {
                         disposable.Dispose();
                     }
                 }
 
-                SetDocFlowDataRoot((alq*)handle, _new_ptr);
+                SetDocFlowDataRoot((DocFlowDataRoot*)handle, _new_ptr);
             }
         }
 
         [global::System.Diagnostics.DebuggerStepThrough()]
         [global::System.Security.SecurityCritical()]
-        internal static unsafe alq* SetDocFlowDataRoot(alq* root, global::CYLATRO.ResultsViewer.DocFlowData t)
+        internal static unsafe DocFlowDataRoot* SetDocFlowDataRoot(DocFlowDataRoot* root, global::CYLATRO.ResultsViewer.DocFlowData t)
         {
             // Same contract as the other Set methods: the slot must hold a live handle, and only
             // its target changes.
