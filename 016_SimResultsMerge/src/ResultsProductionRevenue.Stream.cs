@@ -12,7 +12,7 @@ namespace SimResultsMerge {
     public class ResultsProductionRevenue : BaseStream {
         protected SimStreams.Nums m_nStreamNum = SimStreams.Nums.eStreamFlowAnalysis;
         protected List<string> m_strListHeaderLines;
-        protected Dictionary<int, ResultsProductionRevenueSubnet> m_dictFlowAnalysis;
+        protected Dictionary<int, ResultsProductionRevenueSubnet> m_dictProductionRevenue;
         protected string m_strSubnetName1;
         protected int m_nUniqueBranchId1;
         protected string m_strSubnetName2;
@@ -24,7 +24,7 @@ namespace SimResultsMerge {
 
         public ResultsProductionRevenue() {
             try {
-                m_dictFlowAnalysis = new Dictionary<int, ResultsProductionRevenueSubnet>();
+                m_dictProductionRevenue = new Dictionary<int, ResultsProductionRevenueSubnet>();
                 m_strListHeaderLines = new List<string>();
                 m_strSubnetName1 = "";
                 m_strSubnetName2 = "";
@@ -53,14 +53,14 @@ namespace SimResultsMerge {
             bool bSuccess = true;
             // Items are only created in Extraction mode. In Merge mode the existing dictionary
             // entries are updated in place instead.
-            ResultsProductionRevenueItem SingleObject1 = null;
-            ResultsProductionRevenueItem SingleObject2 = null;
+            ResultsProductionRevenueItem RevenueItem1 = null;
+            ResultsProductionRevenueItem RevenueItem2 = null;
             List<string> ListSplittedColumns = null;
             List<string> ListSplittedLines = null;
             List<string> ListSplittedIds = null;
             string strValue = "";
 
-            int nSubnetID = 0;
+            int nInterval = 0;
             double dSubnetMean1Pre = 0.0d;
             double dSubnetMean1Post = 0.0d;
             double dSubnetMean2Pre = 0.0d;
@@ -96,7 +96,7 @@ namespace SimResultsMerge {
                         // A merged file may not introduce a stream the first file lacked. Throwing
                         // here makes ProcessLine return false rather than adding a partial entry.
                         if (mode == Mode.Merge) {
-                            if (!m_dictFlowAnalysis.ContainsKey(m_nUniqueBranchId1)) {
+                            if (!m_dictProductionRevenue.ContainsKey(m_nUniqueBranchId1)) {
                                 throw new Exception(String.Format("Error in FlowAnalysis::ProcessLine - The primary key '{0}' isn't in the main dictionary.",
                                     m_nUniqueBranchId1));
                             }
@@ -107,7 +107,7 @@ namespace SimResultsMerge {
                             ListSplittedColumns = Utils.ExtractDelimitedStrings(ListSplittedLines[2], '|', true, true);
                             m_nUniqueBranchId2 = Utils.FastParseInt(ListSplittedColumns[0]);
                             if (mode == Mode.Merge) {
-                                if (!m_dictFlowAnalysis.ContainsKey(m_nUniqueBranchId2)) {
+                                if (!m_dictProductionRevenue.ContainsKey(m_nUniqueBranchId2)) {
                                     throw new Exception(String.Format("Error in FlowAnalysis::ProcessLine - The primary key '{0}' isn't in the main dictionary.",
                                         m_nUniqueBranchId2));
                                 }
@@ -140,10 +140,10 @@ namespace SimResultsMerge {
                         }
                     } else { // measurements
                         ListSplittedColumns = Utils.ExtractDelimitedStrings(strLine, '|', true, true);
-                        nSubnetID = Utils.FastParseInt(ListSplittedColumns[1]);
+                        nInterval = Utils.FastParseInt(ListSplittedColumns[1]);
 
                         if (mode == Mode.Extraction) {
-                            SingleObject1 = new ResultsProductionRevenueItem();
+                            RevenueItem1 = new ResultsProductionRevenueItem();
                         }
 
                         // first attribute
@@ -155,29 +155,29 @@ namespace SimResultsMerge {
                                 // the case order would make it use zeroed values.
                                 case 2:
                                     if (mode == Mode.Extraction) {
-                                        SingleObject1.dMeanValue = Utils.FastParseDouble(strValue);
+                                        RevenueItem1.dMeanValue = Utils.FastParseDouble(strValue);
                                     } else {
-                                        dSubnetMean1Pre = m_dictFlowAnalysis[m_nUniqueBranchId1].m_sdRevenueAnalysis[nSubnetID].dMeanValue;
+                                        dSubnetMean1Pre = m_dictProductionRevenue[m_nUniqueBranchId1].m_sdRevenueAnalysis[nInterval].dMeanValue;
                                         dSubnetMean1Post = Utils.FastParseDouble(strValue);
-                                        m_dictFlowAnalysis[m_nUniqueBranchId1].m_sdRevenueAnalysis[nSubnetID].dMeanValue = MergeMethods.MeanCalculation(m_dictFlowAnalysis[m_nUniqueBranchId1].m_sdRevenueAnalysis[nSubnetID].dMeanValue,
+                                        m_dictProductionRevenue[m_nUniqueBranchId1].m_sdRevenueAnalysis[nInterval].dMeanValue = MergeMethods.MeanCalculation(m_dictProductionRevenue[m_nUniqueBranchId1].m_sdRevenueAnalysis[nInterval].dMeanValue,
                                             Utils.FastParseDouble(strValue), nCurrentMergedSimulations, nThisNumberOfSimulationRuns);
                                     }
                                     break;
                                 case 3:
                                     if (mode == Mode.Extraction) {
-                                        SingleObject1.dStandardDeviation = Utils.FastParseDouble(strValue);
+                                        RevenueItem1.dStandardDeviation = Utils.FastParseDouble(strValue);
                                     } else {
                                         // This runs after the mean case, so the pooled mean passed
                                         // in is already the updated one.
-                                        m_dictFlowAnalysis[m_nUniqueBranchId1].m_sdRevenueAnalysis[nSubnetID].dStandardDeviation = MergeMethods.StandardDevPercentageCalculation(dSubnetMean1Pre, dSubnetMean1Post, m_dictFlowAnalysis[m_nUniqueBranchId1].m_sdRevenueAnalysis[nSubnetID].dMeanValue,
-                                            m_dictFlowAnalysis[m_nUniqueBranchId1].m_sdRevenueAnalysis[nSubnetID].dStandardDeviation, Utils.FastParseDouble(strValue), nCurrentMergedSimulations, nThisNumberOfSimulationRuns);
+                                        m_dictProductionRevenue[m_nUniqueBranchId1].m_sdRevenueAnalysis[nInterval].dStandardDeviation = MergeMethods.StandardDevPercentageCalculation(dSubnetMean1Pre, dSubnetMean1Post, m_dictProductionRevenue[m_nUniqueBranchId1].m_sdRevenueAnalysis[nInterval].dMeanValue,
+                                            m_dictProductionRevenue[m_nUniqueBranchId1].m_sdRevenueAnalysis[nInterval].dStandardDeviation, Utils.FastParseDouble(strValue), nCurrentMergedSimulations, nThisNumberOfSimulationRuns);
                                     }
                                     break;
                                 case 4:
                                     if (mode == Mode.Extraction) {
-                                        SingleObject1.dLoss = Utils.FastParseDouble(strValue);
+                                        RevenueItem1.dLoss = Utils.FastParseDouble(strValue);
                                     } else {
-                                        m_dictFlowAnalysis[m_nUniqueBranchId1].m_sdRevenueAnalysis[nSubnetID].dLoss = MergeMethods.MeanCalculation(m_dictFlowAnalysis[m_nUniqueBranchId1].m_sdRevenueAnalysis[nSubnetID].dLoss,
+                                        m_dictProductionRevenue[m_nUniqueBranchId1].m_sdRevenueAnalysis[nInterval].dLoss = MergeMethods.MeanCalculation(m_dictProductionRevenue[m_nUniqueBranchId1].m_sdRevenueAnalysis[nInterval].dLoss,
                                             Utils.FastParseDouble(strValue), nCurrentMergedSimulations, nThisNumberOfSimulationRuns);
                                     }
                                     break;
@@ -188,23 +188,23 @@ namespace SimResultsMerge {
                         // Creates the stream entry the first time one of its rows is seen, stamped
                         // with the names read from the preceding header lines.
                         if (mode == Mode.Extraction) {
-                            if (!m_dictFlowAnalysis.ContainsKey(m_nUniqueBranchId1)) {
-                                m_dictFlowAnalysis.Add(m_nUniqueBranchId1, new ResultsProductionRevenueSubnet());
-                                m_dictFlowAnalysis[m_nUniqueBranchId1].strSubnetName = m_strSubnetName1;
-                                m_dictFlowAnalysis[m_nUniqueBranchId1].strProduct = m_strProduct1;
-                                m_dictFlowAnalysis[m_nUniqueBranchId1].strProductUnits = m_strProductUnits1;
+                            if (!m_dictProductionRevenue.ContainsKey(m_nUniqueBranchId1)) {
+                                m_dictProductionRevenue.Add(m_nUniqueBranchId1, new ResultsProductionRevenueSubnet());
+                                m_dictProductionRevenue[m_nUniqueBranchId1].strSubnetName = m_strSubnetName1;
+                                m_dictProductionRevenue[m_nUniqueBranchId1].strProduct = m_strProduct1;
+                                m_dictProductionRevenue[m_nUniqueBranchId1].strProductUnits = m_strProductUnits1;
                             }
 
                             // Add throws on a repeated interval id for the same stream. That
                             // aborts the line and returns false instead of overwriting.
-                            m_dictFlowAnalysis[m_nUniqueBranchId1].m_sdRevenueAnalysis.Add(nSubnetID, new ResultsProductionRevenueItem());
-                            m_dictFlowAnalysis[m_nUniqueBranchId1].m_sdRevenueAnalysis[nSubnetID] = SingleObject1;
+                            m_dictProductionRevenue[m_nUniqueBranchId1].m_sdRevenueAnalysis.Add(nInterval, new ResultsProductionRevenueItem());
+                            m_dictProductionRevenue[m_nUniqueBranchId1].m_sdRevenueAnalysis[nInterval] = RevenueItem1;
                         }
 
                         // second attribute
                         if (ListSplittedColumns.Count > 5) {
                             if (mode == Mode.Extraction) {
-                                SingleObject2 = new ResultsProductionRevenueItem();
+                                RevenueItem2 = new ResultsProductionRevenueItem();
                             }
 
                             // The loop runs to the last column present, so a short row updates
@@ -214,27 +214,27 @@ namespace SimResultsMerge {
                                 switch (i) {
                                     case 5:
                                         if (mode == Mode.Extraction) {
-                                            SingleObject2.dMeanValue = Utils.FastParseDouble(strValue);
+                                            RevenueItem2.dMeanValue = Utils.FastParseDouble(strValue);
                                         } else {
-                                            dSubnetMean2Pre = m_dictFlowAnalysis[m_nUniqueBranchId2].m_sdRevenueAnalysis[nSubnetID].dMeanValue;
+                                            dSubnetMean2Pre = m_dictProductionRevenue[m_nUniqueBranchId2].m_sdRevenueAnalysis[nInterval].dMeanValue;
                                             dSubnetMean2Post = Utils.FastParseDouble(strValue);
-                                            m_dictFlowAnalysis[m_nUniqueBranchId2].m_sdRevenueAnalysis[nSubnetID].dMeanValue = MergeMethods.MeanCalculation(m_dictFlowAnalysis[m_nUniqueBranchId2].m_sdRevenueAnalysis[nSubnetID].dMeanValue,
+                                            m_dictProductionRevenue[m_nUniqueBranchId2].m_sdRevenueAnalysis[nInterval].dMeanValue = MergeMethods.MeanCalculation(m_dictProductionRevenue[m_nUniqueBranchId2].m_sdRevenueAnalysis[nInterval].dMeanValue,
                                                 Utils.FastParseDouble(strValue), nCurrentMergedSimulations, nThisNumberOfSimulationRuns);
                                         }
                                         break;
                                     case 6:
                                         if (mode == Mode.Extraction) {
-                                            SingleObject2.dStandardDeviation = Utils.FastParseDouble(strValue);
+                                            RevenueItem2.dStandardDeviation = Utils.FastParseDouble(strValue);
                                         } else {
-                                            m_dictFlowAnalysis[m_nUniqueBranchId2].m_sdRevenueAnalysis[nSubnetID].dStandardDeviation = MergeMethods.StandardDevPercentageCalculation(dSubnetMean2Pre, dSubnetMean2Post, m_dictFlowAnalysis[m_nUniqueBranchId2].m_sdRevenueAnalysis[nSubnetID].dMeanValue,
-                                                m_dictFlowAnalysis[m_nUniqueBranchId2].m_sdRevenueAnalysis[nSubnetID].dStandardDeviation, Utils.FastParseDouble(strValue), nCurrentMergedSimulations, nThisNumberOfSimulationRuns);
+                                            m_dictProductionRevenue[m_nUniqueBranchId2].m_sdRevenueAnalysis[nInterval].dStandardDeviation = MergeMethods.StandardDevPercentageCalculation(dSubnetMean2Pre, dSubnetMean2Post, m_dictProductionRevenue[m_nUniqueBranchId2].m_sdRevenueAnalysis[nInterval].dMeanValue,
+                                                m_dictProductionRevenue[m_nUniqueBranchId2].m_sdRevenueAnalysis[nInterval].dStandardDeviation, Utils.FastParseDouble(strValue), nCurrentMergedSimulations, nThisNumberOfSimulationRuns);
                                         }
                                         break;
                                     case 7:
                                         if (mode == Mode.Extraction) {
-                                            SingleObject2.dLoss = Utils.FastParseDouble(strValue);
+                                            RevenueItem2.dLoss = Utils.FastParseDouble(strValue);
                                         } else {
-                                            m_dictFlowAnalysis[m_nUniqueBranchId2].m_sdRevenueAnalysis[nSubnetID].dLoss = MergeMethods.MeanCalculation(m_dictFlowAnalysis[m_nUniqueBranchId2].m_sdRevenueAnalysis[nSubnetID].dLoss,
+                                            m_dictProductionRevenue[m_nUniqueBranchId2].m_sdRevenueAnalysis[nInterval].dLoss = MergeMethods.MeanCalculation(m_dictProductionRevenue[m_nUniqueBranchId2].m_sdRevenueAnalysis[nInterval].dLoss,
                                                 Utils.FastParseDouble(strValue), nCurrentMergedSimulations, nThisNumberOfSimulationRuns);
                                         }
                                         break;
@@ -243,15 +243,15 @@ namespace SimResultsMerge {
                             } // endfor
 
                             if (mode == Mode.Extraction) {
-                                if (!m_dictFlowAnalysis.ContainsKey(m_nUniqueBranchId2)) {
-                                    m_dictFlowAnalysis.Add(m_nUniqueBranchId2, new ResultsProductionRevenueSubnet());
-                                    m_dictFlowAnalysis[m_nUniqueBranchId2].strSubnetName = m_strSubnetName2;
-                                    m_dictFlowAnalysis[m_nUniqueBranchId2].strProduct = m_strProduct2;
-                                    m_dictFlowAnalysis[m_nUniqueBranchId2].strProductUnits = m_strProductUnits2;
+                                if (!m_dictProductionRevenue.ContainsKey(m_nUniqueBranchId2)) {
+                                    m_dictProductionRevenue.Add(m_nUniqueBranchId2, new ResultsProductionRevenueSubnet());
+                                    m_dictProductionRevenue[m_nUniqueBranchId2].strSubnetName = m_strSubnetName2;
+                                    m_dictProductionRevenue[m_nUniqueBranchId2].strProduct = m_strProduct2;
+                                    m_dictProductionRevenue[m_nUniqueBranchId2].strProductUnits = m_strProductUnits2;
                                 }
 
-                                m_dictFlowAnalysis[m_nUniqueBranchId2].m_sdRevenueAnalysis.Add(nSubnetID, new ResultsProductionRevenueItem());
-                                m_dictFlowAnalysis[m_nUniqueBranchId2].m_sdRevenueAnalysis[nSubnetID] = SingleObject2;
+                                m_dictProductionRevenue[m_nUniqueBranchId2].m_sdRevenueAnalysis.Add(nInterval, new ResultsProductionRevenueItem());
+                                m_dictProductionRevenue[m_nUniqueBranchId2].m_sdRevenueAnalysis[nInterval] = RevenueItem2;
                             }
                         } // endif
                     } // endif
@@ -278,7 +278,7 @@ namespace SimResultsMerge {
             string strStandardDeviation2 = "";
             string strLoss2 = "";
             string strLine = "";
-            bool bUniqueBranchId = false;
+            bool bPairStarted = false;
 
             // The right edge where the padded stream-ref line is closed. 67 is used for a
             // single-stream header and 123 for a paired one.
@@ -290,7 +290,7 @@ namespace SimResultsMerge {
             string strProductUnits = String.Empty;
 
             int nCounter = 0;
-            int nFlowAnalysisDictCount = 0;
+            int nStreamCount = 0;
             Dictionary<int, Dictionary<string, double>> dictMeanStdDevLoss1
                 = new Dictionary<int, Dictionary<string, double>>();
             string BarTwo = "  56:|============================================================================|";
@@ -318,116 +318,116 @@ namespace SimResultsMerge {
                 }
 
                 swOutfile.WriteLine(BarTwo);
-                nFlowAnalysisDictCount = m_dictFlowAnalysis.Count;
-                if (nFlowAnalysisDictCount > 0) {
+                nStreamCount = m_dictProductionRevenue.Count;
+                if (nStreamCount > 0) {
                     swOutfile.WriteLine(BarLine2x);
                 }
 
-                foreach (int nUniqueBranchId in m_dictFlowAnalysis.Keys) {
+                foreach (int nUniqueBranchId in m_dictProductionRevenue.Keys) {
                     nCounter++;
                     // Even counts are always paired. With an odd count, only the last key drops to
                     // the single-column branch, so 3 streams produce one pair plus one single
                     // block.
-                    if ((nCounter != nFlowAnalysisDictCount) || ((nFlowAnalysisDictCount % 2) == 0)) {
+                    if ((nCounter != nStreamCount) || ((nStreamCount % 2) == 0)) {
                         // The first stream of a pair is only buffered here: its header text is
                         // started and its values are copied. Nothing is written until its partner
                         // arrives.
-                        if (!bUniqueBranchId) {
-                            strSubnetNames = "  56:|    | SubNet     : " + m_dictFlowAnalysis[nUniqueBranchId].strSubnetName;
-                            strSubnetProducts = "  56:|    | Product    : " + m_dictFlowAnalysis[nUniqueBranchId].strProduct;
+                        if (!bPairStarted) {
+                            strSubnetNames = "  56:|    | SubNet     : " + m_dictProductionRevenue[nUniqueBranchId].strSubnetName;
+                            strSubnetProducts = "  56:|    | Product    : " + m_dictProductionRevenue[nUniqueBranchId].strProduct;
                             strUniqueBranchIds = "  56:|    | Stream ref : " + nUniqueBranchId.ToString();
                             strUniqueBranchIds = Utils.PadTheLine(strUniqueBranchIds, nMaxEndColForHeader, '|');
-                            strProductUnits = "  56:|    | Prod Units : " + m_dictFlowAnalysis[nUniqueBranchId].strProductUnits;
+                            strProductUnits = "  56:|    | Prod Units : " + m_dictProductionRevenue[nUniqueBranchId].strProductUnits;
 
                             // first subnet parameters, necessary for the second attribute division
-                            foreach (int nSubnetID in m_dictFlowAnalysis[nUniqueBranchId].m_sdRevenueAnalysis.Keys) {
-                                if (!dictMeanStdDevLoss1.ContainsKey(nSubnetID)) {
-                                    dictMeanStdDevLoss1[nSubnetID] = new Dictionary<string, double>();
+                            foreach (int nInterval in m_dictProductionRevenue[nUniqueBranchId].m_sdRevenueAnalysis.Keys) {
+                                if (!dictMeanStdDevLoss1.ContainsKey(nInterval)) {
+                                    dictMeanStdDevLoss1[nInterval] = new Dictionary<string, double>();
                                 }
                                 // Add throws if an interval key is left over from an earlier pair.
                                 // The Clear after each paired block prevents that.
-                                dictMeanStdDevLoss1[nSubnetID].Add("dMeanValue", m_dictFlowAnalysis[nUniqueBranchId].m_sdRevenueAnalysis[nSubnetID].dMeanValue);
-                                dictMeanStdDevLoss1[nSubnetID].Add("dStandardDeviation", m_dictFlowAnalysis[nUniqueBranchId].m_sdRevenueAnalysis[nSubnetID].dStandardDeviation);
-                                dictMeanStdDevLoss1[nSubnetID].Add("dLoss", m_dictFlowAnalysis[nUniqueBranchId].m_sdRevenueAnalysis[nSubnetID].dLoss);
+                                dictMeanStdDevLoss1[nInterval].Add("dMeanValue", m_dictProductionRevenue[nUniqueBranchId].m_sdRevenueAnalysis[nInterval].dMeanValue);
+                                dictMeanStdDevLoss1[nInterval].Add("dStandardDeviation", m_dictProductionRevenue[nUniqueBranchId].m_sdRevenueAnalysis[nInterval].dStandardDeviation);
+                                dictMeanStdDevLoss1[nInterval].Add("dLoss", m_dictProductionRevenue[nUniqueBranchId].m_sdRevenueAnalysis[nInterval].dLoss);
                             }
 
-                            bUniqueBranchId = true;
+                            bPairStarted = true;
                         } else {
-                            strSubnetNames += " SubNet     : " + m_dictFlowAnalysis[nUniqueBranchId].strSubnetName;
+                            strSubnetNames += " SubNet     : " + m_dictProductionRevenue[nUniqueBranchId].strSubnetName;
                             swOutfile.WriteLine(strSubnetNames);
 
-                            strSubnetProducts += " Product    : " + m_dictFlowAnalysis[nUniqueBranchId].strProduct;
+                            strSubnetProducts += " Product    : " + m_dictProductionRevenue[nUniqueBranchId].strProduct;
                             swOutfile.WriteLine(strSubnetProducts);
 
                             strUniqueBranchIds += " Stream ref : " + nUniqueBranchId.ToString();
                             strUniqueBranchIds = Utils.PadTheLine(strUniqueBranchIds, nMaxEndColForHeader2x, '|');
                             swOutfile.WriteLine(strUniqueBranchIds);
 
-                            strProductUnits += " Prod Units : " + m_dictFlowAnalysis[nUniqueBranchId].strProductUnits;
+                            strProductUnits += " Prod Units : " + m_dictProductionRevenue[nUniqueBranchId].strProductUnits;
                             swOutfile.WriteLine(strProductUnits);
 
                             swOutfile.WriteLine(BarThree);
                             swOutfile.WriteLine(BarFour);
 
-                            foreach (int nSubnetID in m_dictFlowAnalysis[nUniqueBranchId].m_sdRevenueAnalysis.Keys) {
+                            foreach (int nInterval in m_dictProductionRevenue[nUniqueBranchId].m_sdRevenueAnalysis.Keys) {
 
                                 // Looks up the left stream's values by the right stream's interval
                                 // ids. Both streams must share the same interval set, or the
                                 // lookup throws.
-                                strMean1 = Utils.FormatWithScientificNotation(Utils.SafeString(dictMeanStdDevLoss1[nSubnetID]["dMeanValue"], 6, "E5"));
-                                strStandardDeviation1 = Utils.SafeString(dictMeanStdDevLoss1[nSubnetID]["dStandardDeviation"], 6, "F2");
+                                strMean1 = Utils.FormatWithScientificNotation(Utils.SafeString(dictMeanStdDevLoss1[nInterval]["dMeanValue"], 6, "E5"));
+                                strStandardDeviation1 = Utils.SafeString(dictMeanStdDevLoss1[nInterval]["dStandardDeviation"], 6, "F2");
                                 // A NaN spread is printed as 0.00 so the column stays numeric.
                                 if (strStandardDeviation1 == "NaN") {
                                     strStandardDeviation1 = "0.00";
                                 }
-                                strLoss1 = Utils.FormatWithScientificNotation(Utils.SafeString(dictMeanStdDevLoss1[nSubnetID]["dLoss"], 6, "E5"));
+                                strLoss1 = Utils.FormatWithScientificNotation(Utils.SafeString(dictMeanStdDevLoss1[nInterval]["dLoss"], 6, "E5"));
 
-                                strMean2 = Utils.FormatWithScientificNotation(Utils.SafeString(m_dictFlowAnalysis[nUniqueBranchId].m_sdRevenueAnalysis[nSubnetID].dMeanValue, 6, "E5"));
-                                strStandardDeviation2 = Utils.SafeString(m_dictFlowAnalysis[nUniqueBranchId].m_sdRevenueAnalysis[nSubnetID].dStandardDeviation, 6, "F2");
+                                strMean2 = Utils.FormatWithScientificNotation(Utils.SafeString(m_dictProductionRevenue[nUniqueBranchId].m_sdRevenueAnalysis[nInterval].dMeanValue, 6, "E5"));
+                                strStandardDeviation2 = Utils.SafeString(m_dictProductionRevenue[nUniqueBranchId].m_sdRevenueAnalysis[nInterval].dStandardDeviation, 6, "F2");
                                 if (strStandardDeviation2 == "NaN") {
                                     strStandardDeviation2 = "0.00";
                                 }
-                                strLoss2 = Utils.FormatWithScientificNotation(Utils.SafeString(m_dictFlowAnalysis[nUniqueBranchId].m_sdRevenueAnalysis[nSubnetID].dLoss, 6, "E5"));
+                                strLoss2 = Utils.FormatWithScientificNotation(Utils.SafeString(m_dictProductionRevenue[nUniqueBranchId].m_sdRevenueAnalysis[nInterval].dLoss, 6, "E5"));
 
                                 swOutfile.WriteLine(
                                     "  56:|{0,4}|{1,18}     |{2,7}  |{3,18}     |{4,18}     |{5,7}  |{6,18}     |",
-                                    nSubnetID, strMean1, strStandardDeviation1, strLoss1, strMean2, strStandardDeviation2, strLoss2);
+                                    nInterval, strMean1, strStandardDeviation1, strLoss1, strMean2, strStandardDeviation2, strLoss2);
                             }
 
                             dictMeanStdDevLoss1.Clear();
                             swOutfile.WriteLine(BarLine2x);
-                            bUniqueBranchId = false;
+                            bPairStarted = false;
                         }
                     } else {
                         // last stream of an odd count, written in a single column
-                        strSubnetNames = "  56:|    | SubNet     : " + m_dictFlowAnalysis[nUniqueBranchId].strSubnetName;
+                        strSubnetNames = "  56:|    | SubNet     : " + m_dictProductionRevenue[nUniqueBranchId].strSubnetName;
                         swOutfile.WriteLine(strSubnetNames);
 
-                        strSubnetProducts = "  56:|    | Product    : " + m_dictFlowAnalysis[nUniqueBranchId].strProduct;
+                        strSubnetProducts = "  56:|    | Product    : " + m_dictProductionRevenue[nUniqueBranchId].strProduct;
                         swOutfile.WriteLine(strSubnetProducts);
 
                         strUniqueBranchIds = "  56:|    | Stream ref : " + nUniqueBranchId.ToString();
                         strUniqueBranchIds = Utils.PadTheLine(strUniqueBranchIds, nMaxEndColForHeader, '|');
                         swOutfile.WriteLine(strUniqueBranchIds);
 
-                        strProductUnits = "  56:|    | Prod Units : " + m_dictFlowAnalysis[nUniqueBranchId].strProductUnits;
+                        strProductUnits = "  56:|    | Prod Units : " + m_dictProductionRevenue[nUniqueBranchId].strProductUnits;
                         swOutfile.WriteLine(strProductUnits);
 
                         swOutfile.WriteLine(BarThree1x);
                         swOutfile.WriteLine(BarFour1x);
 
-                        foreach (int nSubnetID in m_dictFlowAnalysis[nUniqueBranchId].m_sdRevenueAnalysis.Keys) {
+                        foreach (int nInterval in m_dictProductionRevenue[nUniqueBranchId].m_sdRevenueAnalysis.Keys) {
                             // The single-column block's field widths are 17 rather than 18.
-                            strMean2 = Utils.FormatWithScientificNotation(Utils.SafeString(m_dictFlowAnalysis[nUniqueBranchId].m_sdRevenueAnalysis[nSubnetID].dMeanValue, 6, "E5"));
-                            strStandardDeviation2 = Utils.SafeString(m_dictFlowAnalysis[nUniqueBranchId].m_sdRevenueAnalysis[nSubnetID].dStandardDeviation, 6, "F2");
+                            strMean2 = Utils.FormatWithScientificNotation(Utils.SafeString(m_dictProductionRevenue[nUniqueBranchId].m_sdRevenueAnalysis[nInterval].dMeanValue, 6, "E5"));
+                            strStandardDeviation2 = Utils.SafeString(m_dictProductionRevenue[nUniqueBranchId].m_sdRevenueAnalysis[nInterval].dStandardDeviation, 6, "F2");
                             if (strStandardDeviation2 == "NaN") {
                                 strStandardDeviation2 = "0.00";
                             }
-                            strLoss2 = Utils.FormatWithScientificNotation(Utils.SafeString(m_dictFlowAnalysis[nUniqueBranchId].m_sdRevenueAnalysis[nSubnetID].dLoss, 6, "E5"));
+                            strLoss2 = Utils.FormatWithScientificNotation(Utils.SafeString(m_dictProductionRevenue[nUniqueBranchId].m_sdRevenueAnalysis[nInterval].dLoss, 6, "E5"));
 
                             swOutfile.WriteLine(
                                 "  56:|{0,4}|{1,17}     |{2,7}  |{3,17}     |",
-                                nSubnetID, strMean2, strStandardDeviation2, strLoss2);
+                                nInterval, strMean2, strStandardDeviation2, strLoss2);
                         }
 
                         swOutfile.WriteLine(BarFive);
