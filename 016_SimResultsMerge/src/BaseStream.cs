@@ -40,7 +40,7 @@ namespace SimResultsMerge
 
         public override bool ProcessLine(string strLine, Mode mode)
         {
-            bool nRetVal = true;
+            bool bRetVal = true;
             // Runs merged before this batch, used as the weight of the running mean. For example
             // 30 merged so far with 10 in this batch gives 20.
             int nNumSims = MainForm.Global_nCurrentMergedSimulations - ResultsSpreadSheet.Global_nThisNumberOfSimulationRuns;//nCurrentMergedSimulations = nNumberOfMergedSimulations - nThisNumberOfSimulationRuns
@@ -124,10 +124,10 @@ namespace SimResultsMerge
                 {
                     System.Diagnostics.Trace.WriteLine(e.Message + e.StackTrace);
                 }
-                nRetVal = false;
+                bRetVal = false;
             }
 
-            return nRetVal;
+            return bRetVal;
         }
 
         /// <summary>
@@ -294,7 +294,7 @@ namespace SimResultsMerge
 
         public override bool ProcessLine(string strLine, Mode mode)
         {
-            bool nRetVal = true;
+            bool bRetVal = true;
             // Runs merged before this batch, used as the weight of the running mean.
             int nNumSims = MainForm.Global_nCurrentMergedSimulations - ResultsSpreadSheet.Global_nThisNumberOfSimulationRuns;//nCurrentMergedSimulations = nNumberOfMergedSimulations - nThisNumberOfSimulationRuns
             int nThisNumberOfSimulacionRuns = ResultsSpreadSheet.Global_nThisNumberOfSimulationRuns;
@@ -319,33 +319,33 @@ namespace SimResultsMerge
                     if(strLine.Contains("| Average         |"))
                     {
                         // Skip(2) drops the empty field before the first pipe and the label cell.
-                        List<Double> dValuesOnLine = Utils.ExtractDelimitedStrings(strLine, '|', false, true).Skip(2).Select(x => Utils.FastParseDouble(x)).ToList<Double>();
+                        List<Double> dListValuesOnLine = Utils.ExtractDelimitedStrings(strLine, '|', false, true).Skip(2).Select(x => Utils.FastParseDouble(x)).ToList<Double>();
                         if (Mode.FIRST==mode || 0 == m_listAverageRowVals.Count)
                         {
-                            m_listAverageRowVals = dValuesOnLine;
+                            m_listAverageRowVals = dListValuesOnLine;
                         }
                         else
                         {
-                            for (int i = 0; i < dValuesOnLine.Count; i++)
+                            for (int i = 0; i < dListValuesOnLine.Count; i++)
                             {
-                                m_listAverageRowVals[i] =  MergeMethods.MeanCalculation(m_listAverageRowVals[i], dValuesOnLine[i], nNumSims, nThisNumberOfSimulacionRuns);
+                                m_listAverageRowVals[i] =  MergeMethods.MeanCalculation(m_listAverageRowVals[i], dListValuesOnLine[i], nNumSims, nThisNumberOfSimulacionRuns);
                             }
                         }
                     }
                     else if (strLine.Contains("| Std Deviation   |"))//last line of headers / first row to parse
                     {
-                        List<String> dValuesOnLine = Utils.ExtractDelimitedStrings(strLine, '|', false, true);
-                        if (dValuesOnLine.Count > 0)
+                        List<String> strListValuesOnLine = Utils.ExtractDelimitedStrings(strLine, '|', false, true);
+                        if (strListValuesOnLine.Count > 0)
                         {
-                            dValuesOnLine.RemoveAt(0);
+                            strListValuesOnLine.RemoveAt(0);
                         }
-                        if (dValuesOnLine.Count > 0)
+                        if (strListValuesOnLine.Count > 0)
                         {
-                            dValuesOnLine.RemoveAt(0);
+                            strListValuesOnLine.RemoveAt(0);
                         }
 
                         int index = 0;
-                        foreach (String strValue in dValuesOnLine)//CollAvgs.Count HAS TO EQUAL CollData.Count
+                        foreach (String strValue in strListValuesOnLine)//CollAvgs.Count HAS TO EQUAL CollData.Count
                         {
                             Double dValue = Utils.FastParseDouble(strValue);
                             if (Mode.FIRST == mode)
@@ -380,10 +380,10 @@ namespace SimResultsMerge
                 {
                     System.Diagnostics.Trace.WriteLine(e.Message + e.StackTrace);
                 }
-                nRetVal = false;
+                bRetVal = false;
             }
 
-            return nRetVal;
+            return bRetVal;
         }
 
         public override void Export(StreamWriter swOutfile)
@@ -497,7 +497,7 @@ namespace SimResultsMerge
 
         public override bool ProcessLine(string strLine, Mode mode)
         {
-            bool nRetVal = true;
+            bool bRetVal = true;
             // Runs merged before this batch, used as the weight of the running mean.
             int nNumSims = MainForm.Global_nCurrentMergedSimulations - ResultsSpreadSheet.Global_nThisNumberOfSimulationRuns;//nCurrentMergedSimulations = nNumberOfMergedSimulations - nThisNumberOfSimulationRuns
             int nThisNumberOfSimulacionRuns = ResultsSpreadSheet.Global_nThisNumberOfSimulationRuns;
@@ -519,20 +519,20 @@ namespace SimResultsMerge
                 {
                     if(strLine.Contains("| Average         |"))
                     {
-                        List<String> dValuesOnLine = Utils.ExtractDelimitedStrings(strLine, '|', false, true);
-                        if (dValuesOnLine.Count > 0)
+                        List<String> strListValuesOnLine = Utils.ExtractDelimitedStrings(strLine, '|', false, true);
+                        if (strListValuesOnLine.Count > 0)
                         {
-                            dValuesOnLine.RemoveAt(0);
+                            strListValuesOnLine.RemoveAt(0);
                         }
-                        if (dValuesOnLine.Count > 0)
+                        if (strListValuesOnLine.Count > 0)
                         {
-                            dValuesOnLine.RemoveAt(0);
+                            strListValuesOnLine.RemoveAt(0);
                         }
 
                         int index = 0;
                         // In later batches, indexing into the first batch's averages throws if
                         // this row has more columns. The exception makes the line return false.
-                        foreach (String strValue in dValuesOnLine)//CollAvgs.Count HAS TO EQUAL CollData.Count
+                        foreach (String strValue in strListValuesOnLine)//CollAvgs.Count HAS TO EQUAL CollData.Count
                         {
                             Double dValue = Utils.FastParseDouble(strValue);
                             if (Mode.FIRST == mode)
@@ -548,18 +548,18 @@ namespace SimResultsMerge
                     }
                     else if (strLine.Contains("| Std Deviation   |"))//second / last line of headers / first row to parse
                     {
-                        List<String> dValuesOnLine = Utils.ExtractDelimitedStrings(strLine, '|', false, true);
-                        if (dValuesOnLine.Count > 0)
+                        List<String> strListValuesOnLine = Utils.ExtractDelimitedStrings(strLine, '|', false, true);
+                        if (strListValuesOnLine.Count > 0)
                         {
-                            dValuesOnLine.RemoveAt(0);
+                            strListValuesOnLine.RemoveAt(0);
                         }
-                        if (dValuesOnLine.Count > 0)
+                        if (strListValuesOnLine.Count > 0)
                         {
-                            dValuesOnLine.RemoveAt(0);
+                            strListValuesOnLine.RemoveAt(0);
                         }
 
                         int index = 0;
-                        foreach (String strValue in dValuesOnLine)//CollAvgs.Count HAS TO EQUAL CollData.Count
+                        foreach (String strValue in strListValuesOnLine)//CollAvgs.Count HAS TO EQUAL CollData.Count
                         {
                             Double dValue = Utils.FastParseDouble(strValue);
                             if (Mode.FIRST == mode)
@@ -593,10 +593,10 @@ namespace SimResultsMerge
                 {
                     System.Diagnostics.Trace.WriteLine(e.Message + e.StackTrace);
                 }
-                nRetVal = false;
+                bRetVal = false;
             }
 
-            return nRetVal;
+            return bRetVal;
         }
 
         public override void Export(StreamWriter swOutfile)
@@ -701,7 +701,7 @@ namespace SimResultsMerge
 
         public override bool ProcessLine(string strLine, Mode mode)
         {
-            bool nRetVal = true;
+            bool bRetVal = true;
             // Runs merged before this batch, used as the weight of the running mean.
             int nNumSims = MainForm.Global_nCurrentMergedSimulations - ResultsSpreadSheet.Global_nThisNumberOfSimulationRuns;//nCurrentMergedSimulations = nNumberOfMergedSimulations - nThisNumberOfSimulationRuns
             int nThisNumberOfSimulacionRuns = ResultsSpreadSheet.Global_nThisNumberOfSimulationRuns;
@@ -723,18 +723,18 @@ namespace SimResultsMerge
                 {
                     if(strLine.Contains("| Average         |"))
                     {
-                        List<String> dValuesOnLine = Utils.ExtractDelimitedStrings(strLine, '|', false, true);
-                        if (dValuesOnLine.Count > 0)
+                        List<String> strListValuesOnLine = Utils.ExtractDelimitedStrings(strLine, '|', false, true);
+                        if (strListValuesOnLine.Count > 0)
                         {
-                            dValuesOnLine.RemoveAt(0);
+                            strListValuesOnLine.RemoveAt(0);
                         }
-                        if (dValuesOnLine.Count > 0)
+                        if (strListValuesOnLine.Count > 0)
                         {
-                            dValuesOnLine.RemoveAt(0);
+                            strListValuesOnLine.RemoveAt(0);
                         }
 
                         int index = 0;
-                        foreach (String strValue in dValuesOnLine)//CollAvgs.Count HAS TO EQUAL CollData.Count
+                        foreach (String strValue in strListValuesOnLine)//CollAvgs.Count HAS TO EQUAL CollData.Count
                         {
                             Double dValue = Utils.FastParseDouble(strValue);
                             if (Mode.FIRST == mode)
@@ -753,18 +753,18 @@ namespace SimResultsMerge
                     }
                     else if (strLine.Contains("| Std Deviation   |"))//second / last line of headers / first row to parse
                     {
-                        List<String> dValuesOnLine = Utils.ExtractDelimitedStrings(strLine, '|', false, true);
-                        if (dValuesOnLine.Count > 0)
+                        List<String> strListValuesOnLine = Utils.ExtractDelimitedStrings(strLine, '|', false, true);
+                        if (strListValuesOnLine.Count > 0)
                         {
-                            dValuesOnLine.RemoveAt(0);
+                            strListValuesOnLine.RemoveAt(0);
                         }
-                        if (dValuesOnLine.Count > 0)
+                        if (strListValuesOnLine.Count > 0)
                         {
-                            dValuesOnLine.RemoveAt(0);
+                            strListValuesOnLine.RemoveAt(0);
                         }
 
                         int index = 0;
-                        foreach (String strValue in dValuesOnLine)//CollAvgs.Count HAS TO EQUAL CollData.Count
+                        foreach (String strValue in strListValuesOnLine)//CollAvgs.Count HAS TO EQUAL CollData.Count
                         {
                             Double dValue = Utils.FastParseDouble(strValue);
                             if (Mode.FIRST == mode)
@@ -797,10 +797,10 @@ namespace SimResultsMerge
                 {
                     System.Diagnostics.Trace.WriteLine(e.Message + e.StackTrace);
                 }
-                nRetVal = false;
+                bRetVal = false;
             }
 
-            return nRetVal;
+            return bRetVal;
         }
 
         public override void Export(StreamWriter swOutfile)

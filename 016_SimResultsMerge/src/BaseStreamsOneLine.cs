@@ -26,7 +26,7 @@ namespace SimResultsMerge
 
         public override bool ProcessLine(string strLine, Mode mode)
         {
-            bool nRetVal = true;
+            bool bRetVal = true;
             try
             {
                 // Each line is added as-is, whatever the mode, so repeated batch headers appear in
@@ -39,10 +39,10 @@ namespace SimResultsMerge
                 {
                     System.Diagnostics.Trace.WriteLine(e.Message + e.StackTrace);
                 }
-                nRetVal = false;
+                bRetVal = false;
             }
 
-            return nRetVal;
+            return bRetVal;
         }
 
         public override void Export(StreamWriter swOutfile)
@@ -88,7 +88,7 @@ namespace SimResultsMerge
 
         public override bool ProcessLine(string strLine, Mode mode)
         {
-            bool nRetVal = true;
+            bool bRetVal = true;
             try
             {
                 strListStreamContent.Add(strLine);
@@ -100,10 +100,10 @@ namespace SimResultsMerge
                 {
                     System.Diagnostics.Trace.WriteLine(e.Message + e.StackTrace);
                 }
-                nRetVal = false;
+                bRetVal = false;
             }
 
-            return nRetVal;
+            return bRetVal;
         }
 
         public override void Export(StreamWriter swOutfile)

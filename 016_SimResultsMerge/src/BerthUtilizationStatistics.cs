@@ -82,7 +82,7 @@ namespace SimResultsMerge
             bool bReturn = true;
             List<string> strListFields = null;
             string strField = "";
-            ResultsBerthUtilizationStatisticsItem strItem = null;
+            ResultsBerthUtilizationStatisticsItem berthItem = null;
             // these next 2 are used to modify the current record
             int nNumberOfPreviousSimulationRuns = MainForm.Global_nCurrentMergedSimulations - ResultsSpreadSheet.Global_nThisNumberOfSimulationRuns;
             int nSimulationsInThisRun = ResultsSpreadSheet.Global_nThisNumberOfSimulationRuns;
@@ -109,7 +109,7 @@ namespace SimResultsMerge
                         CustomExceptions.ThrowInvalidNumberOfFieldsException(12, (int)m_nStreamNum, strLine);
                     }
 
-                    strItem = new ResultsBerthUtilizationStatisticsItem();
+                    berthItem = new ResultsBerthUtilizationStatisticsItem();
                     int iSubnet = 0;
 
                     for (int i = 0; i < strListFields.Count; i++)
@@ -118,22 +118,22 @@ namespace SimResultsMerge
                         switch (i)
                         {
                             case 0:
-                                strItem.strBerthRef = strField;
+                                berthItem.strBerthRef = strField;
                                 break;
                             case 1:
                                 // The subnet number is field 1 and the dictionary key, so it has
                                 // to be parsed before the numeric columns that merge by it in
                                 // later runs.
-                                strItem.iSubnetworkID = Utils.FastParseInt(strField);
-                                iSubnet = strItem.iSubnetworkID;
+                                berthItem.iSubnetworkID = Utils.FastParseInt(strField);
+                                iSubnet = berthItem.iSubnetworkID;
                                 break;
                             case 2:
-                                strItem.strParentDock = strField;
+                                berthItem.strParentDock = strField;
                                 break;
                             case 3:
                                 if (mode == Mode.MERGE_NO_ACCUMULATOR)
                                 {
-                                    strItem.dPercentageTimeOpen = Utils.FastParseDouble(strField);
+                                    berthItem.dPercentageTimeOpen = Utils.FastParseDouble(strField);
                                 }
                                 else // MERGE_COLLECT_TO_FILE_HANDLES
                                 {
@@ -145,7 +145,7 @@ namespace SimResultsMerge
                             case 4:
                                 if (mode == Mode.MERGE_NO_ACCUMULATOR)
                                 {
-                                    strItem.dPercentageMaxLoad = Utils.FastParseDouble(strField);
+                                    berthItem.dPercentageMaxLoad = Utils.FastParseDouble(strField);
                                 }
                                 else // MERGE_COLLECT_TO_FILE_HANDLES
                                 {
@@ -155,7 +155,7 @@ namespace SimResultsMerge
                             case 5:
                                 if (mode == Mode.MERGE_NO_ACCUMULATOR)
                                 {
-                                    strItem.dPercentageOccupied = Utils.FastParseDouble(strField);
+                                    berthItem.dPercentageOccupied = Utils.FastParseDouble(strField);
                                 }
                                 else // MERGE_COLLECT_TO_FILE_HANDLES
                                 {
@@ -165,7 +165,7 @@ namespace SimResultsMerge
                             case 6:
                                 if (mode == Mode.MERGE_NO_ACCUMULATOR)
                                 {
-                                    strItem.dPercentageLoading = Utils.FastParseDouble(strField);
+                                    berthItem.dPercentageLoading = Utils.FastParseDouble(strField);
                                 }
                                 else // MERGE_COLLECT_TO_FILE_HANDLES
                                 {
@@ -175,7 +175,7 @@ namespace SimResultsMerge
                             case 7:
                                 if (mode == Mode.MERGE_NO_ACCUMULATOR)
                                 {
-                                    strItem.dThruPut = Utils.FastParseDouble(strField);
+                                    berthItem.dThruPut = Utils.FastParseDouble(strField);
                                 }
                                 else // MERGE_COLLECT_TO_FILE_HANDLES
                                 {
@@ -185,12 +185,12 @@ namespace SimResultsMerge
                             // The units text is kept from the first run only; later runs do not
                             // change the stored item.
                             case 8:
-                                strItem.strUnits = strField;
+                                berthItem.strUnits = strField;
                                 break;
                             case 9:
                                 if (mode == Mode.MERGE_NO_ACCUMULATOR)
                                 {
-                                    strItem.dPercentageDowntimeBerthing = Utils.FastParseDouble(strField);
+                                    berthItem.dPercentageDowntimeBerthing = Utils.FastParseDouble(strField);
                                 }
                                 else // MERGE_COLLECT_TO_FILE_HANDLES
                                 {
@@ -200,7 +200,7 @@ namespace SimResultsMerge
                             case 10:
                                 if (mode == Mode.MERGE_NO_ACCUMULATOR)
                                 {
-                                    strItem.dPercentageDowntimeDisembarking = Utils.FastParseDouble(strField);
+                                    berthItem.dPercentageDowntimeDisembarking = Utils.FastParseDouble(strField);
                                 }
                                 else // MERGE_COLLECT_TO_FILE_HANDLES
                                 {
@@ -210,7 +210,7 @@ namespace SimResultsMerge
                             case 11:
                                 if (mode == Mode.MERGE_NO_ACCUMULATOR)
                                 {
-                                    strItem.dPercentageDowntimeLoadXfer = Utils.FastParseDouble(strField);
+                                    berthItem.dPercentageDowntimeLoadXfer = Utils.FastParseDouble(strField);
                                 }
                                 else // MERGE_COLLECT_TO_FILE_HANDLES
                                 {
@@ -227,7 +227,7 @@ namespace SimResultsMerge
                     {
                         if (!(m_dictBerthUtilizationItems.ContainsKey(iSubnet)))
                         {
-                            m_dictBerthUtilizationItems.Add(iSubnet, strItem);
+                            m_dictBerthUtilizationItems.Add(iSubnet, berthItem);
                         }
                     }
                 }

@@ -66,7 +66,7 @@ namespace SimResultsMerge
             List<string> strListFields = null;
             string strField = "";
 
-            ResultsBulkTransportSimultaneousUsageItem strItem = null;
+            ResultsBulkTransportSimultaneousUsageItem usageItem = null;
             // these next 2 are used to modify the current record
             int nNumberOfPreviousSimulationRuns = MainForm.Global_nCurrentMergedSimulations - ResultsSpreadSheet.Global_nThisNumberOfSimulationRuns;
             int nSimulationsInThisRun = ResultsSpreadSheet.Global_nThisNumberOfSimulationRuns;
@@ -95,7 +95,7 @@ namespace SimResultsMerge
                         CustomExceptions.ThrowInvalidNumberOfFieldsException( 4, (int) m_nStreamNum, strLine);
                     }
 
-                    strItem = new ResultsBulkTransportSimultaneousUsageItem();
+                    usageItem = new ResultsBulkTransportSimultaneousUsageItem();
                 
                     int iNumberInUse = 0;
                     
@@ -105,7 +105,7 @@ namespace SimResultsMerge
                         switch( i )
                         {
                             case 0:
-                                strItem.BerthRef = strField;
+                                usageItem.BerthRef = strField;
                                 break;
                             // Only a subnet's first row carries the subnet number; a blank field
                             // keeps m_iCurrentKey from the row before, so rows must arrive in file
@@ -113,17 +113,17 @@ namespace SimResultsMerge
                             case 1:
                                 if (strField == "")
                                     break;
-                                strItem.SubnetworkID = Utils.FastParseInt(strField);
-                                m_iCurrentKey = strItem.SubnetworkID;
+                                usageItem.SubnetworkID = Utils.FastParseInt(strField);
+                                m_iCurrentKey = usageItem.SubnetworkID;
                                 break;
                             case 2:
-                                strItem.NumberInUse = Utils.FastParseInt(strField);
-                                iNumberInUse = strItem.NumberInUse;
+                                usageItem.NumberInUse = Utils.FastParseInt(strField);
+                                iNumberInUse = usageItem.NumberInUse;
                                 break;
                             case 3:
                                 if (mode == Mode.MERGE_NO_ACCUMULATOR)
                                 {
-                                    strItem.PercentageTimeInUse = Utils.FastParseDouble(strField);
+                                    usageItem.PercentageTimeInUse = Utils.FastParseDouble(strField);
                                 }
                                 else // MERGE_COLLECT_TO_FILE_HANDLES
                                 {
@@ -146,7 +146,7 @@ namespace SimResultsMerge
                             {
                                 m_dictBulkTransportSimultaneousUsageItems.Add(m_iCurrentKey, new List<ResultsBulkTransportSimultaneousUsageItem>());
                             }
-                            m_dictBulkTransportSimultaneousUsageItems[m_iCurrentKey].Add(strItem);
+                            m_dictBulkTransportSimultaneousUsageItems[m_iCurrentKey].Add(usageItem);
                     }
                 }
 

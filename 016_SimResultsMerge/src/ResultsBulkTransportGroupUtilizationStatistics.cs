@@ -30,11 +30,11 @@ namespace SimResultsMerge
 		{
 			set
 			{
-				m_nNrLoads = value;
+				m_dNrLoads = value;
 			}
 			get
 			{
-				return m_nNrLoads;
+				return m_dNrLoads;
 			}
 		}
 
@@ -137,7 +137,7 @@ namespace SimResultsMerge
 		/// <summary>
 		/// A float representing the number of loads in this group.
 		/// </summary>
-		protected double m_nNrLoads;
+		protected double m_dNrLoads;
 
 		/// <summary>
 		/// A float representing the total amount carried in this group.

@@ -153,19 +153,19 @@ namespace SimResultsMerge
                 // First column is our string 'key'
                 string strKey = strTokens[0];
                 // Second and third is the value
-                ResultsGroupMaintCostItem dData = new ResultsGroupMaintCostItem();
-                dData.Col1 = Utils.FastParseDouble(strTokens[1]);
-                dData.Col2 = Utils.FastParseDouble(strTokens[2]);
+                ResultsGroupMaintCostItem groupCostItem = new ResultsGroupMaintCostItem();
+                groupCostItem.Col1 = Utils.FastParseDouble(strTokens[1]);
+                groupCostItem.Col2 = Utils.FastParseDouble(strTokens[2]);
 
                 if (mode == BaseStream.Mode.PROCESSFIRSTFILE)
                 {
-                    m_dictGroupMaintCost.Add(strKey, dData);
+                    m_dictGroupMaintCost.Add(strKey, groupCostItem);
                 }
                 else
                 {
                     // Adjust the stored values
-                    m_dictGroupMaintCost[strKey].Col1 = MergeMethods.MeanCalculation(m_dictGroupMaintCost[strKey].Col1, dData.Col1, iAdjustSimNumberBy, NumberOfSimulationRuns);
-                    m_dictGroupMaintCost[strKey].Col2 = MergeMethods.MeanCalculation(m_dictGroupMaintCost[strKey].Col2, dData.Col2, iAdjustSimNumberBy, NumberOfSimulationRuns);
+                    m_dictGroupMaintCost[strKey].Col1 = MergeMethods.MeanCalculation(m_dictGroupMaintCost[strKey].Col1, groupCostItem.Col1, iAdjustSimNumberBy, NumberOfSimulationRuns);
+                    m_dictGroupMaintCost[strKey].Col2 = MergeMethods.MeanCalculation(m_dictGroupMaintCost[strKey].Col2, groupCostItem.Col2, iAdjustSimNumberBy, NumberOfSimulationRuns);
                 }
 			}
 			catch (Exception e)
@@ -182,11 +182,11 @@ namespace SimResultsMerge
             {
                 foreach (string strKey in m_dictGroupMaintCost.Keys)
                 {
-                    ResultsGroupMaintCostItem dData = m_dictGroupMaintCost[strKey];
+                    ResultsGroupMaintCostItem groupCostItem = m_dictGroupMaintCost[strKey];
                     // Col1 is rounded half up by adding 0.5 and truncating. Col2 is averaged but
                     // not written; the third field is a single blank.
                     swOutfile.WriteLine(string.Format("{0, 35}|{1, 14}.       |{2, 12}", 
-                        strKey, ((int)(dData.Col1 + 0.5)), " ")); //Some integer values had a floating point 0 added giving the impression of a floating point number.
+                        strKey, ((int)(groupCostItem.Col1 + 0.5)), " ")); //Some integer values had a floating point 0 added giving the impression of a floating point number.
                 }
             }
             catch (Exception e)

@@ -41,7 +41,7 @@ namespace SimResultsMerge
 			bool									bSuccessful						= true;
 
 			int										nCriticalityNr					= 0;
-			ResultsPassiveRedundancyItem			nCriticalityItem				= null;
+			ResultsPassiveRedundancyItem			redundancyItem				= null;
 			List<string>							strFields						= null;
 			string									strValue						= "";
 
@@ -59,7 +59,7 @@ namespace SimResultsMerge
 					CustomExceptions.ThrowInvalidNumberOfFieldsException(6, (int)m_nStreamNum, strLine);
 				}
 
-				nCriticalityItem = new ResultsPassiveRedundancyItem();
+				redundancyItem = new ResultsPassiveRedundancyItem();
 
 				for (int nField = 0; nField < strFields.Count; nField++)
 				{
@@ -74,17 +74,17 @@ namespace SimResultsMerge
 						switch (nField)
 						{
 								// 117:  10 | Vac Relief & Vac Brkr Sys.............. |   0.00 |     1599.10  |     67658.80 |  100.000000
-							case 1:	nCriticalityItem.strDescription = strValue; break;
-							case 2:	nCriticalityItem.dFailsOnDemand = Utils.FastParseDouble(strValue); break;
-							case 3:	nCriticalityItem.dPassiveFails = Utils.FastParseDouble(strValue); break;
-							case 4:	nCriticalityItem.dTransactions = Utils.FastParseDouble(strValue); break;
-							case 5:	nCriticalityItem.dPercentageMaxPotentialRuntime = Utils.FastParseDouble(strValue); break;
+							case 1:	redundancyItem.strDescription = strValue; break;
+							case 2:	redundancyItem.dFailsOnDemand = Utils.FastParseDouble(strValue); break;
+							case 3:	redundancyItem.dPassiveFails = Utils.FastParseDouble(strValue); break;
+							case 4:	redundancyItem.dTransactions = Utils.FastParseDouble(strValue); break;
+							case 5:	redundancyItem.dPercentageMaxPotentialRuntime = Utils.FastParseDouble(strValue); break;
 						}
 					}
 
 					// Every freshly loaded row starts unmerged; Export relies on this flag to find
 					// rows that no later batch reported.
-					nCriticalityItem.bBeenMergedWithAnotherBlock = false;
+					redundancyItem.bBeenMergedWithAnotherBlock = false;
 				}
 
 				// A repeated key in Load replaces the earlier row outright rather than raising an
@@ -94,7 +94,7 @@ namespace SimResultsMerge
 					m_dictPassiveRedundancy.Add(nCriticalityNr, new ResultsPassiveRedundancyItem());
 				}
 
-				m_dictPassiveRedundancy[nCriticalityNr] = nCriticalityItem;
+				m_dictPassiveRedundancy[nCriticalityNr] = redundancyItem;
 			}
 			catch (Exception ex)
 			{

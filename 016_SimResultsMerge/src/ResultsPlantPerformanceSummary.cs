@@ -10,10 +10,10 @@ namespace SimResultsMerge
 	/// </summary>
 	public class ResultsPlantPerformanceSummaryItem
 	{
-		public string dProductSequenceNumber
+		public string strProductSequenceNumber
 		{
-			get { return m_dProductSequenceNumber; }
-			set { m_dProductSequenceNumber = value; }
+			get { return m_strProductSequenceNumber; }
+			set { m_strProductSequenceNumber = value; }
 		}
 		public double dMaxCapacityDay
 		{
@@ -55,7 +55,7 @@ namespace SimResultsMerge
 			get { return m_dOpenPercentage; }
 			set { m_dOpenPercentage = value; }
 		}
-		protected string m_dProductSequenceNumber = "";
+		protected string m_strProductSequenceNumber = "";
 		protected double m_dMaxCapacityDay;
 		protected double m_dNormalCapacityDay;
 		protected double m_dMinCapacityDay;
@@ -162,7 +162,7 @@ namespace SimResultsMerge
 								case 1:
 									// The sequence number is kept as text despite its "d" prefix,
 									// and it is set in Load mode only.
-									if (mode == Mode.Load) resultsPlantPerformanceSummaryItem.dProductSequenceNumber = strItem;
+									if (mode == Mode.Load) resultsPlantPerformanceSummaryItem.strProductSequenceNumber = strItem;
 									break;
 								case 2:
 									if (mode == Mode.Load) resultsPlantPerformanceSummaryItem.dMaxCapacityDay = Utils.FastParseDouble(strItem);
@@ -250,32 +250,32 @@ namespace SimResultsMerge
 					strToWrite = " 322:" + strFileLine;
 					swOutfile.WriteLine(strToWrite);
 				}
-				foreach (string nKey in m_dictPlantPerformanceSummaryItems.Keys)
+				foreach (string strKey in m_dictPlantPerformanceSummaryItems.Keys)
 				{
 					// Note: we need to reconstruct the string due to the variability of the data we come with
 					// at the moment
-					strMax = Utils.SafeString(m_dictPlantPerformanceSummaryItems[nKey].dMaxCapacityDay, 6, "F2");
+					strMax = Utils.SafeString(m_dictPlantPerformanceSummaryItems[strKey].dMaxCapacityDay, 6, "F2");
 					// A normal capacity of exactly zero is written as blank. After averaging this
 					// happens only when the weighted mean is exactly 0.
-					if (m_dictPlantPerformanceSummaryItems[nKey].dNormalCapacityDay == 0)
+					if (m_dictPlantPerformanceSummaryItems[strKey].dNormalCapacityDay == 0)
 						strNormal = "";
 					else
-						strNormal = Utils.SafeString(m_dictPlantPerformanceSummaryItems[nKey].dNormalCapacityDay, 6, "F2");
-					strMin = Utils.SafeString(m_dictPlantPerformanceSummaryItems[nKey].dMinCapacityDay, 5, "F2");
-					strAvail = Utils.SafeString(m_dictPlantPerformanceSummaryItems[nKey].dAvailablilityPercentage, 5, "F2");
-					strMaxUtil = Utils.SafeString(m_dictPlantPerformanceSummaryItems[nKey].dNormalUtilization, 6, "F2");
-					strActUtil = Utils.SafeString(m_dictPlantPerformanceSummaryItems[nKey].dActualUtilization, 5, "F2");
-					strOpen = Utils.SafeString(m_dictPlantPerformanceSummaryItems[nKey].dOpenPercentage, 5, "F2");
+						strNormal = Utils.SafeString(m_dictPlantPerformanceSummaryItems[strKey].dNormalCapacityDay, 6, "F2");
+					strMin = Utils.SafeString(m_dictPlantPerformanceSummaryItems[strKey].dMinCapacityDay, 5, "F2");
+					strAvail = Utils.SafeString(m_dictPlantPerformanceSummaryItems[strKey].dAvailablilityPercentage, 5, "F2");
+					strMaxUtil = Utils.SafeString(m_dictPlantPerformanceSummaryItems[strKey].dNormalUtilization, 6, "F2");
+					strActUtil = Utils.SafeString(m_dictPlantPerformanceSummaryItems[strKey].dActualUtilization, 5, "F2");
+					strOpen = Utils.SafeString(m_dictPlantPerformanceSummaryItems[strKey].dOpenPercentage, 5, "F2");
 
 					// The column widths here set the layout of the output file, so changing them
 					// shifts every later column.
 					swOutfile.WriteLine(string.Format(" 322: {0,-32} |{1,4} |{2,14}   |{3,14}   |{4,14}   | {5,-10} |{6,7} |{7,7} |{8,7} |{9,7}",
-						nKey,
-						m_dictPlantPerformanceSummaryItems[nKey].dProductSequenceNumber,
+						strKey,
+						m_dictPlantPerformanceSummaryItems[strKey].strProductSequenceNumber,
 						strMax,
 						strNormal,
 						strMin,
-						m_dictPlantPerformanceSummaryItems[nKey].strUnits,
+						m_dictPlantPerformanceSummaryItems[strKey].strUnits,
 						strAvail,
 						strMaxUtil,
 						strActUtil,

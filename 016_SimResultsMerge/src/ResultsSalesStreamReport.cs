@@ -239,19 +239,19 @@ namespace SimResultsMerge
 				swOutfile.WriteLine(this.m_strHeaderSeparator);
 
 				// The key itself is written as the Branch# column of the row.
-				foreach (string nKey in this.m_dictResultsSalesStreamReportItem.Keys)
+				foreach (string strKey in this.m_dictResultsSalesStreamReportItem.Keys)
 				{
-					strMaxCapacity = Utils.SafeString(m_dictResultsSalesStreamReportItem[nKey].dMaximumCapacity, 6, "F4");
-					strSalesCap = Utils.SafeString(m_dictResultsSalesStreamReportItem[nKey].dSalesCapacity, 6, "F4");
-					strPercentage = Utils.SafeString(m_dictResultsSalesStreamReportItem[nKey].dPercentage, 3, "F1");
+					strMaxCapacity = Utils.SafeString(m_dictResultsSalesStreamReportItem[strKey].dMaximumCapacity, 6, "F4");
+					strSalesCap = Utils.SafeString(m_dictResultsSalesStreamReportItem[strKey].dSalesCapacity, 6, "F4");
+					strPercentage = Utils.SafeString(m_dictResultsSalesStreamReportItem[strKey].dPercentage, 3, "F1");
 					swOutfile.WriteLine(string.Format(" 319: {0,-40}|{1,4} | {2,-40},{3,3}|{4,13} |{5, 13} |{6,-10}|{7, 5}",
-						m_dictResultsSalesStreamReportItem[nKey].strSubnetName,
-						m_dictResultsSalesStreamReportItem[nKey].strSubnetId,
-						m_dictResultsSalesStreamReportItem[nKey].strSalesStreamName,
-						nKey,
+						m_dictResultsSalesStreamReportItem[strKey].strSubnetName,
+						m_dictResultsSalesStreamReportItem[strKey].strSubnetId,
+						m_dictResultsSalesStreamReportItem[strKey].strSalesStreamName,
+						strKey,
 						strMaxCapacity,
 						strSalesCap,
-						m_dictResultsSalesStreamReportItem[nKey].strUnitsPerDay,
+						m_dictResultsSalesStreamReportItem[strKey].strUnitsPerDay,
 						strPercentage));
 				} // foreach line
 

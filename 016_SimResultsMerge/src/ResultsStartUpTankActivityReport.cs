@@ -255,36 +255,36 @@ namespace SimResultsMerge
 					strToWrite = " 324:" + strFileLine;
 					swOutfile.WriteLine(strToWrite);
 				}
-				foreach (string nKey in m_dictResultsStartUpTankActivityItem.Keys)
+				foreach (string strKey in m_dictResultsStartUpTankActivityItem.Keys)
 				{
 					// Note: we need to reconstruct the string due to the variability of the data we come with
 					// at the moment
-					strCapacity = Utils.FormatWithScientificNotation(Utils.SafeString(m_dictResultsStartUpTankActivityItem[nKey].dCapacity, 6, "E4"));
-					strInitial = Utils.FormatWithScientificNotation(Utils.SafeString(m_dictResultsStartUpTankActivityItem[nKey].dInitialLevel, 6, "E4"));
-					strInflow = Utils.SafeString(m_dictResultsStartUpTankActivityItem[nKey].dInflowPerDay, 6, "F4");
-					strOutflow = Utils.SafeString(m_dictResultsStartUpTankActivityItem[nKey].dOutflowPerDay, 6, "F4");
-					strDrawdown = Utils.SafeString(m_dictResultsStartUpTankActivityItem[nKey].dDrawdownPerDay, 6, "F4");
-					strPercent = Utils.SafeString(m_dictResultsStartUpTankActivityItem[nKey].dNormalPercentageUtilisation, 6, "F2");
+					strCapacity = Utils.FormatWithScientificNotation(Utils.SafeString(m_dictResultsStartUpTankActivityItem[strKey].dCapacity, 6, "E4"));
+					strInitial = Utils.FormatWithScientificNotation(Utils.SafeString(m_dictResultsStartUpTankActivityItem[strKey].dInitialLevel, 6, "E4"));
+					strInflow = Utils.SafeString(m_dictResultsStartUpTankActivityItem[strKey].dInflowPerDay, 6, "F4");
+					strOutflow = Utils.SafeString(m_dictResultsStartUpTankActivityItem[strKey].dOutflowPerDay, 6, "F4");
+					strDrawdown = Utils.SafeString(m_dictResultsStartUpTankActivityItem[strKey].dDrawdownPerDay, 6, "F4");
+					strPercent = Utils.SafeString(m_dictResultsStartUpTankActivityItem[strKey].dNormalPercentageUtilisation, 6, "F2");
 					// A time of exactly zero is written as blank, which is why the line is trimmed
 					// at the end.
-					if (m_dictResultsStartUpTankActivityItem[nKey].dTimeToFillOrEmptyInDays == 0)
+					if (m_dictResultsStartUpTankActivityItem[strKey].dTimeToFillOrEmptyInDays == 0)
 						strTime = "";
 					else
-						strTime = Utils.SafeString(m_dictResultsStartUpTankActivityItem[nKey].dTimeToFillOrEmptyInDays, 6, "F2");
+						strTime = Utils.SafeString(m_dictResultsStartUpTankActivityItem[strKey].dTimeToFillOrEmptyInDays, 6, "F2");
 
 					// The type is centred in a 10-wide column. "Base" has length 4, so it is
 					// padded left to 4/2 + 5 = 7 and then right to 10.
-					double nMinus = m_dictResultsStartUpTankActivityItem[nKey].strType.Length;
+					double dTypeLength = m_dictResultsStartUpTankActivityItem[strKey].strType.Length;
 					// This writes the padded type back into the stored item. A second Export call
 					// would pad the value again.
-					m_dictResultsStartUpTankActivityItem[nKey].strType = m_dictResultsStartUpTankActivityItem[nKey].strType.PadLeft((int)(nMinus / 2) + 5).PadRight(10);
+					m_dictResultsStartUpTankActivityItem[strKey].strType = m_dictResultsStartUpTankActivityItem[strKey].strType.PadLeft((int)(dTypeLength / 2) + 5).PadRight(10);
 					string strLineSoFar = string.Format(" 324: {0,-30}|{1,3}|{2,3}|{3,-9}| {4,12} |{5,-10}| {6,12} |{7,11} |{8,11} |{9,11} |{10,7}|{11,10}",
-						m_dictResultsStartUpTankActivityItem[nKey].strTankReferenceId,
-						nKey,
-						m_dictResultsStartUpTankActivityItem[nKey].strSubnetId,
-						m_dictResultsStartUpTankActivityItem[nKey].strType,
+						m_dictResultsStartUpTankActivityItem[strKey].strTankReferenceId,
+						strKey,
+						m_dictResultsStartUpTankActivityItem[strKey].strSubnetId,
+						m_dictResultsStartUpTankActivityItem[strKey].strType,
 						strCapacity,
-						m_dictResultsStartUpTankActivityItem[nKey].strUnits,
+						m_dictResultsStartUpTankActivityItem[strKey].strUnits,
 						strInitial,
 						strInflow,
 						strOutflow,

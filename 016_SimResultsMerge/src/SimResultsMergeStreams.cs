@@ -674,15 +674,15 @@ namespace SimResultsMerge
 
                     foreach( ResultsFlaringDataItem item in flare.Data)
                     {
-                        string fVolOccurrences = Utils.FormatWithScientificNotation(Utils.SafeString(item.NumOccurrences, 12, "E4"));
-                        string fDuration = Utils.FormatWithScientificNotation(Utils.SafeString(item.FlaringDuration, 12, "E4"));
-                        string fFlaringVol = Utils.FormatWithScientificNotation(Utils.SafeString(item.FlaringVolume, 12, "E4"));
-                        string fShutInDuration = Utils.FormatWithScientificNotation(Utils.SafeString(item.ShutInDuration, 12, "E4"));
-                        string fShutInVol = Utils.FormatWithScientificNotation(Utils.SafeString(item.ShutInVolume, 12, "E4"));
-                        string fFlaringLimit = Utils.FormatWithScientificNotation(Utils.SafeString(item.FlaringLimit, 12, "E4"));
+                        string strVolOccurrences = Utils.FormatWithScientificNotation(Utils.SafeString(item.NumOccurrences, 12, "E4"));
+                        string strDuration = Utils.FormatWithScientificNotation(Utils.SafeString(item.FlaringDuration, 12, "E4"));
+                        string strFlaringVol = Utils.FormatWithScientificNotation(Utils.SafeString(item.FlaringVolume, 12, "E4"));
+                        string strShutInDuration = Utils.FormatWithScientificNotation(Utils.SafeString(item.ShutInDuration, 12, "E4"));
+                        string strShutInVol = Utils.FormatWithScientificNotation(Utils.SafeString(item.ShutInVolume, 12, "E4"));
+                        string strFlaringLimit = Utils.FormatWithScientificNotation(Utils.SafeString(item.FlaringLimit, 12, "E4"));
 
                         lineToWrite = String.Format("{0} {1}| {2}| {3}| {4}| {5}| {6}",
-                            linePrefix, fVolOccurrences, fDuration, fFlaringVol, fShutInDuration, fShutInVol, fFlaringLimit);
+                            linePrefix, strVolOccurrences, strDuration, strFlaringVol, strShutInDuration, strShutInVol, strFlaringLimit);
                         swOutfile.WriteLine(lineToWrite);
                     }
                 }
