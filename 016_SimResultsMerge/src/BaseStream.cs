@@ -182,8 +182,7 @@ namespace SimResultsMerge
                     strFormattedLine = " 40:  mean :\t";
                     for (int i = 0; i < this.m_listAverageRowVals.Count - 1; i++)
                     {
-                        Double dVal = this.m_listAverageRowVals[i];
-                        strFormattedLine += String.Format("  {0,1}", dVal.ToString("0.00000E+00") + '\t');
+                        strFormattedLine += String.Format("  {0,1}", this.m_listAverageRowVals[i].ToString("0.00000E+00") + '\t');
                        
                     }
                     swOutfile.WriteLine(strFormattedLine.TrimEnd());

@@ -444,8 +444,7 @@ namespace SimResultsMerge
 			OpenFileDialog openFileDialog = new OpenFileDialog();
 			try
 			{
-				String filter = "JRF Documents (*.jrf)|*.jrf";
-				openFileDialog.Filter = filter;
+				openFileDialog.Filter = "JRF Documents (*.jrf)|*.jrf";
 				openFileDialog.Multiselect = true;
 
 				if (DialogResult.OK == openFileDialog.ShowDialog())

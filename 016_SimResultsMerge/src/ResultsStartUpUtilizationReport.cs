@@ -329,8 +329,7 @@ namespace SimResultsMerge
                 //output quantity summary table
                 foreach (string strLine in m_strListHeaders)
                 {
-                    string myOutputString = String.Format(" 316:{0}", strLine);
-                    swOutfile.WriteLine(myOutputString);
+                    swOutfile.WriteLine(String.Format(" 316:{0}", strLine));
                 }
 
                 // Subnets come out in Dictionary enumeration order, which is not guaranteed to

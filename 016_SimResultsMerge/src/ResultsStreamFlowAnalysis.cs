@@ -202,7 +202,7 @@ namespace SimResultsMerge
         {
             // Pages hold up to m_iRowSize columns. Twelve columns with a row size of 5 give 3
             // pages, and the last one holds 2 columns.
-            Int32 iPages = (Int32)(Math.Ceiling((Double)((Double)m_dictFlowAnalysis.Keys.Count / (Double)m_iRowSize)));
+            Int32 iPages = (Int32)(Math.Ceiling((Double)m_dictFlowAnalysis.Keys.Count / m_iRowSize));
             try
             {
                 foreach (String i in m_strListHeaderLines)

@@ -353,9 +353,7 @@ namespace SimResultsMerge
                         m_dictCycleStreams[streamItem].Seek(0, SeekOrigin.Begin);
                         var data = new byte[m_dictCycleStreams[streamItem].Length];
                         m_dictCycleStreams[streamItem].Read(data, 0, (int)m_dictCycleStreams[streamItem].Length);
-                        var dataAsString = System.Text.Encoding.ASCII.GetString(data);
-
-                        swOutfile.Write(dataAsString);
+                        swOutfile.Write(System.Text.Encoding.ASCII.GetString(data));
 
                         m_dictCycleStreams[streamItem].Close();
                         m_dictCycleStreams[streamItem].Dispose();
