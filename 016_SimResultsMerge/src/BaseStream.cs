@@ -192,17 +192,17 @@ namespace SimResultsMerge
                     foreach (int key in m_dictData.Keys)
                     {
                         strFormattedLine = m_dictData[key]; ;
-                        List<Double> list7 = Utils.ExtractDelimitedStrings(strFormattedLine, '\t', false, true).Skip(1).Select(x => Utils.FastParseDouble(x)).ToList<Double>();
+                        List<Double> dListRowValues = Utils.ExtractDelimitedStrings(strFormattedLine, '\t', false, true).Skip(1).Select(x => Utils.FastParseDouble(x)).ToList<Double>();
 
                         // Count - 1 drops the last field of each row, matching the columns written
                         // in the mean row.
-                        for (int i = 0; i < list7.Count - 1; i++)
+                        for (int i = 0; i < dListRowValues.Count - 1; i++)
                         {
                             if (i >= listStdDevColumns.Count)
                             {
                                 listStdDevColumns.Add(new List<double>());
                             }
-                            listStdDevColumns[i].Add(list7[i]);
+                            listStdDevColumns[i].Add(dListRowValues[i]);
                         }
                     }
 
@@ -436,15 +436,15 @@ namespace SimResultsMerge
                         strFormattedLine = m_dictData[key];
                         // Skip(2) matches the parsing used for the Average row, so column i lines
                         // up with average i.
-                        List<Double> list7 = Utils.ExtractDelimitedStrings(strFormattedLine, '|', false, true).Skip(2).Select(x => Utils.FastParseDouble(x)).ToList<Double>();
+                        List<Double> dListRowValues = Utils.ExtractDelimitedStrings(strFormattedLine, '|', false, true).Skip(2).Select(x => Utils.FastParseDouble(x)).ToList<Double>();
 
-                        for (int i = 0; i < list7.Count; i++)
+                        for (int i = 0; i < dListRowValues.Count; i++)
                         {
                             if (i >= listStdDevColumns.Count)
                             {
                                 listStdDevColumns.Add(new List<double>());
                             }
-                            listStdDevColumns[i].Add(list7[i]);
+                            listStdDevColumns[i].Add(dListRowValues[i]);
                         }
                     }
 
@@ -639,15 +639,15 @@ namespace SimResultsMerge
                     foreach (int key in m_dictData.Keys)
                     {
                         strFormattedLine = m_dictData[key];
-                        List<Double> list7 = Utils.ExtractDelimitedStrings(strFormattedLine, '|', false, true).Skip(2).Select(x => Utils.FastParseDouble(x)).ToList<Double>();
+                        List<Double> dListRowValues = Utils.ExtractDelimitedStrings(strFormattedLine, '|', false, true).Skip(2).Select(x => Utils.FastParseDouble(x)).ToList<Double>();
 
-                        for (int i = 0; i < list7.Count; i++)
+                        for (int i = 0; i < dListRowValues.Count; i++)
                         {
                             if (i >= listStdDevColumns.Count)
                             {
                                 listStdDevColumns.Add(new List<double>());
                             }
-                            listStdDevColumns[i].Add(list7[i]);
+                            listStdDevColumns[i].Add(dListRowValues[i]);
                         }
                     }
 
@@ -842,15 +842,15 @@ namespace SimResultsMerge
                     foreach (int key in m_dictData.Keys)
                     {
                         strFormattedLine = m_dictData[key];
-                        List<Double> list7 = Utils.ExtractDelimitedStrings(strFormattedLine, '|', false, true).Skip(2).Select(x => Utils.FastParseDouble(x)).ToList<Double>();
+                        List<Double> dListRowValues = Utils.ExtractDelimitedStrings(strFormattedLine, '|', false, true).Skip(2).Select(x => Utils.FastParseDouble(x)).ToList<Double>();
 
-                        for (int i = 0; i < list7.Count; i++)
+                        for (int i = 0; i < dListRowValues.Count; i++)
                         {
                             if (i >= listStdDevColumns.Count)
                             {
                                 listStdDevColumns.Add(new List<double>());
                             }
-                            listStdDevColumns[i].Add(list7[i]);
+                            listStdDevColumns[i].Add(dListRowValues[i]);
                         }
                     }
 

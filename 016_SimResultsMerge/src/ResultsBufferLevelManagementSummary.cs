@@ -215,7 +215,7 @@ namespace SimResultsMerge
         public override void Export(StreamWriter swOutfile)
         {
             String                      strExportLine           = "";
-            String                      strUnnecessary          = "";
+            String                      strTriggerValue         = "";
             String                      strDuration             = "";
             String                      strOccasions            = "";
 
@@ -233,13 +233,13 @@ namespace SimResultsMerge
                     // "STARTED" (length 7) is left-padded to (10+14)/3 = 8 characters, then
                     // right-padded to 10.
                     string     strAction       = ThisRecord.strAction.PadLeft((10 + (2 * ThisRecord.strAction.Length)) / 3).PadRight(10);
-                    strUnnecessary             = Utils . SafeString( ThisRecord.dTriggerValue, 3, "F2" );
+                    strTriggerValue            = Utils . SafeString( ThisRecord.dTriggerValue, 3, "F2" );
                     strOccasions               = Utils . SafeString( ThisRecord.dNrOccasions, 5, "F2");
                     strDuration                = Utils . SafeString( ThisRecord.dPecentageDuration, 5, "F2");
                     // Prints tank, action, trigger symbol and value, occasions and duration in the
                     // fixed-width table layout under the " 265:" prefix.
                     swOutfile.WriteLine(" 265: {0,-36}|{1,-10}| {2,-1}{3,8}% |{4,15}  |{5,8}",
-                                        ThisRecord.TankReference, strAction, ThisRecord.strTriggerSymbol, strUnnecessary, strOccasions, strDuration);
+                                        ThisRecord.TankReference, strAction, ThisRecord.strTriggerSymbol, strTriggerValue, strOccasions, strDuration);
                 }
             }
             catch (System.Exception e)

@@ -205,12 +205,12 @@ namespace SimResultsMerge
                             // Global_nTNKLEV selects what is written: negative keeps only the
                             // simulation whose number equals its absolute value, positive keeps
                             // the first N in key order, zero keeps all.
-                            foreach (int nMolecularCycle in m_dictCycleStreams.Keys)
+                            foreach (int nSimulationNumber in m_dictCycleStreams.Keys)
                             {
                                 bool bContinue = false;
                                 if (ResultsSpreadSheet.Global_nTNKLEV < 0)
                                 {
-                                    if (nMolecularCycle == Math.Abs(ResultsSpreadSheet.Global_nTNKLEV))
+                                    if (nSimulationNumber == Math.Abs(ResultsSpreadSheet.Global_nTNKLEV))
                                     {
                                         bContinue = true;
                                     }
@@ -232,15 +232,15 @@ namespace SimResultsMerge
                                     continue;
                                 }
 
-                                m_dictCycleStreams[nMolecularCycle].Seek(0, SeekOrigin.Begin);
-                                byte[] bytContents = new byte[(int)m_dictCycleStreams[nMolecularCycle].Length];
-                                m_dictCycleStreams[nMolecularCycle].Read(bytContents, 0, (int)m_dictCycleStreams[nMolecularCycle].Length);
+                                m_dictCycleStreams[nSimulationNumber].Seek(0, SeekOrigin.Begin);
+                                byte[] bytContents = new byte[(int)m_dictCycleStreams[nSimulationNumber].Length];
+                                m_dictCycleStreams[nSimulationNumber].Read(bytContents, 0, (int)m_dictCycleStreams[nSimulationNumber].Length);
                                 // ASCII decoding mirrors the byte conversion used when the lines
                                 // were spooled.
                                 strContent = Encoding.ASCII.GetString(bytContents);
                                 swOutfile.Write(strContent);
-                                m_dictCycleStreams[nMolecularCycle].Close();
-                                m_dictCycleStreams[nMolecularCycle].Dispose();
+                                m_dictCycleStreams[nSimulationNumber].Close();
+                                m_dictCycleStreams[nSimulationNumber].Dispose();
                                 nCurentFileNumbePlusCurentSimulationNum++;
                             }
 

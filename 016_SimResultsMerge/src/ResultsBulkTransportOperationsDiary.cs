@@ -116,11 +116,11 @@ namespace SimResultsMerge {
                             break;
                         }
                         m_dictCycleStreams[key].Seek(0, SeekOrigin.Begin);
-                        Byte[] b = new Byte[(int)m_dictCycleStreams[key].Length];
-                        m_dictCycleStreams[key].Read(b, 0, (int)m_dictCycleStreams[key].Length);
+                        Byte[] bytContents = new Byte[(int)m_dictCycleStreams[key].Length];
+                        m_dictCycleStreams[key].Read(bytContents, 0, (int)m_dictCycleStreams[key].Length);
                         // The buffered bytes are decoded as ASCII, so characters outside that
                         // range do not come back unchanged.
-                        strLine = Encoding.ASCII.GetString(b);
+                        strLine = Encoding.ASCII.GetString(bytContents);
                         int index = strLine.IndexOf("Sim Nr ,");
                         if (-1 != index) {
                             // Replaces the 12-character "Sim Nr ,nnnn" field with the global key,

@@ -165,14 +165,14 @@ namespace SimResultsMerge
                         //Split the incoming data
                         strHolder = Utils.ExtractDelimitedStrings(strTempList[1], ',', false, true);
 
-                        List<string> strPrIngot = Utils.ExtractDelimitedStrings(strHolder[0], ';', false, true);
+                        List<string> strListBTRLOGParts = Utils.ExtractDelimitedStrings(strHolder[0], ';', false, true);
 
                         // Only a value after a ';' is read; without one BTRLOG is set to a large
                         // default.
-                        if (strPrIngot.Count > 1)
+                        if (strListBTRLOGParts.Count > 1)
                         {
                             //Lossy method to extract the value safely
-                            Global_nBTRLOG = Utils.FastParseInt(strPrIngot[1]);
+                            Global_nBTRLOG = Utils.FastParseInt(strListBTRLOGParts[1]);
                         }
                         else
                         {
@@ -555,17 +555,17 @@ namespace SimResultsMerge
             // stream.
             StreamReader swReader = new StreamReader(m_memStreamStore);
             string strLine = "";
-            string strTempSmog = "";
+            string strRebuiltLine = "";
 
             try
             {
-                strTempSmog = m_strSysLifePrecedingData + MainForm.Global_nCurrentMergedSimulations.ToString() + m_strSysLifeFollowingData;
+                strRebuiltLine = m_strSysLifePrecedingData + MainForm.Global_nCurrentMergedSimulations.ToString() + m_strSysLifeFollowingData;
                 // The rebuilt lines are padded to 137 characters with '|' to match the report's
                 // column width.
-                m_strSysLifeFollowingData = Utils.PadTheLine(strTempSmog, 137, '|');
+                m_strSysLifeFollowingData = Utils.PadTheLine(strRebuiltLine, 137, '|');
 
-                strTempSmog = m_strINITSCPrecedingData + MainForm.Global_nCurrentMergedINITSC.ToString() + m_strINITSCFollowingData;
-                m_strINITSCFollowingData = Utils.PadTheLine(strTempSmog, 137, '|');
+                strRebuiltLine = m_strINITSCPrecedingData + MainForm.Global_nCurrentMergedINITSC.ToString() + m_strINITSCFollowingData;
+                m_strINITSCFollowingData = Utils.PadTheLine(strRebuiltLine, 137, '|');
 
                 //We can be sure this will always return a value, empty or otherwise
                 m_memStreamStore.Seek(0, SeekOrigin.Begin);

@@ -202,21 +202,21 @@ namespace SimResultsMerge
                         swOutfile.WriteLine("  39:" + strHeader);
                     }
 
-                    foreach (int val in m_dictCycleStreams.Keys)
+                    foreach (int nSimulationNumber in m_dictCycleStreams.Keys)
                     {
-                        m_dictCycleStreams[val].Seek(0, SeekOrigin.Begin);
+                        m_dictCycleStreams[nSimulationNumber].Seek(0, SeekOrigin.Begin);
                         // The whole temporary file is read into one buffer, so its length must fit
                         // in an int.
-                        byte[] buf = new byte[(int)m_dictCycleStreams[val].Length];
-                        m_dictCycleStreams[val].Read(buf, 0, (int)m_dictCycleStreams[val].Length);
+                        byte[] buf = new byte[(int)m_dictCycleStreams[nSimulationNumber].Length];
+                        m_dictCycleStreams[nSimulationNumber].Read(buf, 0, (int)m_dictCycleStreams[nSimulationNumber].Length);
                         string strSectionData = System.Text.Encoding.ASCII.GetString(buf);
                         swOutfile.Write(strSectionData);
 
-                        m_dictCycleStreams[val].Close();
-                        m_dictCycleStreams[val].Dispose();
-                        if (m_dictTempFilePath.ContainsKey(val))
+                        m_dictCycleStreams[nSimulationNumber].Close();
+                        m_dictCycleStreams[nSimulationNumber].Dispose();
+                        if (m_dictTempFilePath.ContainsKey(nSimulationNumber))
                         {
-                            Utils.DeleteFile(m_dictTempFilePath[val]);
+                            Utils.DeleteFile(m_dictTempFilePath[nSimulationNumber]);
                         }
                     }
                 }
@@ -809,19 +809,19 @@ namespace SimResultsMerge
                         swOutfile.WriteLine(strHeader);
                     }
 
-                    foreach (int val in m_dictCycleStreams.Keys)
+                    foreach (int nSimulationNumber in m_dictCycleStreams.Keys)
                     {
-                        m_dictCycleStreams[val].Seek(0, SeekOrigin.Begin);
-                        byte[] buf = new byte[(int)m_dictCycleStreams[val].Length];
-                        m_dictCycleStreams[val].Read(buf, 0, (int)m_dictCycleStreams[val].Length);
+                        m_dictCycleStreams[nSimulationNumber].Seek(0, SeekOrigin.Begin);
+                        byte[] buf = new byte[(int)m_dictCycleStreams[nSimulationNumber].Length];
+                        m_dictCycleStreams[nSimulationNumber].Read(buf, 0, (int)m_dictCycleStreams[nSimulationNumber].Length);
                         string strSectionData = System.Text.Encoding.ASCII.GetString(buf);
                         swOutfile.Write(strSectionData);
 
-                        m_dictCycleStreams[val].Close();
-                        m_dictCycleStreams[val].Dispose();
-                        if (m_dictTempFilePath.ContainsKey(val))
+                        m_dictCycleStreams[nSimulationNumber].Close();
+                        m_dictCycleStreams[nSimulationNumber].Dispose();
+                        if (m_dictTempFilePath.ContainsKey(nSimulationNumber))
                         {
-                            Utils.DeleteFile(m_dictTempFilePath[val]);
+                            Utils.DeleteFile(m_dictTempFilePath[nSimulationNumber]);
                         }
                     }
                 }
