@@ -68,8 +68,6 @@ namespace SimResultsMerge
         {
             Boolean bSuccess        = true;
             List<string> strSubNet  = new List<string>();
-            List<string> strSimNum  = new List<string>();
-            List<string> strPrIngot = new List<string>();
             Int32 nINITSC_SimNumber = 0;
             byte[] tempWrite        = null;
             string strTempStreamPath = "";
