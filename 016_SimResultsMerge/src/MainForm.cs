@@ -227,11 +227,11 @@ namespace SimResultsMerge
 					// Each entry reads as a day/month/year timestamp, ' - MergeUtility - ', then
 					// the message.
 					strLogMessage = string.Format("{0} - MergeUtility - {1}", DateTime.Now.ToString("dd/MM/yy HH:mm:ss"), strMessage);
-					const Int32 classNumMax = 10000;
+					const Int32 nMaxAttempts = 10000;
 					// The log file may be held by another process, so the append is retried: up to
 					// 10000 attempts with a 25 ms pause after each failure, about 250 seconds of
 					// sleeping at most, after which the message is dropped silently.
-					for (Int32 classNum = 0; classNum < classNumMax; classNum++)
+					for (Int32 nAttempt = 0; nAttempt < nMaxAttempts; nAttempt++)
 					{
 						try
 						{
@@ -261,8 +261,8 @@ namespace SimResultsMerge
 						}
 
 						// Problem logging, sleep for a momment before trying again.
-						const int msaMinimumTime = 25; // 25 milliseconds.
-						System.Threading.Thread.Sleep(msaMinimumTime);
+						const int nRetryPauseMs = 25; // 25 milliseconds.
+						System.Threading.Thread.Sleep(nRetryPauseMs);
 					}
 				}
 			}
@@ -526,7 +526,7 @@ namespace SimResultsMerge
 		/// <summary>
 		/// Empties the whole list in one step.
 		/// </summary>
-		private void m_btnRemove_Top()
+		private void RemoveAllPathNames()
 		{
 			try
 			{
