@@ -204,15 +204,15 @@ namespace SimResultsMerge
 
                 // Output order follows Dictionary enumeration, which is not guaranteed to match
                 // input order. The key is written back after the comma to rebuild "stream,branch".
-                foreach (string myStringKey in m_dictResultsFeedStreamReportItem.Keys)
+                foreach (string strBranchNumberKey in m_dictResultsFeedStreamReportItem.Keys)
                 {
-                    strAvgProductionCapacityTemp = Utils.SafeString(m_dictResultsFeedStreamReportItem[myStringKey].dMaximumCapacity, 6, "F2");
-                    swOutfile.WriteLine(" 318: {0,-40}|{1,4} | {2,-40},{3,3}|{4,12}   |{5,-9}", m_dictResultsFeedStreamReportItem[myStringKey].strSubnetName,
-                                                                                               m_dictResultsFeedStreamReportItem[myStringKey].strSubnetId,
-                                                                                               m_dictResultsFeedStreamReportItem[myStringKey].strFeedStream,
-                                                                                               myStringKey,
+                    strAvgProductionCapacityTemp = Utils.SafeString(m_dictResultsFeedStreamReportItem[strBranchNumberKey].dMaximumCapacity, 6, "F2");
+                    swOutfile.WriteLine(" 318: {0,-40}|{1,4} | {2,-40},{3,3}|{4,12}   |{5,-9}", m_dictResultsFeedStreamReportItem[strBranchNumberKey].strSubnetName,
+                                                                                               m_dictResultsFeedStreamReportItem[strBranchNumberKey].strSubnetId,
+                                                                                               m_dictResultsFeedStreamReportItem[strBranchNumberKey].strFeedStream,
+                                                                                               strBranchNumberKey,
                                                                                                strAvgProductionCapacityTemp,
-                                                                                               m_dictResultsFeedStreamReportItem[myStringKey].strUnits);
+                                                                                               m_dictResultsFeedStreamReportItem[strBranchNumberKey].strUnits);
                 }
             }
             catch (Exception e)

@@ -109,27 +109,27 @@ namespace SimResultsMerge {
                 } else {
                     // reading data
                     ListSplittedColumns = Utils.ExtractDelimitedStringsFromWhiteSpace(strLine, true, true);
-                    ResultsOutageDueToGlobalUtilizationItem ResObject = new ResultsOutageDueToGlobalUtilizationItem();
-                    ResObject.StartTime = Utils.FastParseDouble(ListSplittedColumns[1]);
-                    ResObject.EndTime = Utils.FastParseDouble(ListSplittedColumns[2]);
-                    ResObject.Duration = Utils.FastParseDouble(ListSplittedColumns[3]);
+                    ResultsOutageDueToGlobalUtilizationItem outageItem = new ResultsOutageDueToGlobalUtilizationItem();
+                    outageItem.StartTime = Utils.FastParseDouble(ListSplittedColumns[1]);
+                    outageItem.EndTime = Utils.FastParseDouble(ListSplittedColumns[2]);
+                    outageItem.Duration = Utils.FastParseDouble(ListSplittedColumns[3]);
                     // Only the part before ':' is parsed as the id. The full text from the first
                     // ':' in the line is kept for output.
-                    ResObject.SubnetID = Utils.FastParseInt(Utils.ExtractDelimitedString(ListSplittedColumns[4], ':', 0, true, true));
-                    ResObject.SubnetIDComplete = ResObject.SubnetID.ToString();
+                    outageItem.SubnetID = Utils.FastParseInt(Utils.ExtractDelimitedString(ListSplittedColumns[4], ':', 0, true, true));
+                    outageItem.SubnetIDComplete = outageItem.SubnetID.ToString();
                     if (strLine.IndexOf(":") != -1) {
-                        ResObject.SubnetIDComplete += strLine.Substring(strLine.IndexOf(":"));
+                        outageItem.SubnetIDComplete += strLine.Substring(strLine.IndexOf(":"));
                     }
                     // Seeds the per-subnet counter at 0 so Export can increment it without a
                     // missing-key error.
-                    if (!m_dictOutageCounter.ContainsKey(ResObject.SubnetID)) {
-                        m_dictOutageCounter.Add(ResObject.SubnetID, 0);
+                    if (!m_dictOutageCounter.ContainsKey(outageItem.SubnetID)) {
+                        m_dictOutageCounter.Add(outageItem.SubnetID, 0);
                     }
                     // Rows that arrive before any SIMULATION marker still get a group.
                     if (m_listCurrentSimulationGroup == null) {
                         m_listCurrentSimulationGroup = new List<ResultsOutageDueToGlobalUtilizationItem>();
                     }
-                    m_listCurrentSimulationGroup.Add(ResObject);
+                    m_listCurrentSimulationGroup.Add(outageItem);
 
                 } // endif
             } catch (Exception exception) {
