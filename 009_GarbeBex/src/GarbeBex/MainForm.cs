@@ -1422,7 +1422,7 @@ namespace GarbeBex
 		private void DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
 			{
 			// *** Update the caption ***
-			m_nPercentageProgress = (int)e.ProgressPercentage;
+			m_nPercentageProgress = e.ProgressPercentage;
 			m_workerDownload.ReportProgress(m_nPercentageProgress, string.Format("Accessing {0} - {1}%", m_strUpdateFileDisplayText, m_nPercentageProgress.ToString()));
 			}
 
@@ -1433,7 +1433,7 @@ namespace GarbeBex
 				{
 				m_statusType = DownloadStatusType.eFailed;
 				m_exDownloadError = e.Error;
-				LogMessage((Exception)e.Error);
+				LogMessage(e.Error);
 				}
 			else if (e.Cancelled)
 				{

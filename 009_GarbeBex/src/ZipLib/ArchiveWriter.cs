@@ -129,7 +129,7 @@ namespace ZipLib
 				// Size and CRC are set before PutNextEntry so the entry header holds the real
 				// values.
 				m_CRC.Reset();
-				m_CRC.Update( (byte[])pData );
+				m_CRC.Update( pData );
 				entry.Crc = m_CRC.Value;
 				
 				m_zipStream.PutNextEntry( entry );
@@ -174,7 +174,7 @@ namespace ZipLib
 				entry.Size = lSize;
 				
 				m_CRC.Reset();
-				m_CRC.Update( (byte[])pData );
+				m_CRC.Update( pData );
 				entry.Crc = m_CRC.Value;
 				
 				m_zipStream.PutNextEntry( entry );
