@@ -1370,12 +1370,12 @@ namespace GarbeBex
 					m_nPercentageProgress = 0;
 					m_workerDownload.ReportProgress(m_nPercentageProgress, "Attempting to locate " + m_strUpdateFileDisplayText + "...");
 
-					using (WebClient m_objWebClient = new WebClient())
+					using (WebClient objWebClient = new WebClient())
 						{
-						m_objWebClient.DownloadFileCompleted += new AsyncCompletedEventHandler(DownloadCompleted);
+						objWebClient.DownloadFileCompleted += new AsyncCompletedEventHandler(DownloadCompleted);
 
 						// *** When The Progress Changes... ***
-						m_objWebClient.DownloadProgressChanged += DownloadProgressChanged;
+						objWebClient.DownloadProgressChanged += DownloadProgressChanged;
 
 						// *** The registry value UpdateServerURL may point the server elsewhere, e.g. file:///srv/SoftwareUpdates ***
 						string strServerURL = (string)LocalUserRegistry.GetValue(kstrRegUpdateServerURL, @"http://www.softwareupdates.example/SoftwareUpdates");
@@ -1385,7 +1385,7 @@ namespace GarbeBex
 						// *** Download File Async... ***
 						try
 							{
-							m_objWebClient.DownloadFileAsync(objSourceURI, LocalDownloadFilePath);
+							objWebClient.DownloadFileAsync(objSourceURI, LocalDownloadFilePath);
 
 							while (DownloadStatusType.eInProgress == m_statusType && !m_workerDownload.CancellationPending)
 								{
@@ -1395,7 +1395,7 @@ namespace GarbeBex
 							if(m_workerDownload.CancellationPending)
 								{
 								m_statusType = DownloadStatusType.eCancelled;
-								m_objWebClient.CancelAsync();
+								objWebClient.CancelAsync();
 								LogMessage("Download has been canceled.");
 								}
 							}
