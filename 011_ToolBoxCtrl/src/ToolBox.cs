@@ -578,7 +578,7 @@ namespace ToolBoxCtrl
 		}
 
 		/// <summary>
-		/// The load handler only pumps messages and posts 1026. The real work is deferred to
+		/// The load handler only pumps messages and posts WM_USER_INITIALIZE. The real work is deferred to
 		/// WndProc so that dialogs shown while loading do not block the host.
 		/// </summary>
 		private void ToolBox_Load(object sender, EventArgs e)
@@ -587,11 +587,11 @@ namespace ToolBoxCtrl
 
 			// post this event, because anything done in here and anything that calls CodeMessageBox()
 			// will cause the application hosting this control to hang!
-			Win32.PostMessage(Handle, 1026, 0, 0);	// WM_USER + 2
+			Win32.PostMessage(Handle, CustomMsgs.WM_USER_INITIALIZE, 0, 0);	// WM_USER + 2
 		}
 		
 		/// <summary>
-		/// Message 1026 is the one posted from ToolBox_Load. Initialization runs here, once the
+		/// WM_USER_INITIALIZE is the message posted from ToolBox_Load. Initialization runs here, once the
 		/// load event has returned, and every message still goes on to the base class.
 		/// </summary>
 		protected override void WndProc(ref System.Windows.Forms.Message msg)
@@ -599,7 +599,7 @@ namespace ToolBoxCtrl
 			int hr = 0;	// return from handling message
 			// captured the posted event
 
-			if (1026 == msg.Msg)
+			if (CustomMsgs.WM_USER_INITIALIZE == msg.Msg)
 			{
 				// this message is a result of calling Win32.PostMessage() in response to load event
 				Initialize();

@@ -574,7 +574,7 @@ namespace ToolBoxCtrl
                     {
                         // A schema number above 3 counts as newer than this code understands. The
                         // tab is then forced read-only so it is never written in the old format.
-                        if (true == UtilsData.GetDatabaseSchemaNumber(conn, out nSchemaNumber) && 3 < nSchemaNumber)
+                        if (true == UtilsData.GetDatabaseSchemaNumber(conn, out nSchemaNumber) && ToolBox.kCURRENT_SCHEMA_NUMBER < nSchemaNumber)
                         {
                             // A more recent database schema, so it can only be read.
                             m_bFutureSchema = true;
