@@ -515,7 +515,7 @@ namespace ToolBoxCtrl
                             // bitmap under two names is then kept twice, while identical image and
                             // name pairs are dropped.
                             if (dictHash.ContainsKey(strHashKey))
-                                icon.Dispose(); /* avoid gff */
+                                icon.Dispose(); /* avoid leaking the duplicate image */
                             else
                             {
                                 dictHash.Add(strHashKey, 1);
