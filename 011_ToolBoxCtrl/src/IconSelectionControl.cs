@@ -409,7 +409,7 @@ namespace ToolBoxCtrl
                             reader.Open(strLibPath);
                             int getFilesResult = reader.GetFileList(out strItems);
 
-                            if (getFilesResult == 0)
+                            if (getFilesResult == ZipLib.ArchiveReader.m_cnExtractSuccess)
                             {
                                 foreach (string strFile in strItems)
                                 {
@@ -426,7 +426,7 @@ namespace ToolBoxCtrl
                                         // A return of 1 is handled as the target already existing.
                                         // The entry is extracted again under a random numeric
                                         // prefix, which is checked against the temp folder again.
-                                        if (1 == extractRet)
+                                        if (ZipLib.ArchiveReader.m_cnExtractFileExists == extractRet)
                                         {
                                             /* We are using old zip library which doesn't allow overwriting existing - hence append something
                                              * to the filename and then check if file exists. Really bad, but best to replace that library - but
@@ -439,7 +439,7 @@ namespace ToolBoxCtrl
                                         }
                                         // Only a return of 0 is taken as a successful extraction.
                                         // Any other result skips the entry silently.
-                                        if (extractRet == 0)
+                                        if (extractRet == ZipLib.ArchiveReader.m_cnExtractSuccess)
                                         {
                                             icon = Image.FromStream(new MemoryStream(File.ReadAllBytes(strTempPath)));
                                             File.Delete(strTempPath);

@@ -1418,7 +1418,7 @@ namespace ToolBoxCtrl
 							zipReader.Open(strZipPath);
 							try
 							{
-							if (0 == zipReader.GetFileList(out lstFilePaths))
+							if (ZipLib.ArchiveReader.m_cnExtractSuccess == zipReader.GetFileList(out lstFilePaths))
 							{
 								foreach (string strFilePath in lstFilePaths)
 								{
@@ -1437,7 +1437,7 @@ namespace ToolBoxCtrl
 											msIconBuffer = new System.IO.MemoryStream();
 
 											int hr = zipReader.Extract(strFilePath, ref msIconBuffer);
-											if (hr == 0)
+											if (hr == ZipLib.ArchiveReader.m_cnExtractSuccess)
 											{
 												// have to manually figure out the image type!
 												icon = UtilsImage.ConvertStreamToImage(msIconBuffer);
@@ -1465,7 +1465,7 @@ namespace ToolBoxCtrl
 									{
 										msBuffer = new System.IO.MemoryStream();
 										int hr = zipReader.Extract(strFilePath, ref msBuffer);
-										if (hr == 0)
+										if (hr == ZipLib.ArchiveReader.m_cnExtractSuccess)
 										{
 											// have to use Unicode because its UTF16 of .NET
 											strXMLDoc = "";

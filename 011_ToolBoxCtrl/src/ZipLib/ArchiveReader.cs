@@ -282,7 +282,7 @@ namespace ZipLib
             ref memContents, bSilentFail);
 
           // byteContents keeps its incoming value unless extraction returns 0.
-          if(nResult == 0)
+          if(nResult == m_cnExtractSuccess)
           {
             byteContents = memContents.ToArray();
           }
