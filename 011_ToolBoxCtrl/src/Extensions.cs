@@ -18,12 +18,12 @@ namespace ToolBoxCtrl
         /// </summary>
         public static int DistanceFromCentre(this Rectangle rect, Point ptHit)
         {
-            int nDistance = 0;
+            int nYVal = 0;
             Point ptCentre = RectCentre(rect);
             int nXVal = ptCentre.X > ptHit.X ? ptCentre.X - ptHit.X : ptHit.X - ptCentre.X;     //Calc the distance for the x and the y
-            nDistance = ptCentre.Y > ptHit.Y ? ptCentre.Y - ptHit.Y : ptHit.Y - ptCentre.Y;
+            nYVal = ptCentre.Y > ptHit.Y ? ptCentre.Y - ptHit.Y : ptHit.Y - ptCentre.Y;
 
-            return (int)(Math.Sqrt(Math.Pow(nXVal, 2) + Math.Pow(nDistance, 2)));           //get the distance using the pythagorean theorem
+            return (int)(Math.Sqrt(Math.Pow(nXVal, 2) + Math.Pow(nYVal, 2)));           //get the distance using the pythagorean theorem
         }
     }
 }
