@@ -124,16 +124,16 @@ namespace ToolBoxCtrl
 
 				// With a 200 x 6 client area, a light line runs along y 0 from x 0 to 200, a dark
 				// line runs along y 5, and the gray fill covers y 1 to 4.
-				lightPts[0].Y = lightPts[1].Y = sz.Height - 1;
-				shadowPts[1].X = lightPts[1].X = sz.Width;
+				shadowPts[0].Y = shadowPts[1].Y = sz.Height - 1;
+				lightPts[1].X = shadowPts[1].X = sz.Width;
 				clientRect.Width = sz.Width;
 				clientRect.Height = sz.Height - 2;
 				clientRect.X = 0;
 				clientRect.Y = 1;
 
 				// lines
-				g.DrawLine(LightPen, shadowPts[0], shadowPts[1]);
-				g.DrawLine(DarkPen, lightPts[0], lightPts[1]);
+				g.DrawLine(LightPen, lightPts[0], lightPts[1]);
+				g.DrawLine(DarkPen, shadowPts[0], shadowPts[1]);
 
 				//background
 				g.FillRectangle(PlainBrush, clientRect);
