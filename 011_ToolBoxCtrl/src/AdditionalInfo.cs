@@ -67,21 +67,21 @@ namespace ToolBoxCtrl
 		public int GetSubTypeID()
     {
       // Returned as 0 when the element is missing or parsing fails.
-      int nFileType = 0;
+      int nSubTypeID = 0;
       XmlNode additionalInfoRoot = null;
       try
       {
         additionalInfoRoot = GetGeneralElementNode();
         if(additionalInfoRoot != null)
         {
-          XMLUtils.GetAttributeValue(additionalInfoRoot, kstrAttributeSubTypeID, ref nFileType, 0);
+          XMLUtils.GetAttributeValue(additionalInfoRoot, kstrAttributeSubTypeID, ref nSubTypeID, 0);
         }
       }
       catch(Exception ex)
       {
         MessageBox.Show(ex.Message, ToolBox.ProductName);
       }
-      return nFileType;
+      return nSubTypeID;
     }
 
     /// <summary>
