@@ -1883,14 +1883,14 @@ namespace ToolBoxCtrl
                             }
                             else if ((int)GUI32.HierTypeConstants.kHIERTYPE_SUBNET == m_nTypeID)
                             {
-                                nValue = 0;
+                                nValue = (int)GUI32.SubnetTypeConstants.kMATERIALPROCESSING;
                                 // "//Buffer" searches the whole document, not just nodeData. Any
                                 // Buffer element anywhere marks the subnet as storage (1);
                                 // otherwise it is treated as material processing (0).
                                 // GetDefaultIcon later picks a symbol from this value.
                                 if (nodeData.SelectNodes("//Buffer", nmXML).Count > 0)
                                 {
-                                    nValue = 1;     // Storage. Default nValue = 0 = Material Processing
+                                    nValue = (int)GUI32.SubnetTypeConstants.kSTORAGEBUFFER;     // Storage. Default nValue = 0 = Material Processing
                                 }
                                 this.Additional.SubTypeID = nValue;
                             }
