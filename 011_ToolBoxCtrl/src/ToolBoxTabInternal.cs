@@ -167,7 +167,7 @@ namespace ToolBoxCtrl
 				StringFormat sf				= new StringFormat();
 				Font font					= null;
 				ToolBox.ItemViewType ivt	= ToolBox.ItemViewType.eNamesUnderIcons;
-				Color aDrag					= Color.FloralWhite;
+				Color clrDrag					= Color.FloralWhite;
 				Image icon					= null;
 				bool bDisplayTypeIconOverlay= true;
 				Image HierTypeImage			= null;
@@ -236,7 +236,7 @@ namespace ToolBoxCtrl
 					// tab.
 					if( m_owner.Selected && item.Selected )
 					{
-						using( SolidBrush brDrag = new SolidBrush( aDrag ) )
+						using( SolidBrush brDrag = new SolidBrush( clrDrag ) )
 						{
 							dc.FillRectangle( brDrag, item.Bounds );
 						}
