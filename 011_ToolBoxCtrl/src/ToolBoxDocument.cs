@@ -1130,11 +1130,11 @@ namespace ToolBoxCtrl
             try
             {
                 // Check existence of conflicting name.
-                foreach ( ToolBoxTab trx in m_listTabs )
+                foreach ( ToolBoxTab tr in m_listTabs )
                 {
                     // The match is case-insensitive, so "pumps" conflicts with "Pumps". Only tabs
                     // currently in m_listTabs are checked.
-                    if ( String.Compare( strTabName, trx.TabName, true ) == 0 )
+                    if ( String.Compare( strTabName, tr.TabName, true ) == 0 )
                     {
                         TabsWithSpecifiedNameCount++;
                     }
@@ -1152,9 +1152,9 @@ namespace ToolBoxCtrl
                         strTabTestName = strTabName + nNameIndex.ToString();
 
                         TabsWithSpecifiedNameCount = 0;
-                        foreach ( ToolBoxTab trz in m_listTabs )
+                        foreach ( ToolBoxTab tr in m_listTabs )
                         {
-                            if ( String.Compare( strTabTestName, trz.TabName, true ) == 0 )
+                            if ( String.Compare( strTabTestName, tr.TabName, true ) == 0 )
                             {
                                 TabsWithSpecifiedNameCount++;
                             }
