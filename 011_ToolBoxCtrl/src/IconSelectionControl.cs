@@ -582,9 +582,9 @@ namespace ToolBoxCtrl
                 }
                 else
                 {
-                    using (LinearGradientBrush forebrush = new LinearGradientBrush(e.Bounds, Color.GhostWhite, Color.LightCyan, LinearGradientMode.Horizontal))
+                    using (LinearGradientBrush bgBrush = new LinearGradientBrush(e.Bounds, Color.GhostWhite, Color.LightCyan, LinearGradientMode.Horizontal))
                     {
-                        e.Graphics.FillRectangle(forebrush, e.Bounds);
+                        e.Graphics.FillRectangle(bgBrush, e.Bounds);
                     }
                 }
                 nX = e.Bounds.X + 3;
