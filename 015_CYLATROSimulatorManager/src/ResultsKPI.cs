@@ -442,7 +442,6 @@ namespace CYLATRO.SimulatorManager
                 }
 
                 #region do not write table when fields are missed
-                //task 147: do not output MB%, when upsream model
                 bool bskip = false;
                 // For upstream models the QA header and every material-balance line, plain or
                 // phase-specific, are left out of the table completely.
