@@ -125,7 +125,7 @@ namespace CYLATRO.SimulatorManager
                         binder, ObjInstance, objArgs);
                     // A void or null result becomes true, so a null return always means the call
                     // failed or the wrapper was disposed.
-                    if (o == null) o = (bool)true;
+                    if (o == null) o = true;
                         m_bSuccess = true;
                 }
                 catch (System.Exception ex)

@@ -239,7 +239,7 @@ namespace CYLATRO.SimulatorManager
                     section.FirstId = DataUtils.GetFieldValueInt(dbReader, index++);
                     section.LastId = DataUtils.GetFieldValueInt(dbReader, index++);
 
-                    AnimationCycle cycle = (AnimationCycle)animationData[section.Cycle];
+                    AnimationCycle cycle = animationData[section.Cycle];
 
                     // Cycles are created on demand so that rows can arrive in any order.
                     if (cycle == null)
@@ -303,7 +303,7 @@ namespace CYLATRO.SimulatorManager
                 while (dbReader.Read())
                 {
                     // Does this cycle section exist?
-                    AnimationCycle cycle = (AnimationCycle)animationData[simulationCycle];
+                    AnimationCycle cycle = animationData[simulationCycle];
 
                     if (cycle == null)
                     {
@@ -378,14 +378,14 @@ namespace CYLATRO.SimulatorManager
 
         private EventSection GetEventSectionAtTime(float time, int cycle, bool create)
         {
-            AnimationCycle cycleObj = (AnimationCycle)animationData[cycle];
+            AnimationCycle cycleObj = animationData[cycle];
 
             // A missing cycle is created here so that every event line always has a cycle to land
             // in.
             if (cycleObj == null)
             {
                 animationData[cycle] = new AnimationCycle(cycle);
-                cycleObj = (AnimationCycle)animationData[cycle];
+                cycleObj = animationData[cycle];
             }
 
             EventSection leftMost = null;

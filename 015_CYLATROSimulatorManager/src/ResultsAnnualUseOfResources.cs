@@ -238,9 +238,9 @@ namespace CYLATRO.SimulatorManager {
                                 CustomExceptions.ThrowInvalidNumberOfFieldsException(3, (int)m_nStreamNum, strLine);
                             }
 
-                            strLabel = (string)fieldValueList[0];
-                            strDescription = (string)fieldValueList[1];
-                            strSubString = (string)fieldValueList[2];
+                            strLabel = fieldValueList[0];
+                            strDescription = fieldValueList[1];
+                            strSubString = fieldValueList[2];
 
                             // Lines with an empty label continue the current resource, so values
                             // from several lines go into the same lists.

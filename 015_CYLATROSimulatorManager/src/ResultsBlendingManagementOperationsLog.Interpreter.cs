@@ -152,7 +152,7 @@ namespace CYLATRO.SimulatorManager
 
                         float time = 0;
                         // Column 0 is the row time.
-                        time = Utils.FastParseFloat((string)slData[0]);
+                        time = Utils.FastParseFloat(slData[0]);
 
                         string state = "";
 

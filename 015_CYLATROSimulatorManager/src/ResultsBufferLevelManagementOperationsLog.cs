@@ -188,7 +188,7 @@ namespace CYLATRO.SimulatorManager
                         if (slData.Count == expectedCount)
                         {
                             float time = 0;
-                            time = Utils.FastParseFloat((string)slData[0]);
+                            time = Utils.FastParseFloat(slData[0]);
 
                             string state = "";
 

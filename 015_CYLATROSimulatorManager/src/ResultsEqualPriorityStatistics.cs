@@ -119,7 +119,7 @@ namespace CYLATRO.SimulatorManager
 
                     for (int i = 0; i < sal.Count; i++)
                     {
-                        strCurrStr = (string)sal[i];
+                        strCurrStr = sal[i];
                         switch (i)
                         {
                             case 0: //Subnet Reference

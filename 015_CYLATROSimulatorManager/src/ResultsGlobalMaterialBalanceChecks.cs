@@ -189,7 +189,7 @@ namespace CYLATRO.SimulatorManager {
                             // The Delta line triggers the insert. One row is written per Delta
                             // line, so every total for a phase must appear before its Delta line
                             // to be included.
-                            m_dbCommand.Parameters[0].Value = (object)m_nPhase;
+                            m_dbCommand.Parameters[0].Value = m_nPhase;
                             m_dbCommand.Parameters[1].Value = (m_fTotalImports == null ? System.DBNull.Value : (object)m_fTotalImports);
                             m_dbCommand.Parameters[2].Value = (m_fTotalExports == null ? System.DBNull.Value : (object)m_fTotalExports);
                             m_dbCommand.Parameters[3].Value = (m_fBufferVolChanges == null ? System.DBNull.Value : (object)m_fBufferVolChanges);

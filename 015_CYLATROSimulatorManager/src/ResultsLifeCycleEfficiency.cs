@@ -103,7 +103,7 @@ namespace CYLATRO.SimulatorManager
 					// (index 6), while the efficiency values come first.
 					for (int i = 0; i < strValues.Count; i ++)
 					{
-						strValue = (String) strValues [i];
+						strValue = strValues [i];
 						switch (i)
 						{
 							case 0:

@@ -100,7 +100,7 @@ namespace CYLATRO.SimulatorManager
 					// do not trim - need white space to preserve format
 					for (int i = 0; i < strValues.Count; i ++)
 					{
-						strValue = (String) strValues [i];
+						strValue = strValues [i];
 						switch (i)
 						{
 							case 0:

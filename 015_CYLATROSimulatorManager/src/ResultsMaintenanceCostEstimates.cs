@@ -93,7 +93,7 @@ namespace CYLATRO.SimulatorManager
 						}
 						for (int i = 0; i < strValues.Count; i ++)
 						{
-							strValue = (String) strValues [i];
+							strValue = strValues [i];
 							if (i == 0)
 							{
 								// The name may refer to any of these resource or location item

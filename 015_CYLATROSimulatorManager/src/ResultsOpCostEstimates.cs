@@ -92,7 +92,7 @@ namespace CYLATRO.SimulatorManager
 					// First, retrieve data for report.
 					for (x = 0; x < strItems.Count; x++)
 					{
-						strData = (string)strItems[x];
+						strData = strItems[x];
 
 						if (x == 0)
 						{

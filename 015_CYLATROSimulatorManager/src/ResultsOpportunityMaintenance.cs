@@ -88,7 +88,7 @@ namespace CYLATRO.SimulatorManager
 					// First, retrieve data for report.
 					for (x = 0; x < strItems.Count; x++)
 					{
-						strData = (string)strItems[x];
+						strData = strItems[x];
 
 						switch (x)
 						{

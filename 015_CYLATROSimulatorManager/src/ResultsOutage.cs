@@ -173,11 +173,11 @@ namespace CYLATRO.SimulatorManager
                     {
                         // Prepare marker in blob noting begin of new cycle.
                         Utils.WriteToStream(m_stream, (byte)0);
-                        Utils.WriteToStream(m_stream, (Int16)m_nCycle);
+                        Utils.WriteToStream(m_stream, m_nCycle);
 
                         // Same in the blob of the contributors.
                         Utils.WriteToStream(m_streamContributors, (byte)0);
-                        Utils.WriteToStream(m_streamContributors, (Int16)m_nCycle);
+                        Utils.WriteToStream(m_streamContributors, m_nCycle);
                     }
                 }
                 else if (!m_bDataStarted)
@@ -210,7 +210,7 @@ namespace CYLATRO.SimulatorManager
                     // First, extract the numeric data.
                     for (x = 0; x < 5; x++)
                     {
-                        strData = (string)strItems[x];
+                        strData = strItems[x];
 
                         switch (x)
                         {
@@ -292,7 +292,7 @@ namespace CYLATRO.SimulatorManager
                         for (x = 0; x < contributors.Count; x++)
                         {
                             // Retrieve contributor's ID.
-                            strData = (string)contributors[x];
+                            strData = contributors[x];
                             nContributorID = Utils.FastParseInt(strData);
 
                             // Now retrieve its component tag and insert it in the database.

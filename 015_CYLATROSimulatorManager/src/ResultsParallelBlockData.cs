@@ -98,7 +98,7 @@ namespace CYLATRO.SimulatorManager
 				}
 				for(int nCounter=0; nCounter<fields.Count; nCounter++)
 				{
-					strActualField = (string)fields[nCounter];
+					strActualField = fields[nCounter];
 					switch(nCounter)
 					{
 						case 0: // Description

@@ -85,7 +85,7 @@ namespace CYLATRO.SimulatorManager
 				}
 				for(int nCounter=0; nCounter<fields.Count; nCounter++)
 				{
-					strActualField = (string)fields[nCounter];
+					strActualField = fields[nCounter];
 					switch(nCounter)
 					{
 						// In this stream the ID comes first and the Description second, the

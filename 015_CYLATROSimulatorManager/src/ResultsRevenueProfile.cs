@@ -259,7 +259,7 @@ namespace CYLATRO.SimulatorManager
                                 slData = Utils.ExtractDelimitedStrings(strLine, '|', false, true);
                                 for (int index = 2; index < slData.Count; index++) // Skip over the Subnet and node
                                 {
-                                    strValue = (string)slData[index];
+                                    strValue = slData[index];
                                     if (!(String.IsNullOrWhiteSpace(strValue)))
                                     {
                                         ResultsRevenueProfileHeader tempobject = new ResultsRevenueProfileHeader();
@@ -294,7 +294,7 @@ namespace CYLATRO.SimulatorManager
                                     if (header != null)
                                     {
 
-                                        strValue = (string)slData[index];
+                                        strValue = slData[index];
                                         string product = "";
                                         Utils.ExtractData(strValue, "Product", ":", false, ref product);
 
@@ -336,7 +336,7 @@ namespace CYLATRO.SimulatorManager
                                     if (header != null)
                                     {
 
-                                        strValue = (string)slData[index];
+                                        strValue = slData[index];
                                         int indexColon = strValue.IndexOf(":");
                                         if (-1 != indexColon)
                                         {
@@ -377,7 +377,7 @@ namespace CYLATRO.SimulatorManager
 
                             //position time [mm] Oil Recvd [m3/d] Std Dev Oil Recvd [m3/d] Loss [CO2e T/d] etc
 
-                            int nPeramenter1 = Utils.FastParseInt((string)slData[1]); // time or position
+                            int nPeramenter1 = Utils.FastParseInt(slData[1]); // time or position
 
                             int col = 0;
                             // Values come in groups of three per column starting at field 2, for
@@ -391,9 +391,9 @@ namespace CYLATRO.SimulatorManager
                                     break;
                                 }
 
-                                fMean = Utils.FastParseFloat((string)slData[index]);
-                                fStdDev = Utils.FastParseFloat((string)slData[index + 1]);
-                                fLoss = Utils.FastParseFloat((string)slData[index + 2]);
+                                fMean = Utils.FastParseFloat(slData[index]);
+                                fStdDev = Utils.FastParseFloat(slData[index + 1]);
+                                fLoss = Utils.FastParseFloat(slData[index + 2]);
 
                                 // More groups than headers throws, and the rest of the row is
                                 // lost.

@@ -103,7 +103,7 @@ namespace CYLATRO.SimulatorManager
 
 			// Per-stream files are opened lazily, so entries whose File is still null were never
 			// written and need no closing.
-			IDictionaryEnumerator en = (IDictionaryEnumerator)m_mapFileInfo.GetEnumerator() ;
+			IDictionaryEnumerator en = m_mapFileInfo.GetEnumerator() ;
 			while (en.MoveNext())
 			{
 				TextResultsGeneratorInfo info = (TextResultsGeneratorInfo)en.Value;
@@ -885,7 +885,7 @@ namespace CYLATRO.SimulatorManager
 						// to lines 3 to 5 so that a Product column appears in the heading.
 						for(int i = 0; i < 6; i++)
 						{
-							string strLine = (string)TextResultsLines.GRP009Lines[i];
+							string strLine = TextResultsLines.GRP009Lines[i];
 							if(i == 3)
 							{
 								strLine = strLine + "|Product";

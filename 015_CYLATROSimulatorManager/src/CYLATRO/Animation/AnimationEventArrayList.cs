@@ -502,7 +502,7 @@ namespace CYLATRO.Animation
         public IEnumerator GetEnumerator()
         {
             // Each call gives an independent enumerator positioned before the first item.
-            return (IEnumerator)(new AnimationEventArrayListEnumerator(this));
+            return new AnimationEventArrayListEnumerator(this);
         }
     }
 }

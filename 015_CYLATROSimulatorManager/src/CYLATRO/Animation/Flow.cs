@@ -128,7 +128,7 @@ namespace CYLATRO.Animation
 				// Example: with points (2s, 10) and (4s, 20), a query at 3s gives a flow between
 				// 10 and 20.
 				float	percent	= Utils.PercentageIntoRange(flowData.TypeArray[lower].Time, flowData.TypeArray[upper].Time, time);
-						return Utils.Interpolate(flowData.TypeArray[lower].Flow, flowData.TypeArray[upper].Flow, (float)percent);
+						return Utils.Interpolate(flowData.TypeArray[lower].Flow, flowData.TypeArray[upper].Flow, percent);
 			}
 			else
 			{
