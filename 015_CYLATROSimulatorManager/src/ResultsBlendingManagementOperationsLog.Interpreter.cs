@@ -158,8 +158,6 @@ namespace CYLATRO.SimulatorManager
 
                         for (int index = 1; index < slData.Count; index++)
                         {
-                            Nullable<int> arrayIndex = index;
-
                             m_nodeData = new ResultsBlendingManagementOperationsLogData();
 
                             state = slData[index];
@@ -183,7 +181,7 @@ namespace CYLATRO.SimulatorManager
                                 else if (time > m_nodeData.Time && state != m_nodeData.State)
                                 {
                                     // The cast to byte needs a column index of 255 or less.
-                                    m_dbDataCommand.Parameters[0].Value = (byte)arrayIndex;
+                                    m_dbDataCommand.Parameters[0].Value = (byte)index;
                                     m_dbDataCommand.Parameters[1].Value = m_nodeData.Time;
                                     m_dbDataCommand.Parameters[2].Value = m_nodeData.State;
 
@@ -223,8 +221,7 @@ namespace CYLATRO.SimulatorManager
                     // a missing key throws and ends the flush early.
                     for (int index = 0; index < m_dictStateHist.Count; index++)
                     {
-                        Nullable<int> arrayIndex = index + 1;
-                        m_nodeData = m_dictStateHist[(int)arrayIndex];
+                        m_nodeData = m_dictStateHist[index + 1];
                         m_dbDataCommand.Parameters[0].Value = (byte)index + 1;
                         m_dbDataCommand.Parameters[1].Value = m_nodeData.Time;
                         m_dbDataCommand.Parameters[2].Value = m_nodeData.State;
