@@ -148,42 +148,42 @@ namespace CYLATRO.SimulatorManager {
              
 
                     //--Extract data value(s) and assign it to local variable--//
-                    const int kstrIndex = 0;
+                    const int knLabelIndex = 0;
                     // Labels are matched exactly and case-sensitively. Unknown labels fall through
                     // to default and are ignored.
-                    strHeader = arr[kstrIndex];
+                    strHeader = arr[knLabelIndex];
                     switch (strHeader)
                     {
                         case "Total Imports":
-                            m_fTotalImports = Utils.FastParseDoubleOptional(arr[kstrIndex + 1]);
+                            m_fTotalImports = Utils.FastParseDoubleOptional(arr[knLabelIndex + 1]);
                             break;
                         case "Total Exports":
-                            m_fTotalExports = Utils.FastParseDoubleOptional(arr[kstrIndex + 1]);
+                            m_fTotalExports = Utils.FastParseDoubleOptional(arr[knLabelIndex + 1]);
                             break;
                         case "Buffer Vol Changes":
-                            m_fBufferVolChanges = Utils.FastParseDoubleOptional(arr[kstrIndex + 1]);
+                            m_fBufferVolChanges = Utils.FastParseDoubleOptional(arr[knLabelIndex + 1]);
                             break;
                         case "Unallocated Streams":
-                            m_fUnallocatedStreams = Utils.FastParseDoubleOptional(arr[kstrIndex + 1]);
+                            m_fUnallocatedStreams = Utils.FastParseDoubleOptional(arr[knLabelIndex + 1]);
                             break;
                         case "Disposal Volumes":
-                            m_fDisposalVolumes = Utils.FastParseDoubleOptional(arr[kstrIndex + 1]);
+                            m_fDisposalVolumes = Utils.FastParseDoubleOptional(arr[knLabelIndex + 1]);
                             break;
                         case "Utility Feeds":
-                            m_fUtilityFeeds = Utils.FastParseDoubleOptional(arr[kstrIndex + 1]);
+                            m_fUtilityFeeds = Utils.FastParseDoubleOptional(arr[knLabelIndex + 1]);
                             break;
                         case "Delta":
                             //The delta value string holds the value followed by the percentage
 
-                            StringArrayList kldv = null;
+                            StringArrayList slDelta = null;
                             // For example "12.5  0.3%" splits into "12.5" and "0.3%", giving 12.5
-                            // and 0.3. A value with fewer than two tokens throws on kldv[1], so no
+                            // and 0.3. A value with fewer than two tokens throws on slDelta[1], so no
                             // row is written.
-                            kldv = Utils.ExtractDelimitedStrings(arr[kstrIndex + 1], ' ', true, true);
+                            slDelta = Utils.ExtractDelimitedStrings(arr[knLabelIndex + 1], ' ', true, true);
 
-                            m_fDeltaValue = Utils.FastParseDouble(kldv[0]);
+                            m_fDeltaValue = Utils.FastParseDouble(slDelta[0]);
 
-                            string strDeltaPer = kldv[1].TrimEnd('%');
+                            string strDeltaPer = slDelta[1].TrimEnd('%');
                             m_fDeltaPercentage = Utils.FastParseDouble(strDeltaPer);
 
                             // The Delta line triggers the insert. One row is written per Delta
