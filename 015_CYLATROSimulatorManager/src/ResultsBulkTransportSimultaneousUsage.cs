@@ -79,7 +79,7 @@ namespace CYLATRO.SimulatorManager
         {
             bool bRetVal = true;
             StringArrayList strData = null;
-            string gro = "";
+            string strGroupRef = "";
             int nBTGroupTag = 0;
             int nNrInUse = 0;
             float fTimeInUse = 0.0f;
@@ -97,10 +97,10 @@ namespace CYLATRO.SimulatorManager
                     nNrInUse = Utils.FastParseInt(strData[2]);
                     fTimeInUse = Utils.FastParseFloat(strData[3]);
 
-                    gro = strData[1].ToString();
-                    if (gro != "")
+                    strGroupRef = strData[1].ToString();
+                    if (strGroupRef != "")
                     {
-                        m_nBTRef = Utils.FastParseInt(gro);
+                        m_nBTRef = Utils.FastParseInt(strGroupRef);
                         RetrieveTagFromReference(m_nBTRef, HierTypeConstants.kHIERTYPE_SUBNET, ref nBTGroupTag, false);
                         m_dbCommand.Parameters[0].Value = nBTGroupTag;
                         m_dbCommand.Parameters[1].Value = m_nBTRef;

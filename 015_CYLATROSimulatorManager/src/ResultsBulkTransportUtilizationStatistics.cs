@@ -96,7 +96,7 @@ namespace CYLATRO.SimulatorManager
             bool bRetVal = true;
             StringArrayList strData = null;
             string tags = "";
-            string gro = "";
+            string strGroupRef = "";
             int nBTGroupTag = 0;
             int nNrInGroup = 0;
             float fNrLoads = 0.0f;
@@ -127,7 +127,7 @@ namespace CYLATRO.SimulatorManager
                     fOutOfService = Utils.FastParseFloat(strData[9]);
 
                     tags = strData[0].ToString();
-                    gro = strData[1].ToString();
+                    strGroupRef = strData[1].ToString();
                     // The exact case matters: "Group Stats" writes the summary row, while the
                     // lowercase "Group stats" test below only excludes that form from the detail
                     // branch.
@@ -135,7 +135,7 @@ namespace CYLATRO.SimulatorManager
                     {
                         // m_nBTRef persists across calls, so following rows with empty first and
                         // second cells inherit this group reference.
-                        m_nBTRef = Utils.FastParseInt(gro);
+                        m_nBTRef = Utils.FastParseInt(strGroupRef);
                         RetrieveTagFromReference(m_nBTRef, HierTypeConstants.kHIERTYPE_SUBNET, ref nBTGroupTag, false);
                         m_dbCommand.Parameters[0].Value = nBTGroupTag;
                         m_dbCommand.Parameters[1].Value = m_nBTRef;
@@ -154,7 +154,7 @@ namespace CYLATRO.SimulatorManager
                         m_nBTRef = Convert.ToInt32(strData[1]);
                         WriteChildDataItems(m_nBTRef, nNrInGroup, fNrLoads, fTotalCarried, strUnits, fUtiln, fQueuing, fIdle, fOutOfService);
                     }
-                    else if (tags == "" && gro == "")
+                    else if (tags == "" && strGroupRef == "")
                     {
                         WriteChildDataItems(m_nBTRef, nNrInGroup, fNrLoads, fTotalCarried, strUnits, fUtiln, fQueuing, fIdle, fOutOfService);
                     }
