@@ -630,9 +630,9 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The header width is fixed at 9, whatever the view's state.
+    /// The control type is fixed at 9, whatever the view's state.
     /// </summary>
-    internal static unsafe uint CEquipmentGridView_GetHeaderWidth(CEquipmentGridView* __this)
+    internal static unsafe uint CEquipmentGridView_GetCtrlType(CEquipmentGridView* __this)
     {
         return 9u;
     }

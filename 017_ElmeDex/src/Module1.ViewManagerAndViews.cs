@@ -53,7 +53,7 @@ internal static partial class Module1
     /// bConstructed stays false and the finally block frees the storage, so a failed construction
     /// does not leak it. A null allocation yields a null result and nothing to free.
     /// </summary>
-    public static unsafe CObject* CreateObject() {
+    public static unsafe CObject* CFlowGridView_CreateObject() {
         CFlowGridView* pNewView = (CFlowGridView*)@new(512u);
         bool bConstructed = false;
         CFlowGridView* pResult;
@@ -70,11 +70,11 @@ internal static partial class Module1
         return (CObject*)pResult;
     }
 
-    public static unsafe CRuntimeClass* GetThisClass() {
+    public static unsafe CRuntimeClass* CFlowGridView_GetThisClass() {
         return GetViewRuntimeClass();
     }
 
-    public static unsafe AFX_MSGMAP* GetMessageMap(CFlowGridView* pThis) {
+    public static unsafe AFX_MSGMAP* CFlowGridView_GetMessageMap(CFlowGridView* pThis) {
         return CFlowGridView_GetThisMessageMap();
     }
 
@@ -116,7 +116,7 @@ internal static partial class Module1
         return (uint)nTableID;
     }
 
-    public static unsafe uint GetCtrlType(CFlowGridView* pThis) {
+    public static unsafe uint CFlowGridView_GetCtrlType(CFlowGridView* pThis) {
         return 13u;
     }
 
@@ -529,7 +529,7 @@ internal static partial class Module1
     }
 
     /// <summary>
-    /// Same allocate-then-construct pattern as CreateObject, with storage freed only if the
+    /// Same allocate-then-construct pattern as CFlowGridView_CreateObject, with storage freed only if the
     /// constructor throws.
     /// </summary>
     public static unsafe CObject* CResultsViewerView_CreateObject() {
