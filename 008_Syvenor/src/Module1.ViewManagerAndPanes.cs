@@ -637,13 +637,13 @@ internal partial class Module1
         return (uint)(*(int*)((nint)o + 148));
     }
 
-    internal static unsafe int CBasePane_CanAutoHide(CBasePane* o)
+    internal static unsafe int CBasePane_CanBeClosed(CBasePane* o)
     {
         // Only bit 8 of the value at offset 148 is returned, so a true result is 8, not 1.
         return *(int*)((nint)o + 148) & 8;
     }
 
-    internal static unsafe int CBasePane_CanFloat(CBasePane* o)
+    internal static unsafe int CBasePane_CanBeResized(CBasePane* o)
     {
         // Only bit 4 of the value at offset 148 is returned, so a true result is 4, not 1.
         return *(int*)((nint)o + 148) & 4;

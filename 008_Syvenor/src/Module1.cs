@@ -983,7 +983,7 @@ unsafe internal partial class Module1
     /// <summary>
     /// Always reports view identifier 18, whatever the instance.
     /// </summary>
-    internal static uint CParallelBlockGridViewGetView(CParallelBlockGridView* o)
+    internal static uint CParallelBlockGridView_GetCtrlType(CParallelBlockGridView* o)
     {
         return 18u;
     }
