@@ -55,7 +55,7 @@ internal partial class Module1 {
     internal static unsafe void IosFailureDestroy(std.ios_base.failure* self) {
         iyg((std.exception*)self);
     }
-    internal static unsafe CCoreDoc* TaggedObjectGetDocument(CTaggedObject* self) {
+    internal static unsafe CCoreDoc* CTaggedObject_GetDocument(CTaggedObject* self) {
         return (CCoreDoc*)*(int*)((nint)self + 136);
     }
     internal static unsafe uint TaggedObjectGetTag(CTaggedObject* self) {
@@ -566,19 +566,19 @@ internal partial class Module1 {
     /// The tick count is stored only while the flag at offset 165 is set; it wraps after about 49.7
     /// days of uptime.
     /// </summary>
-    internal static unsafe void AnimatedReplayRecordTick(CAnimatedReplay* self) {
+    internal static unsafe void CAnimatedReplay_MarkTime(CAnimatedReplay* self) {
         if (*(byte*)((nint)self + 165) != 0)
         {
           *(int*)((nint)self + 8) = (int)GetTickCount();
         }
     }
-    internal static unsafe CRuntimeClass* AnimationControlPanelGetBaseClass() {
+    internal static unsafe CRuntimeClass* CAnimationControlPanel_II_GetBaseClass() {
         return ivp();
     }
     internal static unsafe void HelpEnabledDlgDestroy(CHelpEnabledDlg* self) {
         ivq((CAnchorDlg*)self);
     }
-    internal static unsafe void AnimationControlPanelDoDataExchange(CAnimationControlPanel_II* self, CDataExchange* pDX) {
+    internal static unsafe void CAnimationControlPanel_II_DoDataExchange(CAnimationControlPanel_II* self, CDataExchange* pDX) {
         iwp((CHelpEnabledDlg*)self, pDX);
         DDX_Control(pDX, 3092, (CWnd*)((nint)self + 1928));
         DDX_Control(pDX, 3098, (CWnd*)((nint)self + 2044));
@@ -597,20 +597,20 @@ internal partial class Module1 {
         DDX_Control(pDX, 3064, (CWnd*)((nint)self + 1808));
         DDX_Control(pDX, 3109, (CWnd*)((nint)self + 1460));
     }
-    internal static unsafe AFX_MSGMAP* AnimationControlPanelGetMessageMap(CAnimationControlPanel_II* self) {
+    internal static unsafe AFX_MSGMAP* CAnimationControlPanel_II_GetMessageMap(CAnimationControlPanel_II* self) {
         return ffx();
     }
     /// <summary>
     /// Hit-test code 2 is HTCAPTION, so dragging anywhere on the panel moves it.
     /// </summary>
-    internal static unsafe int AnimationControlPanelOnNcHitTest(CAnimationControlPanel_II* self, CPoint point) {
+    internal static unsafe int CAnimationControlPanel_II_OnNcHitTest(CAnimationControlPanel_II* self, CPoint point) {
         return 2;
     }
     internal static unsafe void AnimationControlPanelOnNoOpFirst(CAnimationControlPanel_II* self) {
     }
     internal static unsafe void AnimationControlPanelOnNoOpSecond(CAnimationControlPanel_II* self) {
     }
-    internal static unsafe void AnimationControlPanelOnSize(CAnimationControlPanel_II* self, uint nType, int cx, int cy) {
+    internal static unsafe void CAnimationControlPanel_II_OnSize(CAnimationControlPanel_II* self, uint nType, int cx, int cy) {
         ivs((CAnchorDlg*)self, nType, cx, cy);
         fgs(self);
         InvalidateRect((HWND__*)*(int*)((nint)self + 32), null, 1);
@@ -619,7 +619,7 @@ internal partial class Module1 {
     /// The brush is created on first use and shared by all panels; it is recreated after a system
     /// colour change.
     /// </summary>
-    internal static unsafe HBRUSH__* AnimationControlPanelOnCtlColor(CAnimationControlPanel_II* self, CDC* pDC, CWnd* pWnd, uint nCtlColor) {
+    internal static unsafe HBRUSH__* CAnimationControlPanel_II_OnCtlColor(CAnimationControlPanel_II* self, CDC* pDC, CWnd* pWnd, uint nCtlColor) {
         if (dbn == null)
         {
           dbn = CreateSolidBrush(cbh);
@@ -658,7 +658,7 @@ internal partial class Module1 {
     /// Every message is forwarded to the target window before the normal dialog handling, so the
     /// target sees keystrokes even when the dialog consumes them.
     /// </summary>
-    internal static unsafe int AnimationControlPanelPreTranslateMessage(CAnimationControlPanel_II* self, tagMSG* pMsg) {
+    internal static unsafe int CAnimationControlPanel_II_PreTranslateMessage(CAnimationControlPanel_II* self, tagMSG* pMsg) {
         HWND__* targetWindow = (HWND__*)*(int*)((nint)self + 2312);
         if (targetWindow != null)
         {
@@ -669,13 +669,13 @@ internal partial class Module1 {
     internal static unsafe CRuntimeClass* ThemedCloseButtonGetBaseClass() {
         return ixp();
     }
-    internal static unsafe AFX_MSGMAP* ThemedCloseButtonGetMessageMap(CThemedCloseButton* self) {
+    internal static unsafe AFX_MSGMAP* CThemedCloseButton_GetMessageMap(CThemedCloseButton* self) {
         return fhg();
     }
     /// <summary>
     /// State 1 marks hover and 2 marks left; the repaint makes the button redraw in that state.
     /// </summary>
-    internal static unsafe int ThemedCloseButtonOnMouseHover(CThemedCloseButton* self, uint wParam, int lParam) {
+    internal static unsafe int CThemedCloseButton_OnMouseHover(CThemedCloseButton* self, uint wParam, int lParam) {
         *(int*)((nint)self + 116) = 1;
         InvalidateRect((HWND__*)*(int*)((nint)self + 32), null, 1);
         return 0;
@@ -690,10 +690,10 @@ internal partial class Module1 {
         fhi(self, true, true);
         itu((CWnd*)self);
     }
-    internal static unsafe CRuntimeClass* AnimationSummaryPanelGetBaseClass() {
+    internal static unsafe CRuntimeClass* CAnimationSummaryPanel_GetBaseClass() {
         return ivp();
     }
-    internal static unsafe AFX_MSGMAP* AnimationSummaryPanelGetMessageMap(CAnimationSummaryPanel* self) {
+    internal static unsafe AFX_MSGMAP* CAnimationSummaryPanel_GetMessageMap(CAnimationSummaryPanel* self) {
         return fhq();
     }
     internal static unsafe void AnimationSummaryPanelOnClose(CAnimationSummaryPanel* self) {
@@ -703,7 +703,7 @@ internal partial class Module1 {
     /// Tab 0 shows only the filler control; tab 1 shows the list controls; any other index hides
     /// everything.
     /// </summary>
-    internal static unsafe void AnimationSummaryPanelShowPanel(CAnimationSummaryPanel* self, int nPanel) {
+    internal static unsafe void CAnimationSummaryPanel_SelectDataSetPanel(CAnimationSummaryPanel* self, int nPanel) {
         int filler;
         int panelFiller;
         if (nPanel == 0)
@@ -732,7 +732,7 @@ internal partial class Module1 {
           fhz(self);
         }
     }
-    internal static unsafe void AnimationSummaryPanelDoDataExchange(CAnimationSummaryPanel* self, CDataExchange* pDX) {
+    internal static unsafe void CAnimationSummaryPanel_DoDataExchange(CAnimationSummaryPanel* self, CDataExchange* pDX) {
         iwp((CHelpEnabledDlg*)self, pDX);
         DDX_Control(pDX, 3126, (CWnd*)((nint)self + 204));
         DDX_Control(pDX, 3127, (CWnd*)((nint)self + 328));
@@ -750,7 +750,7 @@ internal partial class Module1 {
     /// LB_GETCURSEL returns -1 when nothing is selected, and item data is then skipped; each item's
     /// data is taken to be a subnetwork pointer.
     /// </summary>
-    internal static unsafe void AnimationSummaryPanelOnSelectSubnetwork(CAnimationSummaryPanel* self) {
+    internal static unsafe void CAnimationSummaryPanel_OnSelChangeSubNetwork(CAnimationSummaryPanel* self) {
         int result;
         result = SendMessageW((HWND__*)*(int*)((nint)self + 600), LB_GETCURSEL, 0u, 0);
         if (result != -1)
@@ -759,7 +759,7 @@ internal partial class Module1 {
           fia(self, (CSubNetwork*)result);
         }
     }
-    internal static unsafe void AnimationSummaryPanelCheckAllFirst(CAnimationSummaryPanel* self) {
+    internal static unsafe void CAnimationSummaryPanel_OnCheckAllPrimary(CAnimationSummaryPanel* self) {
         int index = 0;
         // The count is re-read on each pass, so a list that changes length while items are checked
         // still stops at the right end; an empty list is left untouched.
@@ -772,7 +772,7 @@ internal partial class Module1 {
           } while (index < SendMessageW((HWND__*)*(int*)((nint)self + 236), LB_GETCOUNT, 0u, 0));
         }
     }
-    internal static unsafe void AnimationSummaryPanelUncheckAllFirst(CAnimationSummaryPanel* self) {
+    internal static unsafe void CAnimationSummaryPanel_OnUncheckAllPrimary(CAnimationSummaryPanel* self) {
         int index = 0;
         if (0 < SendMessageW((HWND__*)*(int*)((nint)self + 236), LB_GETCOUNT, 0u, 0))
         {
@@ -783,7 +783,7 @@ internal partial class Module1 {
           } while (index < SendMessageW((HWND__*)*(int*)((nint)self + 236), LB_GETCOUNT, 0u, 0));
         }
     }
-    internal static unsafe void AnimationSummaryPanelCheckAllSecond(CAnimationSummaryPanel* self) {
+    internal static unsafe void CAnimationSummaryPanel_OnCheckAllSecondary(CAnimationSummaryPanel* self) {
         int index = 0;
         if (0 < SendMessageW((HWND__*)*(int*)((nint)self + 360), LB_GETCOUNT, 0u, 0))
         {
@@ -794,7 +794,7 @@ internal partial class Module1 {
           } while (index < SendMessageW((HWND__*)*(int*)((nint)self + 360), LB_GETCOUNT, 0u, 0));
         }
     }
-    internal static unsafe void AnimationSummaryPanelUncheckAllSecond(CAnimationSummaryPanel* self) {
+    internal static unsafe void CAnimationSummaryPanel_OnUncheckAllSecondary(CAnimationSummaryPanel* self) {
         int index = 0;
         if (0 < SendMessageW((HWND__*)*(int*)((nint)self + 360), LB_GETCOUNT, 0u, 0))
         {
@@ -808,7 +808,7 @@ internal partial class Module1 {
     /// <summary>
     /// Any nonzero BM_GETCHECK value, including the indeterminate state 2, counts as checked.
     /// </summary>
-    internal static unsafe void AnimationSummaryPanelOnCheckBox(CAnimationSummaryPanel* self) {
+    internal static unsafe void CAnimationSummaryPanel_OnClickedOption(CAnimationSummaryPanel* self) {
         int checkState;
         if (SendMessageW((HWND__*)*(int*)((nint)self + 1180), BM_GETCHECK, 0u, 0) == 0)
         {
@@ -820,7 +820,7 @@ internal partial class Module1 {
         }
         *(bool*)((nint)self + 1497) = checkState != 0;
     }
-    internal static unsafe void AnimationSummaryPanelOnSize(CAnimationSummaryPanel* self, uint nType, int cx, int cy) {
+    internal static unsafe void CAnimationSummaryPanel_OnSize(CAnimationSummaryPanel* self, uint nType, int cx, int cy) {
         ivs((CAnchorDlg*)self, nType, cx, cy);
         iwj((CWndAnchorCollection*)((nint)self + 184), 0);
         InvalidateRect((HWND__*)*(int*)((nint)self + 32), null, 0);
@@ -828,16 +828,16 @@ internal partial class Module1 {
     /// <summary>
     /// TCM_GETCURSEL gives -1 when no tab is selected, and that hides every panel.
     /// </summary>
-    internal static unsafe void AnimationSummaryPanelOnTabChanged(CAnimationSummaryPanel* self, tagNMHDR* pNMHDR, int* pResult) {
+    internal static unsafe void CAnimationSummaryPanel_OnSelChangeTab(CAnimationSummaryPanel* self, tagNMHDR* pNMHDR, int* pResult) {
         int result;
         result = SendMessageW((HWND__*)*(int*)((nint)self + 1532), TCM_GETCURSEL, 0u, 0);
-        AnimationSummaryPanelShowPanel(self, result);
+        CAnimationSummaryPanel_SelectDataSetPanel(self, result);
         *pResult = 0;
     }
     internal static unsafe CRuntimeClass* SetSimClockDialogGetBaseClass() {
         return ivf();
     }
-    internal static unsafe void SetSimClockDialogDoDataExchange(CSetSimClockDialog* self, CDataExchange* pDX) {
+    internal static unsafe void CSetSimClockDialog_DoDataExchange(CSetSimClockDialog* self, CDataExchange* pDX) {
         DDX_Text(pDX, 0x3ff, (float*)((nint)self + 152));
     }
     internal static unsafe bool StringEquals(ATL.cf* str1, ATL.cf* str2) {
