@@ -789,7 +789,7 @@ unsafe internal partial class Module1
     /// Returns the string in the current node and moves the position to the next node. The
     /// next-node pointer is the node's first field, and the string sits at offset 8.
     /// </summary>
-    internal static ATL.CStringW* CStringListGetNext(CStringList* o, __POSITION** rPosition)
+    internal static ATL.CStringW* CStringList_GetNext(CStringList* o, __POSITION** rPosition)
     {
         // A null position means iteration already ended. It throws instead of dereferencing.
         CStringList.CNode* pNode = *(CStringList.CNode**)rPosition;
@@ -810,7 +810,7 @@ unsafe internal partial class Module1
     /// fixed range. Both dates are first mapped to a linear scale so that negative values subtract
     /// correctly.
     /// </summary>
-    internal static ATL.COleDateTimeSpan* COleDateTimeOpSub(ATL.COleDateTime* lhs, ATL.COleDateTimeSpan* pSpan, ATL.COleDateTime* date)
+    internal static ATL.COleDateTimeSpan* COleDateTime_operator_sub(ATL.COleDateTime* lhs, ATL.COleDateTimeSpan* pSpan, ATL.COleDateTime* date)
     {
         const int SpanStatusValid = 0;
         const int SpanStatusInvalid = 1;
@@ -858,7 +858,7 @@ unsafe internal partial class Module1
 
     #region COleDataObject
 
-    internal static void COleDataObjectDestruct(COleDataObject* o)
+    internal static void COleDataObject_Destruct(COleDataObject* o)
     {
         COleDataObjectRelease(o);
     }
@@ -871,7 +871,7 @@ unsafe internal partial class Module1
     /// Empties itemList and then appends every element of one of the package's two internal lists.
     /// Level pl0 takes the list at offset 280, and every other level takes the one at offset 308.
     /// </summary>
-    internal static void COLETransferPackageGetItemList(COLETransferPackage* o, COLETransferPackage.PackageLevel listChoice, CSerObjList* itemList)
+    internal static void COLETransferPackage_GetItemList(COLETransferPackage* o, COLETransferPackage.PackageLevel listChoice, CSerObjList* itemList)
     {
         // Clearing comes first, so repeated calls never accumulate duplicates.
         ObListRemoveAll((CObList*)itemList);
@@ -895,7 +895,7 @@ unsafe internal partial class Module1
     /// Draws nothing. The view's content is rendered by its hosted element rather than through the
     /// device context.
     /// </summary>
-    internal static void CWPFViewOnDraw(CWPFView* o, CDC* pDC)
+    internal static void CWPFView_OnDraw(CWPFView* o, CDC* pDC)
     {
     }
     #endregion
@@ -920,7 +920,7 @@ unsafe internal partial class Module1
     /// Dynamic-creation factory that allocates 416 bytes and constructs the view in place.
     /// Allocation failure yields null without constructing.
     /// </summary>
-    internal static CObject* CParallelBlockGridViewCreateObject()
+    internal static CObject* CParallelBlockGridView_CreateObject()
     {
         CParallelBlockGridView* pMemory = (CParallelBlockGridView*)@new(416u);
         bool constructed = false;
@@ -956,7 +956,7 @@ unsafe internal partial class Module1
         return CParallelBlockGridViewGetThisClass();
     }
 
-    internal static AFX_MSGMAP* CParallelBlockGridViewGetMessageMap(CParallelBlockGridView* o)
+    internal static AFX_MSGMAP* CParallelBlockGridView_GetMessageMap(CParallelBlockGridView* o)
     {
         return CParallelBlockGridViewGetThisMessageMap();
     }
