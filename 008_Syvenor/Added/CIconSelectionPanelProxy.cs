@@ -31,7 +31,7 @@ internal unsafe struct CIconSelectionPanelProxy
             if (pNativeTarget == null) throw new System.ArgumentNullException("Delegate call failed: Native sink was not attached or has already detached from the managed proxy (m_p_native_target == NULL). Hint: see if native sink was destructed or not constructed properly");
 #if ELMEDEX
             // 017's module handles the event in its own managed handler.
-            Module1.ikt(pNativeTarget, arg0, arg1);
+            Module1.CIconSelectionPanelProxy_HandleCancelClicked(pNativeTarget, arg0, arg1);
 #else
             Module1.CIconSelectionPanelProxy_OnCancelClicked(pNativeTarget, arg0, arg1);
 #endif

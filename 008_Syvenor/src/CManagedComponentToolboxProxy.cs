@@ -32,7 +32,7 @@ internal unsafe struct CManagedComponentToolboxProxy
             if (pNativeTarget == null) throw new System.ArgumentNullException("Delegate call failed: Native sink was not attached or has already detached from the managed proxy (m_p_native_target == NULL). Hint: see if native sink was destructed or not constructed properly");
 #if ELMEDEX
             // 017's module reads offset 8 in its own managed handler.
-            Module1.ihi(pNativeTarget, arg0, arg1);
+            Module1.CManagedComponentToolboxProxy_HandleGotFocus(pNativeTarget, arg0, arg1);
 #else
             // Reads the 32-bit integer at byte offset 8 of the native object. This depends on the
             // native layout and breaks if fields before it move.

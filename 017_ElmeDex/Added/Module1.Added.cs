@@ -136,7 +136,7 @@ internal partial class Module1
 
 	/// <summary>
 	/// Hooks the toolbox sited in pHost (ToolBoxControlHost_GetToolBox) to the toolbox proxy (128 bytes, map at +120); its
-	/// got-focus event reaches ihi.
+	/// got-focus event reaches CManagedComponentToolboxProxy_HandleGotFocus.
 	/// </summary>
 	internal unsafe static void CManagedComponentToolboxProxy_Attach(CManagedComponentToolboxProxy* pThis, ToolBoxControlHost* pHost)
 	{
@@ -150,7 +150,8 @@ internal partial class Module1
 
 	/// <summary>
 	/// Hooks the icon picker sited in pHost (IconSelectionControlHost_GetControl) to the icon panel proxy, whose map is passed in
-	/// (the proxy's size is nowhere in the code); Cancel reaches ikt.
+	/// (the proxy's size is nowhere in the code); Cancel reaches
+	/// CIconSelectionPanelProxy_HandleCancelClicked.
 	/// </summary>
 	internal unsafe static void CIconSelectionPanelProxy_Attach(CIconSelectionPanelProxy* pThis, IconSelectionControlHost* pHost, msclr.delegate_map.@internal.IconPanelProxyDelegateMap* pMap)
 	{

@@ -673,7 +673,7 @@ partial class Module1
     /// Forwards the event to jha with the window pointer held at offset 8 of the proxy. sender and
     /// e are not used.
     /// </summary>
-    internal static unsafe void ihi(CManagedComponentToolboxProxy* proxy, object sender, EventArgs e)
+    internal static unsafe void CManagedComponentToolboxProxy_HandleGotFocus(CManagedComponentToolboxProxy* proxy, object sender, EventArgs e)
     {
         jha((CWnd*)*(int*)((nint)proxy + 8));
     }
@@ -875,7 +875,7 @@ partial class Module1
     /// Forwards the event as the int at offset 12 of the proxy to ilm. sender and eventArgs are not
     /// used.
     /// </summary>
-    internal static unsafe void ikt(CIconSelectionPanelProxy* proxy, object sender, EventArgs eventArgs)
+    internal static unsafe void CIconSelectionPanelProxy_HandleCancelClicked(CIconSelectionPanelProxy* proxy, object sender, EventArgs eventArgs)
     {
         ilm(*(int*)((nint)proxy + 12));
     }

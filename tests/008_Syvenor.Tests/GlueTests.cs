@@ -129,7 +129,8 @@ namespace Syvenor.Tests
 
             toolBox.OnGotFocusEvent();
 
-            // 008's proxy calls the native eet, 017's its own ihi, which calls the native jha.
+            // 008's proxy calls the native eet, 017's its own CManagedComponentToolboxProxy_HandleGotFocus,
+            // which calls the native jha.
             Assert.Equal(new[] { "eet 0x508", "jha 0x517" }, SinksReached());
         }
 
@@ -152,7 +153,7 @@ namespace Syvenor.Tests
 
             panel.Controls.OfType<Button>().First(b => b.Text == "Cancel").PerformClick();
 
-            // 017's proxy calls its own ikt, which calls the native ilm.
+            // 017's proxy calls its own CIconSelectionPanelProxy_HandleCancelClicked, which calls the native ilm.
             Assert.Equal(new[] { "CIconSelectionPanelProxy_OnCancelClicked 0x" + ((IntPtr)pProxy).ToString("x"), "ilm 0x517" }, SinksReached());
         }
 

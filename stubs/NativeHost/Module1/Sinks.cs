@@ -94,13 +94,13 @@ internal unsafe partial class Module1
     }
 
 #if ELMEDEX
-    /// <summary>Receives the toolbox bar: from 017's toolbox handler ihi (offset 8 of its proxy) and from the bar's iic.</summary>
+    /// <summary>Receives the toolbox bar: from 017's toolbox handler CManagedComponentToolboxProxy_HandleGotFocus (offset 8 of its proxy) and from the bar's iic.</summary>
     internal static void jha(CWnd* pWnd)
     {
         NativeSinkLog.Record("jha", (IntPtr)pWnd);
     }
 
-    /// <summary>Receives the value 017's icon panel handler (ikt) reads at offset 12 of its proxy.</summary>
+    /// <summary>Receives the value 017's icon panel handler (CIconSelectionPanelProxy_HandleCancelClicked) reads at offset 12 of its proxy.</summary>
     internal static void ilm(int n)
     {
         NativeSinkLog.Record("ilm", (IntPtr)n);
