@@ -983,7 +983,7 @@ internal partial class Module1
     internal static unsafe void CWnd_OnSize(CWnd* o, uint nType, int cx, int cy)
     {
         // The size arguments are ignored, and only the default handling is forwarded.
-        Module1.CWnd_Default((CWnd*)o);
+        Module1.CWnd_Default(o);
     }
 
     internal static unsafe int CWnd_AnimateWindow(CWnd* o, uint dwTime, uint dwFlags)

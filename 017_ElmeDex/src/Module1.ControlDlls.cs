@@ -119,7 +119,7 @@ internal partial class Module1
         Control = null;
         if (pSite != null)
         {
-            Control = CWinFormsControlSite_get_WinformsControl((Microsoft.VisualC.MFC.CWinFormsControlSite*)pSite);
+            Control = CWinFormsControlSite_get_WinformsControl(pSite);
         }
         return Control;
     }
@@ -139,7 +139,7 @@ internal partial class Module1
         {
             if (pObject != null)
             {
-                pCreated = (CDeliveryScheduleView*)(CDeliveryScheduleView_CDeliveryScheduleView((CDeliveryScheduleView*)pObject));
+                pCreated = (CDeliveryScheduleView*)(CDeliveryScheduleView_CDeliveryScheduleView(pObject));
             }
             else
             {
@@ -445,7 +445,7 @@ internal partial class Module1
         Control = null;
         if (pSite != null)
         {
-            Control = CWinFormsControlSite_get_WinformsControl((Microsoft.VisualC.MFC.CWinFormsControlSite*)pSite);
+            Control = CWinFormsControlSite_get_WinformsControl(pSite);
         }
         return Control;
     }
@@ -596,7 +596,7 @@ internal partial class Module1
         {
             if (pObject != null)
             {
-                pCreated = (CEquipmentGridView*)(CEquipmentGridView_CEquipmentGridView((CEquipmentGridView*)pObject));
+                pCreated = (CEquipmentGridView*)(CEquipmentGridView_CEquipmentGridView(pObject));
             }
             else
             {

@@ -584,18 +584,18 @@ internal static partial class Module1
             ResetControllerHandle((msclr.AutoController*)pm_controller, newViewController);
             // The controller is given the native window handle of this view.
             IntPtr pNativeWindow = new IntPtr(*(void**)((byte*)pThis + 32));
-            GetControllerRoot((ControllerRoot*)pm_controller).Win32Hwnd = pNativeWindow;
-            CYLATRO.ResultsViewer.Controller controller = GetControllerRoot((ControllerRoot*)pm_controller);
+            GetControllerRoot(pm_controller).Win32Hwnd = pNativeWindow;
+            CYLATRO.ResultsViewer.Controller controller = GetControllerRoot(pm_controller);
             *(int*)((byte*)pThis + 252) = controller.IsDisplayingCalendarFormat() ? 1 : 0;
             // The bar view is the initial display, set with the second argument false, unlike
             // RefreshView, which passes true.
-            GetControllerRoot((ControllerRoot*)pm_controller).SetDisplayedView(CYLATRO.ResultsViewer.Controller.ViewType.Bar, false);
-            CYLATRO.ResultsViewer.Controller eventController = GetControllerRoot((ControllerRoot*)pm_controller);
+            GetControllerRoot(pm_controller).SetDisplayedView(CYLATRO.ResultsViewer.Controller.ViewType.Bar, false);
+            CYLATRO.ResultsViewer.Controller eventController = GetControllerRoot(pm_controller);
             msclr.delegate_map.@internal.OnResultsViewerRequestEventHandler_delegate_type* pDelegateMap =
                 (msclr.delegate_map.@internal.OnResultsViewerRequestEventHandler_delegate_type*)((byte*)pThis + 268);
             eventController.PaneHeaderTextUpdatedEvent += new CYLATRO.ResultsViewer.Controller.PaneHeaderTextUpdatedEventHandler(
                 OnResultsViewerRequestEventHandler(pDelegateMap, pThis).OnPaneHeaderTextUpdated);
-            GetControllerRoot((ControllerRoot*)pm_controller).ResultsViewerRequestEvent += new CYLATRO.ResultsViewer.Controller.ResultsViewerRequestEventHandler(
+            GetControllerRoot(pm_controller).ResultsViewerRequestEvent += new CYLATRO.ResultsViewer.Controller.ResultsViewerRequestEventHandler(
                 OnResultsViewerRequestEventHandler(pDelegateMap, pThis).OnResultsViewerRequest);
             *(int*)((byte*)pThis + 256) = 1;
             // Notifies all views of the document with hint 1071 once the results viewer is ready.
