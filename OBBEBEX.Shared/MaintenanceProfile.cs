@@ -1,4 +1,4 @@
-// Copy of 001_ConditionalGrid/src/Model/MaintenanceProfile.cs (012 and 014 hold the same class) for the
+// Copy of ConditionalGrid/src/Model/MaintenanceProfile.cs (012 and 014 hold the same class) for the
 // equipment grid, which names it OBBEBEX.Shared.MaintenanceProfile.
 namespace OBBEBEX.Shared {
     using System;

@@ -1,4 +1,4 @@
-// Copy of 001_ConditionalGrid/src/Model/TaggedObject.cs (= 012's) as the EquipmentGrid base class.
+// Copy of ConditionalGrid/src/Model/TaggedObject.cs (= 012's) as the EquipmentGrid base class.
 namespace OBBEBEX.Shared.EquipmentGrid {
     using System;
     using System.ComponentModel;
