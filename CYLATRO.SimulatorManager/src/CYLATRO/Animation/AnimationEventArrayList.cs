@@ -351,12 +351,12 @@ namespace CYLATRO.Animation
         /// <returns>Array of AnimationEvent objects</returns>
         public AnimationEvent[] ToArray()
         {
-            AnimationEvent[] ltm = null;
+            AnimationEvent[] eventArray = null;
             // Create a new array.
-            ltm = new AnimationEvent[m_nCount];
+            eventArray = new AnimationEvent[m_nCount];
             // Copy items from array.
-            Array.Copy(m_typeArray, ltm, m_nCount);
-            return ltm;
+            Array.Copy(m_typeArray, eventArray, m_nCount);
+            return eventArray;
         }
 
         /// <summary>
@@ -449,18 +449,18 @@ namespace CYLATRO.Animation
         {
             // The new array has the full capacity so Add can keep using it without an immediate
             // resize.
-            AnimationEvent[] ltm = null;
+            AnimationEvent[] eventArray = null;
             int nIndex = 0;
 
             // Create new array.
-            ltm = new AnimationEvent[m_nCapacity];
+            eventArray = new AnimationEvent[m_nCapacity];
             // Copy backwards.
             for (int nIDX = (m_nCount - 1); nIDX >= 0; nIDX--)
             {
-                ltm[nIndex] = m_typeArray[nIDX];
+                eventArray[nIndex] = m_typeArray[nIDX];
                 nIndex++;
             }
-            m_typeArray = ltm;
+            m_typeArray = eventArray;
         }
 
         /// <summary>
