@@ -248,12 +248,12 @@ namespace CYLATRO.SimulatorManager
             // field 9 is column 4.
             for (int i = 6; i < rgFields.Count; i++)
             {
-              int val = i - 5;
+              int nSrcDestId = i - 5;
               strField = rgFields[i];
-              if (m_dictSrcDest.ContainsKey(val))
+              if (m_dictSrcDest.ContainsKey(nSrcDestId))
               {
                 fValue = Utils.FastParseFloat(strField);
-                ResultsMaterialBalanceLogItem itemData = m_dictSrcDest[val];
+                ResultsMaterialBalanceLogItem itemData = m_dictSrcDest[nSrcDestId];
                 if(itemData == null)
                 {
                   continue;
@@ -265,7 +265,7 @@ namespace CYLATRO.SimulatorManager
                   continue;
                 }
 
-                m_dbLogNodeDataCommand.Parameters[0].Value = m_dictSrcDest[val].SrcDestId;
+                m_dbLogNodeDataCommand.Parameters[0].Value = m_dictSrcDest[nSrcDestId].SrcDestId;
                 m_dbLogNodeDataCommand.Parameters[1].Value = m_nRecId;
                 m_dbLogNodeDataCommand.Parameters[2].Value = fValue;
                 m_dbLogNodeDataCommand.ExecuteNonQuery();
