@@ -325,7 +325,7 @@ namespace CYLATRO.SimulatorManager
                         // interval 3 with 8.0 and 0.9.
                         sal = Utils.ExtractDelimitedStrings(strLine, '|', false, true);
                         // The parsed interval is kept as a full int to match the Integer column.
-                        int wInt = Utils.FastParseInt(sal[1]);
+                        int nInterval = Utils.FastParseInt(sal[1]);
 
                         int nNodeIndex = 0;
                         for (int i = 2; i < sal.Count; i += 2)
@@ -345,7 +345,7 @@ namespace CYLATRO.SimulatorManager
                             if (currHeader != null)
                             {
                                 m_dbDataCommand.Parameters[0].Value = currHeader.ID;
-                                m_dbDataCommand.Parameters[1].Value = wInt;
+                                m_dbDataCommand.Parameters[1].Value = nInterval;
                                 m_dbDataCommand.Parameters[2].Value = fMeanCost;
                                 m_dbDataCommand.Parameters[3].Value = fSTDEV;
                                 m_dbDataCommand.ExecuteNonQuery();
