@@ -113,14 +113,14 @@ namespace CYLATRO.SimulatorManager
                                     StringArrayList nodeData = Utils.ExtractDelimitedStrings(strData[i].ToString(), ',', true, true);
                                     int nNodeRef = Utils.FastParseInt(nodeData[0]);
                                     short nShipId = (short)Utils.FastParseInt(nodeData[1]);
-                                    string nShipName = nodeData[2];
+                                    string strShipName = nodeData[2];
 
                                    // A reference that is not found leaves nBTGroupTag with the
                                    // value from the previous column, since it is not reset inside
                                    // the loop.
                                    RetrieveTagFromReference(nNodeRef, HierTypeConstants.kHIERTYPE_SUBNET, ref nBTGroupTag, false);
                                     btInfo.BTTag = nBTGroupTag;
-                                    btInfo.ShipName = nShipName;
+                                    btInfo.ShipName = strShipName;
                                     btInfo.ShipId = nShipId;
                                     // Dictionary.Add throws on a repeated column index, so a
                                     // second "Rec" header line fails instead of overwriting the
