@@ -123,7 +123,7 @@ namespace CYLATRO.SimulatorManager
 		{
 			bool bReturn = true;
 			List<string> lstFields = null;
-			string strString = "";
+			string strField = "";
 			short nBlendImpNum = 0;
 			const string ksBLEND = "Blends";
 			const string ksIMPURITIES = "Impurities";
@@ -158,30 +158,30 @@ namespace CYLATRO.SimulatorManager
 
 						for (int x = 0; x < lstFields.Count; x++)
 						{
-							strString = lstFields[x];
+							strField = lstFields[x];
 							if (0 == x)
 							{ // Definition Type (Blends, Impurities)
-								if (strString.Equals( ksBLEND))
+								if (strField.Equals( ksBLEND))
 								{
 									// A type other than these two keeps the previous value, which
 									// starts at 0 (impurity).
 									nIsBlend = 1;
 								}
-								else if (strString.Equals( ksIMPURITIES))
+								else if (strField.Equals( ksIMPURITIES))
 								{
 									nIsBlend = 0;
 								}
 							}
 							else if (1 == x)
 							{ // Tank
-								if (m_dictTankNameToTankID.ContainsKey(strString))
+								if (m_dictTankNameToTankID.ContainsKey(strField))
 								{
-									nTankID = m_dictTankNameToTankID[strString];
+									nTankID = m_dictTankNameToTankID[strField];
 								}
 								else
 								{
 									nTAnkTag = 0;
-									if (RetrieveTagFromDescription(Syvenor.HierTypeConstants.kHIERTYPE_SUBNET, strString, ref nTAnkTag))
+									if (RetrieveTagFromDescription(Syvenor.HierTypeConstants.kHIERTYPE_SUBNET, strField, ref nTAnkTag))
 									{
 										// nTankID set here is overwritten below whenever the tag
 										// is nonzero; the stored ID is always the next sequential
@@ -203,18 +203,18 @@ namespace CYLATRO.SimulatorManager
 										m_dbCommand.Parameters[2].Value = nTAnkTag;
 										m_dbCommand.ExecuteNonQuery();
 
-										m_dictTankNameToTankID.Add(strString, nTankID);
+										m_dictTankNameToTankID.Add(strField, nTankID);
 										this.m_nNextTankID++;
 									}
 								}
 							}
 							else if (2 == x)
 							{ // Sim
-								nSimNum = (short)Utils.FastParseInt(strString);
+								nSimNum = (short)Utils.FastParseInt(strField);
 							}
 							else if (3 == x)
 							{ // Sim Time
-								fSimTime = Utils.FastParseFloat(strString);
+								fSimTime = Utils.FastParseFloat(strField);
 								fBuffLevel = 0;
 								if (nIsBlend == 1) // Blend
 								{
@@ -229,7 +229,7 @@ namespace CYLATRO.SimulatorManager
 								// Blend entries need at least three comma-separated parts, with
 								// the name third; impurity entries need two, with the name second.
 								// Missing parts throw and fail the line.
-								List<string> lstNums = Utils.ExtractDelimitedStringsList(strString, ',', false, true);
+								List<string> lstNums = Utils.ExtractDelimitedStringsList(strField, ',', false, true);
 								fTemp = Utils.FastParseFloat(lstNums[0]);
 								if (nIsBlend == 1)
 								{
