@@ -72,7 +72,7 @@ namespace CYLATRO.SimulatorManager
             float fFailTime, fRepairStartTime, fRepairEndTime;
             fFailTime = fRepairStartTime = fRepairEndTime = 0.0f;
             int nRefNode = 0;
-            ArrayList achNodeTypes = new ArrayList();
+            ArrayList arrNodeTypes = new ArrayList();
 
             try
             {
@@ -92,10 +92,10 @@ namespace CYLATRO.SimulatorManager
                         // space; the tag is looked up among the three hierarchy types added below,
                         // and nothing is recorded in the summary table if the lookup fails.
                         Utils.ExtractData(strLine, "Tracing Status Profile for Element Nr.", " ", ref nRefNode);
-                        achNodeTypes.Add(Syvenor.HierTypeConstants.kHIERTYPE_UFMOD);
-                        achNodeTypes.Add(Syvenor.HierTypeConstants.kHIERTYPE_SFMOD);
-                        achNodeTypes.Add(Syvenor.HierTypeConstants.kHIERTYPE_CELMT);
-                        if (RetrieveTagFromReference(nRefNode, achNodeTypes, ref nTagNode))
+                        arrNodeTypes.Add(Syvenor.HierTypeConstants.kHIERTYPE_UFMOD);
+                        arrNodeTypes.Add(Syvenor.HierTypeConstants.kHIERTYPE_SFMOD);
+                        arrNodeTypes.Add(Syvenor.HierTypeConstants.kHIERTYPE_CELMT);
+                        if (RetrieveTagFromReference(nRefNode, arrNodeTypes, ref nTagNode))
                         {
                             m_Manager.SummaryDataTable.InsertRecord(ResultsSummaryData.Key.eStatusProfileLogTagNode, nTagNode);
                         }
