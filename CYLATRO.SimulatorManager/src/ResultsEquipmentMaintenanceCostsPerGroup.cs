@@ -78,37 +78,37 @@ namespace CYLATRO.SimulatorManager
                         strValue = values[i];
                         if (i == 0)
                         {
-                            int targtag_dot_pos = 0;
+                            int nDelimPos = 0;
                             String strGroupNameFull = strValue;
                             String strGroupName = "";
 
                             // Keeps the text before the last ':'; a later ';' match below
                             // overrides this, so ';' wins when both are present.
-                            targtag_dot_pos = strValue.LastIndexOf(':');
-                            if (targtag_dot_pos != -1)
+                            nDelimPos = strValue.LastIndexOf(':');
+                            if (nDelimPos != -1)
                             {
-                                strGroupNameFull = strValue.Substring(0, targtag_dot_pos);
+                                strGroupNameFull = strValue.Substring(0, nDelimPos);
                             }
-                            targtag_dot_pos = strValue.LastIndexOf(';');
-                            if (targtag_dot_pos != -1)
+                            nDelimPos = strValue.LastIndexOf(';');
+                            if (nDelimPos != -1)
                             {
-                                strGroupNameFull = strValue.Substring(0, targtag_dot_pos);
+                                strGroupNameFull = strValue.Substring(0, nDelimPos);
                             }
                             // If the trimmed name still holds a ';', the name is the text after
                             // that ';' and the tag lookup below still runs.
-                            targtag_dot_pos = strGroupNameFull.LastIndexOf(';');
-                            if (targtag_dot_pos != -1)
+                            nDelimPos = strGroupNameFull.LastIndexOf(';');
+                            if (nDelimPos != -1)
                             {
-                                strGroupName = strGroupNameFull.Substring(targtag_dot_pos + 1);
+                                strGroupName = strGroupNameFull.Substring(nDelimPos + 1);
                             }
                             else
                             {
                                 // The '.' position is taken from strGroupNameFull, which holds the
                                 // whole field when it has no ':' or ';'.
-                                targtag_dot_pos = strGroupNameFull.LastIndexOf('.');
-                                if (targtag_dot_pos != -1)
+                                nDelimPos = strGroupNameFull.LastIndexOf('.');
+                                if (nDelimPos != -1)
                                 {
-                                    strGroupName = strGroupNameFull.Substring(targtag_dot_pos + 1);
+                                    strGroupName = strGroupNameFull.Substring(nDelimPos + 1);
                                 }
                                 else
                                 {
