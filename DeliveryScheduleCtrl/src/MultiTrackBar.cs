@@ -300,7 +300,7 @@ namespace DeliveryScheduleCtrl
 			string strLabelValue = "";
 			Rectangle rect;
 			Font fntLabelFonts = null;
-			SolidBrush sbrushNoBulk = null;
+			SolidBrush sbrushLabel = null;
 			StringFormat DrawFormat =null;
 			int j = 0;
 			
@@ -321,7 +321,7 @@ namespace DeliveryScheduleCtrl
 			if ( m_strLabelArray.Count > 0)
 			{
 				fntLabelFonts = new Font("Arial", 7);
-				sbrushNoBulk = new SolidBrush(Color.Black);
+				sbrushLabel = new SolidBrush(Color.Black);
 				DrawFormat = (StringFormat) StringFormat.GenericTypographic.Clone();
 				DrawFormat.Trimming = StringTrimming.EllipsisCharacter;
 				DrawFormat.Alignment = StringAlignment.Center;
@@ -347,7 +347,7 @@ namespace DeliveryScheduleCtrl
 					{
 						strLabelValue = (string)m_strLabelArray[j];
 						rect = new Rectangle(nPos-20 , m_rectLine.Top+32 , 40, 23);
-						g.DrawString(strLabelValue, fntLabelFonts, sbrushNoBulk, rect, DrawFormat);
+						g.DrawString(strLabelValue, fntLabelFonts, sbrushLabel, rect, DrawFormat);
 						j++;
 					}
 				}
@@ -357,9 +357,9 @@ namespace DeliveryScheduleCtrl
 			{
 				fntLabelFonts.Dispose();
 			}
-			if ( sbrushNoBulk != null)
+			if ( sbrushLabel != null)
 			{
-				sbrushNoBulk.Dispose();
+				sbrushLabel.Dispose();
 			}
 			if ( DrawFormat != null)
 			{
