@@ -70,7 +70,7 @@ namespace ToolBoxCtrl
             bool bRetVal = false;
             OleDbCommand dbCommand = null;
             OleDbDataReader dbReader = null;
-            ID summaryID = ID.eUnknown;
+            ID settingID = ID.eUnknown;
             byte[] blobData = null;
 
             try
@@ -90,19 +90,19 @@ namespace ToolBoxCtrl
                 {
                     // An ID value with no matching enum member still casts without error and is
                     // kept under that numeric value.
-                    summaryID = (ID)UtilsData.GetFieldValueShort(dbReader, 0);
+                    settingID = (ID)UtilsData.GetFieldValueShort(dbReader, 0);
 
                     blobData = UtilsData.GetFieldValueBlob(dbReader, 1);
 
                     // A second row with the same ID is traced and ignored. The first row read
                     // wins, so no exception aborts the load.
-                    if (m_dictionary.ContainsKey(summaryID))
+                    if (m_dictionary.ContainsKey(settingID))
                     {
-                        Trace.WriteLine(string.Format("SettingsTable data contain 2 entries for ID={0}", summaryID.ToString()));
+                        Trace.WriteLine(string.Format("SettingsTable data contain 2 entries for ID={0}", settingID.ToString()));
                     }
                     else
                     {
-                        m_dictionary.Add(summaryID, blobData);
+                        m_dictionary.Add(settingID, blobData);
                     }
                 }
 
@@ -133,13 +133,13 @@ namespace ToolBoxCtrl
         //--------------------------------------------------------------------------
         #region Public methods
 
-        public bool SetData(OleDbConnection dbConnection, ID summaryID, byte[] byteData)
+        public bool SetData(OleDbConnection dbConnection, ID settingID, byte[] byteData)
         {
             bool bRetVal = true;
             OleDbCommand command = null;
             OleDbTransaction dbTransaction = null;
             byte[] oldData = null;
-            bool bHadOld = m_dictionary.TryGetValue(summaryID, out oldData);
+            bool bHadOld = m_dictionary.TryGetValue(settingID, out oldData);
 
             try
             {
@@ -149,11 +149,11 @@ namespace ToolBoxCtrl
                 // Delete first, then insert: the table holds one row per ID, so a repeated set
                 // replaces the old row instead of duplicating it. It also clears the cached entry,
                 // so the Add below cannot throw on an existing key.
-                RemoveData(dbConnection, summaryID);
+                RemoveData(dbConnection, settingID);
 
                 // The cache is updated before the INSERT runs. If the insert throws, the
                 // transaction is rolled back, the cache is restored, and the method returns false.
-                m_dictionary.Add(summaryID, byteData);
+                m_dictionary.Add(settingID, byteData);
 
                 // The delete and insert share one transaction, so both take effect or neither.
                 using (command = new OleDbCommand())
@@ -168,7 +168,7 @@ namespace ToolBoxCtrl
                     // OLE DB binds parameters by position, not by name, so the order here must
                     // match the VALUES list. The enum is cast to int so the value fits the
                     // SmallInt column.
-                    command.Parameters[0].Value = (int)summaryID;
+                    command.Parameters[0].Value = (int)settingID;
                     // The size is reset per call to the actual blob length, so data longer than
                     // the prepared 1024 bytes is still sent whole.
                     command.Parameters[1].Size = byteData.Length;
@@ -179,7 +179,7 @@ namespace ToolBoxCtrl
             }
             catch (Exception excep)
             {
-                Trace.WriteLine("Problem at SettingsTable.SetData(" + summaryID.ToString() + ")\n" + excep.Message + excep.StackTrace);
+                Trace.WriteLine("Problem at SettingsTable.SetData(" + settingID.ToString() + ")\n" + excep.Message + excep.StackTrace);
                 bRetVal = false;
                 if (dbTransaction != null)
                 {
@@ -192,9 +192,9 @@ namespace ToolBoxCtrl
                         Trace.WriteLine(rollbackExcep.Message + rollbackExcep.StackTrace);
                     }
                 }
-                m_dictionary.Remove(summaryID);
+                m_dictionary.Remove(settingID);
                 if (bHadOld)
-                    m_dictionary[summaryID] = oldData;
+                    m_dictionary[settingID] = oldData;
             }
             finally
             {
@@ -205,7 +205,7 @@ namespace ToolBoxCtrl
             return bRetVal;
         }
 
-        public bool SetData(OleDbConnection dbConnection, ID summaryID, Image img)
+        public bool SetData(OleDbConnection dbConnection, ID settingID, Image img)
         {
 
             bool bRetVal = false;
@@ -217,21 +217,21 @@ namespace ToolBoxCtrl
                 // returns false.
                 byteData = UtilsImage.ConvertImageToByteArray(img, null);
 
-                if ((byteData != null) && (this.SetData(dbConnection, summaryID, byteData)))
+                if ((byteData != null) && (this.SetData(dbConnection, settingID, byteData)))
                 {
                     bRetVal = true;
                 }
             }
             catch (Exception excep)
             {
-                Trace.WriteLine("Problem at SettingsTable.SetData(" + summaryID.ToString() + ")\n" + excep.Message + excep.StackTrace);
+                Trace.WriteLine("Problem at SettingsTable.SetData(" + settingID.ToString() + ")\n" + excep.Message + excep.StackTrace);
                 bRetVal = false;
             }
 
             return bRetVal;
         }
 
-        public bool SetData(OleDbConnection dbConnection, ID summaryID, Size sz)
+        public bool SetData(OleDbConnection dbConnection, ID settingID, Size sz)
         {
             bool bRetVal = false;
             byte[] byteData = null;
@@ -240,21 +240,21 @@ namespace ToolBoxCtrl
             {
                 byteData = UtilsByteArray.ConvertSizeToByteArray(sz);
 
-                if ((byteData != null) && (this.SetData(dbConnection, summaryID, byteData)))
+                if ((byteData != null) && (this.SetData(dbConnection, settingID, byteData)))
                 {
                     bRetVal = true;
                 }
             }
             catch (Exception excep)
             {
-                Trace.WriteLine("Problem at SettingsTable.SetData(" + summaryID.ToString() + ")\n" + excep.Message + excep.StackTrace);
+                Trace.WriteLine("Problem at SettingsTable.SetData(" + settingID.ToString() + ")\n" + excep.Message + excep.StackTrace);
                 bRetVal = false;
             }
 
             return bRetVal;
         }
 
-        public bool SetData(OleDbConnection dbConnection, ID summaryID, bool bVal)
+        public bool SetData(OleDbConnection dbConnection, ID settingID, bool bVal)
         {
             bool bRetVal = false;
             byte[] byteData = null;
@@ -265,21 +265,21 @@ namespace ToolBoxCtrl
                 // ToBoolean at offset 0.
                 byteData = BitConverter.GetBytes(bVal);
 
-                if ((byteData != null) && (this.SetData(dbConnection, summaryID, byteData)))
+                if ((byteData != null) && (this.SetData(dbConnection, settingID, byteData)))
                 {
                     bRetVal = true;
                 }
             }
             catch (Exception excep)
             {
-                Trace.WriteLine("Problem at SettingsTable.SetData(" + summaryID.ToString() + ")\n" + excep.Message + excep.StackTrace);
+                Trace.WriteLine("Problem at SettingsTable.SetData(" + settingID.ToString() + ")\n" + excep.Message + excep.StackTrace);
                 bRetVal = false;
             }
 
             return bRetVal;
         }
 
-        public bool SetData(OleDbConnection dbConnection, ID summaryID, int nVal)
+        public bool SetData(OleDbConnection dbConnection, ID settingID, int nVal)
         {
             bool bRetVal = false;
             byte[] byteData = null;
@@ -291,14 +291,14 @@ namespace ToolBoxCtrl
                 // is caught and returned as false.
                 byteData = BitConverter.GetBytes(nVal);
 
-                if ((byteData != null) && (this.SetData(dbConnection, summaryID, byteData)))
+                if ((byteData != null) && (this.SetData(dbConnection, settingID, byteData)))
                 {
                     bRetVal = true;
                 }
             }
             catch (Exception excep)
             {
-                Trace.WriteLine("Problem at SettingsTable.SetData(" + summaryID.ToString() + ")\n" + excep.Message + excep.StackTrace);
+                Trace.WriteLine("Problem at SettingsTable.SetData(" + settingID.ToString() + ")\n" + excep.Message + excep.StackTrace);
                 bRetVal = false;
             }
 
@@ -309,28 +309,28 @@ namespace ToolBoxCtrl
         /// Returns true even when no row or cache entry existed. Returns false only if the DELETE
         /// throws.
         /// </summary>
-        public bool RemoveData(OleDbConnection dbConnection, ID summaryID)
+        public bool RemoveData(OleDbConnection dbConnection, ID settingID)
         {
             bool bRetVal = true;
             OleDbCommand dbCommand = null;
 
             try
             {
-                if (m_dictionary.ContainsKey(summaryID))
+                if (m_dictionary.ContainsKey(settingID))
                 {
-                    m_dictionary.Remove(summaryID);
+                    m_dictionary.Remove(settingID);
                 }
 
                 // The ID is an enum cast to int, so formatting it into the SQL yields only a
                 // number. "DELETE * FROM" is Jet/Access syntax.
-                using (dbCommand = new OleDbCommand(string.Format("DELETE * FROM Settings WHERE SettingID = {0}", (int)summaryID), dbConnection, m_setTransaction))
+                using (dbCommand = new OleDbCommand(string.Format("DELETE * FROM Settings WHERE SettingID = {0}", (int)settingID), dbConnection, m_setTransaction))
                 {
                     dbCommand.ExecuteNonQuery();
                 } 
             }
             catch (Exception excep)
             {
-                Trace.WriteLine("Problem at SettingsTable.RemoveData(" + summaryID.ToString() + ")\n" + excep.Message + excep.StackTrace);
+                Trace.WriteLine("Problem at SettingsTable.RemoveData(" + settingID.ToString() + ")\n" + excep.Message + excep.StackTrace);
                 bRetVal = false;
             }
 
@@ -340,13 +340,13 @@ namespace ToolBoxCtrl
         /// <summary>
         /// Reflects only the cache, not the database.
         /// </summary>
-        public bool HasData(ID summaryID)
+        public bool HasData(ID settingID)
         {
             bool bRetVal = false;
 
             try
             {
-                bRetVal = m_dictionary.ContainsKey(summaryID); 
+                bRetVal = m_dictionary.ContainsKey(settingID); 
             }
             catch (Exception excep)
             {
@@ -362,17 +362,17 @@ namespace ToolBoxCtrl
         //--------------------------------------------------------------------------
         #region Get data
 
-        public bool GetData(ID summaryID, ref byte[] byteData)
+        public bool GetData(ID settingID, ref byte[] byteData)
         {
             bool bRetVal = false;
 
             try
             {
-                if (m_dictionary.ContainsKey(summaryID))
+                if (m_dictionary.ContainsKey(settingID))
                 {
                     // The cached array itself is returned, not a copy, so a caller that changes it
                     // also changes the cache without touching the database.
-                    byteData = m_dictionary[summaryID];
+                    byteData = m_dictionary[settingID];
                     bRetVal = true;
                 }
             }
@@ -384,14 +384,14 @@ namespace ToolBoxCtrl
             return bRetVal;
         }
 
-        public bool GetData(ID summaryID, ref Image img)
+        public bool GetData(ID settingID, ref Image img)
         {
             bool bRetVal = false;
             byte[] byteData = null;
 
             try
             {
-                if (this.GetData(summaryID, ref byteData))
+                if (this.GetData(settingID, ref byteData))
                 {
                     // A blob that does not decode to an image gives false, though img may already
                     // have been overwritten with null.
@@ -412,14 +412,14 @@ namespace ToolBoxCtrl
             return bRetVal;
         }
 
-        public bool GetData(ID summaryID, ref Size sz)
+        public bool GetData(ID settingID, ref Size sz)
         {
             bool bRetVal = false;
             byte[] byteData = null;
 
             try
             {
-                if (this.GetData(summaryID, ref byteData))
+                if (this.GetData(settingID, ref byteData))
                 {
                     sz = UtilsByteArray.ConvertByteArrayToSize(byteData);
                     bRetVal = true;
@@ -434,14 +434,14 @@ namespace ToolBoxCtrl
             return bRetVal;
         }
 
-        public bool GetData(ID summaryID, ref bool bVal)
+        public bool GetData(ID settingID, ref bool bVal)
         {
             bool bRetVal = false;
             byte[] byteData = null;
 
             try
             {
-                if (this.GetData(summaryID, ref byteData))
+                if (this.GetData(settingID, ref byteData))
                 {
                     // Any nonzero first byte reads as true. An empty blob throws here and the
                     // method returns false.
@@ -458,14 +458,14 @@ namespace ToolBoxCtrl
             return bRetVal;
         }
 
-        public bool GetData(ID summaryID, ref int nVal)
+        public bool GetData(ID settingID, ref int nVal)
         {
             bool bRetVal = false;
             byte[] byteData = null;
 
             try
             {
-                if (this.GetData(summaryID, ref byteData))
+                if (this.GetData(settingID, ref byteData))
                 {
                     nVal = BitConverter.ToInt32(byteData,0);
                     bRetVal = true;
