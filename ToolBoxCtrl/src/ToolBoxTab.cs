@@ -1462,7 +1462,7 @@ namespace ToolBoxCtrl
                                             bool bItemHasChanged = false;
                                             bool bItemIsNew = false;
                                             bool bItemNotInDatabase = false;
-                                            bool bItemInvalidB = false;
+                                            bool bItemInvalid = false;
 
                                             // If we don't have any IDs then allocate them now
                                             if (null == item.ID)
@@ -1514,7 +1514,7 @@ namespace ToolBoxCtrl
                                                             // then skipped, unless it has changed locally as
                                                             // well.
                                                             if (item.UpdateGuidOriginal != updateGuid)
-                                                                bItemInvalidB = true;
+                                                                bItemInvalid = true;
                                                         }
                                                         catch (Exception)
                                                         {
@@ -1531,7 +1531,7 @@ namespace ToolBoxCtrl
                                             // from listProcessedItems. Its ID is therefore still
                                             // in that list at the end, and the newer database row
                                             // is read back in to replace the dropped local copy.
-                                            if (false == bItemInvalidB || bItemHasChanged)
+                                            if (false == bItemInvalid || bItemHasChanged)
                                             {
                                                 // Mark it as having been processed, so that we don't try and delete it again at the end of this process
                                                 listProcessedItems.Remove(item.ID.Value);
