@@ -242,7 +242,7 @@ namespace ToolBoxCtrl
                 // Population is deferred by posting a private message to this control's own queue.
                 // WndProc handles it after the load has finished. The message number must match
                 // the case in WndProc.
-                Win32.PostMessage(this.Handle, (int)Win32.WinMsgs.WM_USER + 2, 0, 0);
+                Win32.PostMessage(this.Handle, CustomMsgs.WM_USER_INITIALIZE, 0, 0);
             }
             catch (Exception e) { MessageBox.Show(e.Message, ToolBox.ProductName); }
         }
@@ -260,7 +260,7 @@ namespace ToolBoxCtrl
             switch (msg.Msg)
             {
                 // Must stay the same value as the one posted in IconSelectionControl_Load.
-                case (int)Win32.WinMsgs.WM_USER + 2:
+                case CustomMsgs.WM_USER_INITIALIZE:
                     ControlLoaded();
                     break;
             }
