@@ -616,7 +616,7 @@ namespace GarbeBex
 				// *** A request from another process to hide or show this one. ***
 				this.Hide();
 				}
-			else if (msg.Msg == (int)Win32.WM_SYSCOMMAND)
+			else if (msg.Msg == Win32.WM_SYSCOMMAND)
 				{
 				// *** System level command ***
 				int nCmd = (int)msg.WParam;
