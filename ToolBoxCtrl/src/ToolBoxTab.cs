@@ -204,15 +204,15 @@ namespace ToolBoxCtrl
         /// </summary>
         public int GetMinimumHeight()
         {
-            int k = 0;
+            int nHeight = 0;
             if (m_ctlTitle.Visible)
-                k += ToolBoxTab.kTitleHeight;
+                nHeight += ToolBoxTab.kTitleHeight;
             
             // Do we have a splitter yet?
             if (m_ctlSplitter.Visible)
-                k += ToolBoxTab.kSplitterHeight;
+                nHeight += ToolBoxTab.kSplitterHeight;
 
-            return (k);
+            return (nHeight);
         }
         public int GetDisplayHeight()
         {
