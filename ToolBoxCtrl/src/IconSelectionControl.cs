@@ -651,7 +651,7 @@ namespace ToolBoxCtrl
         {
             string strRet = "";
             OKClickedEventArgs.IconState state = OKClickedEventArgs.IconState.eSetIcon;
-            OKClickedInternalEventArgs.IconState state2 = OKClickedInternalEventArgs.IconState.eSetIcon;
+            OKClickedInternalEventArgs.IconState stateInternal = OKClickedInternalEventArgs.IconState.eSetIcon;
 
             try
             {
@@ -687,14 +687,14 @@ namespace ToolBoxCtrl
                     if (iconSelected.ClearIconOption)
                     {
                         strRet = "";
-                        state2 = OKClickedInternalEventArgs.IconState.eClearIcon;
+                        stateInternal = OKClickedInternalEventArgs.IconState.eClearIcon;
                     }
                     else
-                        state2 = OKClickedInternalEventArgs.IconState.eSetIcon;
+                        stateInternal = OKClickedInternalEventArgs.IconState.eSetIcon;
 
                     // This fires before OKClickedEvent and before Dispose, so the container can
                     // react to it while the control is still alive.
-                    OKClickedInternalEvent(this, new OKClickedInternalEventArgs(m_package.Icon, m_package.IconName, state2));
+                    OKClickedInternalEvent(this, new OKClickedInternalEventArgs(m_package.Icon, m_package.IconName, stateInternal));
                 }
 
                 // Generate XML from Toolbox item
