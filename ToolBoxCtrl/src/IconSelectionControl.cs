@@ -387,11 +387,11 @@ namespace ToolBoxCtrl
                             // Add toolbox hosted symbols first
                             foreach (ToolBoxTab tab in m_document.Tabs)
                             {
-                                foreach (ToolBoxItem item2 in tab.ItemList)
+                                foreach (ToolBoxItem toolBoxItem in tab.ItemList)
                                 {
-                                    if (item2.Icon != null)
+                                    if (toolBoxItem.Icon != null)
                                     {
-                                        curItem = new IconSelListItem(item2.Icon, item2.IconName, item2);
+                                        curItem = new IconSelListItem(toolBoxItem.Icon, toolBoxItem.IconName, toolBoxItem);
                                         listItems.Add(curItem);
                                     }
                                 }
@@ -486,18 +486,18 @@ namespace ToolBoxCtrl
                         }
                     }
                 
-                    foreach (IconSelListItem item2 in listItems)
+                    foreach (IconSelListItem iconItem in listItems)
                     {
                         /* Metafile, when saving to much bigger size leads to corruption so best to scale up to be no bigger than 40 pixels in height!
                          */
                         Image i;
                         // Metafiles are fitted into 66x40 before being centred. Larger sizes are
                         // kept out because they corrupt when saved.
-                        if (item2.Icon is Metafile)
+                        if (iconItem.Icon is Metafile)
                             using (Graphics g = this.CreateGraphics())
-                                i = UtilsImage.FitImage(g, item2.Icon, 66, 40, (item2.Icon is Metafile));            
+                                i = UtilsImage.FitImage(g, iconItem.Icon, 66, 40, (iconItem.Icon is Metafile));            
                         else
-                            i = item2.Icon;
+                            i = iconItem.Icon;
                         // Every item ends up as a 66x40 bitmap, which is the size the tile layout
                         // and the hash assume.
                         if (i != null)
@@ -510,7 +510,7 @@ namespace ToolBoxCtrl
                                The best approach here is to compute MD5 hash of whole resulting bitmap and see if it will clash with any previous
                                bitmap added. If it is a duplicate then we don't add it.
                              */
-				            strHashKey = UtilsImage.GetItemMD5(icon, m_bDisplayIconNames ? item2.IconName : "");
+				            strHashKey = UtilsImage.GetItemMD5(icon, m_bDisplayIconNames ? iconItem.IconName : "");
                             // When names are displayed, the name is part of the hash. The same
                             // bitmap under two names is then kept twice, while identical image and
                             // name pairs are dropped.
@@ -521,14 +521,14 @@ namespace ToolBoxCtrl
                                 dictHash.Add(strHashKey, 1);
                                 m_listImages.Add(icon);
 
-                                string strDisplayText = (string.IsNullOrEmpty(item2.IconName) ? "Unnamed" : item2.IconName);
+                                string strDisplayText = (string.IsNullOrEmpty(iconItem.IconName) ? "Unnamed" : iconItem.IconName);
                                 // nIndex counts only items actually added, so the image index
                                 // always matches the item's position in m_listImages, which
                                 // m_listView_DrawItem reads.
                                 item = new ListViewItem(new String[] { strDisplayText }, nIndex++);
                                 if (item != null)
                                 {
-                                    item.Tag = item2;
+                                    item.Tag = iconItem;
                                     m_listView.Items.Add(item);
                                 }
                             }
