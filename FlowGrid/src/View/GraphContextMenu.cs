@@ -60,12 +60,12 @@ namespace FlowGrid.View
         {
             // Properties stays disabled while no view model is set, and is re-evaluated each time
             // the menu opens.
-            bool b = false;
+            bool bEnable = false;
             if (m_viewModel != null)
             {
-                b = m_viewModel.CanProperties();
+                bEnable = m_viewModel.CanProperties();
             }
-            m_miProperties.Enabled = b;
+            m_miProperties.Enabled = bEnable;
         }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace FlowGrid.View
         /// <param name="e"></param>
         private void m_miCopy_Click(object sender, EventArgs e)
         {
-            MemoryStream mThis = null;
+            MemoryStream streamPng = null;
             DataObject oData = new DataObject();
 
             Chart oChart = null;
@@ -87,16 +87,16 @@ namespace FlowGrid.View
                 if (oChart != null)
                 {
                     // save as png
-                    mThis = new MemoryStream();
+                    streamPng = new MemoryStream();
                     // The image is written as PNG bytes into the stream, which stays open because
                     // the clipboard data object holds it rather than a copy.
-                    oChart.SaveImage(mThis, ImageFormat.Png);
+                    oChart.SaveImage(streamPng, ImageFormat.Png);
 
                     // prepare data object with png image and set in clipboard
                     DataObject oDataObject = new DataObject();
                     // Registered under the "PNG" format name with autoConvert off, so only
                     // applications that read that named format can paste it.
-                    oDataObject.SetData("PNG", false, mThis);
+                    oDataObject.SetData("PNG", false, streamPng);
 
                     // Passing false means the data is not kept on the clipboard after the
                     // application exits.
