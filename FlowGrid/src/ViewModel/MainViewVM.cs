@@ -659,7 +659,7 @@ namespace FlowGrid.ViewModel
 					CreateProductsCollection();
 				}
 
-				FlowProductVM prodUpdateSPD = null;
+				FlowProductVM prodSingleUpdate = null;
 				foreach (XmlNode nodeTable in nodeTables)
 				{
 					FlowProductVM prod = null;
@@ -679,7 +679,7 @@ namespace FlowGrid.ViewModel
 
 						prod.LoadFromXML(nodeTable, bSingleTableUpdate);
 
-						prodUpdateSPD = prod;
+						prodSingleUpdate = prod;
 					}
 					else
 					{
@@ -703,15 +703,15 @@ namespace FlowGrid.ViewModel
 				}
 
 				// Null here means every product's tab is refreshed.
-				UpdateProductTabs(prodUpdateSPD);
+				UpdateProductTabs(prodSingleUpdate);
 
 				// restore selected tab
 				if (!String.IsNullOrWhiteSpace(strSelectedProductName))
 				{
-					var prod2 = Products.FirstOrDefault(p => p.ProductName == strSelectedProductName);
-					if (prod2 != null)
+					var prodToSelect = Products.FirstOrDefault(p => p.ProductName == strSelectedProductName);
+					if (prodToSelect != null)
 					{
-						this.SelectedProduct = prod2;
+						this.SelectedProduct = prodToSelect;
 					}
 				}
 
