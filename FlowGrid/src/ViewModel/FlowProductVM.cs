@@ -1889,11 +1889,11 @@ namespace FlowGrid.ViewModel
         {
             try
             {
-                FlowProductView pProduct = _ownerModel.ProductViews
+                FlowProductView viewProd = _ownerModel.ProductViews
                     .FirstOrDefault(v => (v.DataContext as FlowProductVM).TableIdentifier == TableIdentifier);
-                if (pProduct != null && pProduct._viewChart != null)
+                if (viewProd != null && viewProd._viewChart != null)
                 {
-                    pProduct._viewChart.RebuildChart();
+                    viewProd._viewChart.RebuildChart();
                 }
             }
             catch (Exception exc)
