@@ -586,21 +586,21 @@ namespace ConditionalGrid.Model
         public string GetTreeInfoString()
         {
             string sTreeInfoString = "";
-            string sS = "";
+            string sPlural = "";
 
             int nNumTriggers = NumTriggers1;
             sTreeInfoString = this.LogicState1String;
             // Plural suffix for every count except 1, including 0.
-            sS = (nNumTriggers != 1) ? "s" : "";
-            sTreeInfoString += string.Format(" ({0} trigger{1})", nNumTriggers.ToString(), sS);
+            sPlural = (nNumTriggers != 1) ? "s" : "";
+            sTreeInfoString += string.Format(" ({0} trigger{1})", nNumTriggers.ToString(), sPlural);
 
             if (_bUsingSecondaryLogic)
             {
                 sTreeInfoString += " AND ";
                 sTreeInfoString += this.LogicState2String;
                 nNumTriggers = NumTriggers2;
-                sS = (nNumTriggers != 1) ? "s" : "";
-                sTreeInfoString += string.Format(" ({0} trigger{1})", nNumTriggers.ToString(), sS);
+                sPlural = (nNumTriggers != 1) ? "s" : "";
+                sTreeInfoString += string.Format(" ({0} trigger{1})", nNumTriggers.ToString(), sPlural);
             }
             
             return sTreeInfoString;
