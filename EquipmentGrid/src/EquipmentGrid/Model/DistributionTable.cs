@@ -151,7 +151,7 @@ namespace EquipmentGrid.Model
         {
             string strXML = "";
 
-            XmlNode cdnDT = null;
+            XmlNode nodeTable = null;
             try
             {
                 XmlDocument xdoc = new XmlDocument();
@@ -161,9 +161,9 @@ namespace EquipmentGrid.Model
                 xdoc.AppendChild(xdoc.CreateXmlDeclaration("1.0", null, null));
                 // The overload adds attributes to the node it is given, so the element must be
                 // created before calling it.
-                cdnDT = xdoc.CreateElement(DESCDATA_DISTRIBUTIONTABLE);
-                SaveToXML(ref cdnDT);                
-                xdoc.AppendChild(cdnDT);
+                nodeTable = xdoc.CreateElement(DESCDATA_DISTRIBUTIONTABLE);
+                SaveToXML(ref nodeTable);                
+                xdoc.AppendChild(nodeTable);
                 strXML = XMLUtils.GetXMLFromDocument(xdoc, false, false);
             }
             catch (Exception e)

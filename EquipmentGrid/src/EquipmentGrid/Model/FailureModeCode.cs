@@ -119,7 +119,7 @@ namespace EquipmentGrid.Model
         {
             string strXML = "";
 
-            XmlNode cdnFailureMode = null;
+            XmlNode nodeCode = null;
             try
             {
                 XmlDocument xdoc = new XmlDocument();
@@ -128,8 +128,8 @@ namespace EquipmentGrid.Model
                 // Create Format Declaration
                 xdoc.AppendChild(xdoc.CreateXmlDeclaration("1.0", null, null));
 
-                SaveToXML(ref cdnFailureMode);                
-                xdoc.AppendChild(cdnFailureMode);
+                SaveToXML(ref nodeCode);                
+                xdoc.AppendChild(nodeCode);
                 strXML = XMLUtils.GetXMLFromDocument(xdoc, false, false);
             }
             catch (Exception e)
