@@ -111,16 +111,16 @@ namespace ConditionalGrid.Model {
             XmlNode node = null;
             try {
                 // Create xml output
-                XmlDocument PropertyCollectionDoc = new XmlDocument();
-                XmlNamespaceManager NsResolve = new XmlNamespaceManager(PropertyCollectionDoc.NameTable);
-                XmlDeclaration p_XmlDocumentDeclaration1 = 
-                    PropertyCollectionDoc.CreateXmlDeclaration("1.0", null, null);
-                PropertyCollectionDoc.AppendChild(p_XmlDocumentDeclaration1);
-                node = PropertyCollectionDoc.CreateElement(DESCDATA_MAINTENANCEPROFILE);
+                XmlDocument xdoc = new XmlDocument();
+                XmlNamespaceManager NsResolve = new XmlNamespaceManager(xdoc.NameTable);
+                XmlDeclaration xmlDecl = 
+                    xdoc.CreateXmlDeclaration("1.0", null, null);
+                xdoc.AppendChild(xmlDecl);
+                node = xdoc.CreateElement(DESCDATA_MAINTENANCEPROFILE);
                 // Attributes are filled in before the element is attached to the document.
                 this.SaveToXML(ref node);
-                PropertyCollectionDoc.AppendChild(node);
-                strTemp = XMLUtils.GetXMLFromDocument(PropertyCollectionDoc, false, false);
+                xdoc.AppendChild(node);
+                strTemp = XMLUtils.GetXMLFromDocument(xdoc, false, false);
             } catch (Exception e) {
                 Trace.WriteLine(e.Message + e.StackTrace);
                 MessageBox.Show(e.Message, ConditionalGridCtrl.ProductName);
