@@ -896,8 +896,8 @@ namespace ConditionalGrid
                             // The file is new, so the end is position 0. The seek only matters if
                             // the open mode is changed to one that keeps content.
                             expFile.Seek(0, System.IO.SeekOrigin.End);
-                            TextWriterTraceListener dt = new TextWriterTraceListener(expFile);
-                            Trace.Listeners.Add(dt);
+                            TextWriterTraceListener listener = new TextWriterTraceListener(expFile);
+                            Trace.Listeners.Add(listener);
                             // AutoFlush keeps the log complete up to the last line if the host
                             // process ends abruptly.
                             Trace.AutoFlush = true;
