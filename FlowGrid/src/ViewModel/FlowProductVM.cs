@@ -1497,16 +1497,16 @@ namespace FlowGrid.ViewModel
             try
             {
                 // Find the branch cell column reflecting the node identified by node tag 
-                var cell = BranchColumns.FirstOrDefault(c => c.NodeTag == tagNode);
-                if (cell == null)
+                var col = BranchColumns.FirstOrDefault(c => c.NodeTag == tagNode);
+                if (col == null)
                 {
                     return;
                 }
 
-                bool newState = !cell.NodeBoostRecovery;
+                bool newState = !col.NodeBoostRecovery;
                 if (_ownerCtrl.SetNodeBoostRecoveryStateRequest(TableIdentifier, tagNode, newState))
                 {
-                    cell.NodeBoostRecovery = newState;
+                    col.NodeBoostRecovery = newState;
                 }
             }
             catch (Exception exc)
