@@ -1128,7 +1128,7 @@ namespace ConditionalGrid
             {
                 // A tag of 0 means no element and is ignored. The call is also ignored before
                 // SetData has created the view model.
-                if (m_vmConditionals != null && 0 != tagSelectCE)
+                if (m_vmConditionals != null && OBBEBEX.Shared.GUI32.kNULLTAG != tagSelectCE)
                 {
                     m_vmConditionals.SelectConditionalElementInGrid(tagSelectCE);
                 }

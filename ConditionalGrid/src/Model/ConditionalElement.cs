@@ -945,7 +945,7 @@ public class ConditionalElement : HierObject, IEditableObject
 				}
 			} else if (RepairParam1CDFStringProperty == strColumnName) {
 				if (RepairType.eRepDistributionTable == m_repairType
-						&& m_tagRepairCDFTable == 0) {
+						&& m_tagRepairCDFTable == GUI32.kNULLTAG) {
 					tooltip = String.IsNullOrEmpty(m_strRepairParam1CDF)
 							? "Must specify a Distribution Table."
 							: "This Distribution Table is not recognized.";
@@ -1189,7 +1189,7 @@ public class ConditionalElement : HierObject, IEditableObject
 					this.MaintenanceProfileString = m_strOldMaintenanceProfile;
 				}
 			}
-			return (m_tagMaintenanceProfile != 0);
+			return (m_tagMaintenanceProfile != GUI32.kNULLTAG);
 		}
 
 		/// <summary>
@@ -1200,7 +1200,7 @@ public class ConditionalElement : HierObject, IEditableObject
 			DistributionTable table = m_ownerCollection.DistributionTables.Find(
 					t => t.Description.Equals(m_strRepairParam1CDF));
 			this.RepairParam1CDFTag = (null != table) ? table.Tag : 0;
-			return (this.RepairParam1CDFTag != 0);
+			return (this.RepairParam1CDFTag != GUI32.kNULLTAG);
 		}
 
 		#endregion

@@ -458,7 +458,7 @@ namespace ConditionalGrid.Model
                 xmlDoc.LoadXml(strXML);
                 profile.LoadFromXML(xmlDoc.DocumentElement);
             }
-            if (0 != tagProfile)
+            if (GUI32.kNULLTAG != tagProfile)
             {
                 profile.Tag = tagProfile;
             }

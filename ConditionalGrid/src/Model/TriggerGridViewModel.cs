@@ -772,7 +772,7 @@ namespace ConditionalGrid.Model
                             int imatchingTypeID = 0;
                             XMLUtils.GetAttributeValue(childNode, "DocTag", ref tagTrigger, 0);
                             XMLUtils.GetAttributeValue(childNode, "TypeID", ref imatchingTypeID, 0);
-                            if (tagTrigger != 0)
+                            if (tagTrigger != GUI32.kNULLTAG)
                             {
                                 typeID = (GUI32.HierTypeConstants)imatchingTypeID;
                                 bSuccessful = true;

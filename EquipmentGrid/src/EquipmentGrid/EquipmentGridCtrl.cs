@@ -493,7 +493,7 @@ namespace EquipmentGrid
                     PerformPostDataLoadInitialization();
 
                     // Select the initial failure mode?? (optional)
-                    if (0 != tagSelectFM)
+                    if (OBBEBEX.Shared.GUI32.kNULLTAG != tagSelectFM)
                     {
                         m_viewModel.SelectFailureModeInGrid(tagSelectFM);
                     }
@@ -549,7 +549,7 @@ namespace EquipmentGrid
            try
            {
                // With no model loaded yet, or a tag of 0, the call is ignored.
-               if (null != m_viewModel && 0 != tagSelectFM)
+               if (null != m_viewModel && OBBEBEX.Shared.GUI32.kNULLTAG != tagSelectFM)
                {
                    m_viewModel.SelectFailureModeInGrid(tagSelectFM);
                }

@@ -245,7 +245,7 @@ namespace FlowGrid.ViewModel
         /// </summary>
         public bool WasLastFieldSelectedANodeField
         {
-            get { return NodeLastSelectedInGrid_Tag != 0; }
+            get { return NodeLastSelectedInGrid_Tag != kNULLTAG; }
         }
 
         public int NodeLastSelectedInGrid_Tag
@@ -1033,7 +1033,7 @@ namespace FlowGrid.ViewModel
 
         public bool CanShowNodeProperties()
         {
-            return (NodeLastSelectedInGrid_Tag != 0);
+            return (NodeLastSelectedInGrid_Tag != kNULLTAG);
         }
 
         /// <summary>

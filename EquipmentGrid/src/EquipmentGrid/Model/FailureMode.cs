@@ -1786,7 +1786,7 @@ namespace EquipmentGrid.Model {
       }
       if((bCheckAll || nameof(FailureParam1CDFString) == strColumnName)) {
         if(FailureType.eFailDistributionTable == m_failureType) {
-          if(m_tagFailureCDFTable == 0) {
+          if(m_tagFailureCDFTable == GUI32.kNULLTAG) {
             retVal = (String.IsNullOrEmpty(m_strFailureParam1CDF) ? "Must specify a Distribution Table." : "This Distribution Table is not recognized.");
           }
         }
@@ -1886,7 +1886,7 @@ namespace EquipmentGrid.Model {
       }
       if((bCheckAll || nameof(RepairParam1CDFString) == strColumnName)) {
         if(RepairType.eRepDistributionTable == m_repairType) {
-          if(m_tagRepairCDFTable == 0) {
+          if(m_tagRepairCDFTable == GUI32.kNULLTAG) {
             retVal = (String.IsNullOrEmpty(m_strRepairParam1CDF) ? "Must specify a Distribution Table." : "This Distribution Table is not recognized.");
           }
         }
@@ -2370,7 +2370,7 @@ namespace EquipmentGrid.Model {
       } else {
         FailureParam1CDFTag = 0;
       }
-      return (FailureParam1CDFTag != 0);
+      return (FailureParam1CDFTag != GUI32.kNULLTAG);
     }
 
     public bool MatchRepairCDFTableToTag() {
@@ -2380,7 +2380,7 @@ namespace EquipmentGrid.Model {
       } else {
         RepairParam1CDFTag = 0;
       }
-      return (RepairParam1CDFTag != 0);
+      return (RepairParam1CDFTag != GUI32.kNULLTAG);
     }
 
     protected void UpdateParentElement() {

@@ -454,7 +454,7 @@ namespace EquipmentGrid.Model
           this.QuickFixString = m_strOldQuickFix;
         }
       }
-      return (0 != m_tagQuickFix);
+      return (GUI32.kNULLTAG != m_tagQuickFix);
     }
 
     public void MatchResponsibilityToID()
@@ -485,7 +485,7 @@ namespace EquipmentGrid.Model
       else {
         m_tagTrainOperator = 0;
       }
-      return (0 != m_tagTrainOperator);
+      return (GUI32.kNULLTAG != m_tagTrainOperator);
     }
   }
 }

@@ -311,7 +311,7 @@ namespace EquipmentGrid.Model
         {
             get
             {
-                return (m_tagEnclosure != 0);
+                return (m_tagEnclosure != GUI32.kNULLTAG);
             }
         }
 
