@@ -22,7 +22,7 @@ namespace Syvenor.DocumentModel.ViewModels
 			// Everything from here on keeps its place in the list, so inserting a type above it
 			// would shift the position of every later entry.
 			Add(new FailureDistribution(FailureType.Weibull));
-			Add(new FailureDistribution(FailureType.Linear));       // 113536 - Added Linear
+			Add(new FailureDistribution(FailureType.Linear));
 			Add(new FailureDistribution(FailureType.Lognormal));
 			Add(new FailureDistribution(FailureType.Fixed));
 			Add(new FailureDistribution(FailureType.Normal));

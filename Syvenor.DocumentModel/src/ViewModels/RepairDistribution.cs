@@ -94,14 +94,14 @@ namespace Syvenor.DocumentModel.ViewModels
 					iNumParams = 0;
 					break;
 				case RepairType.TRIANGULAR:
-					iNumParams = 3; // 123344 - Triangular should require 3 parameters when being entered - not 2
-					break;     // 125114 added
+					iNumParams = 3; // Triangular should require 3 parameters when being entered - not 2
+					break;
 				case RepairType.WEIBULL:
 					iNumParams = 2;
 					break;
 				case RepairType.TIMEDELAY_WEIBULL:
-					iNumParams = 3; // 123344 - Weibull TD should require 3 parameters when being entered - not 2
-					break;     // 125114 added
+					iNumParams = 3; // Weibull TD should require 3 parameters when being entered - not 2
+					break;
 				case RepairType.MULTI_LIFE:
 					iNumParams = 3;  // ajouter le 26-07-10 pour les remplacement afin de leur attribuer trois paramtres
 					break;
@@ -150,7 +150,7 @@ namespace Syvenor.DocumentModel.ViewModels
 					strType1 = model.CalcDisplayRepLogNormal ? "Mean of Log values" : "Mode";
 					strType2 = model.CalcDisplayRepLogNormal ? "St.Dev. of Log values" : "MTTR";
 
-					break; // 125114 added
+					break;
 				case RepairType.NORMAL_RBD:
 					strType1 = "Expected Value";
 					strType2 = "Standard Deviation";
@@ -163,7 +163,7 @@ namespace Syvenor.DocumentModel.ViewModels
 					strType1 = "Min.Time";
 					strType2 = "Most Likely TTR";
 					strType3 = "Max.Time";
-					break; // 125114 added
+					break;
 				case RepairType.WEIBULL:
 					strType1 = "Characteristic Repair Time";
 					strType2 = "Shape Factor";
@@ -172,7 +172,7 @@ namespace Syvenor.DocumentModel.ViewModels
 					strType1 = "Characteristic Repair Time";
 					strType2 = "Shape Factor";
 					strType3 = "Min.Completion Time";
-					break; // 125114 added
+					break;
 				case RepairType.MULTI_LIFE: // ajouter le 26-07-10 pour les remplacements afin de leur attribuer trois paramtres
 					strType1 = "Min Time";
 					strType2 = "Max Time";
