@@ -118,7 +118,7 @@ namespace ScheduledGrid.Model
 		public string SaveToXML()
 		{
 			// On failure this returns an empty string after the message box, not null.
-			string ozDescrData = "";
+			string strResult = "";
 			XmlNode node = null;
 			try
 			{
@@ -130,14 +130,14 @@ namespace ScheduledGrid.Model
 				node = xmlDoc.CreateElement(DESCDATA_DISTRIBUTIONTABLE);
 				SaveToXML(ref node);
 				xmlDoc.AppendChild(node);
-				ozDescrData = XMLUtils.GetXMLFromDocument(xmlDoc, false, false);
+				strResult = XMLUtils.GetXMLFromDocument(xmlDoc, false, false);
 			}
 			catch (Exception e)
 			{
 				Trace.WriteLine(e.Message + e.StackTrace);
 				System.Windows.Forms.MessageBox.Show(e.Message, ScheduledGridCtrl.ProductName);
 			}
-			return ozDescrData;
+			return strResult;
 		}
 		#endregion
 		//=================================================================================================
