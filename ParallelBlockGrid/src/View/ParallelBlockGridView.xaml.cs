@@ -307,10 +307,10 @@ get {
             System.Windows.DependencyProperty propColumnLabel = Infragistics.Windows.DataPresenter.FieldItem.LabelProperty;
             if (System.Windows.Data.BindingOperations.IsDataBound(columnField, propColumnLabel))
                 System.Windows.Data.BindingOperations.ClearBinding(columnField, propColumnLabel);
-            System.Windows.Data.Binding bindingNameConfigFilename = new System.Windows.Data.Binding(strDataName) {
+            System.Windows.Data.Binding bindingLabel = new System.Windows.Data.Binding(strDataName) {
                 Source = ViewModel
             };
-            _ = System.Windows.Data.BindingOperations.SetBinding(columnField, propColumnLabel, bindingNameConfigFilename);
+            _ = System.Windows.Data.BindingOperations.SetBinding(columnField, propColumnLabel, bindingLabel);
         }
     }
 
