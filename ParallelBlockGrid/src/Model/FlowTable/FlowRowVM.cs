@@ -72,8 +72,8 @@ namespace ParallelBlockGrid.Model.FlowTable
         {
             get
             {
-                int nPPMaterialIndex = _ownerCollection.IndexOf(this);
-                return nPPMaterialIndex + 1;
+                int nIndex = _ownerCollection.IndexOf(this);
+                return nIndex + 1;
             }
         }
 
