@@ -1127,9 +1127,9 @@ namespace Syvenor.DocumentModel
 
             // Values with six or more integer digits get zero decimal places, never a negative
             // count, which Math.Round would reject.
-            int rep = Math.Max(kDefaultPrecision - nLen, 0);
+            int nDecimalPlaces = Math.Max(kDefaultPrecision - nLen, 0);
 
-            return Math.Round(fValue, Math.Min(rep, kDefaultPrecision));
+            return Math.Round(fValue, Math.Min(nDecimalPlaces, kDefaultPrecision));
         }
 
         protected void ConvertRepairDistributionParametersToDisplay()
