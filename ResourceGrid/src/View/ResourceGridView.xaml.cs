@@ -572,9 +572,9 @@ namespace ResourceGrid.View
                 IntPtr hWndOwner = ViewModel.Win32Hwnd;
                 WindowInteropHelper hwh = new WindowInteropHelper(m_winFind);
                 hwh.Owner = hWndOwner;
-                Win32.RECT LargeRC = default(Win32.RECT);
+                Win32.RECT rctOwner = default(Win32.RECT);
                 HandleRef TopHandle = new HandleRef(this, hWndOwner);
-                bool bSuccess = Win32.GetWindowRect(TopHandle, out LargeRC);
+                bool bSuccess = Win32.GetWindowRect(TopHandle, out rctOwner);
                 if (bSuccess)
                 {
                     m_winFind.WindowStartupLocation = WindowStartupLocation.Manual;
@@ -585,8 +585,8 @@ namespace ResourceGrid.View
                     // The rectangle is in device pixels, so it is converted to device-independent
                     // units first.
                     Matrix mtxFromDevice = PresentationSource.FromVisual(this)?.CompositionTarget?.TransformFromDevice ?? Matrix.Identity;
-                    Point ptTopLeft = mtxFromDevice.Transform(new Point(LargeRC.Left, LargeRC.Top));
-                    Point ptBottomRight = mtxFromDevice.Transform(new Point(LargeRC.Right, LargeRC.Bottom));
+                    Point ptTopLeft = mtxFromDevice.Transform(new Point(rctOwner.Left, rctOwner.Top));
+                    Point ptBottomRight = mtxFromDevice.Transform(new Point(rctOwner.Right, rctOwner.Bottom));
                     int xdif = (int)(ptBottomRight.X - ptTopLeft.X) - (int)m_winFind.Width;
                     int halfxdif = xdif / 2;
                     int ydif = (int)(ptBottomRight.Y - ptTopLeft.Y) - (int)m_winFind.Height;
