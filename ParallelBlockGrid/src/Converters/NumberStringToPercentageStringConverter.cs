@@ -29,7 +29,7 @@ namespace ParallelBlockGrid.Converters
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             string strPercentageVal = "";
-            string part2 = "";
+            string strSuffix = "";
             ValueEditor valueEditor = parameter as ValueEditor;
             // Up to four decimals, trailing zeros dropped: 48.44 shows as "48.44", 2.5 as "2.5".
             strPercentageVal = (string)Infragistics.CoreUtilities.ConvertDataValue(value, targetType, valueEditor.FormatProvider, "0.####");
@@ -73,11 +73,11 @@ namespace ParallelBlockGrid.Converters
                                     // shows a percent sign.
                                     if (pblock.ParallelUnits[nUnit - 1].RateFormat == ParallelUnit.RateFormatType.eVolume)
                                     {
-                                        part2 = String.Format(" {0}/{1}", pblock.VolumeUnits, pblock.TimeUnits);
+                                        strSuffix = String.Format(" {0}/{1}", pblock.VolumeUnits, pblock.TimeUnits);
                                     }
                                     else
                                     {
-                                        part2 = "%";
+                                        strSuffix = "%";
                                     }
                                 }
                             }
@@ -86,7 +86,7 @@ namespace ParallelBlockGrid.Converters
                 }
                 
             }
-            return String.Format("{0}{1}", strPercentageVal, part2);
+            return String.Format("{0}{1}", strPercentageVal, strSuffix);
         }
 
         /// <summary>
