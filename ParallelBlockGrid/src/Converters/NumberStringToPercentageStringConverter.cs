@@ -105,20 +105,20 @@ namespace ParallelBlockGrid.Converters
         {
             double f = 0;
             // Null becomes an empty string, which fails to parse and throws.
-            string val = value != null ? value.ToString() : String.Empty;
+            string strValue = value != null ? value.ToString() : String.Empty;
             // The "%" sign and any volume/time suffix after the number are stripped.
-            val = val.Replace("%", "").Trim();
-            int nSuffix = val.IndexOf(' ');
+            strValue = strValue.Replace("%", "").Trim();
+            int nSuffix = strValue.IndexOf(' ');
             if (-1 != nSuffix)
             {
-                val = val.Substring(0, nSuffix);
+                strValue = strValue.Substring(0, nSuffix);
             }
             // Parsing uses the current culture, not the culture argument.
-            if (!double.TryParse(val, out f))
+            if (!double.TryParse(strValue, out f))
             {
                 f = 0;
                 // The thrown message is what the user sees on invalid input.
-                throw new Exception("Value '" + val + "' is not a valid number.  Please enter a valid number!");
+                throw new Exception("Value '" + strValue + "' is not a valid number.  Please enter a valid number!");
             }
             //Perform conversion depending on dtype
             if (targetType == typeof(double))
