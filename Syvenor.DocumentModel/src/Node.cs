@@ -137,8 +137,7 @@ namespace Syvenor.DocumentModel
 
             this.StorageInitialVolume = xmlElement.GetAttributeDoubleNullableValue(kstrAttributeStorageInitialVolume);
             // The maximum volume is read as a double, so it keeps full double precision.
-            double? tMaxVolume = xmlElement.GetAttributeDoubleNullableValue(kstrAttributeStorageMaxVolume);
-            this.StorageMaxVolume = (null == tMaxVolume) ? (double?)null : (double)tMaxVolume;
+            this.StorageMaxVolume = xmlElement.GetAttributeDoubleNullableValue(kstrAttributeStorageMaxVolume);
 
 
             // A node counts as storage only when the initial-level attribute is present. A file
