@@ -720,7 +720,7 @@ namespace Syvenor.DocumentModel
             // Matches by exact, case-sensitive description. The first match wins when there are
             // duplicates. A tag of 0 means no profile.
             _maintenanceProfile = Document.MaintenanceProfiles.FirstOrDefault(p => p.Description.Equals(_strMaintenanceProfile));
-            _tagMaintenanceProfile = (_maintenanceProfile != null) ? _maintenanceProfile.Tag : 0;
+            _tagMaintenanceProfile = (_maintenanceProfile != null) ? _maintenanceProfile.Tag : DocumentModel.kNULLTAG;
 
             return (_tagMaintenanceProfile != DocumentModel.kNULLTAG);
         }
