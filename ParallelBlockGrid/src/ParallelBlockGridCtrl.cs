@@ -405,8 +405,8 @@ namespace ParallelBlockGrid
                     {
                         // The file was just created, so this leaves the position at 0.
                         fs.Seek(0, SeekOrigin.End);
-                        TextWriterTraceListener ltw = new System.Diagnostics.TextWriterTraceListener(fs);
-                        System.Diagnostics.Trace.Listeners.Add(ltw);
+                        TextWriterTraceListener traceListener = new System.Diagnostics.TextWriterTraceListener(fs);
+                        System.Diagnostics.Trace.Listeners.Add(traceListener);
                         // AutoFlush makes each trace line reach the disk immediately, so the log
                         // survives a host crash.
                         System.Diagnostics.Trace.AutoFlush = true;
