@@ -366,23 +366,23 @@ namespace ScheduledGrid
                     }
                 
                     // Those old log files could be read-only. Recreate it ignoring any exceptions and keep appending to the file
-                    System.IO.FileStream fr = null;
+                    System.IO.FileStream fs = null;
                     try
                     {
                         // CreateNew fails if the file still exists, so a log that could not be
                         // deleted is never reused or overwritten.
-                        fr = new System.IO.FileStream(strFileName, System.IO.FileMode.CreateNew);
+                        fs = new System.IO.FileStream(strFileName, System.IO.FileMode.CreateNew);
                     }
                     catch (Exception){}
                     // Only write to file if we can gain access to it.  We will not
                     // complain here as no one cares that the log file is not writable
-                    if(fr != null)
+                    if(fs != null)
                     {
                         // The new file is empty, so seeking to the end leaves the position at 0.
                         // It only matters if the open mode is ever changed to one that keeps the
                         // existing content.
-                        fr.Seek(0, System.IO.SeekOrigin.End);
-                        System.Diagnostics.TextWriterTraceListener traceListener = new TextWriterTraceListener(fr);
+                        fs.Seek(0, System.IO.SeekOrigin.End);
+                        System.Diagnostics.TextWriterTraceListener traceListener = new TextWriterTraceListener(fs);
                         Trace.Listeners.Add(traceListener);
                         // AutoFlush keeps the log complete if the host ends the process without
                         // closing this listener.
