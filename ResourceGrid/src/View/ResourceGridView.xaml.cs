@@ -1470,7 +1470,7 @@ namespace ResourceGrid.View
         private void m_grid_SelectedItemsChanged(object sender, SelectedItemsChangedEventArgs e)
         {
             List<int> listResids = new List<int>();
-            IResourceItem ai = null;
+            IResourceItem resource = null;
             bool bChangedFromLast = true;
             try
             {
@@ -1478,10 +1478,10 @@ namespace ResourceGrid.View
                 {
                     if (curRecord is DataRecord)
                     {
-                        ai = (curRecord as DataRecord).DataItem as IResourceItem;
-                        if (ai != null)
+                        resource = (curRecord as DataRecord).DataItem as IResourceItem;
+                        if (resource != null)
                         {
-                            listResids.Add(ai.Tag);
+                            listResids.Add(resource.Tag);
                         }
                     }
                 }
