@@ -987,8 +987,8 @@ namespace ScheduledGrid.Model
 			// The match is case-sensitive. Choosing the "create" entry starts a create request: on
 			// success the new code is applied, and if it is declined the previous code is
 			// restored.
-			m_scheduledActivityCode = m_ownerCollection.ActivityReferenceCodes.Find(delegate(ActivityReferenceCode fmc) {
-				return fmc.Code.Equals(m_strActivityRefCode);
+			m_scheduledActivityCode = m_ownerCollection.ActivityReferenceCodes.Find(delegate(ActivityReferenceCode code) {
+				return code.Code.Equals(m_strActivityRefCode);
 			});
 			if (null != m_scheduledActivityCode && ActivityReferenceCode.EntryType.eCreateEntry == m_scheduledActivityCode.EntryTypeProp) {
 				if (m_ownerCollection.CreateActivityReferenceCodeRequest(ref strNewValue)) {
