@@ -291,7 +291,7 @@ namespace ParallelBlockGrid.Model
                 }
 
                 // _unit may be null for cells built with the default constructor.
-                DateTime? dateOut = (null != this._unit) ? (DateTime?)this._unit.PhaseOutTime : null;
+                DateTime? dateOut = (null != this._unit) ? this._unit.PhaseOutTime : null;
 
                 if ( 0 != this.Rate && null != phaseFlow )
                 {
