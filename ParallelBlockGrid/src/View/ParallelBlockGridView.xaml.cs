@@ -880,11 +880,11 @@ get {
         try {
             pbSelected = GetSelectedParallelBlock();
             if (_grid.SelectedItems.Records.Count > 0) {
-                var strRecordID = "Copy Selected Parallel Block";
+                var strHeader = "Copy Selected Parallel Block";
                 if (_grid.SelectedItems.Records.Count > 1) {
-                    strRecordID += "s";
+                    strHeader += "s";
                 }
-                m_miCopySelectedPBs.Header = strRecordID;
+                m_miCopySelectedPBs.Header = strHeader;
                 m_miCopySelectedPBs.IsEnabled = true;
             } else {
                 m_miCopySelectedPBs.IsEnabled = false;
