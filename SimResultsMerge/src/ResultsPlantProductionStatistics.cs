@@ -297,15 +297,15 @@ namespace SimResultsMerge
                         // The text after "delta   :" is split at '%', and its first piece is the
                         // delta value. For example, "0.000 %" gives 0.000.
                         Entries                                                  = Utils.ExtractDelimitedStrings(strLine, "delta   :", true, true);
-                        List<string>    strPercentSign                            = Utils.ExtractDelimitedStrings(Entries[0], '%', true, true);
+                        List<string>    strDeltaPieces                            = Utils.ExtractDelimitedStrings(Entries[0], '%', true, true);
                         if(mode == Mode.Process)
                         {
-                            m_dictPlantProductionStatisticsSubnetItems[m_strUniqueSubnetNameKey].MassBalanceResults.dDeltaPercentage    = Utils.FastParseDouble(strPercentSign[0]);       // 1.28599E+07
+                            m_dictPlantProductionStatisticsSubnetItems[m_strUniqueSubnetNameKey].MassBalanceResults.dDeltaPercentage    = Utils.FastParseDouble(strDeltaPieces[0]);       // 1.28599E+07
                         }
                         else
                         {
                             m_dictPlantProductionStatisticsSubnetItems[m_strUniqueSubnetNameKey].MassBalanceResults.dDeltaPercentage   = MergeMethods.MeanCalculation(m_dictPlantProductionStatisticsSubnetItems[m_strUniqueSubnetNameKey].MassBalanceResults.dDeltaPercentage,
-                                                                                                                                                            Utils.FastParseDouble(strPercentSign[0]),
+                                                                                                                                                            Utils.FastParseDouble(strDeltaPieces[0]),
                                                                                                                                                             nThisSetOfResultsAlreadyMergedSimulationRuns,
                                                                                                                                                             nNrSimulationResultsInCurrentDatafileChunkReady);
                         }
