@@ -67,7 +67,7 @@ namespace SimResultsMerge
         ProcessLine(string strLine, Mode mode)
         {
             Boolean bSuccess        = true;
-            List<string> strSubNet  = new List<string>();
+            List<string> strTimePieces = new List<string>();
             Int32 nINITSC_SimNumber = 0;
             byte[] tempWrite        = null;
             string strTempStreamPath = "";
@@ -87,14 +87,14 @@ namespace SimResultsMerge
                     // later time replaces it, so the export shows the latest run.
                     if (strLine.IndexOf("Time : ") != -1)
                     {
-                        strSubNet = Utils.ExtractDelimitedStrings(strLine, "Time : ", true, true);                       
+                        strTimePieces = Utils.ExtractDelimitedStrings(strLine, "Time : ", true, true);                       
                         if (mode == Mode.Interpret)
                         {
-                            m_strTimeAndDate = strSubNet[1];
+                            m_strTimeAndDate = strTimePieces[1];
                         }
                         else
                         {
-                            m_strTimeAndDate = Utils.LatestTimeAndDateComparison(m_strTimeAndDate, strSubNet[1]);
+                            m_strTimeAndDate = Utils.LatestTimeAndDateComparison(m_strTimeAndDate, strTimePieces[1]);
                         }
                     }
 
