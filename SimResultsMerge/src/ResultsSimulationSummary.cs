@@ -325,14 +325,14 @@ namespace SimResultsMerge
                                     // 5/annum over 100 runs gives (4·400 + 10·500) / 900 ≈ 7.33 h.
                                     // The static rates are set by "average nr. outages/annum", so
                                     // that line must come earlier in the same file.
-                                    double outagelengtht = m_File1AverageOutagesPerAnnum * nTimePassed_Past + m_File2AverageOutagesPerAnnum * nTimePassed_Current;
+                                    double dTotalOutages = m_File1AverageOutagesPerAnnum * nTimePassed_Past + m_File2AverageOutagesPerAnnum * nTimePassed_Current;
 
                                     // With no outages on either side, the weight total is zero.
                                     // The average is then set to 0 rather than dividing by zero.
-                                    if (outagelengtht > 0)
+                                    if (dTotalOutages > 0)
                                         m_dictSimulationResultsSummary[m_strKeyIndicator][strKeyDataPiece].dValue =
                                             (m_dictSimulationResultsSummary[m_strKeyIndicator][strKeyDataPiece].dValue * m_File1AverageOutagesPerAnnum * nTimePassed_Past
-                                             + Utils.FastParseDouble(tempList2[0]) * m_File2AverageOutagesPerAnnum * nTimePassed_Current) / outagelengtht;
+                                             + Utils.FastParseDouble(tempList2[0]) * m_File2AverageOutagesPerAnnum * nTimePassed_Current) / dTotalOutages;
                                     else
                                         m_dictSimulationResultsSummary[m_strKeyIndicator][strKeyDataPiece].dValue = 0;
                                 }
