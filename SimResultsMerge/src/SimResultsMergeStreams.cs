@@ -947,15 +947,15 @@ namespace SimResultsMerge
                             // stored entry to merge into, so merged files need not list the
                             // intervals in the same order.
                             int nIndex = Utils.FastParseInt(listMaintCostResult[0]) - 1;
-                            ResultsMaintCostItemEntry val = new ResultsMaintCostItemEntry();
+                            ResultsMaintCostItemEntry costEntry = new ResultsMaintCostItemEntry();
                             // Subnet i's mean is at field 2i+1 and its deviation at field 2i+2.
                             // For example, the second subnet uses fields 3 and 4.
-                            val.dMeanValue = Utils.FastParseDouble(listMaintCostResult[2 * i + 1]);
-                            val.dStandardDeviation = Utils.FastParseDouble(listMaintCostResult[2 * i + 2]);
+                            costEntry.dMeanValue = Utils.FastParseDouble(listMaintCostResult[2 * i + 1]);
+                            costEntry.dStandardDeviation = Utils.FastParseDouble(listMaintCostResult[2 * i + 2]);
 
                             if (Mode.Load == mode)
                             {
-                                m_dictMaintCost[m_strListCurrentStreamRefs[i]].m_listEntries.Add(val);
+                                m_dictMaintCost[m_strListCurrentStreamRefs[i]].m_listEntries.Add(costEntry);
                             }
                             else
                             {
@@ -964,14 +964,14 @@ namespace SimResultsMerge
                                 double dOldMean = m_dictMaintCost[m_strListCurrentStreamRefs[i]].m_listEntries[nIndex].dMeanValue;
                                 m_dictMaintCost[m_strListCurrentStreamRefs[i]].m_listEntries[nIndex].dMeanValue = MergeMethods.MeanCalculation(
                                     m_dictMaintCost[m_strListCurrentStreamRefs[i]].m_listEntries[nIndex].dMeanValue,
-                                    val.dMeanValue,
+                                    costEntry.dMeanValue,
                                     nFilePreExportNumberOfSimulations, nFileNumberOfSimulations);
 
                                 m_dictMaintCost[m_strListCurrentStreamRefs[i]].m_listEntries[nIndex].dStandardDeviation =
                                     MergeMethods.SigmaCalculation(dOldMean,
-                                    val.dMeanValue,
+                                    costEntry.dMeanValue,
                                     m_dictMaintCost[m_strListCurrentStreamRefs[i]].m_listEntries[nIndex].dStandardDeviation,
-                                    val.dStandardDeviation,
+                                    costEntry.dStandardDeviation,
                                     nFilePreExportNumberOfSimulations, nFileNumberOfSimulations);
                             }
                         }
