@@ -730,7 +730,7 @@ namespace SimResultsMerge
 			Import import = new Import();
 			// False only while the first file is read: its lines go to handlers in Load mode, and
 			// every later file's lines go in Merge mode.
-			bool bFirstTime = false;
+			bool bFirstFileRead = false;
 			// Set when the file being read is rejected (overlapping simulations or another
 			// Document ID) and rolled back.
 			bool bRolledBack = false;
@@ -790,7 +790,7 @@ namespace SimResultsMerge
 									{
 										//load the Stream
 										Global_sDictMainStreamStore[streamNum].bIsStreamUsed = true;
-										if (!bFirstTime)
+										if (!bFirstFileRead)
 										{
 											Global_sDictMainStreamStore[streamNum].ProcessLine(strLine, BaseStream.Mode.Load);
 										}
@@ -805,7 +805,7 @@ namespace SimResultsMerge
 					} // using (StreamReader srIn = new StreamReader(fn))
 					// Switches to Merge mode for every file after the first, whether or not this
 					// one was rolled back.
-					bFirstTime = true;
+					bFirstFileRead = true;
 
 					// A rejected file is left out and the merge goes on with the next one.
 					if (bRolledBack)
