@@ -319,7 +319,7 @@ namespace SimResultsMerge
         override public void Export(System.IO.StreamWriter swOutfile)
         {
             //prep some more variables
-            bool bSubnetIdFirstTime = false;
+            bool bSubnetIdWritten = false;
             string strSubnetIdOutput = "";
             string strDestinationAmountTemp = "";
             string strAmountTemp = "";
@@ -337,7 +337,7 @@ namespace SimResultsMerge
                 // rows in position order.
                 foreach (string myStringKey in m_dictStartUpUtilizationReportItem.Keys)
                 {
-                    bSubnetIdFirstTime = false;
+                    bSubnetIdWritten = false;
                     foreach (int nStringSecondaryKey in m_dictStartUpUtilizationReportItem[myStringKey].Keys)
                     {
                         // A zero amount with no branch number prints blank. This keeps
@@ -359,7 +359,7 @@ namespace SimResultsMerge
                         // Only the first row of each subnet prints its ID. Later rows leave it
                         // blank, as the input does, so re-merging the output reads them as
                         // continuation lines again.
-                        if (bSubnetIdFirstTime)
+                        if (bSubnetIdWritten)
                             strSubnetIdOutput = "";
                         else
                             strSubnetIdOutput = myStringKey;
@@ -386,7 +386,7 @@ namespace SimResultsMerge
 
                         swOutfile.WriteLine(OutLine);
 
-                        bSubnetIdFirstTime = true;
+                        bSubnetIdWritten = true;
                     }
                 }
             }
