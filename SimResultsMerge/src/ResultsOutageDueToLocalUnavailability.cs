@@ -198,7 +198,7 @@ namespace SimResultsMerge
                 // used by other streams.
                 swOutfile.WriteLine("  38:     Nr. Simulations : {0,6}", m_listAllSimulations.Count.ToString());
 
-                foreach (List<ResultsOutageDueToLocalUnavailabilityItem> m_list in m_listAllSimulations)
+                foreach (List<ResultsOutageDueToLocalUnavailabilityItem> listSimulationOutages in m_listAllSimulations)
                 {
                     swOutfile.WriteLine("  38:");
                     swOutfile.WriteLine("  38:");
@@ -207,7 +207,7 @@ namespace SimResultsMerge
                     swOutfile.WriteLine("  38:   Nr. Outages    Start          End      Duration (days)    SubNet ID");
                     swOutfile.WriteLine("  38: ---------------------------------------------------------------------");
 
-                    foreach (ResultsOutageDueToLocalUnavailabilityItem oItem in m_list)
+                    foreach (ResultsOutageDueToLocalUnavailabilityItem oItem in listSimulationOutages)
                     {
                         // Export increments counters in place, so a second Export call would keep
                         // counting from where the first left off.
