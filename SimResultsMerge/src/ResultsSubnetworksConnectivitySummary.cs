@@ -152,7 +152,7 @@ namespace SimResultsMerge
             List<string> strDataList = null;
             ResultsSubnetworksConnectivitySummaryItem RecordItem = null;
 
-            string m_strTemp = "";
+            string strField = "";
 
             // Weights as in the 353 section: runs already merged, and runs in this file.
             int nFirstFileSimsIfMergeMode = MainForm.Global_nCurrentMergedSimulations - ResultsSpreadSheet.Global_nThisNumberOfSimulationRuns;
@@ -214,7 +214,7 @@ namespace SimResultsMerge
                 // Stream Data
                 for (Int32 i = 0; i < strDataList.Count; i++)
                 {
-                    m_strTemp = strDataList[i];
+                    strField = strDataList[i];
 
                     switch (i)
                     {
@@ -225,49 +225,49 @@ namespace SimResultsMerge
                             if (mode != Mode.Initial) continue;
 
                             // Store the subnet name
-                            RecordItem.strSubnetName = m_strTemp;
+                            RecordItem.strSubnetName = strField;
                             break;
 
                         case 2:
                             if (mode != Mode.Initial) continue;
 
                             // Store the sequence number
-                            RecordItem.strSequenceNumber = m_strTemp;
+                            RecordItem.strSequenceNumber = strField;
                             break;
 
                         case 3:
                             if (mode != Mode.Initial) continue;
 
                             // Store the feed stream reference
-                            RecordItem.strFeedStreamReference = m_strTemp;
+                            RecordItem.strFeedStreamReference = strField;
                             break;
 
                         case 4:
                             if (mode != Mode.Initial) continue;
 
                             // Store the feed source reference
-                            RecordItem.strFeedSourceReference = m_strTemp;
+                            RecordItem.strFeedSourceReference = strField;
                             break;
 
                         case 5:
                             if (mode != Mode.Initial) continue;
 
                             // Store the feed priority
-                            RecordItem.strFeedPriority = m_strTemp;
+                            RecordItem.strFeedPriority = strField;
                             break;
 
                         case 6:
                             if (mode != Mode.Initial) continue;
 
                             // Store the product reference
-                            RecordItem.strProductReference = m_strTemp;
+                            RecordItem.strProductReference = strField;
                             break;
 
                         case 7:
                             if (mode == Mode.Initial)
                             {
                                 // Store the production yield percentage
-                                RecordItem.dProductionYieldPercentage = Utils.FastParseDouble(m_strTemp);
+                                RecordItem.dProductionYieldPercentage = Utils.FastParseDouble(strField);
                             }
                             else
                             {
@@ -277,7 +277,7 @@ namespace SimResultsMerge
                                 m_dictMainSubnetworksConnectivitySummary[m_strSubnetIdKey][m_nResultsItemLineCount].dProductionYieldPercentage =
                                     MergeMethods.MeanCalculation(
                                         m_dictMainSubnetworksConnectivitySummary[m_strSubnetIdKey][m_nResultsItemLineCount].dProductionYieldPercentage,
-                                        Utils.FastParseDouble(m_strTemp), nFirstFileSimsIfMergeMode, nSecondaryFileSimsIfMergeMode);
+                                        Utils.FastParseDouble(strField), nFirstFileSimsIfMergeMode, nSecondaryFileSimsIfMergeMode);
                             }
 
                             break;
@@ -289,7 +289,7 @@ namespace SimResultsMerge
                             if (mode != Mode.Initial) break;
 
                             // Store the product destination
-                            RecordItem.strProductDestination = m_strTemp;
+                            RecordItem.strProductDestination = strField;
                             break;
                     }
                 }
