@@ -76,39 +76,39 @@ namespace CYLATRO.SimulatorManager
                         strValue = values[i];
                         if (i == 0)
                         {
-                            int targtag_dot_pos = 0;
+                            int nDelimPos = 0;
                             String strGroupNameFull = strValue;
                             String strGroupName = "";
 
-                            targtag_dot_pos = strValue.LastIndexOf(':');
-                            if (targtag_dot_pos != -1)
+                            nDelimPos = strValue.LastIndexOf(':');
+                            if (nDelimPos != -1)
                             {
                                 // Length minus the tail length equals the position, so this is the
                                 // prefix before the last ':'.
-                                strGroupNameFull = strValue.Substring(0, strValue.Length - strValue.Substring(targtag_dot_pos).Length);
+                                strGroupNameFull = strValue.Substring(0, strValue.Length - strValue.Substring(nDelimPos).Length);
                             }
                             // A ';' found here overrides the ':' result, because it is assigned
                             // second.
-                            targtag_dot_pos = strValue.LastIndexOf(';');
-                            if (targtag_dot_pos != -1)
+                            nDelimPos = strValue.LastIndexOf(';');
+                            if (nDelimPos != -1)
                             {
-                                strGroupNameFull = strValue.Substring(0, strValue.Length - strValue.Substring(targtag_dot_pos).Length);
+                                strGroupNameFull = strValue.Substring(0, strValue.Length - strValue.Substring(nDelimPos).Length);
                             }
 
                             // A ';' remaining in the prefix means the name is the text after that
                             // ';'.
-                            targtag_dot_pos = strGroupNameFull.LastIndexOf(';');
-                            if (targtag_dot_pos != -1)
+                            nDelimPos = strGroupNameFull.LastIndexOf(';');
+                            if (nDelimPos != -1)
                             {
-                                strGroupName = strGroupNameFull.Substring(targtag_dot_pos + 1);
+                                strGroupName = strGroupNameFull.Substring(nDelimPos + 1);
                             }
                             else
                             {
                                 // The name is the text after the last '.' in strGroupNameFull.
-                                targtag_dot_pos = strGroupNameFull.LastIndexOf('.');
-                                if (targtag_dot_pos != -1)
+                                nDelimPos = strGroupNameFull.LastIndexOf('.');
+                                if (nDelimPos != -1)
                                 {
-                                    strGroupName = strGroupNameFull.Substring(targtag_dot_pos + 1);
+                                    strGroupName = strGroupNameFull.Substring(nDelimPos + 1);
                                 }
                                 else
                                 {

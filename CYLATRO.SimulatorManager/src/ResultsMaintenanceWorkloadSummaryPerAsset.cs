@@ -89,37 +89,37 @@ namespace CYLATRO.SimulatorManager
                         strValue = values[i];
                         if (i == 0)
                         {
-                            int targtag_dot_pos = 0;
+                            int nDelimPos = 0;
                             String strGroupNameFull = strValue;
                             String strGroupName = "";
 
-                            targtag_dot_pos = strValue.LastIndexOf(':');
-                            if (targtag_dot_pos != -1)
+                            nDelimPos = strValue.LastIndexOf(':');
+                            if (nDelimPos != -1)
                             {
                                 // Takes the prefix before the last ':'; the ';' check that follows
                                 // overrides it when a ';' exists.
-                                strGroupNameFull = strValue.Substring(0, strValue.Length - strValue.Substring(targtag_dot_pos).Length);
+                                strGroupNameFull = strValue.Substring(0, strValue.Length - strValue.Substring(nDelimPos).Length);
                             }
-                            targtag_dot_pos = strValue.LastIndexOf(';');
-                            if (targtag_dot_pos != -1)
+                            nDelimPos = strValue.LastIndexOf(';');
+                            if (nDelimPos != -1)
                             {
-                                strGroupNameFull = strValue.Substring(0, strValue.Length - strValue.Substring(targtag_dot_pos).Length);
+                                strGroupNameFull = strValue.Substring(0, strValue.Length - strValue.Substring(nDelimPos).Length);
                             }
 
                             // When a ';' remains in the prefix, the name is taken after the last ';'.
-                            targtag_dot_pos = strGroupNameFull.LastIndexOf(';');
-                            if (targtag_dot_pos != -1)
+                            nDelimPos = strGroupNameFull.LastIndexOf(';');
+                            if (nDelimPos != -1)
                             {
-                                strGroupName = strGroupNameFull.Substring(targtag_dot_pos + 1);
+                                strGroupName = strGroupNameFull.Substring(nDelimPos + 1);
                             }
                             else
                             {
                                 // The '.' position is measured in strGroupNameFull, the string it
                                 // is applied to.
-                                targtag_dot_pos = strGroupNameFull.LastIndexOf('.');
-                                if (targtag_dot_pos != -1)
+                                nDelimPos = strGroupNameFull.LastIndexOf('.');
+                                if (nDelimPos != -1)
                                 {
-                                    strGroupName = strGroupNameFull.Substring(targtag_dot_pos + 1);
+                                    strGroupName = strGroupNameFull.Substring(nDelimPos + 1);
                                 }
                                 else
                                 {
