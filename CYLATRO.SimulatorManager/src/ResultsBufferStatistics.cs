@@ -195,12 +195,12 @@ namespace CYLATRO.SimulatorManager
                 {
                     for (int i = 0; i < aStrings.Count; i++)
                     {
-                        string strString = aStrings[i];
+                        string strField = aStrings[i];
                         if (0 == i)
                         {
                             // Levels in the file start at 1 and are stored starting at 0. A level
                             // of 0 wraps to 255 when cast to byte.
-                            nLevel = (byte)(Utils.FastParseInt(strString) - 1);
+                            nLevel = (byte)(Utils.FastParseInt(strField) - 1);
                         }
                         else
                         {
@@ -208,7 +208,7 @@ namespace CYLATRO.SimulatorManager
                             // KeyNotFoundException. The whole line is then reported as failed,
                             // although earlier columns may already be inserted.
                             nBufferID = m_dictDurationsColumnIndexToBufferId[i];
-                            fDuration = Utils.FastParseFloat(strString);
+                            fDuration = Utils.FastParseFloat(strField);
 
                             m_dbDurationCommand.Parameters[0].Value = nBufferID;
                             m_dbDurationCommand.Parameters[1].Value = nLevel;
@@ -263,18 +263,18 @@ namespace CYLATRO.SimulatorManager
                 {
                     for (int i = 0; i < aStrings.Count; i++)
                     {
-                        string strString = aStrings[i];
+                        string strField = aStrings[i];
                         if (0 == i)
                         {
                             // Column 0 is the interval number, which starts at 1 in the file and
                             // is stored starting at 0. It goes into the Interval parameter, even
                             // though the variable is named nLevel.
-                            nLevel = (byte)(Utils.FastParseInt(strString) - 1);
+                            nLevel = (byte)(Utils.FastParseInt(strField) - 1);
                         }
                         else
                         {
                             nBufferID = m_dictAveragesColumnIndexToBufferId[i];
-                            fAverageVolume = Utils.FastParseFloat(strString);
+                            fAverageVolume = Utils.FastParseFloat(strField);
 
                             m_dbAveragesCommand.Parameters[0].Value = nBufferID;
                             m_dbAveragesCommand.Parameters[1].Value = nLevel;

@@ -91,7 +91,7 @@ namespace CYLATRO.SimulatorManager
 		{
 			bool bReturn = true;
 			StringArrayList lstFields = null;
-			string strString = "";
+			string strField = "";
 			string strProduct = "";
 			int nStreamRef = 0;
 			int nStreamTag = 0;
@@ -137,14 +137,14 @@ namespace CYLATRO.SimulatorManager
 					{
 						for (int x = 0; x < lstFields.Count; x++)
 						{
-							strString = lstFields[x];
+							strField = lstFields[x];
 							if (0 == x)
 							{
-								strProduct = strString;
+								strProduct = strField;
 							}
 							else if (1 == x)
 							{ // Stream Ref.
-								nStreamRef = Utils.FastParseInt(strString);
+								nStreamRef = Utils.FastParseInt(strField);
 								// When no tag is found, the row is still stored, with the tag
 								// value left from the lookup, zero if it was never set.
 								if (false == RetrieveTagFromReference(nStreamRef, Syvenor.HierTypeConstants.kHIERTYPE_BRANCH, ref nStreamTag, false))
@@ -153,30 +153,30 @@ namespace CYLATRO.SimulatorManager
 							}
 							else if (2 == x)
 							{ // Volume Produced
-								fVolumeProducedMean = Utils.FastParseFloat(strString);
+								fVolumeProducedMean = Utils.FastParseFloat(strField);
 							}
 							else if (3 == x)
 							{ // StDev
-								fVolumeProducedStDev = Utils.FastParseFloat(strString);
+								fVolumeProducedStDev = Utils.FastParseFloat(strField);
 							}
 							else if (4 == x)
 							{ // Units
-								strProductionUnits = strString;
+								strProductionUnits = strField;
 							}
 							else if (5 == x)
 							{ // Feed Cost
 								// The parsed value is kept even when the text is blank; only the
 								// Have flag records that the field was empty.
-								fFeedCost = Utils.FastParseFloat(strString);
-								if (string.IsNullOrWhiteSpace(strString))
+								fFeedCost = Utils.FastParseFloat(strField);
+								if (string.IsNullOrWhiteSpace(strField))
 								{
 									bHaveFeedCost = false;
 								}
 							}
 							else if (6 == x)
 							{ // Revenue
-								fRevenue = Utils.FastParseFloat(strString);
-								if (string.IsNullOrWhiteSpace(strString))
+								fRevenue = Utils.FastParseFloat(strField);
+								if (string.IsNullOrWhiteSpace(strField))
 								{
 									bHaveRevenue = false;
 								}
@@ -209,14 +209,14 @@ namespace CYLATRO.SimulatorManager
 
 					for (int x = 0; x < lstFields.Count; x++)
 					{
-						strString = lstFields[x];
+						strField = lstFields[x];
 						if (0 == x)
 						{
-							m_fTotalFeedCost = Utils.FastParseFloat(strString);
+							m_fTotalFeedCost = Utils.FastParseFloat(strField);
 						}
 						else if (1 == x)
 						{
-							m_fTotalRevenue = Utils.FastParseFloat(strString);
+							m_fTotalRevenue = Utils.FastParseFloat(strField);
 						}
 					}
 				}

@@ -51,7 +51,7 @@ namespace CYLATRO.SimulatorManager
 		public override bool InterpretSimulatorDataLine(string strLine, int? nStreamNum = null)
 		{
 			bool bReturn = true;
-			string strString = "";
+			string strField = "";
 			StringArrayList lstFields = null;
 			int nSubnetTag = 0;
 			float fUpstreamLosses = 0;
@@ -91,38 +91,38 @@ namespace CYLATRO.SimulatorManager
 
 					for (int x = 0; x < lstFields.Count; x++)
 					{
-						strString = lstFields[x];
+						strField = lstFields[x];
 						if (0 == x)
 						{  // NodeName
 							// When the name has no tag, the row is still inserted, with the tag
 							// value left from the lookup, zero if it was never set.
-							if (!(RetrieveTagFromDescription(Syvenor.HierTypeConstants.kHIERTYPE_SUBNET, strString, ref nSubnetTag)))
+							if (!(RetrieveTagFromDescription(Syvenor.HierTypeConstants.kHIERTYPE_SUBNET, strField, ref nSubnetTag)))
 							{
 							}
 						}
 						else if (1 == x)
 						{  //UpstreamLosses
-							fUpstreamLosses = Utils.FastParseFloat(strString);
+							fUpstreamLosses = Utils.FastParseFloat(strField);
 						}
 						else if (2 == x)
 						{  //DownstreamLosses
-							fDownstreamLosses = Utils.FastParseFloat(strString);
+							fDownstreamLosses = Utils.FastParseFloat(strField);
 						}
 						else if (3 == x)
 						{  //InternalLosses
-							fInternalLosses = Utils.FastParseFloat(strString);
+							fInternalLosses = Utils.FastParseFloat(strField);
 						}
 						else if (4 == x)
 						{  //UnusedCapacity
-							fUnusedCapacity = Utils.FastParseFloat(strString);
+							fUnusedCapacity = Utils.FastParseFloat(strField);
 						}
 						else if (5 == x)
 						{ //UnallocatedCapacity
-							fUnallocatedCapacity = Utils.FastParseFloat(strString);
+							fUnallocatedCapacity = Utils.FastParseFloat(strField);
 						}
 						else if (6 == x)
 						{ //TotalLosses
-							fTotalLosses = Utils.FastParseFloat(strString);
+							fTotalLosses = Utils.FastParseFloat(strField);
 						}
 					}
 
