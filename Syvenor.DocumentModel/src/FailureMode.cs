@@ -680,9 +680,9 @@ namespace Syvenor.DocumentModel
 
             xmlElement.Add(new XAttribute(kstrAttributeMaintenanceProfileTag, MaintenanceProfileTag));
 
-            // The effective state is saved, not the mode's own flag. A mode of a disabled element
-            // is therefore saved as disabled and reloads with its own flag set.
-            xmlElement.Add(new XAttribute(kstrAttributeDisabled, FailureModeEffectivelyDisabled ? 1 : 0));
+            // The mode's own flag is saved, not the effective state, so a mode of a disabled
+            // element is enabled again once its element is.
+            xmlElement.Add(new XAttribute(kstrAttributeDisabled, _bFailureModeDirectlyDisabled ? 1 : 0));
 
             return xmlElement;
         }

@@ -167,6 +167,18 @@ namespace SyvenorDocumentModel.Tests
         }
 
         [Fact]
+        public void ElementDisableIsNotSavedAsTheItemsOwn()
+        {
+            Model doc = Load(SampleXml);
+            ((FailureMode)doc.FailureModes[0]).ElementDirectlyDisabled = true;
+
+            var failureMode = (FailureMode)Load(doc.SaveToXML()).FailureModes[0];
+            failureMode.ElementDirectlyDisabled = true;
+            failureMode.ElementDirectlyDisabled = false;
+            Assert.False(failureMode.FailureModeEffectivelyDisabled);
+        }
+
+        [Fact]
         public void LoadAndSeasonalTextWorkUnderACommaDecimalCulture()
         {
             var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
