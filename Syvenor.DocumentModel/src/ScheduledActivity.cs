@@ -999,7 +999,7 @@ namespace Syvenor.DocumentModel
             }
 
             // save disabled state
-            xmlElement.Add(new XAttribute(kstrAttributeDisabled, (ActivityEffectivelyDisabled ? 1 : 0)));
+            xmlElement.Add(new XAttribute(kstrAttributeDisabled, (_bActivityDirectlyDisabled ? 1 : 0)));
 
             return xmlElement;
         }

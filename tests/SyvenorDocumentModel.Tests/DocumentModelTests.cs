@@ -171,11 +171,17 @@ namespace SyvenorDocumentModel.Tests
         {
             Model doc = Load(SampleXml);
             ((FailureMode)doc.FailureModes[0]).ElementDirectlyDisabled = true;
+            ((ScheduledActivity)doc.ScheduledActivities[0]).ElementDirectlyDisabled = true;
 
-            var failureMode = (FailureMode)Load(doc.SaveToXML()).FailureModes[0];
+            Model reloaded = Load(doc.SaveToXML());
+            var failureMode = (FailureMode)reloaded.FailureModes[0];
             failureMode.ElementDirectlyDisabled = true;
             failureMode.ElementDirectlyDisabled = false;
             Assert.False(failureMode.FailureModeEffectivelyDisabled);
+            var activity = (ScheduledActivity)reloaded.ScheduledActivities[0];
+            activity.ElementDirectlyDisabled = true;
+            activity.ElementDirectlyDisabled = false;
+            Assert.False(activity.ActivityEffectivelyDisabled);
         }
 
         [Fact]
