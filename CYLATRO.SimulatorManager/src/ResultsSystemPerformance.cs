@@ -458,9 +458,9 @@ namespace CYLATRO.SimulatorManager
                         {
                             // Write data record to the database
                             m_dbCommand.Parameters[0].Value = fTime;
-                            m_dbCommand.Parameters[1].Value = fYear;
-                            m_dbCommand.Parameters[2].Value = fPotentialEfficiency;
-                            m_dbCommand.Parameters[3].Value = fRequiredEfficiency;
+                            m_dbCommand.Parameters[1].Value = fPotentialEfficiency;
+                            m_dbCommand.Parameters[2].Value = fRequiredEfficiency;
+                            m_dbCommand.Parameters[3].Value = fActualProductionPercentage;
                             m_dbCommand.Parameters[4].Value = fLosses;
                             m_dbCommand.Parameters[5].Value = fNormalised;
                             m_dbCommand.Parameters[6].Value = fActualProductionPercentage;
