@@ -365,6 +365,7 @@ namespace CYLATRO.SimulatorManager
 				{
 					Trace.WriteLine(ex.Message + ex.StackTrace);
 				}
+				throw;
 			}
 		}
 

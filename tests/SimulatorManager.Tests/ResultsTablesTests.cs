@@ -64,6 +64,15 @@ namespace SimulatorManager.Tests
             Assert.Contains(" SubNet 3 |     2 |  0.45", lines);
         }
 
+        [Fact]
+        public void CriticalityTablesDerivedAtTheEnd_WhoseWriteFails_PassTheFailureOnSoNothingIsCommitted()
+        {
+            // Mono has no OleDb: the insert fails as it would on a lost connection.
+            ResultsManager manager = new ResultsManager();
+            ResultsEventCriticality events = new ResultsEventCriticality();
+            Assert.ThrowsAny<Exception>(() => new ResultsSubsystemCriticality { Manager = manager }.CalculateData(events));
+        }
+
         class ToleranceComparer : IEqualityComparer<float>
         {
             public bool Equals(float x, float y) { return Math.Abs(x - y) < 1e-3f; }
