@@ -286,11 +286,11 @@ namespace CYLATRO.SimulatorManager
 			}
 			catch (Exception exc)
 			{
-				// A failure stops the loop; rows already inserted remain and later elements are
-				// not written.
+				// A failure stops the loop and is passed on, so the caller does not commit a
+				// partly written table.
 				if (MainForm.GetTraceSwitch().TraceError)
 					System.Diagnostics.Trace.WriteLine(exc.Message + exc.StackTrace);
-
+				throw;
 			}
 		}
 

@@ -70,6 +70,7 @@ namespace SimulatorManager.Tests
             // Mono has no OleDb: the insert fails as it would on a lost connection.
             ResultsManager manager = new ResultsManager();
             ResultsEventCriticality events = new ResultsEventCriticality();
+            Assert.ThrowsAny<Exception>(() => new ResultsElementCriticality { Manager = manager }.CalculateData(events));
             Assert.ThrowsAny<Exception>(() => new ResultsSubsystemCriticality { Manager = manager }.CalculateData(events));
         }
 
