@@ -122,11 +122,10 @@ namespace CYLATRO.SimulatorManager
                                 int nSubnetTag = 0, nSubnetRef = 0;
 
                                 // Columns whose heading has no subnet reference or no tag are left
-                                // unmapped. The ContainsKey test checks the tag against column
-                                // keys, not tags already mapped.
+                                // unmapped, and a column already mapped keeps its first tag.
                                 if (Utils.ExtractData(aFields[i], "SubNet", " ", ref nSubnetRef) &&
                                     RetrieveSubnetTagFromReference(nSubnetRef, ref nSubnetTag) && 
-                                    !m_dictHeader.ContainsKey(nSubnetTag))
+                                    !m_dictHeader.ContainsKey(i))
                                 {
                                     m_dictHeader.Add(i, nSubnetTag);
                                 }

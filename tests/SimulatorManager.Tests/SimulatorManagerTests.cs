@@ -247,6 +247,26 @@ namespace SimulatorManager.Tests
             Assert.Equal(new[] { 201, 0 }, tags);
         }
 
+        class NormallyClosedNodeLogHeading : ResultsNormallyClosedNodeLog
+        {
+            // Headings write nothing, so no insert command is made (Mono has no OleDb).
+            protected override void PrepareDBCommand() { }
+            public Dictionary<int, int> Columns { get { return m_dictHeader; } }
+        }
+
+        [Fact]
+        public void NormallyClosedNodeLogHeading_ReadTwice_MapsEachSubnetColumnToItsTag()
+        {
+            ResultsManager manager = new ResultsManager();
+            manager.HierTypeCollection.Add(new DocHierTypeCollectionItem { Tag = 2, TypeID = HierTypeConstants.kHIERTYPE_SUBNET, Reference = "1", Description = "Export" });
+            manager.HierTypeCollection.Add(new DocHierTypeCollectionItem { Tag = 1, TypeID = HierTypeConstants.kHIERTYPE_SUBNET, Reference = "2", Description = "Gas Lift" });
+            NormallyClosedNodeLogHeading log = new NormallyClosedNodeLogHeading { Manager = manager };
+
+            Assert.True(log.InterpretSimulatorDataLine("   Time   | SubNet 1 (Export) | SubNet 2 (Gas Lift) |"));
+            Assert.True(log.InterpretSimulatorDataLine("   Time   | SubNet 1 (Export) | SubNet 2 (Gas Lift) |"));
+            Assert.Equal(new Dictionary<int, int> { { 1, 2 }, { 2, 1 } }, log.Columns);
+        }
+
         [Fact]
         public void RunSimulator_WithoutDongle_IsRefusedWithTheNoDongleMessage()
         {
