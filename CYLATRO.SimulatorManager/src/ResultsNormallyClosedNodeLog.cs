@@ -140,17 +140,16 @@ namespace CYLATRO.SimulatorManager
                     }
                     else
                     {
-                        // Set outside the loop, so an unmapped column reuses the tag of the
-                        // nearest mapped column to its left, or 0 if none came before.
+                        // A column whose heading gave no subnet is skipped.
                         int nNodeTag = 0;
                         aFields = Utils.ExtractDelimitedStrings(strLine, '|', true, true);
                         for (int i = 1; i < aFields.Count; ++i)
                         {
                             // again, this conditional statement is not very good, but we have to do it because there is no consistent way to determine when the data ends,
                             //  the data doesnt end with the typical markings for the stream
-                            if (m_dictHeader.ContainsKey(i))
+                            if (!m_dictHeader.TryGetValue(i, out nNodeTag))
                             {
-                                nNodeTag = m_dictHeader[i];
+                                continue;
                             } 
                             
                             // intuition: if the nodes state has already been recorded, only update it if its changed and then update the mapping dictionary
