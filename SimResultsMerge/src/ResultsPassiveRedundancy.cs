@@ -47,8 +47,8 @@ namespace SimResultsMerge
 
 			try
 			{
-				// Loading clears the merged flag, so Export only zero-fills rows after at least
-				// one Merge call has run since the last Load.
+				// Loading clears the merged flag, so rows are only zero-filled after a file in
+				// which at least one Merge call has run.
 				m_bHasBeenMerged = false;
 				strFields = Utils.ExtractDelimitedStrings(strLine, '|', false, true);
 
@@ -82,8 +82,8 @@ namespace SimResultsMerge
 						}
 					}
 
-					// Every freshly loaded row starts unmerged; Export relies on this flag to find
-					// rows that no later batch reported.
+					// Every freshly loaded row starts unmerged; the end of each later file relies on
+					// this flag to find rows that the file did not report.
 					redundancyItem.bBeenMergedWithAnotherBlock = false;
 				}
 
@@ -228,6 +228,26 @@ namespace SimResultsMerge
 			return bSuccessful;
 		}
 
+		/// <summary>
+		/// After each file, a row that the file's section left out is averaged with 0.0 for its
+		/// runs, and every row starts the next file unmerged.
+		/// </summary>
+		public override void PerfomPostFileLoadOperations(int nFileNum, int nStoredSimulationRuns, int nThisSimulationRuns)
+		{
+			foreach (ResultsPassiveRedundancyItem redundancyItem in m_dictPassiveRedundancy.Values)
+			{
+				if ((!redundancyItem.bBeenMergedWithAnotherBlock) && (m_bHasBeenMerged == true))
+				{
+					redundancyItem.dFailsOnDemand = MergeMethods.MeanCalculation(redundancyItem.dFailsOnDemand, 0.0, nStoredSimulationRuns, nThisSimulationRuns);
+					redundancyItem.dPassiveFails = MergeMethods.MeanCalculation(redundancyItem.dPassiveFails, 0.0, nStoredSimulationRuns, nThisSimulationRuns);
+					redundancyItem.dTransactions = MergeMethods.MeanCalculation(redundancyItem.dTransactions, 0.0, nStoredSimulationRuns, nThisSimulationRuns);
+					redundancyItem.dPercentageMaxPotentialRuntime = MergeMethods.MeanCalculation(redundancyItem.dPercentageMaxPotentialRuntime, 0.0, nStoredSimulationRuns, nThisSimulationRuns);
+				}
+				redundancyItem.bBeenMergedWithAnotherBlock = false;
+			}
+			m_bHasBeenMerged = false;
+		}
+
 		public override void Export(StreamWriter swOutfile)
 		{
 			string									strFailsOnDemand				= "";
@@ -245,7 +265,8 @@ namespace SimResultsMerge
 			{
 				// First pass: any row not touched by the latest merge batch is averaged with 0.0
 				// for that batch's runs, e.g. 5.0 over 20 previous runs with 10 new runs becomes
-				// about 3.33.
+				// about 3.33. PerfomPostFileLoadOperations does this after each file, so none are
+				// left here once MainForm has called it.
 				foreach (var varPassiveRedundancyItem in m_dictPassiveRedundancy.Keys)
 				{
 					if ((!m_dictPassiveRedundancy[varPassiveRedundancyItem].bBeenMergedWithAnotherBlock) && (m_bHasBeenMerged == true))

@@ -228,6 +228,24 @@ namespace SimResultsMerge.Tests
             Assert.Contains("|       0.600 |       1.000 |   2.500 |   3.000 |   4.000", strMerged);
         }
 
+        /// <summary>
+        /// A 117 row that the middle one of three files leaves out counts as zero for that file's
+        /// runs: 100 over runs 1-10, none over 11-25 and 100 over 26-30 give 50.
+        /// </summary>
+        [Fact]
+        public void Section117_RowMissingFromTheMiddleFileCountsAsZeroForItsRuns()
+        {
+            string strRow = " 117:  20 | Standby Pump | 0.00 | 100.00 | 100.00 | 100.000000";
+            string strRun1 = Path.Combine(m_strDir, "redundancy1.jrf");
+            string strRun3 = Path.Combine(m_strDir, "redundancy3.jrf");
+            File.WriteAllLines(strRun1, File.ReadAllLines(s_strRun1).Concat(new[] { strRow }));
+            File.WriteAllLines(strRun3, File.ReadAllLines(s_strRun2).Select(l => l.Replace("SIMULATIONS  : 15", "SIMULATIONS  : 5").Replace("INITSC=11", "INITSC=26")).Concat(new[] { strRow }));
+
+            string strMerged = File.ReadAllText(Merge("redundancy", strRun1, s_strRun2, strRun3));
+
+            Assert.Contains(" 117:  20  | Standby Pump        |    0.00 |    50.00    |     50.00    |     50.00", strMerged);
+        }
+
         static string VariableRateRow(string strFrequency, string strMin, string strAverage, string strMax)
         {
             return string.Format(" 337:   SUB1 - variable subnet   |  1.00000E+05 |  9.00000E+04 |  1.00000E+04 |m3     |       2.000 |       {0} |       1.000 |{1,8} |{2,8} |{3,8}", strFrequency, strMin, strAverage, strMax);
