@@ -399,6 +399,7 @@ namespace SimResultsMerge
         protected string m_strSubnetReference = "";
         protected string m_strAction = "";
         protected string m_strTriggerSymbol = "";
+        protected string m_strTriggerUnits = "";
         protected double m_dTriggerValue = 0;
         protected double m_dNrOccasions = 0;
         protected double m_dPecentageDuration = 0;
@@ -419,6 +420,12 @@ namespace SimResultsMerge
         {
             get { return m_strTriggerSymbol; }
             set { m_strTriggerSymbol = value; }
+        }
+
+        public string strTriggerUnits
+        {
+            get { return m_strTriggerUnits; }
+            set { m_strTriggerUnits = value; }
         }
 
         public double dTriggerValue
@@ -610,12 +617,14 @@ namespace SimResultsMerge
                 {
                     RecordItem.SubnetReference = strDataList[0];
                     RecordItem.strTriggerSymbol = strTriggerSymbolParsed;
+                    // What follows the number, such as '%', as the value is read by FastParseDouble.
+                    RecordItem.strTriggerUnits = strLevel1DataList[1].TrimStart("0123456789+-.eE".ToCharArray());
                     RecordItem.dTriggerValue = dTriggerValueParsed;
                 }
                 else
                 {
-                    // The trigger symbol and reference from the initial file are kept, and only
-                    // the value is averaged.
+                    // The trigger symbol, units and reference from the initial file are kept, and
+                    // only the value is averaged.
                     RecordItem.dTriggerValue = MergeMethods.MeanCalculation(RecordItem.dTriggerValue, dTriggerValueParsed, nFirstFileSimsIfMergeMode, nSecondaryFileSimsIfMergeMode);
                 }
 
@@ -695,13 +704,13 @@ namespace SimResultsMerge
 
                 foreach (var item in m_listRecords)
                 {
-                    strTriggerValue = Utils.SafeString(item.dTriggerValue, 4, "F0");
+                    strTriggerValue = Utils.SafeString(item.dTriggerValue, 4) + item.strTriggerUnits;
                     strOccasions = Utils.FormatWithScientificNotation(Utils.SafeString(item.dNrOccasions, 5, "F2"));
                     strPercentage = Utils.SafeString(item.dPecentageDuration, 5, "F2");
 
-                    // The trigger value is written with no decimal places and always gets ".%"
-                    // after it, even if the input had no percent sign.
-                    swOutfile.WriteLine(" 360: {0,-40}|    {1,-14}| {2,-1}{3,4}.%  |{4,10}  |{5,8}",
+                    // The trigger value is written to four decimal places at most, followed by the
+                    // units text of the initial file, such as '%'.
+                    swOutfile.WriteLine(" 360: {0,-40}|    {1,-14}| {2,-1} {3}  |{4,10}  |{5,8}",
                                          item.SubnetReference,
                                          item.strAction,
                                          item.strTriggerSymbol,

@@ -188,7 +188,8 @@ namespace SimResultsMerge.Tests
         /// <summary>
         /// A later file's rows merge into their own records: a 130 row with an empty group field
         /// is left out as in the first file, and a blank line between 360 groups does not send
-        /// the following rows back to the first record.
+        /// the following rows back to the first record. A 360 trigger value keeps its decimals,
+        /// and its percent sign only where it had one.
         /// </summary>
         [Fact]
         public void Sections130And360_LaterRowsMergeIntoTheirOwnRecords()
@@ -196,8 +197,8 @@ namespace SimResultsMerge.Tests
             string strMerged = File.ReadAllText(MergeWithSamples("rows", Rows("5.000E-01", "1.0000", "3.0000"), Rows("7.000E-01", "5.0000", "7.0000")));
 
             Assert.Contains("|  Permanent  | 6.200E-01 |  3.0 |   4.0 | Platform A", strMerged);      // (0.5*10 + 0.7*15) / 25
-            Assert.Contains(" 360: SRUFEED -  sr.SRU reaction furnace      |    increase feed.| > 131.%  |      3.40 ", strMerged);
-            Assert.Contains(" 360: H2PLANT -  ht. Hydrogen Plant           |    decrease feed.| >  91.%  |      5.40 ", strMerged);
+            Assert.Contains(" 360: SRUFEED -  sr.SRU reaction furnace      |    increase feed.| > 131.012  |      3.40 ", strMerged);
+            Assert.Contains(" 360: H2PLANT -  ht. Hydrogen Plant           |    decrease feed.| > 91.4878%  |      5.40 ", strMerged);
         }
 
         static string[] Rows(string strUsage, string strOccasions1, string strOccasions2)
