@@ -54,7 +54,7 @@ namespace DeliveryScheduleCtrl
                 }
                 else
                 {
-                    m_rkAppSettings = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"software\" + strCompanyName + @"\" + strApplicationName);
+                    m_rkAppSettings = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"software\" + strCompanyName + @"\" + strApplicationName, true);
                 }
             }
         }

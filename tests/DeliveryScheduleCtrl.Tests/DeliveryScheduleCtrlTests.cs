@@ -364,6 +364,16 @@ namespace DeliveryScheduleCtrl.Tests
         }
 
         [Fact]
+        public void AnExistingUserKeyOpenedWithoutCreateTakesWritesAndDeletes()
+        {
+            new RegistryAccess(false, "Jalroro Technology Ltd", "DeliveryScheduleCtrl.Tests", true);
+            RegistryAccess registry = new RegistryAccess(false, "Jalroro Technology Ltd", "DeliveryScheduleCtrl.Tests", false);
+            registry.SetValue("Written", 1);
+            Assert.Equal(1, registry.GetValue("Written", 0));
+            Assert.True(registry.DeleteValue("Written"));
+        }
+
+        [Fact]
         public void LinksResolveByTagThenByNameAndTheTagFollowsTheName()
         {
             string strPackage = Host.Package.Replace("SupplierTag=\"202\"", "SupplierTag=\"999\"")
