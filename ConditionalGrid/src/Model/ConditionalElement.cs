@@ -755,7 +755,7 @@ public class ConditionalElement : HierObject, IEditableObject
 		public void LoadFromXMLFull(XmlNode node) {
 			try {
 				base.LoadFromXML(node);
-				m_strMaintenanceProfile = m_maintenanceProfile.Description;
+				m_strMaintenanceProfile = (null != m_maintenanceProfile) ? m_maintenanceProfile.Description : "";
 			} catch (Exception ex) {
 				Trace.WriteLine(ex.Message + ex.StackTrace);
 				MessageBox.Show(ex.Message, ConditionalGridCtrl.ProductName);
