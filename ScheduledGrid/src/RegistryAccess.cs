@@ -43,15 +43,16 @@ namespace ScheduledGrid
             }
             else
             {
-                // OpenSubKey opens the key read-only and returns null when it is missing, so
-                // HaveValidKey then reports false and SetValue does nothing.
+                // OpenSubKey returns null when the key is missing, so HaveValidKey then reports
+                // false and SetValue does nothing. The user's own key opens writable; the machine
+                // key opens read-only, as a writable open there fails without administrator rights.
                 if (bAllUsers)
                 {
                     this.m_rkAppSettings = Registry.LocalMachine.OpenSubKey("software\\" + strCompanyName + "\\" + strApplicationName + "\\ScheduledGrid");
                 }
                 else
                 {
-                    this.m_rkAppSettings = Registry.CurrentUser.OpenSubKey("software\\" + strCompanyName + "\\" + strApplicationName + "\\ScheduledGrid");
+                    this.m_rkAppSettings = Registry.CurrentUser.OpenSubKey("software\\" + strCompanyName + "\\" + strApplicationName + "\\ScheduledGrid", true);
                 }
             }
         }

@@ -68,6 +68,23 @@ namespace ScheduledGrid.Tests
             Assert.Equal("Day shift crew", profileLoaded.Description);
         }
 
+        [Fact]
+        public void SettingsKeyOpenedWithoutCreateTakesWrites()
+        {
+            const string strCompany = "ScheduledGridTestsCompany";
+            try
+            {
+                new RegistryAccess(false, strCompany, "App", true).SetValue("Value", 1);
+                RegistryAccess registryOpened = new RegistryAccess(false, strCompany, "App", false);
+                registryOpened.SetValue("Value", 2);
+                Assert.Equal(2, registryOpened.GetValue("Value"));
+            }
+            finally
+            {
+                Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"software\" + strCompany, false);
+            }
+        }
+
         private static XmlNode Root(string strXml)
         {
             XmlDocument doc = new XmlDocument();
