@@ -25,8 +25,8 @@ namespace ConditionalGrid
 
         /// <summary>
         /// Opens or creates software\&lt;company&gt;\&lt;application&gt;\ConditionalGrid under
-        /// LocalMachine or CurrentUser; OpenSubKey opens read-only, so writes through a key opened
-        /// with bCreate false will throw.
+        /// LocalMachine or CurrentUser; with bCreate false the CurrentUser key opens writable and the
+        /// LocalMachine key read-only, as a writable open there fails without administrator rights.
         /// </summary>
         public RegistryAccess(bool bAllUsers, string strCompanyName, string strApplicationName, bool bCreate)
         {
@@ -51,7 +51,7 @@ namespace ConditionalGrid
                 }
                 else
                 {
-                    this.m_rkAppSettings = Registry.CurrentUser.OpenSubKey(@"software\" + strCompanyName + "\\" + strApplicationName + "\\ConditionalGrid");
+                    this.m_rkAppSettings = Registry.CurrentUser.OpenSubKey(@"software\" + strCompanyName + "\\" + strApplicationName + "\\ConditionalGrid", true);
                 }
             }
         }
