@@ -1378,7 +1378,7 @@ namespace GarbeBex
 						objWebClient.DownloadProgressChanged += DownloadProgressChanged;
 
 						// *** The registry value UpdateServerURL may point the server elsewhere, e.g. file:///srv/SoftwareUpdates ***
-						string strServerURL = (string)LocalUserRegistry.GetValue(kstrRegUpdateServerURL, @"http://www.softwareupdates.example/SoftwareUpdates");
+						string strServerURL = (string)LocalUserRegistry.GetValue(kstrRegUpdateServerURL, @"https://www.softwareupdates.example/SoftwareUpdates");
 						string strSourceURL = string.Format(@"{0}/{1}/{2}", strServerURL, s_strFTPDirectory, ServerFileName);
 						Uri objSourceURI = new Uri(strSourceURL);
 
