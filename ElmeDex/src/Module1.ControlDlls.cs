@@ -580,7 +580,7 @@ internal partial class Module1
 
     internal static unsafe CTriggerTargetDlg.TriggerType CTriggerTargetDlg_GetType(CTriggerTargetDlg* __this)
     {
-        return (CTriggerTargetDlg.TriggerType)((CTriggerTargetDlg.TriggerType)(*(int*)((int)__this + 220)));
+        return (CTriggerTargetDlg.TriggerType)((CTriggerTargetDlg.TriggerType)(*(int*)((int)__this + 208)));
     }
 
     /// <summary>

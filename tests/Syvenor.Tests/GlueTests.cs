@@ -158,6 +158,15 @@ namespace Syvenor.Tests
         }
 
         [Fact]
+        public void TriggerDialogReturnsTheTypeSetOnIt()
+        {
+            // 017 reaches the dialog through a 32-bit pointer: a block below 2 GB, as the control site is.
+            CTriggerTargetDlg* pDlg = (CTriggerTargetDlg*)*(int*)(SiteControl(new Control()) + 108);
+            ElmeDex::Module1.CTriggerTargetDlg_SetType(pDlg, (CTriggerTargetDlg.TriggerType)2);
+            Assert.Equal(2, (int)ElmeDex::Module1.CTriggerTargetDlg_GetType(pDlg));
+        }
+
+        [Fact]
         public void HandleSlotHoldsObjectUntilFreedAndReplacingDisposesTheOld()
         {
             // 008: the results viewer controller slot of a CResultsViewerView.
