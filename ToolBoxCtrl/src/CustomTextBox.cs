@@ -143,12 +143,13 @@ namespace ToolBoxCtrl
 							{
 								strSentCase += rgWords[i];
 							}
-							// Every kept word is followed by a space, so the rebuilt text ends
-							// with one trailing space.
+							// Every kept word is followed by a space; the last one stays only where
+							// the typed text ends with a space, so the next word can follow it.
 							strSentCase +=' ';
 						}
 					}
-					strSentCase.TrimEnd(new char[]{});
+					if (!Text.EndsWith(" "))
+						strSentCase = strSentCase.TrimEnd(new char[]{});
 				
 					// The flag stops the Text assignment below from re-entering this handler and
 					// reprocessing the rebuilt string.

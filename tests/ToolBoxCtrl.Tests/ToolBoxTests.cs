@@ -138,5 +138,15 @@ namespace ToolBoxCtrl.Tests
 
 			Assert.Equal(new[] { pump, valve }, tab.ItemList);
 		}
+
+		[Fact]
+		public void SentenceCaseEndsWithASpaceOnlyWhereOneIsTyped()
+		{
+			CustomTextBox box = new CustomTextBox { AutoCase = CustomTextBox.CaseHandling.Sentence_Case };
+			box.Text = "ok.  then";
+			Assert.Equal("Ok. Then", box.Text);
+			box.Text = "ok. then ";
+			Assert.Equal("Ok. Then ", box.Text);
+		}
 	}
 }
