@@ -371,6 +371,7 @@ namespace DeliveryScheduleCtrl.Tests
             registry.SetValue("Written", 1);
             Assert.Equal(1, registry.GetValue("Written", 0));
             Assert.True(registry.DeleteValue("Written"));
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"software\Jalroro Technology Ltd\DeliveryScheduleCtrl.Tests", false);
         }
 
         [Fact]
