@@ -1763,6 +1763,7 @@ namespace ToolBoxCtrl
 						if( bMetafile )
 						{
 							sfd.Filter		= "Metafile (*.emf)|*.emf";
+							format			= ImageFormat.Emf;
 						}
 						else
 						{
